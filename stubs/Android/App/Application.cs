@@ -1,0 +1,21 @@
+// Part of the Android stand-in: the application object the phone creates first.
+using System;
+using Android.Content;
+using Android.Runtime;
+
+namespace Android.App
+{
+    public partial class Application : ContextWrapper
+    {
+        public Application() { }
+
+        public Application(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+
+        /// <summary>The running application's context.</summary>
+        public static Context Context { get; set; }
+
+        public override Context ApplicationContext => this;
+
+        public virtual void OnCreate() { }
+    }
+}

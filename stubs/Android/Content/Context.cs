@@ -1,0 +1,29 @@
+// Part of the Android stand-in: the context every app component runs in. Other files add members
+// with `partial`.
+using System;
+using Android.Runtime;
+using Android.StandIn;
+
+namespace Android.Content
+{
+    public abstract partial class Context : Java.Lang.Object
+    {
+        protected Context() { }
+
+        protected Context(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+
+        /// <summary>The phone this context lives on.</summary>
+        public Phone Phone => Phone.Current;
+
+        public virtual Context ApplicationContext => Android.App.Application.Context;
+
+        public virtual string PackageName => Phone.PackageName;
+    }
+
+    public partial class ContextWrapper : Context
+    {
+        public ContextWrapper() { }
+
+        public ContextWrapper(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+    }
+}

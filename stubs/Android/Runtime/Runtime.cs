@@ -1,0 +1,30 @@
+// Part of the Android stand-in: the binding attributes and handle types of Xamarin.Android.
+using System;
+
+namespace Android.Runtime
+{
+    public enum JniHandleOwnership
+    {
+        DoNotTransfer = 0,
+        TransferLocalRef = 1,
+        TransferGlobalRef = 2
+    }
+
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = false)]
+    public sealed class RegisterAttribute : Attribute
+    {
+        public RegisterAttribute(string name) { Name = name; }
+
+        public string Name { get; }
+
+        public string DoNotGenerateAcw { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = false)]
+    public sealed class PreserveAttribute : Attribute
+    {
+        public bool AllMembers { get; set; }
+
+        public bool Conditional { get; set; }
+    }
+}

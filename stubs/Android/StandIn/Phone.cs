@@ -1,0 +1,79 @@
+// Part of the Android stand-in: the phone itself. It keeps the app's data folder and the clock,
+// and runs the work posted to the main thread. Other files of this folder add its screen,
+// its commands, its alarms and its notifications.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace Android.StandIn
+{
+    public partial class Phone
+    {
+        readonly List<(DateTime due, long order, Action action)> _posted = new List<(DateTime, long, Action)>();
+        long _order;
+        TimeSpan _clockOffset;
+
+        public Phone(string dataFolder = null)
+        {
+            DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "phone-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(DataFolder);
+            Current = this;
+        }
+
+        /// <summary>The phone the running code is on; set by the last phone made.</summary>
+        public static Phone Current { get; set; }
+
+        /// <summary>Where the app's files, preferences and databases are kept.</summary>
+        public string DataFolder { get; }
+
+        /// <summary>The installed app's package name.</summary>
+        public string PackageName { get; set; } = "de.app";
+
+        /// <summary>The phone's clock; `clock +minutes` moves it forward.</summary>
+        public DateTime Now => DateTime.Now + _clockOffset;
+
+        public void AdvanceClock(TimeSpan span)
+        {
+            _clockOffset += span;
+            RunUntilIdle();
+        }
+
+        /// <summary>Posts work to the main thread; it runs when the phone settles.</summary>
+        public void Post(Action action, long delayMillis = 0)
+        {
+            lock (_posted)
+                _posted.Add((Now.AddMilliseconds(delayMillis), _order++, action));
+        }
+
+        public void RemovePosted(Action action)
+        {
+            lock (_posted)
+                _posted.RemoveAll(p => p.action == action);
+        }
+
+        /// <summary>Runs all work that is due, including the work it posts, until none is left.</summary>
+        public void RunUntilIdle()
+        {
+            while (true)
+            {
+                (DateTime due, long order, Action action) next = default;
+                lock (_posted)
+                {
+                    var now = Now;
+                    var index = -1;
+                    for (var i = 0; i < _posted.Count; i++)
+                        if (_posted[i].due <= now && (index < 0 || _posted[i].order < _posted[index].order))
+                            index = i;
+                    if (index < 0)
+                        break;
+                    next = _posted[index];
+                    _posted.RemoveAt(index);
+                }
+                next.action();
+                OnSettling();
+            }
+        }
+
+        partial void OnSettling();
+    }
+}
