@@ -18,6 +18,8 @@ namespace Android.Content
         public virtual Context ApplicationContext => Android.App.Application.Context;
 
         public virtual string PackageName => Phone.PackageName;
+
+        public virtual Java.Lang.Object GetSystemService(string name) => Phone.GetSystemService(name);
     }
 
     public partial class ContextWrapper : Context

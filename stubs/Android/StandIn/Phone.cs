@@ -18,6 +18,29 @@ namespace Android.StandIn
             DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "phone-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataFolder);
             Current = this;
+            OnCreatedNotifications();
+            OnCreatedSecurity();
+            OnCreatedUi();
+            OnCreatedHost();
+        }
+
+        // Each part of the phone (see the other files of this folder) sets itself up in its own hook.
+        partial void OnCreatedNotifications();
+        partial void OnCreatedSecurity();
+        partial void OnCreatedUi();
+        partial void OnCreatedHost();
+
+        readonly Dictionary<string, Func<Java.Lang.Object>> _systemServices = new Dictionary<string, Func<Java.Lang.Object>>();
+
+        /// <summary>Makes a system service available to Context.GetSystemService under its name.</summary>
+        public void AddSystemService(string name, Func<Java.Lang.Object> service)
+        {
+            _systemServices[name] = service;
+        }
+
+        public Java.Lang.Object GetSystemService(string name)
+        {
+            return _systemServices.TryGetValue(name, out var service) ? service() : null;
         }
 
         /// <summary>The phone the running code is on; set by the last phone made.</summary>
