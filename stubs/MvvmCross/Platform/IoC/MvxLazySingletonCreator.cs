@@ -1,0 +1,17 @@
+// Part of the MvvmCross replacement: one lazily constructed instance that several registrations share.
+using System;
+
+namespace MvvmCross.Platform.IoC
+{
+    public class MvxLazySingletonCreator
+    {
+        readonly Lazy<object> _instance;
+
+        public MvxLazySingletonCreator(Type type)
+        {
+            _instance = new Lazy<object>(() => Mvx.IocConstruct(type));
+        }
+
+        public object Instance => _instance.Value;
+    }
+}
