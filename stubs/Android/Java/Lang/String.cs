@@ -1,0 +1,19 @@
+// Part of the Android stand-in: java.lang.CharSequence and java.lang.String; a String wraps a .NET string.
+namespace Java.Lang
+{
+    public partial interface ICharSequence
+    {
+    }
+
+    public sealed partial class String : Object, ICharSequence
+    {
+        readonly string _value;
+
+        public String(string value)
+        {
+            _value = value ?? "";
+        }
+
+        public override string ToString() => _value;
+    }
+}

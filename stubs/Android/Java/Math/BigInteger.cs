@@ -1,0 +1,17 @@
+// Part of the Android stand-in: java.math.BigInteger, as far as the keystore's certificate specs use it.
+namespace Java.Math
+{
+    public class BigInteger : Java.Lang.Object
+    {
+        public static readonly BigInteger One = new BigInteger(System.Numerics.BigInteger.One);
+
+        public BigInteger(System.Numerics.BigInteger value)
+        {
+            Value = value;
+        }
+
+        public System.Numerics.BigInteger Value { get; }
+
+        public override string ToString() => Value.ToString();
+    }
+}

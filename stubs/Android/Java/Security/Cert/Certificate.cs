@@ -1,0 +1,19 @@
+// Part of the Android stand-in: java.security.cert.Certificate (as the keystore hands it out with a key pair)
+// and CertificateException.
+namespace Java.Security.Cert
+{
+    public class Certificate : Java.Lang.Object
+    {
+        internal Certificate(IPublicKey publicKey)
+        {
+            PublicKey = publicKey;
+        }
+
+        public IPublicKey PublicKey { get; }
+    }
+
+    public class CertificateException : GeneralSecurityException
+    {
+        public CertificateException(string message) : base(message) { }
+    }
+}

@@ -1,0 +1,35 @@
+// Part of the Android stand-in: java.security keys. The RSA keys hold their key material in the forms
+// .NET's System.Security.Cryptography imports (PKCS#8 private key, X.509 SubjectPublicKeyInfo).
+namespace Java.Security
+{
+    public interface IKey
+    {
+        string Algorithm { get; }
+    }
+
+    public interface IPublicKey : IKey
+    {
+    }
+
+    public interface IPrivateKey : IKey
+    {
+    }
+
+    sealed class RsaPublicKey : Java.Lang.Object, IPublicKey
+    {
+        internal RsaPublicKey(byte[] subjectPublicKeyInfo) { SubjectPublicKeyInfo = subjectPublicKeyInfo; }
+
+        internal byte[] SubjectPublicKeyInfo { get; }
+
+        public string Algorithm => "RSA";
+    }
+
+    sealed class RsaPrivateKey : Java.Lang.Object, IPrivateKey
+    {
+        internal RsaPrivateKey(byte[] pkcs8) { Pkcs8 = pkcs8; }
+
+        internal byte[] Pkcs8 { get; }
+
+        public string Algorithm => "RSA";
+    }
+}

@@ -1,0 +1,48 @@
+// Part of the Android stand-in: java.security.KeyPairGenerator for RSA key pairs made inside the
+// AndroidKeyStore under the alias of their spec.
+using Android.Security;
+using Android.Security.Keystore;
+using Java.Security.Spec;
+
+namespace Java.Security
+{
+    public class KeyPairGenerator : Java.Lang.Object
+    {
+        string _alias;
+        int _keySize;
+
+        KeyPairGenerator() { }
+
+        public static KeyPairGenerator GetInstance(string algorithm, string provider)
+        {
+            if (provider != "AndroidKeyStore")
+                throw new NoSuchProviderException(provider);
+            if (algorithm != "RSA")
+                throw new NoSuchAlgorithmException(algorithm);
+            return new KeyPairGenerator();
+        }
+
+        public void Initialize(IAlgorithmParameterSpec spec)
+        {
+            switch (spec)
+            {
+                case KeyGenParameterSpec keyGenSpec:
+                    (_alias, _keySize) = (keyGenSpec.KeystoreAlias, keyGenSpec.KeySize);
+                    break;
+                case KeyPairGeneratorSpec pairSpec:
+                    (_alias, _keySize) = (pairSpec.KeystoreAlias, pairSpec.KeySize);
+                    break;
+                default:
+                    throw new InvalidAlgorithmParameterException("unsupported spec " + spec);
+            }
+        }
+
+        public void GenerateKeyPair()
+        {
+            if (_alias == null)
+                throw new InvalidAlgorithmParameterException("generator not initialized");
+            using (var rsa = System.Security.Cryptography.RSA.Create(_keySize > 0 ? _keySize : 2048))
+                KeyStore.Store(_alias, "RSA", rsa.ExportPkcs8PrivateKey(), false);
+        }
+    }
+}

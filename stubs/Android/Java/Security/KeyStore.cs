@@ -1,0 +1,113 @@
+// Part of the Android stand-in: java.security.KeyStore of type "AndroidKeyStore", the device's keystore.
+// Its keys are kept as files in the phone's data folder (folder "keystore"), one a alias, so every
+// keystore over the same data folder sees what another one wrote.
+using System;
+using System.IO;
+using Android.StandIn;
+using Java.Security.Cert;
+using Javax.Crypto.Spec;
+
+namespace Java.Security
+{
+    public class KeyStore : Java.Lang.Object
+    {
+        public interface IEntry
+        {
+        }
+
+        public interface ILoadStoreParameter
+        {
+        }
+
+        public interface IProtectionParameter
+        {
+        }
+
+        public sealed class PrivateKeyEntry : Java.Lang.Object, IEntry
+        {
+            internal PrivateKeyEntry(IPrivateKey privateKey, Certificate certificate)
+            {
+                PrivateKey = privateKey;
+                Certificate = certificate;
+            }
+
+            public IPrivateKey PrivateKey { get; }
+
+            public Certificate Certificate { get; }
+        }
+
+        bool _loaded;
+
+        KeyStore() { }
+
+        public static KeyStore GetInstance(string type)
+        {
+            if (type != "AndroidKeyStore")
+                throw new KeyStoreException(type + " not found");
+            return new KeyStore();
+        }
+
+        public void Load(ILoadStoreParameter parameter)
+        {
+            _loaded = true;
+        }
+
+        public IEntry GetEntry(string alias, IProtectionParameter protection)
+        {
+            var stored = Read(alias);
+            if (stored == null)
+                return null;
+            if (stored.Value.algorithm != "RSA")
+                throw new KeyStoreException(alias + " holds no private key");
+            using (var rsa = System.Security.Cryptography.RSA.Create())
+            {
+                rsa.ImportPkcs8PrivateKey(stored.Value.material, out _);
+                return new PrivateKeyEntry(new RsaPrivateKey(stored.Value.material),
+                    new Certificate(new RsaPublicKey(rsa.ExportSubjectPublicKeyInfo())));
+            }
+        }
+
+        public IKey GetKey(string alias, char[] password)
+        {
+            var stored = Read(alias);
+            if (stored == null)
+                return null;
+            var (algorithm, material, authenticationRequired) = stored.Value;
+            if (algorithm == "RSA")
+                return new RsaPrivateKey(material);
+            return new SecretKeySpec(material, algorithm) { UserAuthenticationRequired = authenticationRequired };
+        }
+
+        public void DeleteEntry(string alias)
+        {
+            CheckLoaded();
+            File.Delete(PathOf(alias));
+        }
+
+        (string algorithm, byte[] material, bool authenticationRequired)? Read(string alias)
+        {
+            CheckLoaded();
+            var path = PathOf(alias);
+            if (!File.Exists(path))
+                return null;
+            var lines = File.ReadAllLines(path);
+            return (lines[0], Convert.FromBase64String(lines[1]), lines[2] == "auth");
+        }
+
+        void CheckLoaded()
+        {
+            if (!_loaded)
+                throw new KeyStoreException("Uninitialized keystore");
+        }
+
+        /// <summary>Keeps a generated key under its alias, replacing the one there.</summary>
+        internal static void Store(string alias, string algorithm, byte[] material, bool authenticationRequired)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(PathOf(alias)));
+            File.WriteAllLines(PathOf(alias), new[] { algorithm, Convert.ToBase64String(material), authenticationRequired ? "auth" : "-" });
+        }
+
+        static string PathOf(string alias) =>
+            Path.Combine(Phone.Current.DataFolder, "keystore", Uri.EscapeDataString(alias));
+    }
+}

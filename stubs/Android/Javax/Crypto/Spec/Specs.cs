@@ -1,0 +1,35 @@
+// Part of the Android stand-in: javax.crypto.spec.SecretKeySpec (also the form of the keystore's own
+// secret keys) and IvParameterSpec.
+using Java.Security;
+using Java.Security.Spec;
+
+namespace Javax.Crypto.Spec
+{
+    public class SecretKeySpec : Java.Lang.Object, IKey
+    {
+        public SecretKeySpec(byte[] key, string algorithm)
+        {
+            Key = (byte[])key.Clone();
+            Algorithm = algorithm;
+        }
+
+        public string Algorithm { get; }
+
+        internal byte[] Key { get; }
+
+        /// <summary>Set for a keystore key that only a cipher authenticated by a fingerprint scan may use.</summary>
+        internal bool UserAuthenticationRequired { get; set; }
+    }
+
+    public class IvParameterSpec : Java.Lang.Object, IAlgorithmParameterSpec
+    {
+        readonly byte[] _iv;
+
+        public IvParameterSpec(byte[] iv)
+        {
+            _iv = (byte[])iv.Clone();
+        }
+
+        public byte[] GetIV() => (byte[])_iv.Clone();
+    }
+}

@@ -1,0 +1,23 @@
+// Part of the Android stand-in: android.os.Build, the Android version the phone runs.
+namespace Android.OS
+{
+    public enum BuildVersionCodes
+    {
+        Kitkat = 19,
+        Lollipop = 21,
+        M = 23,
+        N = 24,
+        O = 26,
+        P = 28,
+        Q = 29
+    }
+
+    public static class Build
+    {
+        public static class VERSION
+        {
+            /// <summary>The phone's Android version; lower it to run the code paths of older devices.</summary>
+            public static BuildVersionCodes SdkInt { get; set; } = BuildVersionCodes.Q;
+        }
+    }
+}

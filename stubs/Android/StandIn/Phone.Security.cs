@@ -1,0 +1,87 @@
+// Part of the Android stand-in: the phone's fingerprint sensor. A scan the app starts waits for the
+// user's answer, the typed command `finger ok|bad|cancel`.
+using Android.Hardware.Fingerprint;
+using AndroidX.Core.Hardware.Fingerprint;
+
+namespace Android.StandIn
+{
+    public partial class Phone
+    {
+        internal sealed class FingerprintScan
+        {
+            internal FingerprintManagerCompat.CryptoObject Crypto;
+            internal FingerprintManagerCompat.AuthenticationCallback Callback;
+        }
+
+        FingerprintScan _fingerprintScan;
+
+        partial void OnCreatedSecurity()
+        {
+            FingerprintHardwarePresent = true;
+            FingerprintsEnrolled = true;
+        }
+
+        /// <summary>Whether the phone has a fingerprint sensor.</summary>
+        public bool FingerprintHardwarePresent { get; set; }
+
+        /// <summary>Whether the user has enrolled fingers on the sensor.</summary>
+        public bool FingerprintsEnrolled { get; set; }
+
+        /// <summary>Whether a scan waits for a finger.</summary>
+        public bool FingerprintScanRunning => _fingerprintScan != null;
+
+        internal FingerprintScan StartFingerprintScan(FingerprintManagerCompat.CryptoObject crypto, FingerprintManagerCompat.AuthenticationCallback callback)
+        {
+            if (_fingerprintScan != null)
+                EndFingerprintScan(FingerprintState.ErrorCanceled, "Fingerabdruckvorgang abgebrochen.");
+            if (!FingerprintHardwarePresent || !FingerprintsEnrolled)
+            {
+                callback.OnAuthenticationError((int)FingerprintState.ErrorHwUnavailable, new Java.Lang.String("Fingerabdrucksensor nicht verfügbar."));
+                return null;
+            }
+            return _fingerprintScan = new FingerprintScan { Crypto = crypto, Callback = callback };
+        }
+
+        internal void CancelFingerprintScan(FingerprintScan scan)
+        {
+            if (_fingerprintScan == scan)
+                EndFingerprintScan(FingerprintState.ErrorCanceled, "Fingerabdruckvorgang abgebrochen.");
+        }
+
+        /// <summary>
+        /// Answers the running scan, as the command `finger ok|bad|cancel`: ok authenticates the scan's
+        /// crypto object, bad is a finger not recognised (the scan keeps running), cancel ends the scan
+        /// as cancelled by the user. False when no scan runs or the answer is unknown.
+        /// </summary>
+        public bool Finger(string answer)
+        {
+            var scan = _fingerprintScan;
+            if (scan == null)
+                return false;
+            switch (answer)
+            {
+                case "ok":
+                    _fingerprintScan = null;
+                    if (scan.Crypto?.Cipher != null)
+                        scan.Crypto.Cipher.UserAuthenticated = true;
+                    scan.Callback.OnAuthenticationSucceeded(new FingerprintManagerCompat.AuthenticationResult(scan.Crypto));
+                    return true;
+                case "bad":
+                    scan.Callback.OnAuthenticationFailed();
+                    return true;
+                case "cancel":
+                    EndFingerprintScan(FingerprintState.ErrorUserCanceled, "Fingerabdruckvorgang vom Nutzer abgebrochen.");
+                    return true;
+                default:
+                    return false;
+            }
+        }
+
+        void EndFingerprintScan(FingerprintState error, string message)
+        {
+            var scan = _fingerprintScan;
+            _fingerprintScan = null;
+            scan.Callback.OnAuthenticationError((int)error, new Java.Lang.String(message));
+        }
+    }
+}
