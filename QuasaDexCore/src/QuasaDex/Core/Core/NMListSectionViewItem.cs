@@ -1,0 +1,53 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
+namespace QuasaDex.Core.Core
+{
+	#region NMListSectionViewItem<TItem, THeader, TFooter>
+	/// <summary>
+	/// Section that is itself the observable list of its rows, with a header and a footer.
+	/// </summary>
+	public class NMListSectionViewItem<TItem, THeader, TFooter> : ObservableCollection<TItem>, INMSectionViewItem
+	{
+		#region Constructors
+		public NMListSectionViewItem()
+		{
+		}
+
+		public NMListSectionViewItem(IEnumerable<TItem> items) : base(items)
+		{
+		}
+		#endregion
+
+		#region Properties
+		public THeader Header { get; set; }
+		public TFooter Footer { get; set; }
+		#endregion
+
+		#region INMSectionViewItem
+		object INMSectionViewItem.Header => Header;
+		IEnumerable INMSectionViewItem.Items => this;
+		object INMSectionViewItem.Footer => Footer;
+		#endregion
+	}
+	#endregion
+
+	#region NMListSectionViewItem<TItem, THeader>
+	/// <summary>
+	/// List section without a footer.
+	/// </summary>
+	public class NMListSectionViewItem<TItem, THeader> : NMListSectionViewItem<TItem, THeader, object>
+	{
+		#region Constructors
+		public NMListSectionViewItem()
+		{
+		}
+
+		public NMListSectionViewItem(IEnumerable<TItem> items) : base(items)
+		{
+		}
+		#endregion
+	}
+	#endregion
+}
