@@ -1,5 +1,5 @@
 // Part of the Android stand-in: the context's members for preferences, broadcasts and the
-// notification, alarm and notification-manager services.
+// alarm and notification services.
 using System.IO;
 
 namespace Android.Content
@@ -12,6 +12,18 @@ namespace Android.Content
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode)
         {
             return new SharedPreferences(Path.Combine(Phone.DataFolder, "shared_prefs", name + ".xml"));
+        }
+
+        /// <summary>Delivers the broadcast to the receiver class the intent names, on the main thread.</summary>
+        public virtual void SendBroadcast(Intent intent)
+        {
+            Phone.SendBroadcast(this, intent);
+        }
+
+        // Until the activity host of the stand-in starts activities, an activity start goes to the phone's hook.
+        public virtual void StartActivity(Intent intent)
+        {
+            Phone.StartActivityHandler?.Invoke(intent);
         }
     }
 }

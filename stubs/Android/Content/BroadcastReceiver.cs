@@ -1,0 +1,18 @@
+// Part of the Android stand-in: broadcast receivers and their declaration attribute.
+using System;
+
+namespace Android.Content
+{
+    public abstract class BroadcastReceiver : Java.Lang.Object
+    {
+        public abstract void OnReceive(Context context, Intent intent);
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class BroadcastReceiverAttribute : Attribute
+    {
+        public bool Enabled { get; set; } = true;
+
+        public bool Exported { get; set; }
+    }
+}
