@@ -1,0 +1,141 @@
+// Part of the MvvmCross replacement: the binding context of a view (its DataContext and its bindings), the owners of
+// one, and the stack of current binding contexts that list adapters made inside a registration take.
+using System;
+using System.Collections.Generic;
+using MvvmCross.Binding.Bindings;
+
+namespace MvvmCross.Binding.BindingContext
+{
+    public interface IMvxDataConsumer
+    {
+        object DataContext { get; set; }
+    }
+
+    public interface IMvxBindingContext : IMvxDataConsumer
+    {
+        event EventHandler DataContextChanged;
+
+        /// <summary>Runs the action when the DataContext is next set (at once when it is set already).</summary>
+        void DelayBind(Action action);
+
+        void RegisterBinding(object target, IMvxUpdateableBinding binding);
+
+        void ClearAllBindings();
+    }
+
+    public interface IMvxBindingContextOwner
+    {
+        IMvxBindingContext BindingContext { get; set; }
+    }
+
+    public class MvxBindingContext : IMvxBindingContext
+    {
+        readonly List<(object target, IMvxUpdateableBinding binding)> _bindings = new List<(object, IMvxUpdateableBinding)>();
+        readonly List<Action> _delayed = new List<Action>();
+        object _dataContext;
+
+        public MvxBindingContext(object dataContext = null)
+        {
+            _dataContext = dataContext;
+        }
+
+        public event EventHandler DataContextChanged;
+
+        public object DataContext
+        {
+            get => _dataContext;
+            set
+            {
+                if (ReferenceEquals(_dataContext, value))
+                    return;
+                _dataContext = value;
+                foreach (var (_, binding) in _bindings.ToArray())
+                    binding.DataContext = value;
+                RunDelayed();
+                DataContextChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public void DelayBind(Action action)
+        {
+            _delayed.Add(action);
+            if (_dataContext != null)
+                RunDelayed();
+        }
+
+        void RunDelayed()
+        {
+            var actions = _delayed.ToArray();
+            _delayed.Clear();
+            foreach (var action in actions)
+                action();
+        }
+
+        public void RegisterBinding(object target, IMvxUpdateableBinding binding)
+        {
+            _bindings.Add((target, binding));
+            binding.DataContext = _dataContext;
+        }
+
+        public void ClearAllBindings()
+        {
+            foreach (var (_, binding) in _bindings)
+                binding.Dispose();
+            _bindings.Clear();
+        }
+    }
+
+    /// <summary>The current binding contexts of one kind, innermost last.</summary>
+    public static class MvxBindingContextStack<TBindingContext>
+    {
+        [ThreadStatic]
+        static Stack<TBindingContext> _stack;
+
+        static Stack<TBindingContext> Stack => _stack ?? (_stack = new Stack<TBindingContext>());
+
+        public static TBindingContext Current => Stack.Count > 0 ? Stack.Peek() : default(TBindingContext);
+
+        public static void Push(TBindingContext context) => Stack.Push(context);
+
+        public static void Pop() => Stack.Pop();
+    }
+
+    /// <summary>Makes the binding context current until disposed.</summary>
+    public class MvxBindingContextStackRegistration<TBindingContext> : IDisposable
+    {
+        public MvxBindingContextStackRegistration(TBindingContext toRegister)
+        {
+            MvxBindingContextStack<TBindingContext>.Push(toRegister);
+        }
+
+        public void Dispose()
+        {
+            MvxBindingContextStack<TBindingContext>.Pop();
+        }
+    }
+
+    public static class MvxBindingContextOwnerExtensions
+    {
+        public static MvxFluentBindingDescriptionSet<TOwner, TSource> CreateBindingSet<TOwner, TSource>(this TOwner self) where TOwner : class, IMvxBindingContextOwner
+        {
+            return new MvxFluentBindingDescriptionSet<TOwner, TSource>(self);
+        }
+
+        public static void DelayBind(this IMvxBindingContextOwner owner, Action action)
+        {
+            owner.BindingContext.DelayBind(action);
+        }
+
+        public static void ClearAllBindings(this IMvxBindingContextOwner owner)
+        {
+            owner.BindingContext?.ClearAllBindings();
+        }
+
+        /// <summary>Binds the target with the MvxBind text against the owner's DataContext.</summary>
+        public static void AddBindings(this IMvxBindingContextOwner owner, object target, string bindingText)
+        {
+            foreach (var description in Parse.MvxBindingDescriptionParser.Parse(bindingText))
+                owner.BindingContext.RegisterBinding(target, new MvxFullBinding(target, description));
+        }
+    }
+}

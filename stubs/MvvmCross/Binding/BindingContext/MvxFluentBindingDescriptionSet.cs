@@ -1,0 +1,110 @@
+// Part of the MvvmCross replacement: bindings written in code, e.g.
+// set.Bind(view).For(v => v.Text).To(vm => vm.Title).WithConversion("StringToUpperCase").OneWay(); set.Apply();
+using System;
+using System.Collections.Generic;
+using System.Linq.Expressions;
+using MvvmCross.Binding.Bindings;
+using MvvmCross.Core.ViewModels;
+using MvvmCross.Platform.Converters;
+
+namespace MvvmCross.Binding.BindingContext
+{
+    public class MvxFluentBindingDescriptionSet<TOwningTarget, TSource> where TOwningTarget : class, IMvxBindingContextOwner
+    {
+        readonly TOwningTarget _owner;
+        readonly List<(object target, MvxBindingDescription description)> _bindings = new List<(object, MvxBindingDescription)>();
+
+        public MvxFluentBindingDescriptionSet(TOwningTarget owner)
+        {
+            _owner = owner;
+        }
+
+        public MvxFluentBindingDescription<TOwningTarget, TSource> Bind()
+        {
+            return Bind(_owner);
+        }
+
+        public MvxFluentBindingDescription<TChildTarget, TSource> Bind<TChildTarget>(TChildTarget childTarget) where TChildTarget : class
+        {
+            var description = new MvxBindingDescription();
+            _bindings.Add((childTarget, description));
+            return new MvxFluentBindingDescription<TChildTarget, TSource>(description);
+        }
+
+        public void Apply()
+        {
+            foreach (var (target, description) in _bindings)
+                _owner.BindingContext.RegisterBinding(target, new MvxFullBinding(target, description));
+            _bindings.Clear();
+        }
+    }
+
+    public class MvxFluentBindingDescription<TTarget, TSource> where TTarget : class
+    {
+        readonly MvxBindingDescription _description;
+
+        public MvxFluentBindingDescription(MvxBindingDescription description)
+        {
+            _description = description;
+        }
+
+        public MvxFluentBindingDescription<TTarget, TSource> For(string targetPropertyName)
+        {
+            _description.TargetName = targetPropertyName;
+            return this;
+        }
+
+        public MvxFluentBindingDescription<TTarget, TSource> For(Expression<Func<TTarget, object>> targetPropertyPath)
+        {
+            return For(MvxPropertyNames.Of(targetPropertyPath.Body));
+        }
+
+        public MvxFluentBindingDescription<TTarget, TSource> To(string sourcePropertyPath)
+        {
+            _description.SourcePath = sourcePropertyPath;
+            return this;
+        }
+
+        public MvxFluentBindingDescription<TTarget, TSource> To(Expression<Func<TSource, object>> sourceProperty)
+        {
+            return To(MvxPropertyNames.Of(sourceProperty.Body));
+        }
+
+        public MvxFluentBindingDescription<TTarget, TSource> WithConversion(string converterName, object converterParameter = null)
+        {
+            _description.ConverterName = converterName;
+            _description.ConverterParameter = converterParameter;
+            return this;
+        }
+
+        public MvxFluentBindingDescription<TTarget, TSource> WithConversion(IMvxValueConverter converter, object converterParameter = null)
+        {
+            _description.Converter = converter;
+            _description.ConverterParameter = converterParameter;
+            return this;
+        }
+
+        public MvxFluentBindingDescription<TTarget, TSource> CommandParameter(object parameter)
+        {
+            return WithConversion(new MvxCommandParameterValueConverter(), parameter);
+        }
+
+        public MvxFluentBindingDescription<TTarget, TSource> WithFallback(object fallback)
+        {
+            _description.FallbackValue = fallback;
+            return this;
+        }
+
+        public MvxFluentBindingDescription<TTarget, TSource> Mode(MvxBindingMode mode)
+        {
+            _description.Mode = mode;
+            return this;
+        }
+
+        public MvxFluentBindingDescription<TTarget, TSource> OneWay() => Mode(MvxBindingMode.OneWay);
+
+        public MvxFluentBindingDescription<TTarget, TSource> TwoWay() => Mode(MvxBindingMode.TwoWay);
+
+        public MvxFluentBindingDescription<TTarget, TSource> OneTime() => Mode(MvxBindingMode.OneTime);
+    }
+}

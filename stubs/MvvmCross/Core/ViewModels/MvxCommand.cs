@@ -1,0 +1,123 @@
+// Part of the MvvmCross replacement: commands that view models offer to views.
+using System;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using MvvmCross.Platform.Core;
+
+namespace MvvmCross.Core.ViewModels
+{
+    public interface IMvxCommand : ICommand
+    {
+        void RaiseCanExecuteChanged();
+
+        void Execute();
+
+        bool CanExecute();
+    }
+
+    public interface IMvxCommand<in T> : IMvxCommand
+    {
+        void Execute(T parameter);
+
+        bool CanExecute(T parameter);
+    }
+
+    public abstract class MvxCommandBase
+    {
+        public event EventHandler CanExecuteChanged;
+
+        public void RaiseCanExecuteChanged()
+        {
+            MvxMainThread.Run(() => CanExecuteChanged?.Invoke(this, EventArgs.Empty));
+        }
+    }
+
+    public class MvxCommand : MvxCommandBase, IMvxCommand
+    {
+        readonly Action _execute;
+        readonly Func<bool> _canExecute;
+
+        public MvxCommand(Action execute, Func<bool> canExecute = null)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public bool CanExecute(object parameter) => CanExecute();
+
+        public bool CanExecute() => _canExecute == null || _canExecute();
+
+        public void Execute(object parameter) => Execute();
+
+        public void Execute()
+        {
+            if (CanExecute())
+                _execute();
+        }
+    }
+
+    public class MvxCommand<T> : MvxCommandBase, IMvxCommand<T>
+    {
+        readonly Action<T> _execute;
+        readonly Func<T, bool> _canExecute;
+
+        public MvxCommand(Action<T> execute, Func<T, bool> canExecute = null)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public bool CanExecute(object parameter) => CanExecute(MvxConvert.To<T>(parameter));
+
+        public bool CanExecute() => CanExecute(default(T));
+
+        public bool CanExecute(T parameter) => _canExecute == null || _canExecute(parameter);
+
+        public void Execute(object parameter) => Execute(MvxConvert.To<T>(parameter));
+
+        public void Execute() => Execute(default(T));
+
+        public void Execute(T parameter)
+        {
+            if (CanExecute(parameter))
+                _execute(parameter);
+        }
+    }
+
+    /// <summary>Runs an asynchronous action; while it runs the command cannot execute again.</summary>
+    public class MvxAsyncCommand : MvxCommandBase, IMvxCommand
+    {
+        readonly Func<Task> _execute;
+        readonly Func<bool> _canExecute;
+        bool _running;
+
+        public MvxAsyncCommand(Func<Task> execute, Func<bool> canExecute = null)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public bool CanExecute(object parameter) => CanExecute();
+
+        public bool CanExecute() => !_running && (_canExecute == null || _canExecute());
+
+        public void Execute(object parameter) => Execute();
+
+        public async void Execute()
+        {
+            if (!CanExecute())
+                return;
+            _running = true;
+            RaiseCanExecuteChanged();
+            try
+            {
+                await _execute();
+            }
+            finally
+            {
+                _running = false;
+                RaiseCanExecuteChanged();
+            }
+        }
+    }
+}

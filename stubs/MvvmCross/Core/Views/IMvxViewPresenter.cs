@@ -1,0 +1,22 @@
+// Part of the MvvmCross replacement: what shows and closes the views of view models.
+using MvvmCross.Core.ViewModels;
+
+namespace MvvmCross.Core.Views
+{
+    public interface IMvxViewPresenter
+    {
+        void Show(MvxViewModelRequest request);
+
+        void ChangePresentation(MvxPresentationHint hint);
+
+        void Close(IMvxViewModel viewModel);
+    }
+
+    /// <summary>Hands requests and hints to the presenter on the main thread.</summary>
+    public interface IMvxViewDispatcher
+    {
+        bool ShowViewModel(MvxViewModelRequest request);
+
+        bool ChangePresentation(MvxPresentationHint hint);
+    }
+}
