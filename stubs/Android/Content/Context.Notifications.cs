@@ -19,11 +19,5 @@ namespace Android.Content
         {
             Phone.SendBroadcast(this, intent);
         }
-
-        // Until the activity host of the stand-in starts activities, an activity start goes to the phone's hook.
-        public virtual void StartActivity(Intent intent)
-        {
-            Phone.StartActivityHandler?.Invoke(intent);
-        }
     }
 }

@@ -14,9 +14,6 @@ namespace Android.StandIn
         /// <summary>The user's system setting: may the app show notifications.</summary>
         public bool NotificationsEnabled { get; set; } = true;
 
-        /// <summary>Gets the activity starts of the app (e.g. a tapped notification's intent).</summary>
-        public Action<Intent> StartActivityHandler { get; set; }
-
         partial void OnCreatedNotifications()
         {
             _notificationManager = new NotificationManager(this);
