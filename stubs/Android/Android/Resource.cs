@@ -1,0 +1,28 @@
+// Part of the Android stand-in: the phone's own resources (android.R): the ids and colours apps name.
+using System.Collections.Generic;
+
+namespace Android
+{
+    public partial class Resource
+    {
+        public partial class Id
+        {
+            public const int Home = 0x0102002c;
+            public const int Content = 0x01020002;
+        }
+
+        public partial class Color
+        {
+            public const int DarkerGray = 0x01060000;
+            public const int Black = 0x0106000c;
+            public const int White = 0x0106000b;
+            public const int Transparent = 0x0106000d;
+
+            internal static readonly Dictionary<string, int> Values = new Dictionary<string, int>
+            {
+                { nameof(DarkerGray), unchecked((int)0xFFAAAAAA) }, { nameof(Black), unchecked((int)0xFF000000) },
+                { nameof(White), unchecked((int)0xFFFFFFFF) }, { nameof(Transparent), 0 }
+            };
+        }
+    }
+}

@@ -1,0 +1,29 @@
+// Part of the Android stand-in: the phone's user interface parts - its display, resources, assets,
+// layout inflater, keyboard and audio.
+using Android.Content.Res;
+using Android.Util;
+using Android.Views;
+using Android.Views.InputMethods;
+
+namespace Android.StandIn
+{
+    public partial class Phone
+    {
+        /// <summary>The phone's display: 1080 x 1920 pixels at 3 pixels a dp.</summary>
+        public DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics { Density = 3f, ScaledDensity = 3f, DensityDpi = 480, WidthPixels = 1080, HeightPixels = 1920 };
+
+        public Resources Resources { get; private set; }
+
+        public AssetManager Assets { get; } = new AssetManager();
+
+        partial void OnCreatedUi()
+        {
+            Resources = new Resources(DisplayMetrics);
+            AddSystemService(Content.Context.LayoutInflaterService, () => new LayoutInflater(null));
+            AddSystemService(Content.Context.InputMethodService, () => new InputMethodManager());
+        }
+
+        /// <summary>Registers the resources and assets of an app's assembly and the libraries it references.</summary>
+        public void RegisterResources(System.Reflection.Assembly assembly) => ResourceRegistry.Register(assembly);
+    }
+}

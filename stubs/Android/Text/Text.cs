@@ -1,0 +1,86 @@
+// Part of the Android stand-in: android.text - editable text, text watchers and spans.
+using System;
+using System.Collections.Generic;
+using Android.Graphics;
+using Java.Lang;
+
+namespace Android.Text
+{
+    public interface ITextWatcher
+    {
+        void AfterTextChanged(IEditable s);
+
+        void BeforeTextChanged(ICharSequence s, int start, int count, int after);
+
+        void OnTextChanged(ICharSequence s, int start, int before, int count);
+    }
+
+    public interface INoCopySpan { }
+
+    public interface ISpanned : ICharSequence { }
+
+    public interface IEditable : ISpanned { }
+
+    [Flags]
+    public enum SpanTypes { ExclusiveExclusive = 33, ExclusiveInclusive = 34, InclusiveExclusive = 17, InclusiveInclusive = 18 }
+
+    /// <summary>Text with spans (bold, links) over parts of it; the screen shows its plain text.</summary>
+    public class SpannableString : Java.Lang.Object, ISpanned
+    {
+        readonly string _text;
+
+        public SpannableString(string text) { _text = text ?? ""; }
+
+        public SpannableString(ICharSequence text) : this(text?.ToString()) { }
+
+        public List<(object span, int start, int end)> Spans { get; } = new List<(object, int, int)>();
+
+        public void SetSpan(Java.Lang.Object what, int start, int end, SpanTypes flags) => Spans.Add((what, start, end));
+
+        public override string ToString() => _text;
+    }
+
+    public class SpannableStringBuilder : SpannableString, IEditable
+    {
+        public SpannableStringBuilder(string text) : base(text) { }
+    }
+
+    public class TextChangedEventArgs : EventArgs
+    {
+        public TextChangedEventArgs(IEnumerable<char> text, int start, int beforeCount, int afterCount)
+        {
+            Text = text; Start = start; BeforeCount = beforeCount; AfterCount = afterCount;
+        }
+
+        public IEnumerable<char> Text { get; }
+        public int Start { get; }
+        public int BeforeCount { get; }
+        public int AfterCount { get; }
+    }
+
+    public class AfterTextChangedEventArgs : EventArgs
+    {
+        public AfterTextChangedEventArgs(IEditable editable) { Editable = editable; }
+
+        public IEditable Editable { get; }
+    }
+}
+
+namespace Android.Text.Style
+{
+    public abstract class CharacterStyle : Java.Lang.Object { }
+
+    public class StyleSpan : CharacterStyle
+    {
+        public StyleSpan(TypefaceStyle style) { Style = style; }
+
+        public TypefaceStyle Style { get; }
+    }
+
+    public class URLSpan : CharacterStyle
+    {
+        public URLSpan(string url) { URL = url; }
+
+        public string URL { get; }
+    }
+}

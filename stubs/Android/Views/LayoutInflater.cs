@@ -1,0 +1,156 @@
+// Part of the Android stand-in: the layout inflater. It reads a layout's XML (embedded
+// "Resources/layout/<name>.xml" of the assembly whose Resource class holds the id) and makes its
+// views: Android widgets by their tag, everything else by its [Register] name or full class name,
+// each constructed with (Context, IAttributeSet).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using Android.App;
+using Android.Content;
+using Android.StandIn;
+using Android.Util;
+
+namespace Android.Views
+{
+    public class LayoutInflater : Java.Lang.Object
+    {
+        /// <summary>Hears of each view the inflater makes, once its children are in it.</summary>
+        public interface IViewCreatedListener
+        {
+            void OnViewCreated(View view, IAttributeSet attrs);
+        }
+
+        /// <summary>The hook of the binding engine: it reads MvxBind and the like from the attributes.</summary>
+        public static IViewCreatedListener ViewCreatedListener { get; set; }
+
+        static readonly Dictionary<string, Type> _viewTypes = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
+        static int _scannedAssemblies;
+        readonly Context _context;
+
+        public LayoutInflater(Context context) { _context = context; }
+
+        public static LayoutInflater From(Context context) => new LayoutInflater(context);
+
+        /// <summary>The inflater's context; one made as a system service uses the root's or the application's.</summary>
+        public Context Context => _context ?? Application.Context;
+
+        public View Inflate(int resource, ViewGroup root) => Inflate(resource, root, root != null);
+
+        public View Inflate(int resource, ViewGroup root, bool attachToRoot)
+        {
+            var context = _context ?? root?.Context ?? Application.Context;
+            var (assembly, element) = ResourceRegistry.LoadLayout(resource);
+            if (element.Name.LocalName == "merge")
+            {
+                InflateChildren(element, root, context, assembly);
+                return root;
+            }
+            var attrs = new LayoutAttributes(element, assembly);
+            var view = CreateView(element, attrs, context, assembly);
+            if (root != null)
+            {
+                var layoutParams = root.GenerateLayoutParams(attrs);
+                if (attachToRoot)
+                {
+                    root.AddView(view, layoutParams);
+                    return root;
+                }
+                view.LayoutParameters = layoutParams;
+            }
+            return view;
+        }
+
+        View CreateView(XElement element, LayoutAttributes attrs, Context context, Assembly assembly)
+        {
+            var type = FindViewType(element.Name.LocalName) ?? (element.HasElements ? typeof(Widget.FrameLayout) : typeof(View));
+            var constructor = type.GetConstructor(new[] { typeof(Context), typeof(IAttributeSet) });
+            View view;
+            try
+            {
+                view = constructor != null
+                    ? (View)constructor.Invoke(new object[] { context, attrs })
+                    : (View)Activator.CreateInstance(type, context);
+            }
+            catch (TargetInvocationException e)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                throw;
+            }
+            if (view is ViewGroup group)
+                InflateChildren(element, group, context, assembly);
+            ViewCreatedListener?.OnViewCreated(view, attrs);
+            return view;
+        }
+
+        void InflateChildren(XElement element, ViewGroup parent, Context context, Assembly assembly)
+        {
+            foreach (var child in element.Elements())
+            {
+                var attrs = new LayoutAttributes(child, assembly);
+                switch (child.Name.LocalName)
+                {
+                    case "requestFocus":
+                        break;
+                    case "include":
+                        var layout = attrs.GetAttributeResourceValue(null, "layout", 0);
+                        var included = ResourceRegistry.LoadLayout(layout);
+                        if (included.element.Name.LocalName == "merge")
+                        {
+                            InflateChildren(included.element, parent, context, included.assembly);
+                            break;
+                        }
+                        var includedAttrs = new LayoutAttributes(included.element, included.assembly);
+                        var includedView = CreateView(included.element, includedAttrs, context, included.assembly);
+                        if (attrs.Get("id") != null)
+                            includedView.Id = attrs.Id("id");
+                        parent.AddView(includedView, parent.GenerateLayoutParams(attrs.Get("layout_width") != null ? attrs : includedAttrs));
+                        break;
+                    default:
+                        var view = CreateView(child, attrs, context, assembly);
+                        parent.AddView(view, parent.GenerateLayoutParams(attrs));
+                        break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// "TextView" is Android.Widget.TextView; "androidx.recyclerview.widget.RecyclerView" and
+        /// "com.google.android.material.tabs.TabLayout" are found by their full .NET name in any case,
+        /// an app's view by its [Register] name or full class name.
+        /// </summary>
+        static Type FindViewType(string tag)
+        {
+            lock (_viewTypes)
+            {
+                var names = tag.Contains('.')
+                    ? new[] { tag, tag.StartsWith("com.") ? tag.Substring(4) : tag }
+                    : new[] { "Android.Widget." + tag, "Android.Views." + tag, "Android.Webkit." + tag };
+                foreach (var pass in new[] { 0, 1 })
+                {
+                    foreach (var name in names)
+                        if (_viewTypes.TryGetValue(name, out var type))
+                            return type;
+                    var assemblies = AppDomain.CurrentDomain.GetAssemblies();
+                    if (assemblies.Length == _scannedAssemblies)
+                        return null;
+                    _scannedAssemblies = assemblies.Length;
+                    foreach (var assembly in assemblies)
+                    {
+                        Type[] types;
+                        try { types = assembly.GetTypes(); }
+                        catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+                        foreach (var type in types.Where(t => typeof(View).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition))
+                        {
+                            _viewTypes[type.FullName] = type;
+                            if (type.GetCustomAttribute<Runtime.RegisterAttribute>(false) is Runtime.RegisterAttribute register)
+                                _viewTypes[register.Name.Replace('/', '.')] = type;
+                        }
+                    }
+                }
+                return null;
+            }
+        }
+    }
+}
