@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.App;
+using Android.Content;
+using MvvmCross.Platform;
+using MvvmCross.Plugins.Messenger;
+using Newtonsoft.Json;
+using QuasaDex.Notifications.Core;
+using QuasaDex.Notifications.Core.LocalNotifications;
+
+namespace QuasaDex.Notifications.Droid
+{
+    /// <summary>
+    /// Notification channels and the intents of local notifications. The app declares the receivers
+    /// (subclasses of NMShowNotificationBroadcastReceiver and NMSilentNotificationBroadcastReceiver)
+    /// and the activity that opens tapped notifications with intent filters for the actions below and
+    /// one link `scheme://host/path/...`; a notification's intents carry the link
+    /// `scheme://host/path/<guid>` and the notification itself.
+    /// </summary>
+    public static class NMNotificationHelper
+    {
+        #region Constants
+        public const string ShowNotificationAction = "Show_Notifications";
+        public const string SilentNotificationAction = "SILENT_NOTIFICATION";
+        public const string ClickNotificationAction = "CLICK_NOTIFICATION";
+
+        const string NotificationExtra = "QuasaDex.Notifications.Notification";
+        const string DefaultChannelId = "default";
+        const string DefaultChannelName = "Benachrichtigungen";
+        #endregion
+
+        static readonly Dictionary<string, (Type type, IntentFilterAttribute filter)> DeclaredComponents = new Dictionary<string, (Type, IntentFilterAttribute)>();
+
+        #region Public methods
+        /// <summary>
+        /// Creates each category's channel (id ChannelId, name ChannelName) and deletes the channels
+        /// of the category's older versions.
+        /// </summary>
+        public static void HandleActionCategoryConfigsMigration(Context context, IList<NMNotificationActionCategoryConfig> actionCategoryConfigs)
+        {
+            var notificationManager = GetNotificationManager(context);
+            foreach (var category in actionCategoryConfigs)
+            {
+                notificationManager.CreateNotificationChannel(new NotificationChannel(category.ChannelId, category.ChannelName, NotificationImportance.High));
+                // ChannelId is "<base>_v<version>".
+                var version = int.Parse(category.ChannelId.Substring(category.BaseChannelId.Length + 2));
+                for (var olderVersion = 0; olderVersion < version; olderVersion++)
+                    notificationManager.DeleteNotificationChannel(category.GetBaseChannelIdForVersion(olderVersion));
+            }
+        }
+
+        /// <summary>
+        /// For the intent of a tapped notification (action CLICK_NOTIFICATION), publishes its
+        /// NMNotificationMessage and returns true; other intents are left alone.
+        /// </summary>
+        public static bool PublishNotificationMessage(object sender, Intent intent)
+        {
+            if (intent?.Action != ClickNotificationAction)
+                return false;
+            var notification = GetNotification(intent);
+            if (notification == null)
+                return false;
+            Mvx.Resolve<IMvxMessenger>().Publish(new NMNotificationMessage(sender, notification.Title, false, NMNotificationType.Local, null, notification.UserInfo, true));
+            return true;
+        }
+        #endregion
+
+        #region Internal methods
+        internal static NotificationManager GetNotificationManager(Context context)
+        {
+            return (NotificationManager)context.GetSystemService(Context.NotificationService);
+        }
+
+        /// <summary>
+        /// The channel of the notification's category, created when missing; without a category the
+        /// default channel.
+        /// </summary>
+        internal static string GetChannelId(Context context, NMNotificationActionCategoryConfig category)
+        {
+            var notificationManager = GetNotificationManager(context);
+            var channelId = category?.ChannelId ?? DefaultChannelId;
+            if (notificationManager.GetNotificationChannel(channelId) == null)
+                notificationManager.CreateNotificationChannel(new NotificationChannel(channelId, category?.ChannelName ?? DefaultChannelName, NotificationImportance.High));
+            return channelId;
+        }
+
+        internal static int GetRequestCode(NMLocalNotification notification)
+        {
+            return notification.Guid.GetHashCode();
+        }
+
+        /// <summary>
+        /// The intent for the notification with the given action, addressed to the app's component
+        /// that declares it (left implicit when the app declares none, as for an activity).
+        /// </summary>
+        internal static Intent CreateNotificationIntent(string action, NMLocalNotification notification)
+        {
+            var link = FindDeclaredComponent(ShowNotificationAction).filter;
+            var component = FindDeclaredComponent(action).type;
+            if (link == null || (component == null && action != ClickNotificationAction))
+                throw new InvalidOperationException("The app declares no receiver for " + action);
+            var intent = new Intent(action, Android.Net.Uri.Parse(String.Format("{0}://{1}/{2}/{3}", link.DataScheme, link.DataHost, link.DataPath, notification.Guid)));
+            intent.ComponentType = component;
+            intent.PutExtra(NotificationExtra, JsonConvert.SerializeObject(notification));
+            return intent;
+        }
+
+        internal static NMLocalNotification GetNotification(Intent intent)
+        {
+            var json = intent.GetStringExtra(NotificationExtra);
+            return json == null ? null : JsonConvert.DeserializeObject<NMLocalNotification>(json);
+        }
+        #endregion
+
+        #region Private methods
+        /// <summary>
+        /// The app's class (activity or receiver) whose intent filter takes the action.
+        /// </summary>
+        static (Type type, IntentFilterAttribute filter) FindDeclaredComponent(string action)
+        {
+            lock (DeclaredComponents)
+            {
+                if (DeclaredComponents.TryGetValue(action, out var found))
+                    return found;
+                var standIn = typeof(IntentFilterAttribute).Assembly.GetName().Name;
+                found = AppDomain.CurrentDomain.GetAssemblies()
+                    .Where(assembly => assembly.GetReferencedAssemblies().Any(reference => reference.Name == standIn))
+                    .SelectMany(assembly => assembly.GetTypes())
+                    .Where(type => !type.IsAbstract)
+                    .SelectMany(type => type.GetCustomAttributes(typeof(IntentFilterAttribute), false).Cast<IntentFilterAttribute>().Select(filter => (type, filter)))
+                    .FirstOrDefault(component => component.filter.Actions.Contains(action));
+                if (found.type != null)
+                    DeclaredComponents[action] = found;
+                return found;
+            }
+        }
+        #endregion
+    }
+}
