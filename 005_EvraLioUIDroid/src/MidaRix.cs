@@ -2,7 +2,6 @@ using Android.Content;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Droid.Views;
 using EvraLio.Core;
-using EvraLio.Core.Classes.ViewModels.Reminders;
 
 namespace EvraLio.UI.Droid
 {

@@ -19,7 +19,6 @@ using QuasaDex.Core.Droid.Fragging.Attributes;
 using QuasaDex.Widgets.Droid.BindingConverters;
 using EvraLio.Core;
 using EvraLio.UI.Droid.BindingConverters;
-using EvraLio.UI.Droid.Templates;
 using AndroidX.RecyclerView.Widget;
 using AndroidX.Fragment.App;
 

@@ -151,7 +151,7 @@ namespace EvraLio.UI.Droid
         {
             // Showing the view model that is already on top does nothing, so repeated tab taps do
             // not push duplicates.
-            var currentFragment = _navigationStack.CurrentFragment as NMSupportFragment;
+            var currentFragment = _navigationStack.CurrentFragment as ZISupportFragment;
             if (currentFragment != null && currentFragment.ViewModel.GetType() == request.ViewModelType)
                 return;
 
@@ -176,7 +176,7 @@ namespace EvraLio.UI.Droid
         public override bool CanCloseViewModel(IMvxViewModel viewModel)
 		{
             // Only the top fragment can be closed, and never the root one.
-            return (_navigationStack.CurrentFragment as NMSupportFragment)?.ViewModel?.GetType() == viewModel.GetType()
+            return (_navigationStack.CurrentFragment as ZISupportFragment)?.ViewModel?.GetType() == viewModel.GetType()
                 && _navigationStack.CanPopFragmentKeepingRootFragment;
         }
 

@@ -34,7 +34,6 @@ using MvvmCross.Plugins.File;
 using QuasaDex.Misc.Core;
 using QuasaDex.Core.Droid;
 using QuasaDex.Core.Droid.DI;
-using Plugin.InAppBilling;
 using QuasaDex.Resources.Core.Formatter;
 using QuasaDex.Widgets.Droid;
 using QuasaDex.Widgets.Droid.DI;

@@ -13,7 +13,6 @@ using QuasaDex.Widgets.Droid.BindingConverters;
 using EvraLio;
 using EvraLio.Core;
 using QuasaDex.Core.Droid;
-using EvraLio.UI.Droid.Templates;
 using MvvmCross.Plugins.Color;
 using EvraLio.UI.Droid.BindingConverters;
 using MvvmCross.Platform.UI;

@@ -1,0 +1,20 @@
+using MvvmCross.Core.ViewModels;
+using QuasaDex.Notifications.Core;
+
+namespace EvraLio.Core
+{
+    /// <summary>
+    /// The app's core: the setup creates and initializes it; it starts with the root screen.
+    /// </summary>
+    public class App : NMNotificationApp
+    {
+        #region Life-cycle
+        public override void Initialize()
+        {
+            base.Initialize();
+
+            RegisterAppStart<RootViewModel>();
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+
+namespace EvraLio.Core
+{
+    #region DateTimeExtensions
+    public static class DateTimeExtensions
+    {
+        /// <summary>
+        /// The same date and time, read as local time whatever the kind says.
+        /// </summary>
+        public static DateTime ToLocalByValues(this DateTime dateTime)
+        {
+            return DateTime.SpecifyKind(dateTime, DateTimeKind.Local);
+        }
+
+        /// <summary>
+        /// Milliseconds since 1970-01-01 UTC.
+        /// </summary>
+        public static long ToEpochMillis(this DateTime dateTime)
+        {
+            return (long)(dateTime.ToUniversalTime() - DateTime.UnixEpoch).TotalMilliseconds;
+        }
+    }
+    #endregion
+}

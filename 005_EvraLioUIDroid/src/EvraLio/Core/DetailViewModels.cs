@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using MvvmCross.Core.ViewModels;
+
+namespace EvraLio.Core
+{
+    #region AbstractDetailViewModel
+    /// <summary>
+    /// Base of the screens that show their pages in a pager with one tab per entry category.
+    /// </summary>
+    public abstract class AbstractDetailViewModel : BaseViewModel
+    {
+        #region Properties
+        public IList<EntryCategoryBarViewItem> EntryCategoryBarViewItems { get; protected set; } = new List<EntryCategoryBarViewItem>();
+
+        private int _selectedEntryCategoryIndex;
+        public int SelectedEntryCategoryIndex
+        {
+            get { return _selectedEntryCategoryIndex; }
+            set { SetProperty(ref _selectedEntryCategoryIndex, value); }
+        }
+
+        public IMvxCommand TabSelectedCommand { get; protected set; }
+        #endregion
+    }
+    #endregion
+
+    #region Diary
+    /// <summary>
+    /// A diary day's entry categories, one page each.
+    /// </summary>
+    public class DiaryCategoryPagingViewModel : AbstractDetailViewModel
+    {
+    }
+
+    /// <summary>
+    /// One entry category of a diary day.
+    /// </summary>
+    public class DiaryCategoryViewModel : BaseViewModel
+    {
+        #region Properties
+        public EntryMode EntryMode { get; protected set; }
+
+        public IMvxCommand UpdateEntryModeCommand { get; protected set; }
+        #endregion
+    }
+    #endregion
+
+    #region Analysis
+    /// <summary>
+    /// The pager "for physicians" with the analysis detail pages.
+    /// </summary>
+    public class AnalysisDetailViewModel : AbstractDetailViewModel
+    {
+    }
+
+    public abstract class AbstractAnalysisDetailPageViewModel : BaseViewModel
+    {
+    }
+
+    public abstract class AbstractAnalysisCategoryDailyViewModel : BaseViewModel
+    {
+    }
+
+    public class HeadacheAnalysisDetailViewModel : BaseViewModel
+    {
+    }
+
+    public class MedicationAnalysisDetailViewModel : BaseViewModel
+    {
+    }
+    #endregion
+
+    #region Reminders
+    /// <summary>
+    /// The reminders, one page each kind.
+    /// </summary>
+    public class RemindersViewModel : AbstractDetailViewModel
+    {
+    }
+
+    public class RemindersPageViewModel : BaseViewModel
+    {
+    }
+    #endregion
+}

@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using QuasaDex.Misc.Core.TimeOfDay;
+
+namespace EvraLio.Core
+{
+    #region HeadacheEntry
+    /// <summary>
+    /// A recorded headache with its answers.
+    /// </summary>
+    public class HeadacheEntry
+    {
+        public DateTime Date { get; set; }
+        public DateTime From { get; set; }
+        public DateTime Until { get; set; }
+        public HeadacheLevel Level { get; set; }
+        public HeadachePainArea Area { get; set; }
+        public HeadachePainDescription PainDescription { get; set; }
+        public YesNoUndefined DidActivityWorsenTheHeadache { get; set; }
+        public YesNoUndefined DidNauseaOrVomitingOccur { get; set; }
+        public YesNoUndefined DidHeadacheAccompaniedByPhotoSensitivity { get; set; }
+        public YesNoUndefined DidHeadacheAccompaniedByNoiseSensitivity { get; set; }
+        public YesNoUnsureUndefined DidAuraSymptomsOccur { get; set; }
+    }
+    #endregion
+
+    #region MedicationEntry
+    /// <summary>
+    /// The medications taken on a day.
+    /// </summary>
+    public class MedicationEntry
+    {
+        public DateTime Date { get; set; }
+        public IList<Medication> MedicationsList { get; set; }
+    }
+
+    public class Medication
+    {
+        public TimeOfDay MedicationTimeOfDay { get; set; }
+        public string Name { get; set; }
+        public PainReliefLevel PainReliefLevel { get; set; }
+        public string Comments { get; set; }
+    }
+    #endregion
+}

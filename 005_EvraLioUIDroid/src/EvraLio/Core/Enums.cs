@@ -1,0 +1,65 @@
+namespace EvraLio.Core
+{
+    // The doctor's report gives each value but Undefined and None a column, in the order declared.
+
+    public enum YesNoUndefined
+    {
+        Undefined,
+        Yes,
+        No
+    }
+
+    public enum YesNoUnsureUndefined
+    {
+        Undefined,
+        Yes,
+        No,
+        Unsure
+    }
+
+    public enum HeadacheLevel
+    {
+        Undefined,
+        None,
+        Low,
+        Medium,
+        High
+    }
+
+    public enum HeadachePainArea
+    {
+        None,
+        Unilateral,
+        Bilateral
+    }
+
+    public enum HeadachePainDescription
+    {
+        None,
+        Stabbing,
+        Hurting
+    }
+
+    public enum PainReliefLevel
+    {
+        Undefined,
+        None,
+        Low,
+        Medium,
+        High
+    }
+
+    /// <summary>
+    /// What a diary category's list is being edited for; None while it is only shown.
+    /// </summary>
+    public enum EntryMode
+    {
+        None
+    }
+
+    public enum AppBuildConfig
+    {
+        Debug,
+        Release
+    }
+}

@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace EvraLio.Core
+{
+    #region Configuration
+    public interface IConfigurationService
+    {
+        AppBuildConfig BuildConfig { get; }
+    }
+
+    public abstract class AbstractConfigurationService : IConfigurationService
+    {
+        public abstract AppBuildConfig BuildConfig { get; }
+    }
+    #endregion
+
+    #region Platform services
+    public interface IAssetService
+    {
+        string GetLocalizedAssetPathForAssetAtPath(string assetPath);
+
+        string GetFileUrlForAssetAtPath(string relativeAssetPath);
+    }
+
+    public interface IAppLaunchService
+    {
+        void LaunchApp();
+    }
+
+    public interface INMAudioPlayerService
+    {
+        bool IsPlaying { get; }
+
+        void LoadAudioFile(string relativeAssetFilePath);
+
+        void StartPlayback();
+
+        void PausePlayback();
+
+        void StopPlayback();
+    }
+
+    public interface INMDeviceScreenAutoLockService
+    {
+        void DisableAutoLock();
+
+        void EnableAutoLock();
+    }
+
+    public interface ISharingService
+    {
+        void SharePdfFile(string subject, string filePath);
+
+        void ShareBinaryFile(string subject, string filePath);
+
+        void ShareText(string subject, string text);
+    }
+
+    public interface ICustomAlertService
+    {
+    }
+    #endregion
+
+    #region Report and export
+    public interface IPdfGeneratorService
+    {
+        /// <summary>
+        /// Writes the report to the file store and returns the file's native path.
+        /// </summary>
+        Task<string> GeneratePdf(string filename, string title, IList<HeadacheEntry> headacheEntries, IList<MedicationEntry> medicationEntries);
+    }
+
+    public interface IPasswordGeneratorService
+    {
+        string GenerateRandomHumanReadablePassword(int numberOfCharacters);
+    }
+    #endregion
+}
