@@ -115,23 +115,27 @@ namespace QuasaDex.Notifications.Droid
 
         #region Private methods
         /// <summary>
-        /// The app's class (activity or receiver) whose intent filter takes the action.
+        /// The app's class (activity or receiver) whose intent filter takes the action, looked for in
+        /// the application class's assembly first.
         /// </summary>
         static (Type type, IntentFilterAttribute filter) FindDeclaredComponent(string action)
         {
+            var appAssembly = Application.Context.GetType().Assembly;
+            var key = appAssembly.FullName + "|" + action;
             lock (DeclaredComponents)
             {
-                if (DeclaredComponents.TryGetValue(action, out var found))
+                if (DeclaredComponents.TryGetValue(key, out var found))
                     return found;
                 var standIn = typeof(IntentFilterAttribute).Assembly.GetName().Name;
                 found = AppDomain.CurrentDomain.GetAssemblies()
                     .Where(assembly => assembly.GetReferencedAssemblies().Any(reference => reference.Name == standIn))
+                    .OrderBy(assembly => assembly != appAssembly)
                     .SelectMany(assembly => assembly.GetTypes())
                     .Where(type => !type.IsAbstract)
                     .SelectMany(type => type.GetCustomAttributes(typeof(IntentFilterAttribute), false).Cast<IntentFilterAttribute>().Select(filter => (type, filter)))
                     .FirstOrDefault(component => component.filter.Actions.Contains(action));
                 if (found.type != null)
-                    DeclaredComponents[action] = found;
+                    DeclaredComponents[key] = found;
                 return found;
             }
         }

@@ -1,0 +1,215 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.StandIn;
+using MvvmCross.Platform;
+using MvvmCross.Platform.Plugins;
+using MvvmCross.Plugins.Messenger;
+using QuasaDex.Data.Core.UserPreferences;
+using QuasaDex.Data.Droid.UserPreferences;
+using QuasaDex.Notifications.Core;
+using QuasaDex.Notifications.Core.LocalNotifications;
+using QuasaDex.Notifications.Core.PushNotifications;
+using QuasaDex.Notifications.Droid;
+
+namespace Example
+{
+    /// <summary>
+    /// The notifications library as an app uses it: the host's set-up, then its services as the
+    /// plug-in loader registered them.
+    /// </summary>
+    public static class NotificationsExample
+    {
+        public static async Task Run()
+        {
+            var phone = new Phone();
+            var backend = new ExamplePushBackend();
+            var app = StartHost(backend);
+            app.Log = line => Console.WriteLine("  App: " + line);
+
+            Console.WriteLine("Kategorien und Aktionen:");
+            var configuration = Mvx.Resolve<INMNotificationConfigurationService>();
+            var category = configuration.FindCategoryConfig("ERINNERUNG");
+            Console.WriteLine("  ERINNERUNG -> Kanal " + category.ChannelId + " (" + category.ChannelName + ")");
+            Console.WriteLine("  Aktion SPAETER -> " + configuration.FindActionConfig("SPAETER")?.Title);
+            Console.WriteLine("  UNBEKANNT -> " + (configuration.FindCategoryConfig("UNBEKANNT")?.ChannelId ?? "nicht gefunden"));
+            Console.WriteLine("  Kanäle des Telefons: " + string.Join(", ", PhoneChannels()));
+            Console.WriteLine("  alter Kanal ERINNERUNGEN_v0 entfernt: " + (NotificationManager.GetNotificationChannel("ERINNERUNGEN_v0") == null));
+
+            Console.WriteLine("Lokale Benachrichtigungen (Uhr des Telefons " + phone.Now.ToString("HH:mm") + "):");
+            var local = Mvx.Resolve<INMLocalNotificationService>();
+            local.ScheduleLocalNotification(new NMLocalNotification
+            {
+                DateTime = phone.Now.AddMinutes(30), Title = "Kopfschmerztagebuch", Text = "Wie geht es deinem Kopf heute?",
+                CategoryIdentifier = "ERINNERUNG", UserInfo = new Dictionary<string, string> { ["erinnerung"] = "abend" }
+            });
+            local.ScheduleActionableLocalNotification(phone.Now.AddMinutes(45), "Wasser trinken", "ERINNERUNG", new Dictionary<string, string> { ["erinnerung"] = "wasser" });
+            local.ScheduleLocalNotification(phone.Now.AddMinutes(40), null, new Dictionary<string, string> { ["abgleich"] = "tagebuch" });
+            foreach (var notification in local.ScheduledNotifications)
+                Console.WriteLine("  geplant: " + notification.DateTime.ToString("HH:mm") + " " + (notification.Title ?? "(still)") + " " + string.Join(", ", notification.UserInfo.Select(p => p.Key + "=" + p.Value)));
+            Console.WriteLine("  erinnerung=abend geplant: " + local.ExistsNotificationWithUserInfo("erinnerung", "abend"));
+            local.CancelScheduledLocalNotification("erinnerung", "wasser");
+            Console.WriteLine("  erinnerung=wasser abgesagt, noch geplant: " + local.ExistsNotificationWithUserInfo("erinnerung", "wasser"));
+
+            Console.WriteLine("Uhr +60 Minuten:");
+            phone.AdvanceClock(TimeSpan.FromMinutes(60));
+            Console.WriteLine("  noch geplant: " + local.ScheduledNotifications.Count);
+            foreach (var line in phone.DescribeNotifications())
+                Console.WriteLine("  " + line);
+
+            Console.WriteLine("Benachrichtigung 1 antippen:");
+            phone.OpenNotification(1);
+            phone.RunUntilIdle();
+            Console.WriteLine("  offen: " + string.Join("; ", phone.DescribeNotifications()));
+
+            Console.WriteLine("Push-Registrierung:");
+            var push = Mvx.Resolve<INMPushNotificationService>();
+            using (var subscription = new MessageLog())
+            {
+                await push.Register();
+                Console.WriteLine("  registriert: " + push.IsRegistered + ", Kennung " + push.RegisteredPushIdentifier);
+                await push.Unregister();
+                Console.WriteLine("  registriert: " + push.IsRegistered + ", Kennung " + (push.RegisteredPushIdentifier ?? "keine"));
+            }
+        }
+
+        /// <summary>
+        /// The host's part, as an app's setup does it: IoC, messenger, plug-in manager, user
+        /// preferences and the push backend registered, the app initialized, the library's plug-in
+        /// loaded, its categories configured and their channels migrated.
+        /// </summary>
+        public static NotificationsExampleApp StartHost(INMPushBackendService backend)
+        {
+            Mvx.Reset();
+            Application.Context = new NotificationsExampleApplication();
+            Mvx.RegisterSingleton<IMvxMessenger>(new MvxMessengerHub());
+            Mvx.RegisterSingleton<IMvxPluginManager>(new MvxPluginManager());
+            Mvx.LazyConstructAndRegisterSingleton<INMUserPreferencesService, NMUserPreferencesService>();
+            Mvx.RegisterSingleton(backend);
+            var app = new NotificationsExampleApp();
+            app.Initialize();
+
+            // An earlier app version left the channel of version 0 behind.
+            CreateChannel("ERINNERUNGEN_v0", "Erinnerungen (alt)");
+            Mvx.CallbackWhenRegistered<INMNotificationConfigurationServiceAndroid>(service =>
+            {
+                service.Ring = true;
+                service.ShowLedLight = true;
+                service.ActionCategories = GetActionCategories();
+            });
+            QuasaDex.Notifications.PluginLoader.Instance.EnsureLoaded();
+            NMNotificationHelper.HandleActionCategoryConfigsMigration(Application.Context, GetActionCategories());
+            return app;
+        }
+
+        public static IList<NMNotificationActionCategoryConfig> GetActionCategories()
+        {
+            return new List<NMNotificationActionCategoryConfig>
+            {
+                new NMNotificationActionCategoryConfig("ERINNERUNGEN", 1)
+                {
+                    Identifiers = new List<string> { "ERINNERUNG" },
+                    ChannelName = "Erinnerungen",
+                    Actions = new List<NMNotificationActionConfig> { new NMNotificationActionConfig { Identifier = "SPAETER", Title = "Später erinnern" } }
+                }
+            };
+        }
+
+        static NotificationManager NotificationManager => (NotificationManager)Application.Context.GetSystemService(Context.NotificationService);
+
+        static IEnumerable<string> PhoneChannels() => NotificationManager.NotificationChannels.Select(c => c.Id + " (" + c.Name + ")");
+
+        static void CreateChannel(string id, string name) => NotificationManager.CreateNotificationChannel(new NotificationChannel(id, name, NotificationImportance.Default));
+
+        /// <summary>Prints the push registration messages while it lives.</summary>
+        sealed class MessageLog : IDisposable
+        {
+            readonly MvxSubscriptionToken[] _tokens;
+
+            public MessageLog()
+            {
+                var messenger = Mvx.Resolve<IMvxMessenger>();
+                _tokens = new[]
+                {
+                    messenger.Subscribe<NMRemoteNotificationRegistrationFinishedMessage>(m => Console.WriteLine("  Nachricht: Registrierung fertig (" + m.RegisteredPushIdentifier + ")")),
+                    messenger.Subscribe<NMRemoteNotificationUnregistrationFinishedMessage>(m => Console.WriteLine("  Nachricht: Abmeldung fertig"))
+                };
+            }
+
+            public void Dispose() => GC.KeepAlive(_tokens);
+        }
+    }
+
+    /// <summary>The example's app: its callbacks write what reached them.</summary>
+    public class NotificationsExampleApp : NMNotificationApp
+    {
+        public Action<string> Log { get; set; } = line => { };
+
+        protected override void OnNotification(string title, bool appWasInForeground, NMNotificationType type, string actionIdentifier, IDictionary<string, string> userInfo, bool isOpenedByTap)
+        {
+            Log("OnNotification " + type + " „" + title + "“ angetippt=" + isOpenedByTap + " " + Describe(userInfo));
+        }
+
+        protected override void OnSilentNotification(bool appWasInForeground, NMNotificationType type, string actionIdentifier, IDictionary<string, string> userInfo)
+        {
+            Log("OnSilentNotification " + type + " " + Describe(userInfo));
+        }
+
+        static string Describe(IDictionary<string, string> userInfo) => string.Join(", ", (userInfo ?? new Dictionary<string, string>()).Select(p => p.Key + "=" + p.Value));
+    }
+
+    /// <summary>The example's push backend: it keeps the registered identifiers.</summary>
+    public class ExamplePushBackend : INMPushBackendService
+    {
+        public List<string> Registered { get; } = new List<string>();
+
+        public Task RegisterPushIdentifier(string pushIdentifier)
+        {
+            Console.WriteLine("  Backend: Kennung registriert");
+            Registered.Add(pushIdentifier);
+            return Task.CompletedTask;
+        }
+
+        public Task UnregisterPushIdentifier(string pushIdentifier)
+        {
+            Console.WriteLine("  Backend: Kennung abgemeldet");
+            Registered.Remove(pushIdentifier);
+            return Task.CompletedTask;
+        }
+    }
+
+    // The example's declared components, as an app declares them: its application class, the two
+    // receivers and the activity that opens tapped notifications.
+    public class NotificationsExampleApplication : Application
+    {
+    }
+
+    [BroadcastReceiver(Exported = false)]
+    [IntentFilter(new[] { NMNotificationHelper.ShowNotificationAction }, DataScheme = "x-beispiel", DataHost = "notification", DataPath = "guid", DataPathPattern = "/guid/.*")]
+    public class ExampleShowNotificationReceiver : NMShowNotificationBroadcastReceiver
+    {
+    }
+
+    [BroadcastReceiver(Exported = false)]
+    [IntentFilter(new[] { NMNotificationHelper.SilentNotificationAction }, DataScheme = "x-beispiel", DataHost = "notification", DataPath = "guid", DataPathPattern = "/guid/.*")]
+    public class ExampleSilentNotificationReceiver : NMSilentNotificationBroadcastReceiver
+    {
+    }
+
+    [Activity(NoHistory = true)]
+    [IntentFilter(new[] { NMNotificationHelper.ClickNotificationAction }, DataScheme = "x-beispiel", DataHost = "notification", DataPath = "guid", DataPathPattern = "/guid/.*",
+        Categories = new[] { Intent.CategoryDefault, Intent.CategoryBrowsable })]
+    public class ExampleNotificationActivity : Activity
+    {
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            NMNotificationHelper.PublishNotificationMessage(this, Intent);
+            Finish();
+        }
+    }
+}
