@@ -1,0 +1,61 @@
+// Part of the Android stand-in: the compat activity with its action bar; SetSupportActionBar makes
+// a toolbar of the layout the action bar.
+using System;
+using Android.Runtime;
+using AndroidX.AppCompat.Widget;
+using AndroidX.Fragment.App;
+
+namespace AndroidX.AppCompat.App
+{
+    public partial class AppCompatActivity : FragmentActivity
+    {
+        ActionBar _supportActionBar;
+
+        public AppCompatActivity() { }
+
+        public AppCompatActivity(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+
+        /// <summary>The action bar: the toolbar given to SetSupportActionBar, else the window's own bar.</summary>
+        public ActionBar SupportActionBar => _supportActionBar ??= new ActionBar(this, null);
+
+        public void SetSupportActionBar(Toolbar toolbar)
+        {
+            _supportActionBar = new ActionBar(this, toolbar);
+            InvalidateOptionsMenu();
+        }
+    }
+
+    public partial class ActionBar : Java.Lang.Object
+    {
+        readonly AppCompatActivity _activity;
+        string _title;
+
+        internal ActionBar(AppCompatActivity activity, Toolbar toolbar)
+        {
+            _activity = activity;
+            Toolbar = toolbar;
+            _title = toolbar?.Title ?? activity.Attribute?.Label;
+        }
+
+        /// <summary>The toolbar of the layout that is the action bar; null for the window's own bar.</summary>
+        internal Toolbar Toolbar { get; }
+
+        public string Title
+        {
+            get => Toolbar != null ? Toolbar.Title : _title;
+            set
+            {
+                _title = value;
+                if (Toolbar != null)
+                    Toolbar.Title = value;
+            }
+        }
+
+        public void SetTitle(int resId) => Title = _activity.Resources.GetString(resId);
+
+        /// <summary>Whether the bar shows the up arrow, which sends Android.Resource.Id.Home to the menu handlers.</summary>
+        internal bool HomeAsUp { get; private set; }
+
+        public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => HomeAsUp = showHomeAsUp;
+    }
+}

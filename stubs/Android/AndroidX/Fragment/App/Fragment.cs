@@ -1,0 +1,139 @@
+// Part of the Android stand-in: a fragment, a part of an activity's screen with its own life cycle.
+// Its fragment manager moves it through the states in step with its host (see FragmentManager.cs).
+using System;
+using Android.Content;
+using Android.Content.Res;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+
+namespace AndroidX.Fragment.App
+{
+    public partial class Fragment : Java.Lang.Object
+    {
+        // The life cycle states: attached and created, view created, started, resumed.
+        internal const int Initial = 0, Created = 1, ViewCreated = 2, Started = 3, Resumed = 4;
+
+        FragmentManager _childFragmentManager;
+
+        public Fragment() { }
+
+        public Fragment(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+
+        internal int State;
+        internal FragmentManager Manager;
+        internal int ContainerId;
+        internal bool Added, Detached;
+
+        public FragmentActivity Activity => Manager?.HostActivity;
+
+        public Context Context => Activity;
+
+        public Resources Resources => (Context ?? throw new InvalidOperationException("Fragment " + this + " not attached to a context.")).Resources;
+
+        public Bundle Arguments { get; set; }
+
+        public View View { get; internal set; }
+
+        public string Tag { get; internal set; }
+
+        public int Id => ContainerId;
+
+        public FragmentManager FragmentManager => Manager;
+
+        public FragmentManager ParentFragmentManager => Manager ?? throw new InvalidOperationException("Fragment " + this + " not associated with a fragment manager.");
+
+        public FragmentManager ChildFragmentManager => _childFragmentManager ??= new FragmentManager(this);
+
+        internal FragmentManager ChildManagerIfAny => _childFragmentManager;
+
+        public Fragment ParentFragment => Manager?.ParentFragment;
+
+        public bool IsAdded => Manager != null && Added;
+
+        public bool IsDetached => Detached;
+
+        public bool IsRemoving { get; internal set; }
+
+        public bool IsHidden { get; internal set; }
+
+        public bool IsResumed => State == Resumed;
+
+        public bool IsVisible => IsAdded && !IsHidden && View != null && View.Visibility == ViewStates.Visible;
+
+        public virtual bool UserVisibleHint { get; set; } = true;
+
+        /// <summary>Whether the fragment adds items to its activity's options menu.</summary>
+        public bool HasOptionsMenu
+        {
+            get => _hasOptionsMenu;
+            set
+            {
+                if (_hasOptionsMenu != value && IsAdded && !IsHidden)
+                    Activity?.InvalidateOptionsMenu();
+                _hasOptionsMenu = value;
+            }
+        }
+        bool _hasOptionsMenu;
+
+        public bool IsMenuVisible { get; private set; } = true;
+
+        public virtual void SetMenuVisibility(bool menuVisible)
+        {
+            if (IsMenuVisible != menuVisible && HasOptionsMenu && IsAdded && !IsHidden)
+                Activity?.InvalidateOptionsMenu();
+            IsMenuVisible = menuVisible;
+        }
+
+        public void StartActivity(Intent intent) => (Activity ?? throw new InvalidOperationException("Fragment " + this + " not attached to an activity.")).StartActivity(intent);
+
+        #region Life cycle
+        public virtual void OnAttach(Context context) { }
+
+        public virtual void OnAttachFragment(Fragment childFragment) { }
+
+        public virtual void OnCreate(Bundle savedInstanceState) { }
+
+        public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
+
+        public virtual void OnViewCreated(View view, Bundle savedInstanceState) { }
+
+        public virtual void OnActivityCreated(Bundle savedInstanceState) { }
+
+        public virtual void OnViewStateRestored(Bundle savedInstanceState) { }
+
+        public virtual void OnStart() { }
+
+        public virtual void OnResume() { }
+
+        public virtual void OnPause() { }
+
+        public virtual void OnStop() { }
+
+        public virtual void OnDestroyView() { }
+
+        public virtual void OnDestroy() { }
+
+        public virtual void OnDetach() { }
+
+        public virtual void OnHiddenChanged(bool hidden) { }
+
+        public virtual void OnSaveInstanceState(Bundle outState) { }
+
+        // What a dialog fragment adds to the steps (DialogFragment.cs).
+        internal virtual LayoutInflater GetLayoutInflater() => Context.LayoutInflater;
+
+        internal virtual void AfterStep(int newState, bool up) { }
+        #endregion
+
+        #region Options menu
+        public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater) { }
+
+        public virtual void OnPrepareOptionsMenu(IMenu menu) { }
+
+        public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
+        #endregion
+
+        public override string ToString() => GetType().Name + (Tag != null ? " (" + Tag + ")" : "");
+    }
+}

@@ -1,0 +1,190 @@
+// Part of the Android stand-in: an activity, one screen of the app. The phone creates it for an
+// intent and drives its life cycle (see StandIn/Phone.Host.cs); it holds the content view, the
+// options menu and the dialogs shown over it.
+using System;
+using System.Reflection;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+
+namespace Android.App
+{
+    public partial class Activity : ContextWrapper
+    {
+        // The life cycle states the phone moves an activity through.
+        internal const int Initial = 0, Created = 1, Started = 2, Resumed = 3, Destroyed = -1;
+
+        FrameLayout _content;
+        IMenu _menu;
+
+        public Activity() { }
+
+        public Activity(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+
+        internal int LifeState { get; private set; }
+
+        internal ActivityAttribute Attribute => GetType().GetCustomAttribute<ActivityAttribute>(true);
+
+        public virtual Intent Intent { get; set; }
+
+        public bool IsFinishing { get; internal set; }
+
+        public bool IsDestroyed => LifeState == Destroyed;
+
+        public Application Application => Application.Context as Application;
+
+        /// <summary>The window's content frame (android:id/content) that SetContentView fills.</summary>
+        public ViewGroup ContentView => _content ??= new FrameLayout(this) { Id = Android.Resource.Id.Content };
+
+        #region Life cycle
+        protected virtual void OnCreate(Bundle savedInstanceState) { }
+
+        protected virtual void OnStart() { }
+
+        protected virtual void OnRestart() { }
+
+        protected virtual void OnResume() { }
+
+        protected virtual void OnPause() { }
+
+        protected virtual void OnStop() { }
+
+        protected virtual void OnDestroy() { }
+
+        protected virtual void OnSaveInstanceState(Bundle outState) { }
+
+        protected virtual void OnRestoreInstanceState(Bundle savedInstanceState) { }
+
+        // The phone's calls; a fragment activity moves its fragments along (MoveFragments).
+        internal void PerformCreate(Bundle savedInstanceState)
+        {
+            OnCreate(savedInstanceState);
+            LifeState = Created;
+            MoveFragments(Created);
+            if (savedInstanceState != null)
+                OnRestoreInstanceState(savedInstanceState);
+        }
+
+        internal void PerformStart(bool restart)
+        {
+            if (restart)
+                OnRestart();
+            OnStart();
+            LifeState = Started;
+            MoveFragments(Started);
+        }
+
+        internal void PerformResume()
+        {
+            OnResume();
+            LifeState = Resumed;
+            MoveFragments(Resumed);
+        }
+
+        internal void PerformPause()
+        {
+            MoveFragments(Started);
+            OnPause();
+            LifeState = Started;
+        }
+
+        internal void PerformStop(bool saveState)
+        {
+            if (saveState)
+            {
+                var state = new Bundle();
+                OnSaveInstanceState(state);
+                SaveFragments(state);
+            }
+            MoveFragments(Created);
+            OnStop();
+            LifeState = Created;
+        }
+
+        internal void PerformDestroy()
+        {
+            MoveFragments(Initial);
+            OnDestroy();
+            LifeState = Destroyed;
+            Phone.CloseDialogsOf(this);
+        }
+
+        internal virtual void MoveFragments(int state) { }
+
+        internal virtual void SaveFragments(Bundle outState) { }
+        #endregion
+
+        #region Content
+        public virtual void SetContentView(int layoutResID)
+        {
+            ContentView.RemoveAllViews();
+            LayoutInflater.Inflate(layoutResID, ContentView, true);
+        }
+
+        public virtual void SetContentView(View view)
+        {
+            ContentView.RemoveAllViews();
+            ContentView.AddView(view);
+        }
+
+        public View FindViewById(int id) => ContentView.FindViewById(id);
+
+        public T FindViewById<T>(int id) where T : View => ContentView.FindViewById<T>(id);
+
+        public void RunOnUiThread(Action action)
+        {
+            if (Phone.IsMainThread)
+                action();
+            else
+                Phone.Post(action);
+        }
+        #endregion
+
+        #region Options menu
+        public virtual MenuInflater MenuInflater => new MenuInflater(this);
+
+        public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
+
+        public virtual bool OnPrepareOptionsMenu(IMenu menu) => true;
+
+        public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
+
+        /// <summary>The menu is made again, when the screen next shows it.</summary>
+        public virtual void InvalidateOptionsMenu() => _menu = null;
+
+        /// <summary>The options menu as the toolbar shows it now; null while the activity shows none.</summary>
+        internal IMenu OptionsMenu
+        {
+            get
+            {
+                if (_menu == null && LifeState == Resumed)
+                {
+                    var menu = new Menu(this);
+                    _menu = CreateOptionsMenu(menu) && PrepareOptionsMenu(menu) ? menu : new Menu(this);
+                }
+                return _menu;
+            }
+        }
+
+        internal virtual bool CreateOptionsMenu(IMenu menu) => OnCreateOptionsMenu(menu);
+
+        internal virtual bool PrepareOptionsMenu(IMenu menu) => OnPrepareOptionsMenu(menu);
+
+        /// <summary>A tapped menu item (or the toolbar's up arrow, Android.Resource.Id.Home).</summary>
+        internal virtual bool MenuItemSelected(IMenuItem item) => OnOptionsItemSelected(item);
+        #endregion
+
+        public virtual void OnBackPressed() => Finish();
+
+        /// <summary>Ends the activity; the phone removes it from the back stack when it settles.</summary>
+        public virtual void Finish()
+        {
+            if (IsFinishing || IsDestroyed)
+                return;
+            IsFinishing = true;
+            Phone.Post(() => Phone.RemoveActivity(this));
+        }
+    }
+}

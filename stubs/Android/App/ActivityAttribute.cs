@@ -1,0 +1,32 @@
+// Part of the Android stand-in: the manifest attributes of activities and of the application class,
+// read by the phone when it starts the app.
+using System;
+using Android.Content.PM;
+using Android.Views;
+
+namespace Android.App
+{
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
+    public sealed class ActivityAttribute : Attribute
+    {
+        public string Label { get; set; }
+
+        public string Theme { get; set; }
+
+        /// <summary>The activity the phone starts when the app is launched.</summary>
+        public bool MainLauncher { get; set; }
+
+        /// <summary>The activity leaves the back stack as soon as another one starts.</summary>
+        public bool NoHistory { get; set; }
+
+        public ScreenOrientation ScreenOrientation { get; set; }
+
+        public SoftInput WindowSoftInputMode { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
+    public sealed class ApplicationAttribute : Attribute
+    {
+        public bool AllowBackup { get; set; }
+    }
+}

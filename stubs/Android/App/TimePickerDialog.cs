@@ -1,0 +1,45 @@
+// Part of the Android stand-in: the time picker dialog. The command `time <hh:mm>` turns the picker
+// to a time (OnTimeChanged) and taps its OK button; `cancel` closes it.
+using System;
+using Android.Content;
+using Android.Widget;
+
+namespace Android.App
+{
+    public partial class TimePickerDialog : AlertDialog
+    {
+        public interface IOnTimeSetListener
+        {
+            void OnTimeSet(TimePicker view, int hourOfDay, int minute);
+        }
+
+        readonly IOnTimeSetListener _listener;
+        readonly TimePicker _picker;
+
+        public TimePickerDialog(Context context, IOnTimeSetListener listener, int hourOfDay, int minute, bool is24HourView)
+            : this(context, 0, listener, hourOfDay, minute, is24HourView) { }
+
+        public TimePickerDialog(Context context, int themeResId, IOnTimeSetListener listener, int hourOfDay, int minute, bool is24HourView)
+            : base(context, themeResId)
+        {
+            _listener = listener;
+            _picker = new TimePicker(context) { Hour = hourOfDay, Minute = minute, Is24HourView = is24HourView };
+            SetButton((int)DialogButtonType.Positive, "OK", (s, e) => _listener?.OnTimeSet(_picker, _picker.Hour, _picker.Minute));
+            SetButton((int)DialogButtonType.Negative, "Abbrechen", (s, e) => Cancel());
+        }
+
+        /// <summary>The user turned the picker to a new time.</summary>
+        public virtual void OnTimeChanged(TimePicker view, int hourOfDay, int minute) { }
+
+        /// <summary>The user turns the picker to a time and taps OK.</summary>
+        internal void Pick(int hourOfDay, int minute)
+        {
+            _picker.Hour = hourOfDay;
+            _picker.Minute = minute;
+            OnTimeChanged(_picker, hourOfDay, minute);
+            Buttons.Find(b => b.which == (int)DialogButtonType.Positive).tap();
+        }
+
+        internal override string Describe() => "Uhrzeit " + _picker.Hour.ToString("00") + ":" + _picker.Minute.ToString("00");
+    }
+}

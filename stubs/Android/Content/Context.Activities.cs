@@ -1,0 +1,9 @@
+// Part of the Android stand-in: starting activities from a context; the phone does the work
+// (StandIn/Phone.Host.cs).
+namespace Android.Content
+{
+    public abstract partial class Context
+    {
+        public virtual void StartActivity(Intent intent) => Phone.StartActivity(this, intent);
+    }
+}

@@ -1,0 +1,10 @@
+// Part of the Android stand-in: the screen orientations an activity can ask for.
+namespace Android.Content.PM
+{
+    public enum ScreenOrientation
+    {
+        Unspecified = -1,
+        Landscape = 0,
+        Portrait = 1
+    }
+}
