@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: what shows and closes the views of view models.
+// Part of the MvvmCross replacement: what shows and closes the views of view models, and which view serves which view model.
 using MvvmCross.Core.ViewModels;
 
 namespace MvvmCross.Core.Views
@@ -10,6 +10,13 @@ namespace MvvmCross.Core.Views
         void ChangePresentation(MvxPresentationHint hint);
 
         void Close(IMvxViewModel viewModel);
+    }
+
+    public interface IMvxViewsContainer
+    {
+        void Add(System.Type viewModelType, System.Type viewType);
+
+        System.Type GetViewType(System.Type viewModelType);
     }
 
     /// <summary>Hands requests and hints to the presenter on the main thread.</summary>

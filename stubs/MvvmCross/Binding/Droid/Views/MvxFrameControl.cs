@@ -1,0 +1,57 @@
+// Part of the MvvmCross replacement: a frame with its own binding context and DataContext; it inflates its template
+// layout (the constructor's id or the `MvxTemplate` attribute) when its DataContext is first set.
+using System;
+using Android.Content;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+using MvvmCross.Binding.BindingContext;
+using MvvmCross.Binding.Droid.BindingContext;
+
+namespace MvvmCross.Binding.Droid.Views
+{
+    public class MvxFrameControl : FrameLayout, IMvxBindingContextOwner
+    {
+        readonly int _templateId;
+        View _content;
+
+        public MvxFrameControl(Context context, IAttributeSet attrs)
+            : this(attrs?.GetAttributeResourceValue(null, "MvxTemplate", 0) ?? 0, context, attrs) { }
+
+        public MvxFrameControl(int templateId, Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+            _templateId = templateId;
+            BindingContext = new MvxAndroidBindingContext(context, MvxAndroidBindingContextHelpers.Current());
+            this.DelayBind(() =>
+            {
+                if (Content == null && _templateId != 0)
+                    Content = ((IMvxAndroidBindingContext)BindingContext).BindingInflate(_templateId, this);
+            });
+        }
+
+        protected MvxFrameControl(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public IMvxBindingContext BindingContext { get; set; }
+
+        public object DataContext
+        {
+            get => BindingContext.DataContext;
+            set => BindingContext.DataContext = value;
+        }
+
+        protected View Content
+        {
+            get => _content;
+            set
+            {
+                _content = value;
+                OnContentSet();
+            }
+        }
+
+        protected virtual void OnContentSet()
+        {
+        }
+    }
+}

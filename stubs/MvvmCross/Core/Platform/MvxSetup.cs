@@ -1,0 +1,80 @@
+// Part of the MvvmCross replacement: the steps that set the app up, in order; the platform setup fills in its parts.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using MvvmCross.Core.ViewModels;
+using MvvmCross.Platform;
+using MvvmCross.Platform.Converters;
+using MvvmCross.Platform.Platform;
+using MvvmCross.Platform.Plugins;
+using MvvmCross.Plugins.Messenger;
+
+namespace MvvmCross.Core
+{
+    public abstract class MvxSetup
+    {
+        public virtual void Initialize()
+        {
+            Mvx.RegisterSingleton(CreateDebugTrace());
+            InitializePlatform();
+            var pluginManager = new MvxPluginManager();
+            Mvx.RegisterSingleton<IMvxPluginManager>(pluginManager);
+            Mvx.RegisterSingleton<IMvxMessenger>(new MvxMessengerHub());
+            Mvx.RegisterSingleton<IMvxViewModelLoader>(new MvxViewModelLoader());
+            LoadPlugins(pluginManager);
+            InitializePlatformServices();
+            var app = CreateApp();
+            Mvx.RegisterSingleton(app);
+            app.Initialize();
+            InitializeBindings();
+            var converters = new MvxValueConverterRegistry();
+            converters.Fill(ValueConverterAssemblies);
+            FillValueConverters(converters);
+            Mvx.RegisterSingleton<IMvxValueConverterLookup>(converters);
+            Mvx.RegisterSingleton<IMvxValueConverterRegistry>(converters);
+            InitializeViews();
+            InitializeLastChance();
+        }
+
+        protected abstract IMvxTrace CreateDebugTrace();
+
+        protected abstract void InitializePlatform();
+
+        protected virtual void LoadPlugins(IMvxPluginManager pluginManager)
+        {
+        }
+
+        protected virtual void InitializePlatformServices()
+        {
+        }
+
+        protected abstract IMvxApplication CreateApp();
+
+        protected abstract void InitializeBindings();
+
+        /// <summary>The assemblies of the setup's class and its bases, of the app's class and its bases, and this library.</summary>
+        protected virtual IEnumerable<Assembly> GetViewAssemblies()
+        {
+            var types = new List<Type> { typeof(MvxSetup) };
+            for (var type = GetType(); type != null; type = type.BaseType)
+                types.Add(type);
+            if (Mvx.TryResolve<IMvxApplication>(out var app))
+                for (var type = app.GetType(); type != null; type = type.BaseType)
+                    types.Add(type);
+            return types.Select(t => t.Assembly).Distinct().ToList();
+        }
+
+        protected virtual IEnumerable<Assembly> ValueConverterAssemblies => GetViewAssemblies();
+
+        protected virtual void FillValueConverters(IMvxValueConverterRegistry registry)
+        {
+        }
+
+        protected abstract void InitializeViews();
+
+        protected virtual void InitializeLastChance()
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+// Part of the MvvmCross replacement: what the Android setup tells the app about itself.
+using System.Reflection;
+using Android.Content;
+
+namespace MvvmCross.Platform.Droid
+{
+    public interface IMvxAndroidGlobals
+    {
+        Context ApplicationContext { get; }
+
+        string ExecutableNamespace { get; }
+
+        Assembly ExecutableAssembly { get; }
+    }
+}
