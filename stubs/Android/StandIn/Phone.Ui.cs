@@ -16,11 +16,17 @@ namespace Android.StandIn
 
         public AssetManager Assets { get; } = new AssetManager();
 
+        public Media.AudioManager Audio { get; } = new Media.AudioManager();
+
+        /// <summary>The asset a media player plays now; null while none plays.</summary>
+        public string AudioPlaying { get; set; }
+
         partial void OnCreatedUi()
         {
             Resources = new Resources(DisplayMetrics);
             AddSystemService(Content.Context.LayoutInflaterService, () => new LayoutInflater(null));
             AddSystemService(Content.Context.InputMethodService, () => new InputMethodManager());
+            AddSystemService(Content.Context.AudioService, () => Audio);
         }
 
         /// <summary>Registers the resources and assets of an app's assembly and the libraries it references.</summary>

@@ -118,6 +118,8 @@ namespace Android.Content.Res
         /// <summary>The asset the descriptor is for.</summary>
         public string AssetName { get; }
 
+        public Java.IO.FileDescriptor FileDescriptor => new Java.IO.FileDescriptor(AssetName);
+
         public long StartOffset => 0;
 
         public long Length { get; }

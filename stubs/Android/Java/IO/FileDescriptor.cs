@@ -1,0 +1,11 @@
+// Part of the Android stand-in: java.io.FileDescriptor, as an asset's descriptor hands it to a media player.
+namespace Java.IO
+{
+    public sealed class FileDescriptor : Java.Lang.Object
+    {
+        internal FileDescriptor(string name) { Name = name; }
+
+        /// <summary>What the descriptor is open on: the asset's path.</summary>
+        internal string Name { get; }
+    }
+}
