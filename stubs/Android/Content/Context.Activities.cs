@@ -1,9 +1,11 @@
-// Part of the Android stand-in: starting activities from a context; the phone does the work
-// (StandIn/Phone.Host.cs).
+// Part of the Android stand-in: starting activities from a context, and the power service; the
+// phone does the work (StandIn/Phone.Host.cs).
 namespace Android.Content
 {
     public abstract partial class Context
     {
+        public const string PowerService = "power";
+
         public virtual void StartActivity(Intent intent) => Phone.StartActivity(this, intent);
     }
 }

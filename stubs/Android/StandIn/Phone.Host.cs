@@ -1,7 +1,8 @@
 // Part of the Android stand-in: the phone as the app's host. It starts the app (application class,
 // then the main launcher activity), keeps the activities of its task in a back stack and moves them
 // through their life cycle, keeps the open dialogs, toasts and share chooser, and lets the work the
-// app posts or runs in the background settle before the screen is shown.
+// app posts or runs in the background settle before the screen is shown. It also offers the power
+// service (wake locks).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,6 +24,12 @@ namespace Android.StandIn
         Thread _mainThread;
         HostSynchronizationContext _context;
         bool _started;
+        readonly Android.OS.PowerManager _powerManager = new Android.OS.PowerManager();
+
+        partial void OnCreatedHost()
+        {
+            AddSystemService(Context.PowerService, () => _powerManager);
+        }
 
         /// <summary>The activities of the app's task, the bottom one first.</summary>
         public IReadOnlyList<Activity> Activities => _activities.ToList();

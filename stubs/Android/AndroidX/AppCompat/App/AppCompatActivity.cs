@@ -18,6 +18,8 @@ namespace AndroidX.AppCompat.App
         /// <summary>The action bar: the toolbar given to SetSupportActionBar, else the window's own bar.</summary>
         public ActionBar SupportActionBar => _supportActionBar ??= new ActionBar(this, null);
 
+        internal ActionBar ActionBarIfAny => _supportActionBar;
+
         public void SetSupportActionBar(Toolbar toolbar)
         {
             _supportActionBar = new ActionBar(this, toolbar);

@@ -1,0 +1,48 @@
+// Part of the Android stand-in: the power manager and its wake locks. While a lock that keeps the
+// screen on is held, the phone's screen says so.
+using System;
+
+namespace Android.OS
+{
+    [Flags]
+    public enum WakeLockFlags { Partial = 1, ScreenDim = 6, ScreenBright = 10, Full = 26 }
+
+    public class PowerManager : Java.Lang.Object
+    {
+        internal int ScreenLocksHeld;
+
+        public WakeLock NewWakeLock(WakeLockFlags levelAndFlags, string tag) => new WakeLock(this, levelAndFlags, tag);
+
+        /// <summary>Counted: each Acquire needs its Release.</summary>
+        public class WakeLock : Java.Lang.Object
+        {
+            readonly PowerManager _manager;
+            readonly bool _keepsScreenOn;
+            readonly string _tag;
+            int _count;
+
+            internal WakeLock(PowerManager manager, WakeLockFlags flags, string tag)
+            {
+                _manager = manager;
+                _keepsScreenOn = flags != WakeLockFlags.Partial;
+                _tag = tag;
+            }
+
+            public bool IsHeld => _count > 0;
+
+            public void Acquire()
+            {
+                if (_count++ == 0 && _keepsScreenOn)
+                    _manager.ScreenLocksHeld++;
+            }
+
+            public void Release()
+            {
+                if (_count == 0)
+                    throw new Java.Lang.Exception("WakeLock under-locked " + _tag);
+                if (--_count == 0 && _keepsScreenOn)
+                    _manager.ScreenLocksHeld--;
+            }
+        }
+    }
+}

@@ -1,0 +1,267 @@
+// Part of the Android stand-in: the phone's touches as typed commands, read line by line, and the
+// text screen printed after each of them (the top activity's views, toolbar title, options menu,
+// and whatever dialog, toast or chooser is open).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Android.App;
+using Android.Content;
+using Android.Views;
+using Android.Widget;
+using AndroidX.AppCompat.App;
+using AndroidX.ViewPager.Widget;
+using Google.Android.Material.Navigation;
+using Google.Android.Material.Tabs;
+
+namespace Android.StandIn
+{
+    public partial class Phone
+    {
+        /// <summary>Reads commands until `quit` or the input ends, and prints the screen after each.</summary>
+        public void Run(TextReader input, TextWriter output)
+        {
+            output.Write(Screen());
+            string line;
+            while ((line = input.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#"))
+                    continue;
+                if (line == "quit")
+                    break;
+                output.WriteLine("> " + line);
+                output.Write(Command(line));
+                output.Flush();
+            }
+        }
+
+        /// <summary>Runs one command, lets the phone settle, and gives the screen (after any message of the command).</summary>
+        public string Command(string line)
+        {
+            string message;
+            try
+            {
+                message = null;
+                OnPhone(() => message = Execute(line.Trim()));
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine(e);
+                message = "Fehler: " + e.GetType().Name + ": " + e.Message;
+            }
+            return (message != null ? message + "\n" : "") + Screen();
+        }
+
+        string Execute(string line)
+        {
+            var parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            var arg = parts.Length > 1 ? parts[1] : null;
+            var top = TopActivity;
+            var dialog = OpenDialogs.LastOrDefault();
+            switch (parts[0])
+            {
+                case "screen":
+                    return null;
+                case "tap":
+                    if (arg == null) return "tap <id> [n]";
+                    var button = dialog?.Buttons.FirstOrDefault(b => b.label == line.Substring(4) || "button" + -b.which == arg).tap;
+                    if (button != null)
+                    {
+                        button();
+                        return null;
+                    }
+                    var view = FindView(arg, parts.Length > 2 ? parts[2] : "1");
+                    return view == null ? "Keine Ansicht " + arg + (parts.Length > 2 ? " " + parts[2] : "")
+                        : view.Enabled && view.PerformClick() ? null : arg + " reagiert nicht";
+                case "type":
+                    if (parts.Length < 3) return "type <id> <text>";
+                    if (FindView(arg) is EditText edit)
+                    {
+                        edit.Text = parts[2];
+                        return null;
+                    }
+                    return "Kein Eingabefeld " + arg;
+                case "done":
+                    if (FindView(arg ?? "") is EditText field)
+                        return field.OnEditorAction(Views.InputMethods.ImeAction.Done) ? null : arg + " reagiert nicht";
+                    return "Kein Eingabefeld " + arg;
+                case "seek":
+                    if (parts.Length < 3 || !int.TryParse(parts[2], out var progress)) return "seek <id> <wert>";
+                    if (FindView(arg) is SeekBar seekBar)
+                    {
+                        seekBar.Seek(progress);
+                        return null;
+                    }
+                    return "Kein Schieberegler " + arg;
+                case "nav":
+                    var navigation = VisibleViews().OfType<NavigationBarView>().FirstOrDefault();
+                    if (navigation == null) return "Keine Navigation";
+                    var navItem = Items(navigation.Menu).FirstOrDefault(i => i.Name == arg || i.Title == arg);
+                    if (navItem == null) return "Kein Navigationspunkt " + arg;
+                    navigation.Select(navItem);
+                    return null;
+                case "menu":
+                    var menuItem = top?.OptionsMenu is Menu menu ? Items(menu).FirstOrDefault(i => i.IsVisible && (i.Name == arg || i.Title == line.Substring(5))) : null;
+                    if (menuItem == null) return "Kein Menüpunkt " + arg;
+                    if (menuItem.IsEnabled)
+                        top.MenuItemSelected(menuItem);
+                    return null;
+                case "up":
+                    if (!(top is AppCompatActivity compat) || compat.ActionBarIfAny?.HomeAsUp != true) return "Kein Pfeil nach oben";
+                    compat.MenuItemSelected(new MenuItem(0, Android.Resource.Id.Home, 0, "Nach oben"));
+                    return null;
+                case "back":
+                    if (Chooser != null)
+                        CloseChooser();
+                    else if (dialog != null)
+                        return CancelDialog(dialog);
+                    else
+                        top?.OnBackPressed();
+                    return null;
+                case "cancel":
+                    if (Chooser != null)
+                    {
+                        CloseChooser();
+                        return null;
+                    }
+                    return dialog == null ? "Kein Dialog" : CancelDialog(dialog);
+                case "tab":
+                    var tabs = VisibleViews().OfType<TabLayout>().FirstOrDefault();
+                    var tab = tabs?.GetTabAt(Number(arg) - 1);
+                    if (tab == null) return "Kein Reiter " + arg;
+                    tab.Select();
+                    return null;
+                case "page":
+                    var pager = VisibleViews().OfType<ViewPager>().FirstOrDefault();
+                    var page = Number(arg) - 1;
+                    if (pager?.Adapter == null || page < 0 || page >= pager.Adapter.Count) return "Keine Seite " + arg;
+                    pager.SetCurrentItem(page, true);
+                    return null;
+                case "date":
+                    if (!(dialog is DatePickerDialog datePicker)) return "Kein Datumsdialog";
+                    if (!DateTime.TryParseExact(arg, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var date)) return "date <jjjj-mm-tt>";
+                    return datePicker.Pick(date) ? null : "Datum nicht wählbar: " + arg;
+                case "time":
+                    if (!(dialog is TimePickerDialog timePicker)) return "Kein Uhrzeitdialog";
+                    if (!TimeSpan.TryParseExact(arg, "h\\:mm", CultureInfo.InvariantCulture, out var time) || time.TotalHours >= 24) return "time <hh:mm>";
+                    timePicker.Pick(time.Hours, time.Minutes);
+                    return null;
+                case "finger":
+                    return Finger(arg) ? null : "Kein Fingerabdruck erwartet";
+                case "clock":
+                    if (arg == null || !arg.StartsWith("+") || !int.TryParse(arg.Substring(1), out var minutes)) return "clock +<minuten>";
+                    AdvanceClock(TimeSpan.FromMinutes(minutes));
+                    return null;
+                case "notifications":
+                    return string.Join("\n", DescribeNotifications());
+                case "open":
+                    return OpenNotification(Number(arg)) ? null : "Keine Benachrichtigung " + arg;
+                default:
+                    return "Unbekannter Befehl: " + parts[0];
+            }
+        }
+
+        static int Number(string text) => int.TryParse(text, out var number) ? number : 0;
+
+        static IEnumerable<MenuItem> Items(IMenu menu) => Enumerable.Range(0, menu.Size()).Select(i => menu.GetItem(i)).OfType<MenuItem>();
+
+        static string CancelDialog(Dialog dialog)
+        {
+            if (!dialog.Cancelable)
+                return "Dialog lässt sich nicht abbrechen";
+            dialog.Cancel();
+            return null;
+        }
+
+        /// <summary>The visible views of the front window (the front dialog, else the top activity), in screen order.</summary>
+        IEnumerable<View> VisibleViews()
+        {
+            var root = OpenDialogs.LastOrDefault()?.ContentView ?? TopActivity?.ContentView;
+            return root == null ? Enumerable.Empty<View>() : Visible(root);
+        }
+
+        static IEnumerable<View> Visible(View view)
+        {
+            if (view.Visibility != ViewStates.Visible)
+                yield break;
+            yield return view;
+            if (view is ViewGroup group)
+                for (var i = 0; i < group.ChildCount; i++)
+                {
+                    var child = group.GetChildAt(i);
+                    if (group is ViewPager pager && !pager.IsShownPage(child))
+                        continue;
+                    foreach (var visible in Visible(child))
+                        yield return visible;
+                }
+        }
+
+        /// <summary>The n-th (from 1) visible view whose id has the given resource name.</summary>
+        View FindView(string name, string number = "1") =>
+            VisibleViews().Where(v => v.Id != View.NoId && ResourceRegistry.GetName(v.Id) == name).Skip(Number(number) - 1).FirstOrDefault();
+
+        /// <summary>The phone's screen as text.</summary>
+        public string Screen()
+        {
+            var screen = new StringBuilder();
+            var top = TopActivity;
+            if (top == null)
+                screen.AppendLine(_started ? "Die App ist geschlossen." : "Keine App gestartet.");
+            else
+            {
+                screen.AppendLine("[" + top.GetType().Name + "]");
+                if (top is AppCompatActivity compat && compat.ActionBarIfAny is ActionBar bar)
+                    screen.AppendLine((bar.HomeAsUp ? "← " : "") + "Titel: " + bar.Title);
+                RenderViews(top.ContentView, screen);
+                if (top.OptionsMenu is Menu menu && Items(menu).Any(i => i.IsVisible))
+                    screen.AppendLine("Menü: " + string.Join(", ", Items(menu).Where(i => i.IsVisible).Select(i => i.Title + " (" + i.Name + ")")));
+            }
+            foreach (var dialog in OpenDialogs)
+            {
+                screen.AppendLine("Dialog" + (dialog.TitleText != null ? ": " + dialog.TitleText : ""));
+                if (dialog.Describe() is string description)
+                    screen.AppendLine("  " + description);
+                RenderViews(dialog.ContentView, screen);
+                if (dialog.Buttons.Count > 0)
+                    screen.AppendLine("  " + string.Join(" ", dialog.Buttons.Select(b => "[" + b.label + "]")));
+            }
+            if (Chooser != null)
+                screen.AppendLine(DescribeChooser(Chooser));
+            if (_powerManager.ScreenLocksHeld > 0)
+                screen.AppendLine("Bildschirm bleibt an");
+            foreach (var toast in TakeToasts())
+                screen.AppendLine("Hinweis: " + toast);
+            return screen.ToString();
+        }
+
+        static string DescribeChooser(Intent chooser)
+        {
+            var shared = chooser.Extras.Values.TryGetValue(Intent.ExtraIntent, out var target) ? target as Intent : null;
+            var text = new StringBuilder("Teilen: " + chooser.Extras.GetString(Intent.ExtraTitle));
+            if (shared != null)
+            {
+                text.Append(" – " + shared.Type);
+                if (shared.Data != null)
+                    text.Append(" " + shared.Data);
+                foreach (var extra in shared.Extras.Values)
+                    text.Append("\n  " + extra.Key.Substring(extra.Key.LastIndexOf('.') + 1) + ": "
+                        + (extra.Value is string[] values ? string.Join(", ", values) : extra.Value));
+            }
+            return text.ToString();
+        }
+
+        static void RenderViews(View root, StringBuilder screen)
+        {
+            foreach (var view in Visible(root))
+            {
+                var name = view.Id != View.NoId ? ResourceRegistry.GetName(view.Id) : null;
+                var text = (view as TextView)?.Text;
+                if (name != null || !string.IsNullOrEmpty(text))
+                    screen.AppendLine("  " + name + (string.IsNullOrEmpty(text) ? "" : ": " + text));
+            }
+        }
+    }
+}
