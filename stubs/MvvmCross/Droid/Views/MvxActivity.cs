@@ -11,7 +11,6 @@ using MvvmCross.Core.ViewModels;
 using MvvmCross.Droid.Platform;
 using MvvmCross.Platform;
 using MvvmCross.Platform.Core;
-using MvvmCross.Platform.Droid.Platform;
 using MvvmCross.Platform.Droid.Views;
 using Fragment = AndroidX.Fragment.App.Fragment;
 
@@ -26,20 +25,18 @@ namespace MvvmCross.Droid.Views
 
     public static class MvxActivityViewExtensions
     {
-        /// <summary>Before the activity's own OnCreate: the setup has run, the activity is on top, and it has its view model.</summary>
+        /// <summary>Before the activity's own OnCreate: the setup has run and the activity has its view model.</summary>
         public static void OnViewCreate(this IMvxAndroidView view, Activity activity)
         {
             if (!(activity is MvxSplashScreenActivity))
                 MvxAndroidSetupSingleton.EnsureSingletonAvailable(activity.ApplicationContext).EnsureInitialized();
-            MvxAndroidCurrentTopActivity.OnActivityShown(activity);
             if (view.ViewModel == null && Mvx.TryResolve<IMvxAndroidViewsContainer>(out var container))
                 view.ViewModel = container.Load(activity.Intent, null, MvxAndroidViewsContainer.ServedViewModelType(view.GetType()));
         }
 
-        public static void OnViewDestroy(this IMvxAndroidView view, Activity activity)
+        public static void OnViewDestroy(this IMvxAndroidView view)
         {
             view.ClearAllBindings();
-            MvxAndroidCurrentTopActivity.OnActivityDestroyed(activity);
         }
 
         public static void BindingSetContentView(this IMvxAndroidView view, Activity activity, int layoutResId)
@@ -88,16 +85,10 @@ namespace MvvmCross.Droid.Views
             base.OnCreate(savedInstanceState);
         }
 
-        protected override void OnResume()
-        {
-            base.OnResume();
-            MvxAndroidCurrentTopActivity.OnActivityShown(this);
-        }
-
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            this.OnViewDestroy(this);
+            this.OnViewDestroy();
         }
 
         public override void SetContentView(int layoutResID) => this.BindingSetContentView(this, layoutResID);

@@ -21,10 +21,12 @@ namespace MvvmCross.Platform.Core
         }
     }
 
-    /// <summary>Runs at once on the thread it was made on; other threads post the work to the given queue.</summary>
+    /// <summary>Runs at once where the synchronization context (or, without one, the thread) is the one it was made
+    /// with; elsewhere it posts the work to the given queue.</summary>
     public class MvxMainThreadDispatcher : IMvxMainThreadDispatcher
     {
-        readonly int _mainThreadId = Thread.CurrentThread.ManagedThreadId;
+        readonly SynchronizationContext _mainContext = SynchronizationContext.Current;
+        readonly Thread _mainThread = Thread.CurrentThread;
         readonly Action<Action> _post;
 
         public MvxMainThreadDispatcher(Action<Action> post)
@@ -45,7 +47,7 @@ namespace MvvmCross.Platform.Core
                     Mvx.Warning("Exception masked on the main thread: {0}", exception);
                 }
             };
-            if (Thread.CurrentThread.ManagedThreadId == _mainThreadId)
+            if (_mainContext != null ? SynchronizationContext.Current == _mainContext : Thread.CurrentThread == _mainThread)
                 run();
             else
                 _post(run);

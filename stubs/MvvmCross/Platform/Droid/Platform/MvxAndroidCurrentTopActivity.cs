@@ -1,5 +1,6 @@
-// Part of the MvvmCross replacement: the activity on top, as the Mvx activities report their life cycle.
+// Part of the MvvmCross replacement: the activity on top of the phone's task.
 using Android.App;
+using Android.StandIn;
 
 namespace MvvmCross.Platform.Droid.Platform
 {
@@ -10,17 +11,6 @@ namespace MvvmCross.Platform.Droid.Platform
 
     public class MvxAndroidCurrentTopActivity : IMvxAndroidCurrentTopActivity
     {
-        static Activity _current;
-
-        public Activity Activity => _current;
-
-        /// <summary>An activity that is created or resumed is on top.</summary>
-        public static void OnActivityShown(Activity activity) => _current = activity;
-
-        public static void OnActivityDestroyed(Activity activity)
-        {
-            if (_current == activity)
-                _current = null;
-        }
+        public Activity Activity => Phone.Current.TopActivity;
     }
 }

@@ -7,7 +7,6 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Droid.Views;
-using MvvmCross.Platform.Droid.Platform;
 
 namespace MvvmCross.Droid.Support.V7.AppCompat
 {
@@ -51,16 +50,10 @@ namespace MvvmCross.Droid.Support.V7.AppCompat
             base.OnCreate(savedInstanceState);
         }
 
-        protected override void OnResume()
-        {
-            base.OnResume();
-            MvxAndroidCurrentTopActivity.OnActivityShown(this);
-        }
-
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            this.OnViewDestroy(this);
+            this.OnViewDestroy();
         }
 
         public override void SetContentView(int layoutResID) => this.BindingSetContentView(this, layoutResID);
