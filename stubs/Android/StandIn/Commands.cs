@@ -10,11 +10,7 @@ using System.Text;
 using Android.App;
 using Android.Content;
 using Android.Views;
-using Android.Widget;
 using AndroidX.AppCompat.App;
-using AndroidX.ViewPager.Widget;
-using Google.Android.Material.Navigation;
-using Google.Android.Material.Tabs;
 
 namespace Android.StandIn
 {
@@ -73,36 +69,19 @@ namespace Android.StandIn
                         button();
                         return null;
                     }
-                    var view = FindView(arg, parts.Length > 2 ? parts[2] : "1");
-                    return view == null ? "Keine Ansicht " + arg + (parts.Length > 2 ? " " + parts[2] : "")
-                        : view.Enabled && view.PerformClick() ? null : arg + " reagiert nicht";
+                    return Front == null ? NoApp : Android.StandIn.Screen.Tap(Front, arg, parts.Length > 2 ? Number(parts[2]) : 1);
                 case "type":
                     if (parts.Length < 3) return "type <id> <text>";
-                    if (FindView(arg) is EditText edit)
-                    {
-                        edit.Text = parts[2];
-                        return null;
-                    }
-                    return "Kein Eingabefeld " + arg;
+                    return Front == null ? NoApp : Android.StandIn.Screen.Type(Front, arg, parts[2]);
                 case "done":
-                    if (FindView(arg ?? "") is EditText field)
-                        return field.OnEditorAction(Views.InputMethods.ImeAction.Done) ? null : arg + " reagiert nicht";
-                    return "Kein Eingabefeld " + arg;
+                    if (arg == null) return "done <id>";
+                    return Front == null ? NoApp : Android.StandIn.Screen.Done(Front, arg);
                 case "seek":
                     if (parts.Length < 3 || !int.TryParse(parts[2], out var progress)) return "seek <id> <wert>";
-                    if (FindView(arg) is SeekBar seekBar)
-                    {
-                        seekBar.Seek(progress);
-                        return null;
-                    }
-                    return "Kein Schieberegler " + arg;
+                    return Front == null ? NoApp : Android.StandIn.Screen.Seek(Front, arg, progress);
                 case "nav":
-                    var navigation = VisibleViews().OfType<NavigationBarView>().FirstOrDefault();
-                    if (navigation == null) return "Keine Navigation";
-                    var navItem = Items(navigation.Menu).FirstOrDefault(i => i.Name == arg || i.Title == arg);
-                    if (navItem == null) return "Kein Navigationspunkt " + arg;
-                    navigation.Select(navItem);
-                    return null;
+                    if (arg == null) return "nav <item>";
+                    return Front == null ? NoApp : Android.StandIn.Screen.Navigate(Front, arg);
                 case "menu":
                     var menuItem = top?.OptionsMenu is Menu menu ? Items(menu).FirstOrDefault(i => i.IsVisible && (i.Name == arg || i.Title == line.Substring(5))) : null;
                     if (menuItem == null) return "Kein Menüpunkt " + arg;
@@ -129,17 +108,9 @@ namespace Android.StandIn
                     }
                     return dialog == null ? "Kein Dialog" : CancelDialog(dialog);
                 case "tab":
-                    var tabs = VisibleViews().OfType<TabLayout>().FirstOrDefault();
-                    var tab = tabs?.GetTabAt(Number(arg) - 1);
-                    if (tab == null) return "Kein Reiter " + arg;
-                    tab.Select();
-                    return null;
+                    return Front == null ? NoApp : Android.StandIn.Screen.SelectTab(Front, Number(arg));
                 case "page":
-                    var pager = VisibleViews().OfType<ViewPager>().FirstOrDefault();
-                    var page = Number(arg) - 1;
-                    if (pager?.Adapter == null || page < 0 || page >= pager.Adapter.Count) return "Keine Seite " + arg;
-                    pager.SetCurrentItem(page, true);
-                    return null;
+                    return Front == null ? NoApp : Android.StandIn.Screen.Page(Front, Number(arg));
                 case "date":
                     if (!(dialog is DatePickerDialog datePicker)) return "Kein Datumsdialog";
                     if (!DateTime.TryParseExact(arg, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var date)) return "date <jjjj-mm-tt>";
@@ -176,32 +147,10 @@ namespace Android.StandIn
             return null;
         }
 
-        /// <summary>The visible views of the front window (the front dialog, else the top activity), in screen order.</summary>
-        IEnumerable<View> VisibleViews()
-        {
-            var root = OpenDialogs.LastOrDefault()?.ContentView ?? TopActivity?.ContentView;
-            return root == null ? Enumerable.Empty<View>() : Visible(root);
-        }
+        const string NoApp = "Keine App auf dem Bildschirm";
 
-        static IEnumerable<View> Visible(View view)
-        {
-            if (view.Visibility != ViewStates.Visible)
-                yield break;
-            yield return view;
-            if (view is ViewGroup group)
-                for (var i = 0; i < group.ChildCount; i++)
-                {
-                    var child = group.GetChildAt(i);
-                    if (group is ViewPager pager && !pager.IsShownPage(child))
-                        continue;
-                    foreach (var visible in Visible(child))
-                        yield return visible;
-                }
-        }
-
-        /// <summary>The n-th (from 1) visible view whose id has the given resource name.</summary>
-        View FindView(string name, string number = "1") =>
-            VisibleViews().Where(v => v.Id != View.NoId && ResourceRegistry.GetName(v.Id) == name).Skip(Number(number) - 1).FirstOrDefault();
+        /// <summary>The views of the front window: the front dialog, else the top activity.</summary>
+        View Front => OpenDialogs.LastOrDefault()?.ContentView ?? TopActivity?.ContentView;
 
         /// <summary>The phone's screen as text.</summary>
         public string Screen()
@@ -213,11 +162,12 @@ namespace Android.StandIn
             else
             {
                 screen.AppendLine("[" + top.GetType().Name + "]");
-                if (top is AppCompatActivity compat && compat.ActionBarIfAny is ActionBar bar)
-                    screen.AppendLine((bar.HomeAsUp ? "← " : "") + "Titel: " + bar.Title);
+                // A toolbar shows its title among the views; the window's own bar gets a line.
+                if (top is AppCompatActivity compat && compat.ActionBarIfAny is ActionBar bar && (bar.Toolbar == null || bar.HomeAsUp))
+                    screen.AppendLine(bar.Toolbar == null ? (bar.HomeAsUp ? "← " : "") + "Titel: " + bar.Title : "← nach oben");
                 RenderViews(top.ContentView, screen);
                 if (top.OptionsMenu is Menu menu && Items(menu).Any(i => i.IsVisible))
-                    screen.AppendLine("Menü: " + string.Join(", ", Items(menu).Where(i => i.IsVisible).Select(i => i.Title + " (" + i.Name + ")")));
+                    screen.AppendLine("Menü: " + string.Join(", ", Items(menu).Where(i => i.IsVisible).Select(i => i.Title + (i.Name != null ? " (" + i.Name + ")" : ""))));
             }
             foreach (var dialog in OpenDialogs)
             {
@@ -255,13 +205,8 @@ namespace Android.StandIn
 
         static void RenderViews(View root, StringBuilder screen)
         {
-            foreach (var view in Visible(root))
-            {
-                var name = view.Id != View.NoId ? ResourceRegistry.GetName(view.Id) : null;
-                var text = (view as TextView)?.Text;
-                if (name != null || !string.IsNullOrEmpty(text))
-                    screen.AppendLine("  " + name + (string.IsNullOrEmpty(text) ? "" : ": " + text));
-            }
+            foreach (var line in Android.StandIn.Screen.Render(root))
+                screen.AppendLine("  " + line);
         }
     }
 }
