@@ -14,19 +14,20 @@ namespace AndroidX.Fragment.App
 
         public FragmentActivity(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
-        public FragmentManager SupportFragmentManager => _supportFragmentManager ??= new FragmentManager(this);
+        public FragmentManager SupportFragmentManager => _supportFragmentManager ??= new FragmentManager(this, FragmentState(LifeState, LifeState));
 
         public virtual void OnAttachFragment(Fragment fragment) { }
 
+        internal override void MoveFragments(int state) => SupportFragmentManager.DispatchState(FragmentState(state, LifeState));
+
         // The activity's states as its fragments see them: created (with views once started), started, resumed.
-        internal override void MoveFragments(int state) =>
-            SupportFragmentManager.DispatchState(state switch
-            {
-                Created => LifeState >= Started ? Fragment.ViewCreated : Fragment.Created,
-                Started => Fragment.Started,
-                Resumed => Fragment.Resumed,
-                _ => Fragment.Initial
-            });
+        static int FragmentState(int state, int from) => state switch
+        {
+            Created => from >= Started ? Fragment.ViewCreated : Fragment.Created,
+            Started => Fragment.Started,
+            Resumed => Fragment.Resumed,
+            _ => Fragment.Initial
+        };
 
         internal override void SaveFragments(Bundle outState) => SupportFragmentManager.DispatchSaveInstanceState(outState);
 

@@ -20,9 +20,17 @@ namespace AndroidX.Fragment.App
         readonly List<FragmentTransaction> _backStack = new List<FragmentTransaction>();
         bool _executing;
 
-        internal FragmentManager(FragmentActivity activity) { _activity = activity; }
+        internal FragmentManager(FragmentActivity activity, int state)
+        {
+            _activity = activity;
+            State = state;
+        }
 
-        internal FragmentManager(Fragment parent) { ParentFragment = parent; }
+        internal FragmentManager(Fragment parent)
+        {
+            ParentFragment = parent;
+            State = parent.State;
+        }
 
         internal Fragment ParentFragment { get; }
 
