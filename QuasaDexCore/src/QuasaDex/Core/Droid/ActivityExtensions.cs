@@ -1,0 +1,24 @@
+using Android.App;
+using Android.Content;
+using Android.Views.InputMethods;
+
+namespace QuasaDex.Core.Droid
+{
+	#region ActivityExtensions
+	public static class ActivityExtensions
+	{
+		/// <summary>
+		/// Hides the soft keyboard of the activity's window, if one is shown.
+		/// </summary>
+		public static void CloseSoftKeyboard(this Activity activity)
+		{
+			var contentView = activity?.FindViewById(Android.Resource.Id.Content);
+			if (contentView == null)
+				return;
+
+			var inputMethodManager = activity.GetSystemService(Context.InputMethodService) as InputMethodManager;
+			inputMethodManager?.HideSoftInputFromWindow(contentView.WindowToken, HideSoftInputFlags.None);
+		}
+	}
+	#endregion
+}

@@ -1,0 +1,18 @@
+using System;
+using Android.App;
+using Android.Runtime;
+
+namespace QuasaDex.Core.Droid
+{
+	#region NMApplication
+	/// <summary>
+	/// Base of the maker's Android application classes.
+	/// </summary>
+	public abstract class NMApplication : Application
+	{
+		protected NMApplication(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+		{
+		}
+	}
+	#endregion
+}

@@ -1,0 +1,15 @@
+using QuasaDex.Core.Core;
+
+namespace QuasaDex.Core.Droid
+{
+	#region NMSectionedRecyclerViewAdapter<TSection>
+	/// <summary>
+	/// Adapter over a list of TSection sections, every one of which has a header.
+	/// </summary>
+	public abstract class NMSectionedRecyclerViewAdapter<TSection> : NMBaseRecyclerViewAdapter
+		where TSection : INMSectionViewItem
+	{
+		protected abstract override int GetItemViewTypeForSectionHeader(int section);
+	}
+	#endregion
+}
