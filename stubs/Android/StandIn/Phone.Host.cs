@@ -91,16 +91,15 @@ namespace Android.StandIn
         void Settle(int baseline)
         {
             var watch = System.Diagnostics.Stopwatch.StartNew();
-            for (var quiet = 0; quiet < 2;)
+            for (var quiet = 0; quiet < 2 && watch.ElapsedMilliseconds < 30000;)
             {
                 RunUntilIdle();
                 var posts = Interlocked.Read(ref _context.Posts);
                 var busy = Volatile.Read(ref _context.Operations) > 0 || ThreadPool.PendingWorkItemCount > 0 || BusyWorkers() > baseline;
-                if (busy && watch.ElapsedMilliseconds > 30000)
-                    break;
                 Thread.Sleep(busy ? 10 : 2);
-                quiet = busy || posts != Interlocked.Read(ref _context.Posts) || HasDueWork() ? 0 : quiet + 1;
+                quiet = busy || posts != Interlocked.Read(ref _context.Posts) ? 0 : quiet + 1;
             }
+            RunUntilIdle();
         }
 
         static int BusyWorkers()
@@ -108,12 +107,6 @@ namespace Android.StandIn
             ThreadPool.GetMaxThreads(out var max, out _);
             ThreadPool.GetAvailableThreads(out var available, out _);
             return max - available;
-        }
-
-        bool HasDueWork()
-        {
-            lock (_posted)
-                return _posted.Any(p => p.due <= Now);
         }
 
         static object Create(Type type, params object[] args)
