@@ -1,4 +1,3 @@
-using System.Threading.Tasks;
 using MvvmCross.Core.ViewModels;
 
 namespace EvraLio.Core
@@ -30,14 +29,12 @@ namespace EvraLio.Core
 
         #region Life-cycle
         /// <summary>
-        /// The view model starts while its view is still being created, so the first tab is shown
-        /// from the main thread's queue, once the view can host it.
+        /// The root screen opens on the first tab.
         /// </summary>
-        public override async void Start()
+        public override void Start()
         {
             base.Start();
 
-            await Task.Yield();
             ShowAnalysisViewModelCommand.Execute();
         }
         #endregion

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Xfinium.Pdf;
 using Xfinium.Pdf.Graphics;
 using Xfinium.Pdf.Graphics.Text;
-using Xfinium.Pdf.Tables;
 using EvraLio.Core;
 using QuasaDex.Resources.Core;
 using MvvmCross.Platform;
