@@ -25,6 +25,8 @@ namespace Android.Content.Res
 
         public DisplayMetrics DisplayMetrics { get; }
 
+        public AssetManager Assets => Phone.Current.Assets;
+
         public string GetString(int id) => ResourceRegistry.GetString(id);
 
         public string GetString(int id, params object[] formatArgs) => ResourceRegistry.Format(GetString(id), formatArgs);
