@@ -5,7 +5,6 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V7.RecyclerView;
 using EvraLio.Core;
-using QuasaDex.Resources.App.UI.Droid.TitleHeader;
 
 namespace EvraLio.UI.Droid
 {

@@ -7,7 +7,6 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.Views;
 using QuasaDex.Core.Core;
 using QuasaDex.Core.Droid;
-using QuasaDex.Core.Droid.Fragging.Attributes;
 using EvraLio.Core;
 
 namespace EvraLio.UI.Droid

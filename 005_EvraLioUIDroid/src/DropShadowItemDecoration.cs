@@ -3,6 +3,7 @@ using Android.Graphics;
 using Android.Views;
 using AndroidX.Core.Graphics;
 using AndroidX.RecyclerView.Widget;
+using QuasaDex.Core.Droid;
 
 namespace EvraLio.UI.Droid
 {

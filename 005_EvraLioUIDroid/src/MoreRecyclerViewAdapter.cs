@@ -1,7 +1,6 @@
 using Android.Content;
 using Android.Runtime;
 using Android.Views;
-using QuasaDex.Core.Core.Reflection;
 using QuasaDex.Core.Droid;
 using EvraLio.Core;
 

@@ -15,7 +15,6 @@ using MvvmCross.Platform.UI;
 using MvvmCross.Plugins.Color;
 using QuasaDex.Core.Core;
 using QuasaDex.Core.Droid;
-using QuasaDex.Core.Droid.Fragging.Attributes;
 using QuasaDex.Widgets.Droid.BindingConverters;
 using EvraLio.Core;
 using EvraLio.UI.Droid.BindingConverters;

@@ -1,4 +1,3 @@
-using QuasaDex.Core.Core.Helpers;
 using QuasaDex.Core.Core;
 using QuasaDex.Core.Droid;
 using EvraLio.Core;

@@ -3,8 +3,6 @@ using Android.Views;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V7.RecyclerView;
-using QuasaDex.Core.Core.Helpers;
-using QuasaDex.Core.Misc.Interfaces;
 using QuasaDex.Misc.Core;
 using QuasaDex.Misc.Droid;
 using EvraLio.Core;

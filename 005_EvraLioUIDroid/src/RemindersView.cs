@@ -1,4 +1,3 @@
-using QuasaDex.Core.Misc.Interfaces;
 using MvvmCross.Core.ViewModels;
 using EvraLio.Core;
 

@@ -29,14 +29,11 @@ using Newtonsoft.Json;
 using QuasaDex.Implicit.Misc.Droid;
 using QuasaDex.Implicit.Misc.Core;
 using System.Collections.Generic;
-using QuasaDex.Core.Droid.Controls;
 using MvvmCross.Plugins.File;
 using QuasaDex.Misc.Core;
 using QuasaDex.Core.Droid;
-using QuasaDex.Core.Droid.DI;
 using QuasaDex.Resources.Core.Formatter;
 using QuasaDex.Widgets.Droid;
-using QuasaDex.Widgets.Droid.DI;
 using QuasaDex.Notifications.Core;
 using QuasaDex.Notifications.Droid;
 

@@ -1,6 +1,5 @@
 using Android.App;
 using Android.Content;
-using QuasaDex.Core.Misc.Interfaces;
 using QuasaDex.Notifications.Core;
 using QuasaDex.Notifications.Droid;
 

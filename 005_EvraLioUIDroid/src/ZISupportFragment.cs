@@ -20,8 +20,6 @@ using AndroidX.AppCompat.App;
 using AndroidX.RecyclerView.Widget;
 using QuasaDex.Core.Core;
 using QuasaDex.Core.Droid.Fragging;
-using QuasaDex.Core.Droid.Fragging.Attributes;
-using QuasaDex.Core.Droid.Fragging.Fragments;
 
 namespace EvraLio.UI.Droid
 {
