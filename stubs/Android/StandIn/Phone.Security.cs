@@ -11,6 +11,7 @@ namespace Android.StandIn
         {
             internal FingerprintManagerCompat.CryptoObject Crypto;
             internal FingerprintManagerCompat.AuthenticationCallback Callback;
+            internal int FailedAttempts;
         }
 
         FingerprintScan _fingerprintScan;
@@ -51,7 +52,8 @@ namespace Android.StandIn
         /// <summary>
         /// Answers the running scan, as the command `finger ok|bad|cancel`: ok authenticates the scan's
         /// crypto object, bad is a finger not recognised (the scan keeps running), cancel ends the scan
-        /// as cancelled by the user. False when no scan runs or the answer is unknown.
+        /// as cancelled by the user; the fifth bad finger locks the sensor and ends the scan. False when
+        /// no scan runs or the answer is unknown.
         /// </summary>
         public bool Finger(string answer)
         {
@@ -68,6 +70,8 @@ namespace Android.StandIn
                     return true;
                 case "bad":
                     scan.Callback.OnAuthenticationFailed();
+                    if (++scan.FailedAttempts == 5 && _fingerprintScan == scan)
+                        EndFingerprintScan(FingerprintState.ErrorLockout, "Zu viele Versuche. Versuche es später erneut.");
                     return true;
                 case "cancel":
                     EndFingerprintScan(FingerprintState.ErrorUserCanceled, "Fingerabdruckvorgang vom Nutzer abgebrochen.");

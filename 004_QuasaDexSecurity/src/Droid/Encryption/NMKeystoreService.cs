@@ -16,7 +16,6 @@ using Javax.Security.Auth.X500;
 using MvvmCross.Platform;
 using MvvmCross.Platform.Droid;
 using QuasaDex.Data.Core.UserPreferences;
-using Security;
 using Object = Java.Lang.Object;
 
 namespace QuasaDex.Security.Droid.Encryption
@@ -439,8 +438,9 @@ namespace QuasaDex.Security.Droid.Encryption
 
             InitializeGeneratorWithKey(name);
             
-            // If no AES key was stored, this line fails, since null is passed on to be encrypted.
-            PutAesKey(decryptedAesKey);
+            // With no AES key stored there is nothing to wrap again.
+            if (decryptedAesKey != null)
+                PutAesKey(decryptedAesKey);
             
             _userPreferencesService.PutBool(RsaKeyLengthMigrationKey, true);
         }

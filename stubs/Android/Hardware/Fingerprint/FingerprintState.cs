@@ -6,6 +6,7 @@ namespace Android.Hardware.Fingerprint
         ErrorHwUnavailable = 1,
         ErrorTimeout = 3,
         ErrorCanceled = 5,
+        ErrorLockout = 7,
         ErrorUserCanceled = 10
     }
 }
