@@ -14,15 +14,8 @@ namespace Android
         public partial class Color
         {
             public const int DarkerGray = 0x01060000;
-            public const int Black = 0x0106000c;
-            public const int White = 0x0106000b;
-            public const int Transparent = 0x0106000d;
 
-            internal static readonly Dictionary<string, int> Values = new Dictionary<string, int>
-            {
-                { nameof(DarkerGray), unchecked((int)0xFFAAAAAA) }, { nameof(Black), unchecked((int)0xFF000000) },
-                { nameof(White), unchecked((int)0xFFFFFFFF) }, { nameof(Transparent), 0 }
-            };
+            internal static readonly Dictionary<string, int> Values = new Dictionary<string, int> { { nameof(DarkerGray), unchecked((int)0xFFAAAAAA) } };
         }
     }
 }

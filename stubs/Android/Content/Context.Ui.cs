@@ -18,9 +18,5 @@ namespace Android.Content
         public virtual LayoutInflater LayoutInflater => LayoutInflater.From(this);
 
         public string GetString(int resId) => Resources.GetString(resId);
-
-        public string GetString(int resId, params object[] formatArgs) => Resources.GetString(resId, formatArgs);
-
-        public string GetText(int resId) => Resources.GetText(resId);
     }
 }

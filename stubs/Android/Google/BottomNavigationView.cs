@@ -1,7 +1,6 @@
 // Part of the Android stand-in: the material bottom navigation. Its items come from the menu named
-// by app:menu; `nav <item>` on the phone selects one as a tap does.
+// by app:menu, the first selected; `nav <item>` on the phone selects one as a tap does.
 using Android.Content;
-using Android.StandIn;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
@@ -11,7 +10,7 @@ namespace Google.Android.Material.Navigation
 {
     public class NavigationBarView : FrameLayout
     {
-        public const int LabelVisibilityAuto = -1, LabelVisibilitySelected = 0, LabelVisibilityLabeled = 1, LabelVisibilityUnlabeled = 2;
+        public const int LabelVisibilityLabeled = 1;
 
         public interface IOnItemSelectedListener
         {
@@ -20,14 +19,8 @@ namespace Google.Android.Material.Navigation
 
         IOnItemSelectedListener _listener;
 
-        public NavigationBarView(Context context) : base(context)
-        {
-            Menu = new Menu(context);
-        }
-
         public NavigationBarView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
-            Menu = new Menu(context);
             var menu = attrs.GetAttributeResourceValue(null, "menu", 0);
             if (menu != 0)
                 new MenuInflater(context).Inflate(menu, Menu);
@@ -35,29 +28,13 @@ namespace Google.Android.Material.Navigation
                 Menu.GetItem(0).SetChecked(true);
         }
 
-        public IMenu Menu { get; }
+        public IMenu Menu { get; } = new Menu(null);
 
-        public int LabelVisibilityMode { get; set; } = LabelVisibilityAuto;
-
-        public int SelectedItemId
-        {
-            get
-            {
-                for (var i = 0; i < Menu.Size(); i++)
-                    if (Menu.GetItem(i).IsChecked)
-                        return Menu.GetItem(i).ItemId;
-                return NoId;
-            }
-            set
-            {
-                if (Menu.FindItem(value) is IMenuItem item)
-                    Select(item);
-            }
-        }
+        public int LabelVisibilityMode { get; set; }
 
         public void SetOnItemSelectedListener(IOnItemSelectedListener listener) { _listener = listener; }
 
-        /// <summary>Selects an item as a tap does: the listener decides whether it shows as selected.</summary>
+        // Selects an item as a tap does: the listener decides whether it shows as selected.
         internal void Select(IMenuItem item)
         {
             if (_listener != null && !_listener.OnNavigationItemSelected(item))
@@ -73,8 +50,6 @@ namespace Google.Android.Material.BottomNavigation
     public class BottomNavigationView : NavigationBarView
     {
         public interface IOnNavigationItemSelectedListener : IOnItemSelectedListener { }
-
-        public BottomNavigationView(Context context) : base(context) { }
 
         public BottomNavigationView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 

@@ -1,25 +1,20 @@
 // Part of the Android stand-in: audio. The phone plays nothing aloud; it keeps the volume of its
-// streams and which asset a media player is playing (Phone.AudioPlaying), which the screen shows.
-using System.Collections.Generic;
-using Android.Content.Res;
+// music and which asset a media player plays (Phone.AudioPlaying).
 using Android.StandIn;
 
 namespace Android.Media
 {
-    public enum Stream { VoiceCall = 0, System = 1, Ring = 2, Music = 3, Alarm = 4, Notification = 5 }
+    public enum Stream { Music = 3 }
 
-    public enum VolumeNotificationFlags { None = 0, ShowUi = 1 }
+    public enum VolumeNotificationFlags { None = 0 }
 
     public class AudioManager : Java.Lang.Object
     {
-        const int MaxVolume = 15;
-        readonly Dictionary<Stream, int> _volumes = new Dictionary<Stream, int>();
+        public int GetStreamMaxVolume(Stream streamType) => 15;
 
-        public int GetStreamMaxVolume(Stream streamType) => MaxVolume;
+        internal int Volume { get; private set; } = 7;
 
-        public int GetStreamVolume(Stream streamType) => _volumes.TryGetValue(streamType, out var volume) ? volume : MaxVolume / 2;
-
-        public void SetStreamVolume(Stream streamType, int index, VolumeNotificationFlags flags) => _volumes[streamType] = System.Math.Clamp(index, 0, MaxVolume);
+        public void SetStreamVolume(Stream streamType, int index, VolumeNotificationFlags flags) => Volume = System.Math.Clamp(index, 0, 15);
     }
 
     public class MediaPlayer : Java.Lang.Object
@@ -31,12 +26,7 @@ namespace Android.Media
 
         public void SetDataSource(Java.IO.FileDescriptor fd, long offset, long length) => _source = fd.Name;
 
-        public void Prepare()
-        {
-            if (_source == null)
-                throw new System.InvalidOperationException("No data source");
-            _prepared = true;
-        }
+        public void Prepare() => _prepared = _source != null ? true : throw new System.InvalidOperationException("No data source");
 
         public void Start()
         {
@@ -46,13 +36,11 @@ namespace Android.Media
             Phone.Current.AudioPlaying = _source;
         }
 
-        public void Pause() => SetStopped(false);
+        public void Pause() => Stop(false);
 
-        public void Stop() => SetStopped(true);
+        public void Stop() => Stop(true);
 
-        public void Release() => SetStopped(true);
-
-        void SetStopped(bool unprepare)
+        void Stop(bool unprepare)
         {
             if (IsPlaying && Phone.Current.AudioPlaying == _source)
                 Phone.Current.AudioPlaying = null;

@@ -9,8 +9,8 @@ namespace Android.StandIn
 {
     public partial class Phone
     {
-        /// <summary>The phone's display: 1080 x 1920 pixels at 3 pixels a dp.</summary>
-        public DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics { Density = 3f, ScaledDensity = 3f, DensityDpi = 480, WidthPixels = 1080, HeightPixels = 1920 };
+        // The phone's display has 3 pixels a dp.
+        public DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics { Density = 3f, ScaledDensity = 3f };
 
         public Resources Resources { get; private set; }
 
@@ -18,7 +18,7 @@ namespace Android.StandIn
 
         public Media.AudioManager Audio { get; } = new Media.AudioManager();
 
-        /// <summary>The asset a media player plays now; null while none plays.</summary>
+        // The asset a media player plays now; null while none plays.
         public string AudioPlaying { get; set; }
 
         partial void OnCreatedUi()
@@ -29,7 +29,7 @@ namespace Android.StandIn
             AddSystemService(Content.Context.AudioService, () => Audio);
         }
 
-        /// <summary>Registers the resources and assets of an app's assembly and the libraries it references.</summary>
+        // Registers the resources and assets of an app's assembly and the libraries it references.
         public void RegisterResources(System.Reflection.Assembly assembly) => ResourceRegistry.Register(assembly);
     }
 }

@@ -89,10 +89,11 @@ namespace Android.StandIn
                     details = "[" + edit.Text + "]" + (edit.Text.Length == 0 && !string.IsNullOrEmpty(edit.Hint) ? " (" + edit.Hint + ")" : "");
                     break;
                 case TextView text:
-                    details = text.Text.Length > 0 ? Quote(text.Text) : null;
+                    var lines = text.Text.Split('\n');
+                    details = text.Text.Length == 0 ? null : Quote(string.Join("\n", lines.Take(text.MaxLines)) + (lines.Length > text.MaxLines ? " ..." : ""));
                     break;
-                case ProgressBar progress:
-                    details = progress.Progress + "/" + progress.Max;
+                case SeekBar seekBar:
+                    details = seekBar.Progress + "/" + seekBar.Max;
                     break;
                 case LottieAnimationView lottie:
                     details = lottie.AnimationName == null ? null : "animation=" + lottie.AnimationName + (lottie.IsAnimating ? " playing" : "");

@@ -17,25 +17,19 @@ namespace Android.Text
 
     public interface INoCopySpan { }
 
-    public interface ISpanned : ICharSequence { }
+    public interface IEditable : ICharSequence { }
 
-    public interface IEditable : ISpanned { }
+    public enum SpanTypes { ExclusiveExclusive = 33 }
 
-    [Flags]
-    public enum SpanTypes { ExclusiveExclusive = 33, ExclusiveInclusive = 34, InclusiveExclusive = 17, InclusiveInclusive = 18 }
-
-    /// <summary>Text with spans (bold, links) over parts of it; the screen shows its plain text.</summary>
-    public class SpannableString : Java.Lang.Object, ISpanned
+    // Text with spans (bold, links) over parts of it; the screen shows its plain text.
+    public class SpannableString : Java.Lang.Object, ICharSequence
     {
         readonly string _text;
+        readonly List<(Java.Lang.Object span, int start, int end)> _spans = new List<(Java.Lang.Object, int, int)>();
 
         public SpannableString(string text) { _text = text ?? ""; }
 
-        public SpannableString(ICharSequence text) : this(text?.ToString()) { }
-
-        public List<(object span, int start, int end)> Spans { get; } = new List<(object, int, int)>();
-
-        public void SetSpan(Java.Lang.Object what, int start, int end, SpanTypes flags) => Spans.Add((what, start, end));
+        public void SetSpan(Java.Lang.Object what, int start, int end, SpanTypes flags) => _spans.Add((what, start, end));
 
         public override string ToString() => _text;
     }
@@ -47,15 +41,9 @@ namespace Android.Text
 
     public class TextChangedEventArgs : EventArgs
     {
-        public TextChangedEventArgs(IEnumerable<char> text, int start, int beforeCount, int afterCount)
-        {
-            Text = text; Start = start; BeforeCount = beforeCount; AfterCount = afterCount;
-        }
+        public TextChangedEventArgs(IEnumerable<char> text) { Text = text; }
 
         public IEnumerable<char> Text { get; }
-        public int Start { get; }
-        public int BeforeCount { get; }
-        public int AfterCount { get; }
     }
 
     public class AfterTextChangedEventArgs : EventArgs

@@ -16,13 +16,13 @@ namespace Android.Views
 {
     public class LayoutInflater : Java.Lang.Object
     {
-        /// <summary>Hears of each view the inflater makes, once its children are in it.</summary>
+        // Hears of each view the inflater makes, once its children are in it.
         public interface IViewCreatedListener
         {
             void OnViewCreated(View view, IAttributeSet attrs);
         }
 
-        /// <summary>The hook of the binding engine: it reads MvxBind and the like from the attributes.</summary>
+        // The hook of the binding engine: it reads MvxBind and the like from the attributes.
         public static IViewCreatedListener ViewCreatedListener { get; set; }
 
         static readonly Dictionary<string, Type> _viewTypes = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
@@ -33,15 +33,12 @@ namespace Android.Views
 
         public static LayoutInflater From(Context context) => new LayoutInflater(context);
 
-        /// <summary>The inflater's context; one made as a system service uses the root's or the application's.</summary>
-        public Context Context => _context ?? Application.Context;
-
         public View Inflate(int resource, ViewGroup root) => Inflate(resource, root, root != null);
 
         public View Inflate(int resource, ViewGroup root, bool attachToRoot)
         {
             var context = _context ?? root?.Context ?? Application.Context;
-            var (assembly, element) = ResourceRegistry.LoadLayout(resource);
+            var (assembly, element) = ResourceRegistry.LoadXml(resource);
             if (element.Name.LocalName == "merge")
             {
                 InflateChildren(element, root, context, assembly);
@@ -65,13 +62,14 @@ namespace Android.Views
         View CreateView(XElement element, LayoutAttributes attrs, Context context, Assembly assembly)
         {
             var type = FindViewType(element.Name.LocalName) ?? (element.HasElements ? typeof(Widget.FrameLayout) : typeof(View));
-            var constructor = type.GetConstructor(new[] { typeof(Context), typeof(IAttributeSet) });
+            // The (Context, IAttributeSet) constructor, or one with more (style) arguments given 0.
+            var constructor = type.GetConstructors().Select(c => (c, p: c.GetParameters()))
+                .Where(c => c.p.Length >= 2 && c.p[0].ParameterType == typeof(Context) && c.p[1].ParameterType == typeof(IAttributeSet) && c.p.Skip(2).All(p => p.ParameterType == typeof(int)))
+                .OrderBy(c => c.p.Length).First();
             View view;
             try
             {
-                view = constructor != null
-                    ? (View)constructor.Invoke(new object[] { context, attrs })
-                    : (View)Activator.CreateInstance(type, context);
+                view = (View)constructor.c.Invoke(new object[] { context, attrs }.Concat(constructor.p.Skip(2).Select(p => (object)0)).ToArray());
             }
             catch (TargetInvocationException e)
             {
@@ -95,7 +93,7 @@ namespace Android.Views
                         break;
                     case "include":
                         var layout = attrs.GetAttributeResourceValue(null, "layout", 0);
-                        var included = ResourceRegistry.LoadLayout(layout);
+                        var included = ResourceRegistry.LoadXml(layout);
                         if (included.element.Name.LocalName == "merge")
                         {
                             InflateChildren(included.element, parent, context, included.assembly);
@@ -115,11 +113,9 @@ namespace Android.Views
             }
         }
 
-        /// <summary>
-        /// "TextView" is Android.Widget.TextView; "androidx.recyclerview.widget.RecyclerView" and
-        /// "com.google.android.material.tabs.TabLayout" are found by their full .NET name in any case,
-        /// an app's view by its [Register] name or full class name.
-        /// </summary>
+        // "TextView" is Android.Widget.TextView; "androidx.recyclerview.widget.RecyclerView" and
+        // "com.google.android.material.tabs.TabLayout" are found by their full .NET name in any case,
+        // an app's view by its [Register] name or full class name; an unknown tag is a frame.
         static Type FindViewType(string tag)
         {
             lock (_viewTypes)

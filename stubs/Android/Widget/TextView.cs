@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using Android.Content;
 using Android.Graphics;
-using Android.Runtime;
 using Android.StandIn;
 using Android.Text;
 using Android.Util;
@@ -21,11 +20,11 @@ namespace Android.Widget
         {
             public EditorActionEventArgs(bool handled, TextView v, ImeAction actionId, KeyEvent e)
             {
-                Handled = handled; ActionId = actionId; Event = e;
+                Handled = handled;
+                ActionId = actionId;
             }
 
             public ImeAction ActionId { get; }
-            public KeyEvent Event { get; }
             public bool Handled { get; set; }
         }
 
@@ -40,40 +39,31 @@ namespace Android.Widget
             {
                 Text = a.Text("text");
                 Hint = a.Text("hint");
-                MaxLines = a.Int("maxLines", a.Get("singleLine") == "true" ? 1 : MaxLines);
             }
         }
-
-        public TextView(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs) { }
-
-        public TextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public string Text
         {
             get => _text.ToString();
-            set => TextFormatted = new SpannableStringBuilder(value ?? "");
+            set => TextFormatted = new SpannableStringBuilder(value);
         }
 
-        /// <summary>The text with its spans; setting it tells the watchers if the text changed.</summary>
+        // The text with its spans; setting it tells the watchers and handlers if the text changed.
         public ICharSequence TextFormatted
         {
             get => _text;
             set
             {
-                var old = _text.ToString();
+                var old = _text;
                 var text = value?.ToString() ?? "";
-                if (old == text)
-                {
-                    _text = value ?? _text;
-                    return;
-                }
-                foreach (var watcher in _watchers.ToArray())
-                    watcher.BeforeTextChanged(_text, 0, old.Length, text.Length);
-                BeforeTextChanged?.Invoke(this, new TextChangedEventArgs(old, 0, old.Length, text.Length));
                 _text = value ?? new SpannableStringBuilder("");
+                if (old.ToString() == text)
+                    return;
                 foreach (var watcher in _watchers.ToArray())
-                    watcher.OnTextChanged(_text, 0, old.Length, text.Length);
-                TextChanged?.Invoke(this, new TextChangedEventArgs(text, 0, old.Length, text.Length));
+                    watcher.BeforeTextChanged(old, 0, old.ToString().Length, text.Length);
+                foreach (var watcher in _watchers.ToArray())
+                    watcher.OnTextChanged(_text, 0, old.ToString().Length, text.Length);
+                TextChanged?.Invoke(this, new TextChangedEventArgs(text));
                 var editable = _text as IEditable ?? new SpannableStringBuilder(text);
                 foreach (var watcher in _watchers.ToArray())
                     watcher.AfterTextChanged(editable);
@@ -89,41 +79,30 @@ namespace Android.Widget
 
         public void SetMaxLines(int maxLines) { MaxLines = maxLines; }
 
-        public int CurrentTextColor { get; private set; } = unchecked((int)0xFF000000);
+        public void SetTextColor(Color color) { }
 
-        public void SetTextColor(Color color) { CurrentTextColor = color.ToArgb(); }
-
-        public event EventHandler<TextChangedEventArgs> BeforeTextChanged;
         public event EventHandler<TextChangedEventArgs> TextChanged;
         public event EventHandler<AfterTextChangedEventArgs> AfterTextChanged;
         public event EventHandler<EditorActionEventArgs> EditorAction;
 
         public void AddTextChangedListener(ITextWatcher watcher) => _watchers.Add(watcher);
 
-        public void RemoveTextChangedListener(ITextWatcher watcher) => _watchers.Remove(watcher);
-
-        /// <summary>Sends an editor action (the keyboard's Done key) to the EditorAction handlers; true if one handled it.</summary>
+        // Sends an editor action (the keyboard's Done key) to the EditorAction handlers; true if one handled it.
         public bool OnEditorAction(ImeAction actionCode)
         {
-            if (EditorAction == null)
-                return false;
             var args = new EditorActionEventArgs(false, this, actionCode, null);
-            EditorAction(this, args);
+            EditorAction?.Invoke(this, args);
             return args.Handled;
         }
     }
 
     public class EditText : TextView
     {
-        public EditText(Context context) : base(context) { }
-
         public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
     public class Button : TextView
     {
-        public Button(Context context) : base(context) { }
-
         public Button(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 }

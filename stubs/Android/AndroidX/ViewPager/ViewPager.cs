@@ -1,30 +1,29 @@
 // Part of the Android stand-in: the view pager and its adapter. The pager makes all pages of its
-// adapter (when the phone next settles, as a real pager does on its layout pass) and shows the
-// current one; moving to a page tells the listeners as a swipe does: scrolled, selected, idle.
+// adapter when the phone next settles (as a real pager does on its layout pass) and shows the
+// current one; moving to a page tells the handlers as a swipe does: scrolled, selected, idle.
 using System;
 using System.Collections.Generic;
 using Android.Content;
 using Android.StandIn;
 using Android.Util;
 using Android.Views;
-using Java.Lang;
 
 namespace AndroidX.ViewPager.Widget
 {
     public abstract class PagerAdapter : Java.Lang.Object
     {
-        public const int PositionUnchanged = -1, PositionNone = -2;
+        public const int PositionNone = -2;
 
-        /// <summary>Tells the pager (and a tab layout set up with it) that the pages changed.</summary>
+        // Tells the pager, and a tab layout set up with it, that the pages changed.
         internal event Action Changed;
 
         public abstract int Count { get; }
 
         public abstract bool IsViewFromObject(View view, Java.Lang.Object @object);
 
-        public virtual Java.Lang.Object InstantiateItem(ViewGroup container, int position) => throw new NotSupportedException();
+        public abstract Java.Lang.Object InstantiateItem(ViewGroup container, int position);
 
-        public virtual void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object) => throw new NotSupportedException();
+        public abstract void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object);
 
         public virtual void StartUpdate(ViewGroup container) { }
 
@@ -32,36 +31,23 @@ namespace AndroidX.ViewPager.Widget
 
         public virtual void SetPrimaryItem(ViewGroup container, int position, Java.Lang.Object @object) { }
 
-        public virtual int GetItemPosition(Java.Lang.Object @object) => PositionUnchanged;
+        public virtual int GetItemPosition(Java.Lang.Object @object) => -1;
 
-        public virtual ICharSequence GetPageTitleFormatted(int position) => null;
+        public virtual Java.Lang.ICharSequence GetPageTitleFormatted(int position) => null;
 
-        public virtual void NotifyDataSetChanged() => Changed?.Invoke();
+        public void NotifyDataSetChanged() => Changed?.Invoke();
     }
 
     public class ViewPager : ViewGroup
     {
-        public const int ScrollStateIdle = 0, ScrollStateDragging = 1, ScrollStateSettling = 2;
-
-        public interface IOnPageChangeListener
-        {
-            void OnPageScrollStateChanged(int state);
-
-            void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels);
-
-            void OnPageSelected(int position);
-        }
+        public const int ScrollStateIdle = 0;
 
         public class PageScrolledEventArgs : EventArgs
         {
-            public PageScrolledEventArgs(int position, float positionOffset, int positionOffsetPixels)
-            {
-                Position = position; PositionOffset = positionOffset; PositionOffsetPixels = positionOffsetPixels;
-            }
+            public PageScrolledEventArgs(int position, float positionOffset) { Position = position; PositionOffset = positionOffset; }
 
             public int Position { get; }
             public float PositionOffset { get; }
-            public int PositionOffsetPixels { get; }
         }
 
         public class PageScrollStateChangedEventArgs : EventArgs
@@ -78,13 +64,10 @@ namespace AndroidX.ViewPager.Widget
             public int Position { get; }
         }
 
-        readonly List<IOnPageChangeListener> _listeners = new List<IOnPageChangeListener>();
         readonly List<Java.Lang.Object> _pages = new List<Java.Lang.Object>();
         PagerAdapter _adapter;
         int _currentItem;
         bool _populatePosted;
-
-        public ViewPager(Context context) : base(context) { }
 
         public ViewPager(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
@@ -92,7 +75,7 @@ namespace AndroidX.ViewPager.Widget
         public event EventHandler<PageScrollStateChangedEventArgs> PageScrollStateChanged;
         public event EventHandler<PageSelectedEventArgs> PageSelected;
 
-        /// <summary>Tells a tab layout set up with this pager that the adapter was replaced.</summary>
+        // Tells a tab layout set up with this pager that the adapter was replaced.
         internal event Action AdapterChanged;
 
         public PagerAdapter Adapter
@@ -102,7 +85,7 @@ namespace AndroidX.ViewPager.Widget
             {
                 if (_adapter != null)
                 {
-                    _adapter.Changed -= OnDataSetChanged;
+                    _adapter.Changed -= PostPopulate;
                     _adapter.StartUpdate(this);
                     for (var i = 0; i < _pages.Count; i++)
                         _adapter.DestroyItem(this, i, _pages[i]);
@@ -112,13 +95,13 @@ namespace AndroidX.ViewPager.Widget
                 _adapter = value;
                 _currentItem = 0;
                 if (value != null)
-                    value.Changed += OnDataSetChanged;
+                    value.Changed += PostPopulate;
                 AdapterChanged?.Invoke();
                 PostPopulate();
             }
         }
 
-        public int OffscreenPageLimit { get; set; } = 1;
+        public int OffscreenPageLimit { get; set; }
 
         public int CurrentItem
         {
@@ -126,23 +109,15 @@ namespace AndroidX.ViewPager.Widget
             set => SetCurrentItem(value, true);
         }
 
-        public void AddOnPageChangeListener(IOnPageChangeListener listener) => _listeners.Add(listener);
-
-        public void RemoveOnPageChangeListener(IOnPageChangeListener listener) => _listeners.Remove(listener);
-
         public void SetCurrentItem(int item, bool smoothScroll)
         {
             if (_adapter == null || _adapter.Count == 0)
                 return;
-            item = System.Math.Clamp(item, 0, _adapter.Count - 1);
+            item = Math.Clamp(item, 0, _adapter.Count - 1);
             if (item == _currentItem)
                 return;
-            var from = _currentItem;
-            ScrollStateChanged(ScrollStateSettling);
-            Scrolled(System.Math.Min(from, item), 0.5f);
+            PageScrolled?.Invoke(this, new PageScrolledEventArgs(Math.Min(_currentItem, item), 0.5f));
             _currentItem = item;
-            foreach (var listener in _listeners.ToArray())
-                listener.OnPageSelected(item);
             PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
             if (item < _pages.Count)
             {
@@ -150,33 +125,12 @@ namespace AndroidX.ViewPager.Widget
                 _adapter.SetPrimaryItem(this, item, _pages[item]);
                 _adapter.FinishUpdate(this);
             }
-            Scrolled(item, 0f);
-            ScrollStateChanged(ScrollStateIdle);
+            PageScrolled?.Invoke(this, new PageScrolledEventArgs(item, 0f));
+            PageScrollStateChanged?.Invoke(this, new PageScrollStateChangedEventArgs(ScrollStateIdle));
         }
 
-        void Scrolled(int position, float offset)
-        {
-            var pixels = (int)(offset * Width);
-            foreach (var listener in _listeners.ToArray())
-                listener.OnPageScrolled(position, offset, pixels);
-            PageScrolled?.Invoke(this, new PageScrolledEventArgs(position, offset, pixels));
-        }
-
-        void ScrollStateChanged(int state)
-        {
-            foreach (var listener in _listeners.ToArray())
-                listener.OnPageScrollStateChanged(state);
-            PageScrollStateChanged?.Invoke(this, new PageScrollStateChangedEventArgs(state));
-        }
-
-        /// <summary>Whether a child is the page shown now; the other pages are made but not shown.</summary>
-        internal bool IsShownPage(View child) =>
-            _adapter != null && _currentItem < _pages.Count && _adapter.IsViewFromObject(child, _pages[_currentItem]);
-
-        void OnDataSetChanged()
-        {
-            PostPopulate();
-        }
+        // Whether a child is the page shown now; the other pages are made but not shown.
+        internal bool IsShownPage(View child) => _currentItem < _pages.Count && _adapter.IsViewFromObject(child, _pages[_currentItem]);
 
         void PostPopulate()
         {
@@ -200,7 +154,7 @@ namespace AndroidX.ViewPager.Widget
                 }
             while (_pages.Count < _adapter.Count)
                 _pages.Add(_adapter.InstantiateItem(this, _pages.Count));
-            _currentItem = System.Math.Clamp(_currentItem, 0, System.Math.Max(0, _adapter.Count - 1));
+            _currentItem = Math.Clamp(_currentItem, 0, Math.Max(0, _adapter.Count - 1));
             if (_currentItem < _pages.Count)
                 _adapter.SetPrimaryItem(this, _currentItem, _pages[_currentItem]);
             _adapter.FinishUpdate(this);
