@@ -1,10 +1,10 @@
-// Part of the Android stand-in: the phone's text screen. Render turns a view tree into lines, one for
-// each visible view that has an id or shows something: the id's resource name (or the view's type),
-// then what it shows - "text", [typed text], [x]/[ ] for check boxes, (x)/( ) for radio buttons,
-// progress/max, the image, the tabs, the bottom navigation's items (* marks the selected one), a web
-// page's text and numbered links - and "(disabled)"/"alpha=" where that applies. Children are
-// indented under their parent's line. The finders do the typed commands' touches on the visible
-// views; each returns null when done, else why it could not be done.
+// Part of the Android stand-in: the phone's text screen. Render gives a line for each visible view
+// that has an id or shows something: the id's resource name (else the view's type), then what it
+// shows - "text", [typed text] (hint), [x]/[ ] check boxes, (x)/( ) radio buttons, progress/max,
+// image=, animation=, tabs and bottom navigation items (* marks the selected), page n/m, a web
+// page's address, text and numbered links - and (disabled) or alpha= where that applies; children
+// are indented under their parent's line. The touches of the typed commands act on the visible
+// views and give null when done, else why they could not be done.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -43,7 +43,7 @@ namespace Android.StandIn
             return lines;
         }
 
-        /// <summary>Visits the shown views in screen order; visit says whether the view took a line (children then go deeper).</summary>
+        // Visits the shown views in screen order; visit says whether the view took a line.
         static void Walk(View view, int depth, Func<View, int, bool> visit)
         {
             if (view.Visibility != ViewStates.Visible || view.Alpha <= 0)
@@ -63,8 +63,8 @@ namespace Android.StandIn
             return views;
         }
 
-        /// <summary>The name of a view's id as the commands use it; null for none or for the phone's own ids.</summary>
-        public static string Name(View view)
+        // The name of a view's id as the commands use it; null for none or for the phone's own ids.
+        static string Name(View view)
         {
             var entry = view.Id == View.NoId ? null : ResourceRegistry.Find(view.Id);
             return entry == null || entry.Assembly == typeof(Screen).Assembly ? null : entry.Name;
@@ -72,7 +72,6 @@ namespace Android.StandIn
 
         static string Describe(View view)
         {
-            var name = Name(view);
             string details = null;
             switch (view)
             {
@@ -80,10 +79,10 @@ namespace Android.StandIn
                     return "tab " + (tab.Tab.Position + 1) + (tab.Tab.IsSelected ? "*" : "") + (tab.Tab.CustomView == null ? " " + Quote(tab.Tab.Text) : "");
                 case NavigationBarView navigation:
                     var items = Enumerable.Range(0, navigation.Menu.Size()).Select(navigation.Menu.GetItem).Where(item => item.IsVisible);
-                    details = string.Join(" | ", items.Select(item => ResourceRegistry.GetName(item.ItemId) + (item.IsChecked ? "*" : "") + " " + Quote(item.Title)));
+                    details = string.Join(" | ", items.Select(item => ResourceRegistry.GetName(item.ItemId) + (item.IsChecked ? "* " : " ") + Quote(item.Title)));
                     break;
                 case CompoundButton button:
-                    details = (button is RadioButton ? (button.Checked ? "(x)" : "( )") : (button.Checked ? "[x]" : "[ ]")) + " " + Quote(button.Text);
+                    details = (button is RadioButton ? (button.Checked ? "(x) " : "( ) ") : (button.Checked ? "[x] " : "[ ] ")) + Quote(button.Text);
                     break;
                 case EditText edit:
                     details = "[" + edit.Text + "]" + (edit.Text.Length == 0 && !string.IsNullOrEmpty(edit.Hint) ? " (" + edit.Hint + ")" : "");
@@ -111,110 +110,86 @@ namespace Android.StandIn
                     details = web.Url;
                     break;
             }
+            var name = Name(view);
             if (name == null && details == null)
                 return null;
-            var line = name ?? view.GetType().Name;
-            if (details != null)
-                line += " " + details;
-            if (!view.Enabled)
-                line += " (disabled)";
-            if (view.Alpha < 1)
-                line += " alpha=" + view.Alpha.ToString("0.##", CultureInfo.InvariantCulture);
-            return line;
+            return (name ?? view.GetType().Name) + (details != null ? " " + details : "") + (view.Enabled ? "" : " (disabled)")
+                + (view.Alpha < 1 ? " alpha=" + view.Alpha.ToString("0.##", CultureInfo.InvariantCulture) : "");
         }
 
         static string Quote(string text) => "\"" + (text ?? "").Replace("\n", " | ") + "\"";
 
-        /// <summary>The n-th (from 1) shown view whose id has the name, in screen order.</summary>
-        public static View Find(View root, string name, int n = 1) =>
-            Shown(root).Where(view => Name(view) == name).Skip(n - 1).FirstOrDefault();
+        // Finds the n-th (from 1) shown view of that id name and acts on it if it is a T.
+        static string Act<T>(View root, string name, int n, Func<T, string> act) where T : View
+        {
+            var view = Shown(root).Where(v => Name(v) == name).Skip(n - 1).FirstOrDefault();
+            return view is T target ? (target.Enabled ? act(target) : name + " ist deaktiviert") : "Nicht auf dem Bildschirm: " + name + (n > 1 ? " " + n : "");
+        }
 
-        static string NotFound(string name, int n) => "Nicht auf dem Bildschirm: " + name + (n > 1 ? " " + n : "");
-
-        /// <summary>
-        /// Taps a view: the view, or the nearest of its parents that takes clicks, is clicked;
-        /// "link" taps the n-th link of the shown web pages.
-        /// </summary>
+        // Taps a view, or the nearest parent that takes clicks; "link" taps the n-th link of the shown web pages.
         public static string Tap(View root, string name, int n = 1)
         {
-            if (name == "link")
+            var link = Shown(root).OfType<WebView>().SelectMany(web => web.Links.Select((_, i) => (web, i))).Skip(n - 1).FirstOrDefault();
+            if (name == "link" && link.web != null)
             {
-                var link = Shown(root).OfType<WebView>().SelectMany(web => web.Links.Select((_, i) => (web, i))).Skip(n - 1).FirstOrDefault();
-                if (link.web == null)
-                    return NotFound(name, n);
                 link.web.TapLink(link.i + 1);
                 return null;
             }
-            for (var view = Find(root, name, n); view != null; view = view.Parent as View)
+            return Act<View>(root, name, n, view =>
             {
-                if (!view.Enabled)
-                    return name + " ist deaktiviert";
-                if (view.PerformClick())
-                    return null;
-            }
-            return Find(root, name, n) == null ? NotFound(name, n) : name + " nimmt kein Tippen an";
+                for (; view != null && view.Enabled; view = view.Parent as View)
+                    if (view.PerformClick())
+                        return null;
+                return name + " nimmt kein Tippen an";
+            });
         }
 
-        /// <summary>Types a text into an edit text, in place of what it held.</summary>
-        public static string Type(View root, string name, string text, int n = 1)
+        public static string Type(View root, string name, string text, int n = 1) => Act<EditText>(root, name, n, edit =>
         {
-            if (!(Find(root, name, n) is EditText edit))
-                return NotFound(name, n);
-            if (!edit.Enabled)
-                return name + " ist deaktiviert";
             edit.Text = text;
             return null;
-        }
+        });
 
-        /// <summary>Presses the keyboard's Done key in an edit text.</summary>
-        public static string Done(View root, string name, int n = 1)
+        // Presses the keyboard's Done key in an edit text.
+        public static string Done(View root, string name, int n = 1) => Act<TextView>(root, name, n, text =>
         {
-            if (!(Find(root, name, n) is TextView text))
-                return NotFound(name, n);
             text.OnEditorAction(ImeAction.Done);
             return null;
-        }
+        });
 
-        /// <summary>Drags a seek bar to a value and lets go.</summary>
-        public static string Seek(View root, string name, int value, int n = 1)
+        // Drags a seek bar to a value and lets go.
+        public static string Seek(View root, string name, int value, int n = 1) => Act<SeekBar>(root, name, n, seekBar =>
         {
-            if (!(Find(root, name, n) is SeekBar seekBar))
-                return NotFound(name, n);
-            if (!seekBar.Enabled)
-                return name + " ist deaktiviert";
             seekBar.Seek(value);
+            return null;
+        });
+
+        // Taps an item of the shown bottom navigation by its id's name.
+        public static string Navigate(View root, string item)
+        {
+            var navigation = Shown(root).OfType<NavigationBarView>().FirstOrDefault();
+            var menuItem = navigation == null ? null : Enumerable.Range(0, navigation.Menu.Size()).Select(navigation.Menu.GetItem)
+                .FirstOrDefault(i => i.IsVisible && ResourceRegistry.GetName(i.ItemId) == item);
+            if (menuItem == null)
+                return "Nicht auf dem Bildschirm: " + item;
+            navigation.Select(menuItem);
             return null;
         }
 
-        /// <summary>Taps an item of the shown bottom navigation by its id's name.</summary>
-        public static string Navigate(View root, string item)
-        {
-            foreach (var navigation in Shown(root).OfType<NavigationBarView>())
-                for (var i = 0; i < navigation.Menu.Size(); i++)
-                    if (navigation.Menu.GetItem(i) is IMenuItem menuItem && menuItem.IsVisible && ResourceRegistry.GetName(menuItem.ItemId) == item)
-                    {
-                        navigation.Select(menuItem);
-                        return null;
-                    }
-            return NotFound(item, 1);
-        }
-
-        /// <summary>Taps the n-th (from 1) tab of the first shown tab layout.</summary>
+        // Taps the n-th (from 1) tab of the first shown tab layout.
         public static string SelectTab(View root, int n)
         {
             var tab = Shown(root).OfType<TabLayout>().FirstOrDefault()?.GetTabAt(n - 1);
-            if (tab == null)
-                return NotFound("tab", n);
-            tab.Select();
-            return null;
+            tab?.Select();
+            return tab == null ? "Nicht auf dem Bildschirm: tab " + n : null;
         }
 
-        /// <summary>Swipes the first shown view pager to its n-th (from 1) page.</summary>
+        // Swipes the first shown view pager to its n-th (from 1) page.
         public static string Page(View root, int n)
         {
             var pager = Shown(root).OfType<ViewPager>().FirstOrDefault();
             if (pager?.Adapter == null || n < 1 || n > pager.Adapter.Count)
-                return NotFound("page", n);
+                return "Nicht auf dem Bildschirm: page " + n;
             pager.SetCurrentItem(n - 1, true);
             return null;
         }
