@@ -98,7 +98,8 @@ namespace MvvmCross.Binding.Bindings.Target
         }
     }
 
-    /// <summary>A public property of the target; two-way when the target has a `{Name}Changed` or `{Name}Change` event.</summary>
+    /// <summary>A public property of the target; two-way when the target has a `{Name}Changed` or `{Name}Change` event.
+    /// An equal text or value is not set again; an object (a list, say) always is.</summary>
     public class MvxPropertyInfoTargetBinding : MvxConvertingTargetBinding
     {
         readonly PropertyInfo _property;
@@ -118,7 +119,7 @@ namespace MvvmCross.Binding.Bindings.Target
 
         protected override void SetValueImpl(object target, object value)
         {
-            if (_property.CanRead && Equals(_property.GetValue(target), value))
+            if ((value is string || value is ValueType) && _property.CanRead && Equals(_property.GetValue(target), value))
                 return;
             _property.SetValue(target, value);
         }
