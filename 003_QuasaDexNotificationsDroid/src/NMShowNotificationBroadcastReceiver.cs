@@ -10,7 +10,6 @@ namespace QuasaDex.Notifications.Droid
     /// starts the app's CLICK_NOTIFICATION activity with the notification's link. The app declares
     /// a subclass with an intent filter for Show_Notifications.
     /// </summary>
-    [BroadcastReceiver(Exported = false)]
     public class NMShowNotificationBroadcastReceiver : BroadcastReceiver
     {
         #region BroadcastReceiver

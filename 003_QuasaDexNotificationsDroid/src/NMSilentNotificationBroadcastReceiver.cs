@@ -10,7 +10,6 @@ namespace QuasaDex.Notifications.Droid
     /// NMSilentNotificationMessage, showing nothing. The app declares a subclass with an intent
     /// filter for SILENT_NOTIFICATION.
     /// </summary>
-    [BroadcastReceiver(Exported = false)]
     public class NMSilentNotificationBroadcastReceiver : BroadcastReceiver
     {
         #region BroadcastReceiver

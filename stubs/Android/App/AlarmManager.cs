@@ -8,8 +8,7 @@ namespace Android.App
 {
     public enum AlarmType
     {
-        RtcWakeup = 0,
-        Rtc = 1
+        RtcWakeup = 0
     }
 
     public sealed class AlarmManager : Java.Lang.Object

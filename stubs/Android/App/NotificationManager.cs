@@ -8,7 +8,6 @@ namespace Android.App
 {
     public enum NotificationImportance
     {
-        Low = 2,
         Default = 3,
         High = 4
     }

@@ -10,8 +10,7 @@ namespace Android.Content
     {
         ClearTask = 0x8000,
         ClearTop = 0x4000000,
-        NewTask = 0x10000000,
-        SingleTop = 0x20000000
+        NewTask = 0x10000000
     }
 
     public partial class Intent : Java.Lang.Object
@@ -26,8 +25,6 @@ namespace Android.Content
         public const string ExtraEmail = "android.intent.extra.EMAIL";
         public const string ExtraIntent = "android.intent.extra.INTENT";
         public const string ExtraTitle = "android.intent.extra.TITLE";
-
-        public Intent() { }
 
         public Intent(string action)
         {
@@ -78,10 +75,6 @@ namespace Android.Content
         public Intent PutExtra(string name, string value) => Put(name, value);
 
         public Intent PutExtra(string name, string[] value) => Put(name, value);
-
-        public Intent PutExtra(string name, int value) => Put(name, value);
-
-        public Intent PutExtra(string name, bool value) => Put(name, value);
 
         public Intent PutExtra(string name, Java.Lang.Object value) => Put(name, value);
 

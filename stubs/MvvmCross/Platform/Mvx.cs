@@ -29,11 +29,6 @@ namespace MvvmCross.Platform
             Register(typeof(TInterface), () => IocConstruct(typeof(TType)));
         }
 
-        public static void RegisterType<TInterface>(Func<TInterface> constructor) where TInterface : class
-        {
-            Register(typeof(TInterface), constructor);
-        }
-
         public static void RegisterSingleton<TInterface>(TInterface instance) where TInterface : class
         {
             Register(typeof(TInterface), () => instance);
@@ -53,11 +48,6 @@ namespace MvvmCross.Platform
         public static void LazyConstructAndRegisterSingleton<TInterface>(Func<TInterface> constructor) where TInterface : class
         {
             RegisterSingleton(constructor);
-        }
-
-        public static void ConstructAndRegisterSingleton<TInterface, TType>() where TInterface : class where TType : class, TInterface
-        {
-            RegisterSingleton<TInterface>((TInterface)IocConstruct(typeof(TType)));
         }
 
         /// <summary>Runs the action now when T can be resolved, else as soon as T gets registered.</summary>
