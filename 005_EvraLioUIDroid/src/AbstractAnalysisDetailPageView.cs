@@ -4,7 +4,6 @@ using Android.Widget;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V7.RecyclerView;
-using MvvmCross.Droid.Views.Attributes;
 using EvraLio.Core;
 using EvraLio.UI.Droid.Classes.Views.Adapters;
 

@@ -14,7 +14,6 @@ using EvraLio.UI;
 using EvraLio.UI.Droid.BindingConverters;
 using Com.Airbnb.Lottie;
 using QuasaDex.Core.Droid;
-using Android.Animation;
 using AndroidX.RecyclerView.Widget;
 using AndroidX.Core.App;
 using AndroidX.AppCompat.App;

@@ -14,7 +14,6 @@ using MvvmCross.Droid.Views;
 using MvvmCross.Platform;
 using QuasaDex.Notifications.Droid;
 using QuasaDex.Core.Core;
-using MvvmCross.Plugins.WebBrowser.Droid.Controls;
 using AchievementsViewModel = EvraLio.Core.AchievementsViewModel;
 using Google.Android.Material.BottomNavigation;
 using Google.Android.Material.Navigation;
