@@ -75,6 +75,8 @@ namespace Example
                 await push.Unregister();
                 Console.WriteLine("  registriert: " + push.IsRegistered + ", Kennung " + (push.RegisteredPushIdentifier ?? "keine"));
             }
+            // The app holds its messenger subscriptions, which live as long as it does.
+            GC.KeepAlive(app);
         }
 
         /// <summary>
