@@ -58,7 +58,7 @@ namespace EvraLio.UI.Droid
             {
                 var recyclerView = view.FindViewById<MvxRecyclerView>(Resource.Id.analysisView_recyclerView);
 
-                recyclerView.AddItemDecoration(new DropShadowItemDecoration(this.ShouldDrawDecorationForChild));
+                recyclerView.AddItemDecoration(new DropShadowItemDecoration(ShouldDrawDecorationForChild));
 
                 var analysisAdapter = new AnalysisAdapter(this.Activity);
                 recyclerView.Adapter = analysisAdapter;

@@ -23,6 +23,7 @@ using EvraLio.Core;
 using Android.Graphics;
 using MvvmCross.Droid.Views;
 using EvraLio.UI.Droid;
+using EvraLio.UI.Droid.BindingConverters;
 using EvraLio.Shared;
 using MvvmCross.Plugins.File.Droid;
 using Newtonsoft.Json;
