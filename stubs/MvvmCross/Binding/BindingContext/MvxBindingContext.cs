@@ -6,14 +6,9 @@ using MvvmCross.Binding.Bindings;
 
 namespace MvvmCross.Binding.BindingContext
 {
-    public interface IMvxDataConsumer
+    public interface IMvxBindingContext
     {
         object DataContext { get; set; }
-    }
-
-    public interface IMvxBindingContext : IMvxDataConsumer
-    {
-        event EventHandler DataContextChanged;
 
         /// <summary>Runs the action when the DataContext is next set (at once when it is set already).</summary>
         void DelayBind(Action action);
@@ -39,8 +34,6 @@ namespace MvvmCross.Binding.BindingContext
             _dataContext = dataContext;
         }
 
-        public event EventHandler DataContextChanged;
-
         public object DataContext
         {
             get => _dataContext;
@@ -52,7 +45,6 @@ namespace MvvmCross.Binding.BindingContext
                 foreach (var (_, binding) in _bindings.ToArray())
                     binding.DataContext = value;
                 RunDelayed();
-                DataContextChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 
@@ -121,21 +113,9 @@ namespace MvvmCross.Binding.BindingContext
             return new MvxFluentBindingDescriptionSet<TOwner, TSource>(self);
         }
 
-        public static void DelayBind(this IMvxBindingContextOwner owner, Action action)
-        {
-            owner.BindingContext.DelayBind(action);
-        }
-
         public static void ClearAllBindings(this IMvxBindingContextOwner owner)
         {
             owner.BindingContext?.ClearAllBindings();
-        }
-
-        /// <summary>Binds the target with the MvxBind text against the owner's DataContext.</summary>
-        public static void AddBindings(this IMvxBindingContextOwner owner, object target, string bindingText)
-        {
-            foreach (var description in Parse.MvxBindingDescriptionParser.Parse(bindingText))
-                owner.BindingContext.RegisterBinding(target, new MvxFullBinding(target, description));
         }
     }
 }

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using MvvmCross.Binding.Bindings;
-using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform.Converters;
 
 namespace MvvmCross.Binding.BindingContext
@@ -89,22 +88,48 @@ namespace MvvmCross.Binding.BindingContext
             return WithConversion(new MvxCommandParameterValueConverter(), parameter);
         }
 
-        public MvxFluentBindingDescription<TTarget, TSource> WithFallback(object fallback)
+        public MvxFluentBindingDescription<TTarget, TSource> OneWay()
         {
-            _description.FallbackValue = fallback;
+            _description.Mode = MvxBindingMode.OneWay;
             return this;
         }
 
-        public MvxFluentBindingDescription<TTarget, TSource> Mode(MvxBindingMode mode)
+        public MvxFluentBindingDescription<TTarget, TSource> TwoWay()
         {
-            _description.Mode = mode;
+            _description.Mode = MvxBindingMode.TwoWay;
             return this;
         }
+    }
 
-        public MvxFluentBindingDescription<TTarget, TSource> OneWay() => Mode(MvxBindingMode.OneWay);
-
-        public MvxFluentBindingDescription<TTarget, TSource> TwoWay() => Mode(MvxBindingMode.TwoWay);
-
-        public MvxFluentBindingDescription<TTarget, TSource> OneTime() => Mode(MvxBindingMode.OneTime);
+    static class MvxPropertyNames
+    {
+        /// <summary>The dotted path of a member expression such as `vm => vm.A.B[2]`.</summary>
+        public static string Of(Expression expression)
+        {
+            var parts = new List<string>();
+            while (true)
+            {
+                switch (expression)
+                {
+                    case UnaryExpression unary when unary.NodeType == ExpressionType.Convert || unary.NodeType == ExpressionType.ConvertChecked:
+                        expression = unary.Operand;
+                        continue;
+                    case MemberExpression member:
+                        parts.Insert(0, "." + member.Member.Name);
+                        expression = member.Expression;
+                        continue;
+                    case MethodCallExpression call when call.Method.Name == "get_Item" && call.Arguments.Count == 1:
+                        parts.Insert(0, "[" + Expression.Lambda(call.Arguments[0]).Compile().DynamicInvoke() + "]");
+                        expression = call.Object;
+                        continue;
+                    case ParameterExpression _:
+                        break;
+                    default:
+                        throw new ArgumentException("Not a property path: " + expression);
+                }
+                break;
+            }
+            return string.Concat(parts).TrimStart('.');
+        }
     }
 }

@@ -27,8 +27,6 @@ namespace MvvmCross.Binding.Bindings
 
         public object ConverterParameter { get; set; }
 
-        public object FallbackValue { get; set; }
-
         public MvxBindingMode Mode { get; set; }
 
         public override string ToString() => TargetName + " " + SourcePath + (ConverterName != null ? ", Converter=" + ConverterName : "");
@@ -46,7 +44,7 @@ namespace MvvmCross.Binding.Bindings
         {
             _description = description;
             _converter = description.Converter ?? (description.ConverterName == null ? null : Mvx.Resolve<IMvxValueConverterLookup>().Find(description.ConverterName));
-            _targetBinding = MvxTargetBindingFactoryRegistry.Current.CreateBinding(target, description.TargetName);
+            _targetBinding = Mvx.Resolve<IMvxTargetBindingFactoryRegistry>().CreateBinding(target, description.TargetName);
             if (_targetBinding == null)
             {
                 Mvx.Warning("No target binding {0} on {1}", description.TargetName, target.GetType().Name);
@@ -78,15 +76,14 @@ namespace MvvmCross.Binding.Bindings
             }
         }
 
-        /// <summary>Nothing is set while there is no DataContext; a path that cannot be followed gives the fallback value.</summary>
+        /// <summary>Nothing is set while there is no DataContext; a path that cannot be followed gives null.</summary>
         void UpdateTarget()
         {
             if (_sourcePath.Source == null)
                 return;
             try
             {
-                if (!_sourcePath.TryGetValue(out var value))
-                    value = _description.FallbackValue;
+                _sourcePath.TryGetValue(out var value);
                 if (_converter != null)
                     value = _converter.Convert(value, _targetBinding.TargetType, _description.ConverterParameter, CultureInfo.CurrentUICulture);
                 _targetBinding.SetValue(value);
@@ -102,7 +99,7 @@ namespace MvvmCross.Binding.Bindings
             try
             {
                 if (_converter != null)
-                    value = _converter.ConvertBack(value, _sourcePath.ValueType, _description.ConverterParameter, CultureInfo.CurrentUICulture);
+                    value = _converter.ConvertBack(value, _sourcePath.LastProperty?.PropertyType, _description.ConverterParameter, CultureInfo.CurrentUICulture);
                 _sourcePath.SetValue(value);
             }
             catch (Exception exception)

@@ -51,53 +51,28 @@ namespace MvvmCross.Binding.Bindings
             return true;
         }
 
-        /// <summary>The declared type of the last step, or null when it cannot be found now.</summary>
-        public Type ValueType
+        /// <summary>The property the path ends in (null for an index or when it cannot be followed now).</summary>
+        public PropertyInfo LastProperty
         {
             get
             {
-                var owner = Owner();
-                if (owner == null)
-                    return null;
-                if (_steps.Count == 0)
-                    return owner.GetType();
-                var last = _steps[_steps.Count - 1];
-                return last.name != null ? MvxConvert.Property(owner.GetType(), last.name)?.PropertyType : Indexer(owner)?.PropertyType;
+                object owner = _source;
+                for (var i = 0; i < _steps.Count - 1; i++)
+                    if (owner == null || !TryStep(owner, _steps[i], out owner))
+                        return null;
+                var last = _steps.Count > 0 ? _steps[_steps.Count - 1].name : null;
+                return owner == null || last == null ? null : MvxConvert.Property(owner.GetType(), last);
             }
         }
 
+        /// <summary>Sets the property the path ends in (two-way bindings).</summary>
         public void SetValue(object value)
         {
-            var owner = Owner();
-            if (owner == null || _steps.Count == 0)
-                return;
-            var last = _steps[_steps.Count - 1];
-            if (last.name != null)
-            {
-                var property = MvxConvert.Property(owner.GetType(), last.name);
-                property?.SetValue(owner, MvxConvert.To(value, property.PropertyType));
-            }
-            else if (owner is IList list && int.TryParse(last.index, out var position))
-                list[position] = value;
-            else
-            {
-                var indexer = Indexer(owner);
-                indexer?.SetValue(owner, MvxConvert.To(value, indexer.PropertyType), new[] { MvxConvert.To(last.index, indexer.GetIndexParameters()[0].ParameterType) });
-            }
-        }
-
-        object Owner()
-        {
             object owner = _source;
-            for (var i = 0; i < _steps.Count - 1; i++)
-                if (owner == null || !TryStep(owner, _steps[i], out owner))
-                    return null;
-            return owner;
-        }
-
-        static PropertyInfo Indexer(object owner)
-        {
-            return owner.GetType().GetProperties().FirstOrDefault(p => p.GetIndexParameters().Length == 1);
+            for (var i = 0; i < _steps.Count - 1 && owner != null; i++)
+                TryStep(owner, _steps[i], out owner);
+            var property = LastProperty;
+            property?.SetValue(owner, MvxConvert.To(value, property.PropertyType));
         }
 
         static bool TryStep(object owner, (string name, string index) step, out object value)
@@ -118,12 +93,7 @@ namespace MvvmCross.Binding.Bindings
                 value = list[position];
                 return true;
             }
-            if (owner is IDictionary dictionary)
-            {
-                value = dictionary.Contains(step.index) ? dictionary[step.index] : null;
-                return value != null;
-            }
-            var indexer = Indexer(owner);
+            var indexer = owner.GetType().GetProperties().FirstOrDefault(p => p.GetIndexParameters().Length == 1);
             if (indexer == null)
                 return false;
             value = indexer.GetValue(owner, new[] { MvxConvert.To(step.index, indexer.GetIndexParameters()[0].ParameterType) });

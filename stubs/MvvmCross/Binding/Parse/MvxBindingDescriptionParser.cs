@@ -1,6 +1,5 @@
 // Part of the MvvmCross replacement: reads the `MvxBind` text of a layout, e.g.
-// "Text Title; Visibility IsX, Converter=BoolToInvisible, ConverterParameter=true, Mode=OneWay; Click ItemCommand, CommandParameter=2"
-// (a source may also be written as a converter call: "Text StringToUpperCase(Title)").
+// "Text Title; Visibility IsX, Converter=BoolToInvisible, ConverterParameter=true, Mode=OneWay; Click ItemCommand, CommandParameter=2".
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -21,19 +20,7 @@ namespace MvvmCross.Binding.Parse
                 var space = trimmed.IndexOfAny(new[] { ' ', '\t', '\n', '\r' });
                 var description = new MvxBindingDescription { TargetName = space < 0 ? trimmed : trimmed.Substring(0, space) };
                 var items = Split(space < 0 ? "" : trimmed.Substring(space + 1), ',');
-                var path = items.Count > 0 ? items[0].Trim() : "";
-                if (path.Contains("="))
-                    path = "";
-                var open = path.IndexOf('(');
-                if (open > 0 && path.EndsWith(")"))
-                {
-                    description.ConverterName = path.Substring(0, open).Trim();
-                    var arguments = Split(path.Substring(open + 1, path.Length - open - 2), ',');
-                    path = arguments[0].Trim();
-                    if (arguments.Count > 1)
-                        description.ConverterParameter = Value(arguments[1]);
-                }
-                description.SourcePath = path;
+                description.SourcePath = items[0].Contains("=") ? "" : items[0].Trim();
                 foreach (var item in items)
                 {
                     var equals = item.IndexOf('=');
@@ -42,17 +29,11 @@ namespace MvvmCross.Binding.Parse
                     var value = item.Substring(equals + 1).Trim();
                     switch (item.Substring(0, equals).Trim())
                     {
-                        case "Path":
-                            description.SourcePath = value;
-                            break;
                         case "Converter":
                             description.ConverterName = value;
                             break;
                         case "ConverterParameter":
                             description.ConverterParameter = Value(value);
-                            break;
-                        case "FallbackValue":
-                            description.FallbackValue = Value(value);
                             break;
                         case "Mode":
                             description.Mode = (MvxBindingMode)Enum.Parse(typeof(MvxBindingMode), value, true);
@@ -86,7 +67,7 @@ namespace MvvmCross.Binding.Parse
             return text;
         }
 
-        /// <summary>Splits at the separator outside quotes, brackets and parentheses.</summary>
+        /// <summary>Splits at the separator outside quotes and brackets.</summary>
         static List<string> Split(string text, char separator)
         {
             var parts = new List<string>();
@@ -102,9 +83,9 @@ namespace MvvmCross.Binding.Parse
                 }
                 else if (c == '\'' || c == '"')
                     quote = c;
-                else if (c == '(' || c == '[')
+                else if (c == '[')
                     depth++;
-                else if (c == ')' || c == ']')
+                else if (c == ']')
                     depth--;
                 else if (c == separator && depth == 0)
                 {

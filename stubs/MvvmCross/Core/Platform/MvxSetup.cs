@@ -18,21 +18,17 @@ namespace MvvmCross.Core
         {
             Mvx.RegisterSingleton(CreateDebugTrace());
             InitializePlatform();
-            var pluginManager = new MvxPluginManager();
-            Mvx.RegisterSingleton<IMvxPluginManager>(pluginManager);
+            Mvx.RegisterSingleton<IMvxPluginManager>(new MvxPluginManager());
             Mvx.RegisterSingleton<IMvxMessenger>(new MvxMessengerHub());
             Mvx.RegisterSingleton<IMvxViewModelLoader>(new MvxViewModelLoader());
-            LoadPlugins(pluginManager);
             InitializePlatformServices();
             var app = CreateApp();
             Mvx.RegisterSingleton(app);
             app.Initialize();
             InitializeBindings();
             var converters = new MvxValueConverterRegistry();
-            converters.Fill(ValueConverterAssemblies);
-            FillValueConverters(converters);
+            converters.Fill(GetViewAssemblies());
             Mvx.RegisterSingleton<IMvxValueConverterLookup>(converters);
-            Mvx.RegisterSingleton<IMvxValueConverterRegistry>(converters);
             InitializeViews();
             InitializeLastChance();
         }
@@ -40,10 +36,6 @@ namespace MvvmCross.Core
         protected abstract IMvxTrace CreateDebugTrace();
 
         protected abstract void InitializePlatform();
-
-        protected virtual void LoadPlugins(IMvxPluginManager pluginManager)
-        {
-        }
 
         protected virtual void InitializePlatformServices()
         {
@@ -53,7 +45,8 @@ namespace MvvmCross.Core
 
         protected abstract void InitializeBindings();
 
-        /// <summary>The assemblies of the setup's class and its bases, of the app's class and its bases, and this library.</summary>
+        /// <summary>Where views and value converters are found: the assemblies of the setup's class and its bases, of
+        /// the app's class and its bases, and this library.</summary>
         protected virtual IEnumerable<Assembly> GetViewAssemblies()
         {
             var types = new List<Type> { typeof(MvxSetup) };
@@ -63,12 +56,6 @@ namespace MvvmCross.Core
                 for (var type = app.GetType(); type != null; type = type.BaseType)
                     types.Add(type);
             return types.Select(t => t.Assembly).Distinct().ToList();
-        }
-
-        protected virtual IEnumerable<Assembly> ValueConverterAssemblies => GetViewAssemblies();
-
-        protected virtual void FillValueConverters(IMvxValueConverterRegistry registry)
-        {
         }
 
         protected abstract void InitializeViews();

@@ -1,6 +1,5 @@
 // Part of the MvvmCross replacement: commands that view models offer to views.
 using System;
-using System.Threading.Tasks;
 using System.Windows.Input;
 using MvvmCross.Platform.Core;
 
@@ -13,13 +12,6 @@ namespace MvvmCross.Core.ViewModels
         void Execute();
 
         bool CanExecute();
-    }
-
-    public interface IMvxCommand<in T> : IMvxCommand
-    {
-        void Execute(T parameter);
-
-        bool CanExecute(T parameter);
     }
 
     public abstract class MvxCommandBase
@@ -56,7 +48,7 @@ namespace MvvmCross.Core.ViewModels
         }
     }
 
-    public class MvxCommand<T> : MvxCommandBase, IMvxCommand<T>
+    public class MvxCommand<T> : MvxCommandBase, IMvxCommand
     {
         readonly Action<T> _execute;
         readonly Func<T, bool> _canExecute;
@@ -81,43 +73,6 @@ namespace MvvmCross.Core.ViewModels
         {
             if (CanExecute(parameter))
                 _execute(parameter);
-        }
-    }
-
-    /// <summary>Runs an asynchronous action; while it runs the command cannot execute again.</summary>
-    public class MvxAsyncCommand : MvxCommandBase, IMvxCommand
-    {
-        readonly Func<Task> _execute;
-        readonly Func<bool> _canExecute;
-        bool _running;
-
-        public MvxAsyncCommand(Func<Task> execute, Func<bool> canExecute = null)
-        {
-            _execute = execute;
-            _canExecute = canExecute;
-        }
-
-        public bool CanExecute(object parameter) => CanExecute();
-
-        public bool CanExecute() => !_running && (_canExecute == null || _canExecute());
-
-        public void Execute(object parameter) => Execute();
-
-        public async void Execute()
-        {
-            if (!CanExecute())
-                return;
-            _running = true;
-            RaiseCanExecuteChanged();
-            try
-            {
-                await _execute();
-            }
-            finally
-            {
-                _running = false;
-                RaiseCanExecuteChanged();
-            }
         }
     }
 }

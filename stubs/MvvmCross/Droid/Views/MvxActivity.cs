@@ -31,7 +31,7 @@ namespace MvvmCross.Droid.Views
             if (!(activity is MvxSplashScreenActivity))
                 MvxAndroidSetupSingleton.EnsureSingletonAvailable(activity.ApplicationContext).EnsureInitialized();
             if (view.ViewModel == null && Mvx.TryResolve<IMvxAndroidViewsContainer>(out var container))
-                view.ViewModel = container.Load(activity.Intent, null, MvxAndroidViewsContainer.ServedViewModelType(view.GetType()));
+                view.ViewModel = container.Load(activity.Intent, MvxAndroidViewsContainer.ServedViewModelType(view.GetType()));
         }
 
         public static void OnViewDestroy(this IMvxAndroidView view)

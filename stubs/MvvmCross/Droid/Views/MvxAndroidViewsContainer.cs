@@ -19,7 +19,7 @@ namespace MvvmCross.Droid.Views
         Intent GetIntentFor(MvxViewModelRequest request);
 
         /// <summary>The view model for the request in the intent; without one, for the hint type when it can be made.</summary>
-        IMvxViewModel Load(Intent intent, IMvxBundle savedState, Type viewModelTypeHint);
+        IMvxViewModel Load(Intent intent, Type viewModelTypeHint);
     }
 
     public class MvxAndroidViewsContainer : IMvxAndroidViewsContainer
@@ -79,20 +79,22 @@ namespace MvvmCross.Droid.Views
         {
         }
 
-        public IMvxViewModel Load(Intent intent, IMvxBundle savedState, Type viewModelTypeHint)
+        public IMvxViewModel Load(Intent intent, Type viewModelTypeHint)
         {
             MvxViewModelRequest request = null;
             var text = intent?.GetStringExtra(ExtrasKey);
             if (text != null)
             {
                 var data = JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(text);
-                request = new MvxViewModelRequest(Type.GetType(data["ViewModelType"].GetString(), true),
-                    new MvxBundle(data["ParameterValues"].Deserialize<Dictionary<string, string>>()),
-                    new MvxBundle(data["PresentationValues"].Deserialize<Dictionary<string, string>>()));
+                request = new MvxViewModelRequest(Type.GetType(data["ViewModelType"].GetString(), true))
+                {
+                    ParameterValues = data["ParameterValues"].Deserialize<Dictionary<string, string>>(),
+                    PresentationValues = data["PresentationValues"].Deserialize<Dictionary<string, string>>()
+                };
             }
             else if (viewModelTypeHint != null && !viewModelTypeHint.IsAbstract && typeof(IMvxViewModel).IsAssignableFrom(viewModelTypeHint))
                 request = new MvxViewModelRequest(viewModelTypeHint);
-            return request == null ? null : Mvx.Resolve<IMvxViewModelLoader>().LoadViewModel(request, savedState);
+            return request == null ? null : Mvx.Resolve<IMvxViewModelLoader>().LoadViewModel(request, null);
         }
     }
 }

@@ -16,19 +16,6 @@ namespace MvvmCross.Platform.Converters
         object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture);
     }
 
-    public abstract class MvxValueConverter : IMvxValueConverter
-    {
-        public virtual object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            throw new NotImplementedException(GetType().Name + " does not convert");
-        }
-
-        public virtual object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            throw new NotImplementedException(GetType().Name + " does not convert back");
-        }
-    }
-
     public abstract class MvxValueConverter<TFrom, TTo> : IMvxValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
@@ -52,21 +39,12 @@ namespace MvvmCross.Platform.Converters
         }
     }
 
-    public abstract class MvxValueConverter<TFrom> : MvxValueConverter<TFrom, object>
-    {
-    }
-
     public interface IMvxValueConverterLookup
     {
         IMvxValueConverter Find(string converterName);
     }
 
-    public interface IMvxValueConverterRegistry
-    {
-        void AddOrOverwrite(string name, IMvxValueConverter converter);
-    }
-
-    public class MvxValueConverterRegistry : IMvxValueConverterLookup, IMvxValueConverterRegistry
+    public class MvxValueConverterRegistry : IMvxValueConverterLookup
     {
         readonly Dictionary<string, IMvxValueConverter> _converters = new Dictionary<string, IMvxValueConverter>();
 
@@ -75,11 +53,6 @@ namespace MvvmCross.Platform.Converters
             if (_converters.TryGetValue(converterName, out var converter))
                 return converter;
             throw new KeyNotFoundException("No value converter is registered as " + converterName);
-        }
-
-        public void AddOrOverwrite(string name, IMvxValueConverter converter)
-        {
-            _converters[name] = converter;
         }
 
         /// <summary>Registers every creatable converter of the assemblies under its class name without "ValueConverter"/"Converter".</summary>
@@ -95,7 +68,7 @@ namespace MvvmCross.Platform.Converters
                         name = name.Substring(0, name.Length - suffix.Length);
                         break;
                     }
-                AddOrOverwrite(name, (IMvxValueConverter)Activator.CreateInstance(type));
+                _converters[name] = (IMvxValueConverter)Activator.CreateInstance(type);
             }
         }
     }

@@ -6,7 +6,7 @@ namespace MvvmCross.Platform.Core
 {
     public interface IMvxMainThreadDispatcher
     {
-        bool RequestMainThreadAction(Action action, bool maskExceptions = true);
+        void RequestMainThreadAction(Action action);
     }
 
     public static class MvxMainThread
@@ -15,7 +15,7 @@ namespace MvvmCross.Platform.Core
         public static void Run(Action action)
         {
             if (Mvx.TryResolve<IMvxMainThreadDispatcher>(out var dispatcher))
-                dispatcher.RequestMainThreadAction(action, false);
+                dispatcher.RequestMainThreadAction(action);
             else
                 action();
         }
@@ -34,24 +34,12 @@ namespace MvvmCross.Platform.Core
             _post = post;
         }
 
-        public bool RequestMainThreadAction(Action action, bool maskExceptions = true)
+        public void RequestMainThreadAction(Action action)
         {
-            Action run = () =>
-            {
-                try
-                {
-                    action();
-                }
-                catch (Exception exception) when (maskExceptions)
-                {
-                    Mvx.Warning("Exception masked on the main thread: {0}", exception);
-                }
-            };
             if (_mainContext != null ? SynchronizationContext.Current == _mainContext : Thread.CurrentThread == _mainThread)
-                run();
+                action();
             else
-                _post(run);
-            return true;
+                _post(action);
         }
     }
 }

@@ -11,8 +11,6 @@ namespace MvvmCross.Platform.UI
             A = alpha & 255;
         }
 
-        public MvxColor(uint argb) : this((int)(argb >> 16), (int)(argb >> 8), (int)argb, (int)(argb >> 24)) { }
-
         public int R { get; }
 
         public int G { get; }
@@ -20,13 +18,5 @@ namespace MvvmCross.Platform.UI
         public int B { get; }
 
         public int A { get; }
-
-        public int ARGB => A << 24 | R << 16 | G << 8 | B;
-
-        public override bool Equals(object obj) => obj is MvxColor other && other.ARGB == ARGB;
-
-        public override int GetHashCode() => ARGB;
-
-        public override string ToString() => "#" + ((uint)ARGB).ToString("X8");
     }
 }

@@ -1,5 +1,5 @@
 // Part of the MvvmCross replacement: a frame with its own binding context and DataContext; it inflates its template
-// layout (the constructor's id or the `MvxTemplate` attribute) when its DataContext is first set.
+// layout when its DataContext is first set.
 using System;
 using Android.Content;
 using Android.Runtime;
@@ -16,14 +16,11 @@ namespace MvvmCross.Binding.Droid.Views
         readonly int _templateId;
         View _content;
 
-        public MvxFrameControl(Context context, IAttributeSet attrs)
-            : this(attrs?.GetAttributeResourceValue(null, "MvxTemplate", 0) ?? 0, context, attrs) { }
-
         public MvxFrameControl(int templateId, Context context, IAttributeSet attrs) : base(context, attrs)
         {
             _templateId = templateId;
             BindingContext = new MvxAndroidBindingContext(context, MvxAndroidBindingContextHelpers.Current());
-            this.DelayBind(() =>
+            BindingContext.DelayBind(() =>
             {
                 if (Content == null && _templateId != 0)
                     Content = ((IMvxAndroidBindingContext)BindingContext).BindingInflate(_templateId, this);

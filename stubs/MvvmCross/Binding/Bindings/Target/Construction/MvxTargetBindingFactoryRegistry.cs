@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MvvmCross.Platform;
 using MvvmCross.Platform.Core;
 
 namespace MvvmCross.Binding.Bindings.Target.Construction
@@ -55,17 +54,6 @@ namespace MvvmCross.Binding.Bindings.Target.Construction
     public class MvxTargetBindingFactoryRegistry : IMvxTargetBindingFactoryRegistry
     {
         readonly Dictionary<(Type, string), IMvxTargetBindingFactory> _factories = new Dictionary<(Type, string), IMvxTargetBindingFactory>();
-
-        /// <summary>The registry that bindings use; made on first use when the setup has not registered one.</summary>
-        public static IMvxTargetBindingFactoryRegistry Current
-        {
-            get
-            {
-                if (!Mvx.TryResolve<IMvxTargetBindingFactoryRegistry>(out var registry))
-                    Mvx.RegisterSingleton(registry = new MvxTargetBindingFactoryRegistry());
-                return registry;
-            }
-        }
 
         public IEnumerable<MvxTypeAndNamePair> SupportedTypes => _factories.Keys.Select(k => new MvxTypeAndNamePair(k.Item1, k.Item2));
 
