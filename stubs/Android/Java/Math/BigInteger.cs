@@ -11,7 +11,5 @@ namespace Java.Math
         }
 
         public System.Numerics.BigInteger Value { get; }
-
-        public override string ToString() => Value.ToString();
     }
 }

@@ -6,11 +6,7 @@ namespace Java.Util
 {
     public enum CalendarField
     {
-        Year = 1,
-        Month = 2,
-        DayOfMonth = 5,
-        HourOfDay = 11,
-        Minute = 12
+        Year = 1
     }
 
     public class Calendar : Java.Lang.Object
@@ -29,15 +25,9 @@ namespace Java.Util
 
         public void Add(CalendarField field, int amount)
         {
-            switch (field)
-            {
-                case CalendarField.Year: _time = _time.AddYears(amount); break;
-                case CalendarField.Month: _time = _time.AddMonths(amount); break;
-                case CalendarField.DayOfMonth: _time = _time.AddDays(amount); break;
-                case CalendarField.HourOfDay: _time = _time.AddHours(amount); break;
-                case CalendarField.Minute: _time = _time.AddMinutes(amount); break;
-                default: throw new ArgumentException("unsupported calendar field " + field);
-            }
+            if (field != CalendarField.Year)
+                throw new ArgumentException("unsupported calendar field " + field);
+            _time = _time.AddYears(amount);
         }
     }
 
@@ -49,7 +39,5 @@ namespace Java.Util
         }
 
         public DateTime Value { get; }
-
-        public override string ToString() => Value.ToString("u");
     }
 }
