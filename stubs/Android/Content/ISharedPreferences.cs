@@ -14,8 +14,6 @@ namespace Android.Content
 
     public interface ISharedPreferences
     {
-        bool Contains(string key);
-
         string GetString(string key, string defValue);
 
         bool GetBoolean(string key, bool defValue);
@@ -32,8 +30,6 @@ namespace Android.Content
         ISharedPreferencesEditor Remove(string key);
 
         bool Commit();
-
-        void Apply();
     }
 
     class SharedPreferences : Java.Lang.Object, ISharedPreferences
@@ -45,8 +41,6 @@ namespace Android.Content
         {
             _path = path;
         }
-
-        public bool Contains(string key) => Read().ContainsKey(key);
 
         public string GetString(string key, string defValue) => Read().TryGetValue(key, out var v) && v is string s ? s : defValue;
 
@@ -106,8 +100,6 @@ namespace Android.Content
                 _changes.Clear();
                 return true;
             }
-
-            public void Apply() => Commit();
 
             ISharedPreferencesEditor Add(string key, object value, bool remove)
             {
