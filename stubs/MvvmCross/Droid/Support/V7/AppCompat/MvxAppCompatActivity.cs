@@ -1,4 +1,5 @@
-// Part of the MvvmCross replacement: the compat activity with a view model (see MvxActivity).
+// Part of the MvvmCross replacement: the compat activity with a view model, loaded from the request in its intent,
+// as the DataContext of its binding context; its layout is inflated with the bindings.
 using System;
 using Android.OS;
 using Android.Runtime;
@@ -6,7 +7,9 @@ using AndroidX.AppCompat.App;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Core.ViewModels;
+using MvvmCross.Droid.Platform;
 using MvvmCross.Droid.Views;
+using MvvmCross.Platform;
 
 namespace MvvmCross.Droid.Support.V7.AppCompat
 {
@@ -33,38 +36,32 @@ namespace MvvmCross.Droid.Support.V7.AppCompat
         public IMvxViewModel ViewModel
         {
             get => DataContext as IMvxViewModel;
-            set
-            {
-                DataContext = value;
-                OnViewModelSet();
-            }
+            set => DataContext = value;
         }
 
-        protected virtual void OnViewModelSet()
-        {
-        }
-
+        /// <summary>Before the activity's own OnCreate, the setup has run and the activity has its view model.</summary>
         protected override void OnCreate(Bundle savedInstanceState)
         {
-            this.OnViewCreate(this);
+            MvxAndroidSetupSingleton.EnsureSingletonAvailable(ApplicationContext).EnsureInitialized();
+            if (ViewModel == null)
+                ViewModel = Mvx.Resolve<IMvxAndroidViewsContainer>().Load(Intent, MvxAndroidViewsContainer.ServedViewModelType(GetType()));
             base.OnCreate(savedInstanceState);
         }
 
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            this.OnViewDestroy();
+            this.ClearAllBindings();
         }
 
-        public override void SetContentView(int layoutResID) => this.BindingSetContentView(this, layoutResID);
+        public override void SetContentView(int layoutResID)
+        {
+            SetContentView(this.BindingInflate(layoutResID, ContentView, false));
+        }
     }
 
     public class MvxAppCompatActivity<TViewModel> : MvxAppCompatActivity where TViewModel : class, IMvxViewModel
     {
-        public MvxAppCompatActivity() { }
-
-        protected MvxAppCompatActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
         public new TViewModel ViewModel
         {
             get => (TViewModel)base.ViewModel;

@@ -1,0 +1,77 @@
+// Part of the MvvmCross replacement: Android views (activities and fragments) with a binding context whose
+// DataContext is their view model.
+using System;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using MvvmCross.Binding.BindingContext;
+using MvvmCross.Binding.Droid.BindingContext;
+using MvvmCross.Core.ViewModels;
+using MvvmCross.Platform;
+using MvvmCross.Platform.Droid.Views;
+using Fragment = AndroidX.Fragment.App.Fragment;
+
+namespace MvvmCross.Droid.Views
+{
+    public interface IMvxAndroidView : IMvxBindingContextOwner
+    {
+        object DataContext { get; set; }
+
+        IMvxViewModel ViewModel { get; set; }
+    }
+
+    /// <summary>A fragment whose view model is its DataContext; OnCreateView gives its binding context the inflater.</summary>
+    public class MvxFragment : Fragment, IMvxAndroidView
+    {
+        public MvxFragment()
+        {
+            BindingContext = new MvxAndroidBindingContext(null, null);
+        }
+
+        protected MvxFragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+            BindingContext = new MvxAndroidBindingContext(null, null);
+        }
+
+        public IMvxBindingContext BindingContext { get; set; }
+
+        public object DataContext
+        {
+            get => BindingContext.DataContext;
+            set => BindingContext.DataContext = value;
+        }
+
+        public IMvxViewModel ViewModel
+        {
+            get => DataContext as IMvxViewModel;
+            set => DataContext = value;
+        }
+
+        /// <summary>A fragment made again after its state was saved gets its view model back from the cache.</summary>
+        public override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            if (ViewModel == null && savedInstanceState != null)
+                ViewModel = Mvx.Resolve<IMvxMultipleViewModelCache>().GetAndClear(MvxAndroidViewsContainer.ServedViewModelType(GetType()));
+        }
+
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            ((IMvxAndroidBindingContext)BindingContext).LayoutInflaterHolder = new MvxSimpleLayoutInflaterHolder(inflater);
+            return base.OnCreateView(inflater, container, savedInstanceState);
+        }
+
+        public override void OnSaveInstanceState(Bundle outState)
+        {
+            base.OnSaveInstanceState(outState);
+            if (ViewModel != null)
+                Mvx.Resolve<IMvxMultipleViewModelCache>().Cache(ViewModel);
+        }
+
+        public override void OnDestroyView()
+        {
+            base.OnDestroyView();
+            this.ClearAllBindings();
+        }
+    }
+}
