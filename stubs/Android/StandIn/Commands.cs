@@ -152,23 +152,17 @@ namespace Android.StandIn
         /// <summary>The views of the front window: the front dialog, else the top activity.</summary>
         View Front => OpenDialogs.LastOrDefault()?.ContentView ?? TopActivity?.ContentView;
 
-        /// <summary>The phone's screen as text.</summary>
+        /// <summary>The phone's screen as text; first the screens of activities that were on top only in between.</summary>
         public string Screen()
         {
-            var screen = new StringBuilder();
+            var screen = new StringBuilder(string.Concat(_passedScreens));
+            _passedScreens.Clear();
+            _unshown = null;
             var top = TopActivity;
             if (top == null)
                 screen.AppendLine(_started ? "Die App ist geschlossen." : "Keine App gestartet.");
             else
-            {
-                screen.AppendLine("[" + top.GetType().Name + "]");
-                // A toolbar shows its title among the views; the window's own bar gets a line.
-                if (top is AppCompatActivity compat && compat.ActionBarIfAny is ActionBar bar && (bar.Toolbar == null || bar.HomeAsUp))
-                    screen.AppendLine(bar.Toolbar == null ? (bar.HomeAsUp ? "← " : "") + "Titel: " + bar.Title : "← nach oben");
-                RenderViews(top.ContentView, screen);
-                if (top.OptionsMenu is Menu menu && Items(menu).Any(i => i.IsVisible))
-                    screen.AppendLine("Menü: " + string.Join(", ", Items(menu).Where(i => i.IsVisible).Select(i => i.Title + (i.Name != null ? " (" + i.Name + ")" : ""))));
-            }
+                screen.Append(ActivityScreen(top));
             foreach (var dialog in OpenDialogs)
             {
                 screen.AppendLine("Dialog" + (dialog.TitleText != null ? ": " + dialog.TitleText : ""));
@@ -184,6 +178,18 @@ namespace Android.StandIn
                 screen.AppendLine("Bildschirm bleibt an");
             foreach (var toast in TakeToasts())
                 screen.AppendLine("Hinweis: " + toast);
+            return screen.ToString();
+        }
+
+        static string ActivityScreen(Activity activity)
+        {
+            var screen = new StringBuilder("[" + activity.GetType().Name + "]\n");
+            // A toolbar shows its title among the views; the window's own bar gets a line.
+            if (activity is AppCompatActivity compat && compat.ActionBarIfAny is ActionBar bar && (bar.Toolbar == null || bar.HomeAsUp))
+                screen.AppendLine(bar.Toolbar == null ? (bar.HomeAsUp ? "← " : "") + "Titel: " + bar.Title : "← nach oben");
+            RenderViews(activity.ContentView, screen);
+            if (activity.OptionsMenu is Menu menu && Items(menu).Any(i => i.IsVisible))
+                screen.AppendLine("Menü: " + string.Join(", ", Items(menu).Where(i => i.IsVisible).Select(i => i.Title + (i.Name != null ? " (" + i.Name + ")" : ""))));
             return screen.ToString();
         }
 

@@ -21,6 +21,8 @@ namespace Android.StandIn
         readonly List<Activity> _activities = new List<Activity>();
         readonly List<Dialog> _dialogs = new List<Dialog>();
         readonly List<string> _toasts = new List<string>();
+        readonly List<string> _passedScreens = new List<string>();
+        Activity _unshown;
         Thread _mainThread;
         HostSynchronizationContext _context;
         bool _started;
@@ -151,6 +153,8 @@ namespace Android.StandIn
                     leaving.AddRange(_activities.Skip(index));
             }
             var previous = TopActivity;
+            if (previous != null && previous == _unshown)
+                _passedScreens.Add(ActivityScreen(previous));
             if (previous?.LifeState == Activity.Resumed)
                 previous.PerformPause();
             var activity = (Activity)Create(intent.ComponentType);
@@ -161,6 +165,7 @@ namespace Android.StandIn
             {
                 activity.PerformStart(false);
                 activity.PerformResume();
+                _unshown = activity;
             }
             if (previous != null && !leaving.Contains(previous) && previous.Attribute?.NoHistory == true)
                 leaving.Add(previous);

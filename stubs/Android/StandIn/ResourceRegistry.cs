@@ -184,8 +184,9 @@ namespace Android.StandIn
         // The assembly the layout came from; its resources come first.
         public Assembly Assembly { get; }
 
-        public string GetAttributeValue(string namespaceUri, string name) =>
-            _element.Attributes().FirstOrDefault(a => a.Name.LocalName == name && (namespaceUri == null || a.Name.NamespaceName == namespaceUri))?.Value;
+        // Attributes of the tools namespace are for the layout editor only.
+        public string GetAttributeValue(string namespaceUri, string name) => _element.Attributes().FirstOrDefault(a => a.Name.LocalName == name
+            && (namespaceUri == null ? a.Name.NamespaceName != "http://schemas.android.com/tools" : a.Name.NamespaceName == namespaceUri))?.Value;
 
         public int GetAttributeResourceValue(string namespaceUri, string attribute, int defaultValue)
         {
@@ -201,11 +202,11 @@ namespace Android.StandIn
         // A text attribute: "@string/x" read from the resources, any other text as it is.
         public string Text(string name) => Get(name) is string value ? ResourceRegistry.StringValue(value, Assembly) : null;
 
-        // A size attribute in pixels: match_parent is -1, wrap_content -2.
+        // A size attribute in pixels: match_parent is -1, wrap_content (and a theme's size) -2.
         public int Size(string name)
         {
             var value = Get(name);
-            if (value == null || value == "wrap_content") return -2;
+            if (value == null || value == "wrap_content" || value.StartsWith("?")) return -2;
             if (value == "match_parent" || value == "fill_parent") return -1;
             var resources = Content.Res.Resources.System;
             var id = ResourceRegistry.GetId(value, Assembly);
