@@ -33,8 +33,6 @@ namespace Android.App
 
         public bool IsDestroyed => LifeState == Destroyed;
 
-        public Application Application => Application.Context as Application;
-
         /// <summary>The window's content frame (android:id/content) that SetContentView fills.</summary>
         public ViewGroup ContentView => _content ??= new FrameLayout(this) { Id = Android.Resource.Id.Content };
 
@@ -42,8 +40,6 @@ namespace Android.App
         protected virtual void OnCreate(Bundle savedInstanceState) { }
 
         protected virtual void OnStart() { }
-
-        protected virtual void OnRestart() { }
 
         protected virtual void OnResume() { }
 
@@ -67,10 +63,8 @@ namespace Android.App
                 OnRestoreInstanceState(savedInstanceState);
         }
 
-        internal void PerformStart(bool restart)
+        internal void PerformStart()
         {
-            if (restart)
-                OnRestart();
             OnStart();
             LifeState = Started;
             MoveFragments(Started);
@@ -96,7 +90,7 @@ namespace Android.App
             {
                 var state = new Bundle();
                 OnSaveInstanceState(state);
-                SaveFragments(state);
+                SaveFragments();
             }
             MoveFragments(Created);
             OnStop();
@@ -113,7 +107,7 @@ namespace Android.App
 
         internal virtual void MoveFragments(int state) { }
 
-        internal virtual void SaveFragments(Bundle outState) { }
+        internal virtual void SaveFragments() { }
         #endregion
 
         #region Content
@@ -133,21 +127,12 @@ namespace Android.App
 
         public T FindViewById<T>(int id) where T : View => ContentView.FindViewById<T>(id);
 
-        public void RunOnUiThread(Action action)
-        {
-            if (Phone.IsMainThread)
-                action();
-            else
-                Phone.Post(action);
-        }
         #endregion
 
         #region Options menu
-        public virtual MenuInflater MenuInflater => new MenuInflater(this);
+        internal MenuInflater MenuInflater => new MenuInflater(this);
 
         public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
-
-        public virtual bool OnPrepareOptionsMenu(IMenu menu) => true;
 
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
 
@@ -162,15 +147,13 @@ namespace Android.App
                 if (_menu == null && LifeState == Resumed)
                 {
                     var menu = new Menu(this);
-                    _menu = CreateOptionsMenu(menu) && PrepareOptionsMenu(menu) ? menu : new Menu(this);
+                    _menu = CreateOptionsMenu(menu) ? menu : new Menu(this);
                 }
                 return _menu;
             }
         }
 
         internal virtual bool CreateOptionsMenu(IMenu menu) => OnCreateOptionsMenu(menu);
-
-        internal virtual bool PrepareOptionsMenu(IMenu menu) => OnPrepareOptionsMenu(menu);
 
         /// <summary>A tapped menu item (or the toolbar's up arrow, Android.Resource.Id.Home).</summary>
         internal virtual bool MenuItemSelected(IMenuItem item) => OnOptionsItemSelected(item);

@@ -21,13 +21,10 @@ namespace Android.App
             _listener = listener;
             DatePicker = new DatePicker(context);
             DatePicker.UpdateDate(year, monthOfYear, dayOfMonth);
-            SetButton((int)DialogButtonType.Positive, "OK", (s, e) => _listener?.OnDateSet(DatePicker, DatePicker.Year, DatePicker.Month, DatePicker.DayOfMonth));
-            SetButton((int)DialogButtonType.Negative, "Abbrechen", (s, e) => Cancel());
+            SetPositiveButton(() => _listener?.OnDateSet(DatePicker, DatePicker.Year, DatePicker.Month, DatePicker.DayOfMonth));
         }
 
         public DatePicker DatePicker { get; }
-
-        public void UpdateDate(int year, int month, int dayOfMonth) => DatePicker.UpdateDate(year, month, dayOfMonth);
 
         /// <summary>The user picks a day (month 1 is January here) and taps OK; false if the picker does not offer it.</summary>
         internal bool Pick(DateTime date)
@@ -36,7 +33,7 @@ namespace Android.App
             if (millis < Day(DatePicker.MinDate) || millis > DatePicker.MaxDate)
                 return false;
             DatePicker.UpdateDate(date.Year, date.Month - 1, date.Day);
-            Buttons.Find(b => b.which == (int)DialogButtonType.Positive).tap();
+            TapPositiveButton();
             return true;
         }
 

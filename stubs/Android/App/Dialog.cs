@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using Android.Content;
-using Android.OS;
 using Android.StandIn;
 using Android.Views;
 using Android.Widget;
@@ -20,20 +19,6 @@ namespace Android.Content
     {
         void OnDismiss(IDialogInterface dialog);
     }
-
-    public interface IDialogInterfaceOnCancelListener
-    {
-        void OnCancel(IDialogInterface dialog);
-    }
-
-    public enum DialogButtonType { Positive = -1, Negative = -2, Neutral = -3 }
-
-    public class DialogClickEventArgs : EventArgs
-    {
-        public DialogClickEventArgs(int which) { Which = which; }
-
-        public int Which { get; }
-    }
 }
 
 namespace Android.App
@@ -41,9 +26,8 @@ namespace Android.App
     public partial class Dialog : Java.Lang.Object, IDialogInterface
     {
         FrameLayout _content;
-        bool _created;
+        bool _open;
         IDialogInterfaceOnDismissListener _dismissListener;
-        IDialogInterfaceOnCancelListener _cancelListener;
 
         public Dialog(Context context) : this(context, 0) { }
 
@@ -54,93 +38,38 @@ namespace Android.App
 
         public Context Context { get; }
 
-        public bool IsShowing { get; private set; }
-
-        internal bool Cancelable { get; private set; } = true;
-
-        internal string TitleText { get; private set; }
-
         /// <summary>The dialog's window content.</summary>
-        internal ViewGroup ContentView => _content ??= new FrameLayout(Context) { Id = Android.Resource.Id.Content };
+        internal ViewGroup ContentView => _content ??= new FrameLayout(Context);
 
-        /// <summary>The dialog's buttons by label, as the screen shows them.</summary>
+        /// <summary>The dialog's buttons, as the screen shows them and taps reach them.</summary>
         internal readonly List<(int which, string label, Action tap)> Buttons = new List<(int, string, Action)>();
 
-        public event EventHandler DismissEvent;
-
-        public event EventHandler CancelEvent;
-
-        protected virtual void OnCreate(Bundle savedInstanceState) { }
-
-        protected virtual void OnStart() { }
-
-        protected virtual void OnStop() { }
-
-        public virtual void SetTitle(string title) => TitleText = title;
-
-        public virtual void SetContentView(View view)
+        internal void SetContentView(View view)
         {
             ContentView.RemoveAllViews();
             ContentView.AddView(view);
         }
 
-        public virtual void SetContentView(int layoutResID)
-        {
-            ContentView.RemoveAllViews();
-            LayoutInflater.From(Context).Inflate(layoutResID, ContentView, true);
-        }
-
-        public View FindViewById(int id) => ContentView.FindViewById(id);
-
-        public T FindViewById<T>(int id) where T : View => ContentView.FindViewById<T>(id);
-
-        public void SetCancelable(bool flag) => Cancelable = flag;
-
-        public void SetOnDismissListener(IDialogInterfaceOnDismissListener listener) => _dismissListener = listener;
-
-        public void SetOnCancelListener(IDialogInterfaceOnCancelListener listener) => _cancelListener = listener;
+        internal void SetOnDismissListener(IDialogInterfaceOnDismissListener listener) => _dismissListener = listener;
 
         public virtual void Show()
         {
-            if (IsShowing)
-                return;
-            if (!_created)
-            {
-                _created = true;
-                OnCreate(null);
-            }
-            IsShowing = true;
+            _open = true;
             Phone.Current.ShowDialog(this);
-            OnStart();
         }
 
-        public virtual void Hide()
-        {
-            IsShowing = false;
-            Phone.Current.CloseDialog(this);
-        }
+        internal void Hide() => Phone.Current.CloseDialog(this);
 
         public virtual void Dismiss()
         {
-            if (!_created)
+            if (!_open)
                 return;
-            _created = false;
-            IsShowing = false;
+            _open = false;
             Phone.Current.CloseDialog(this);
-            OnStop();
-            DismissEvent?.Invoke(this, EventArgs.Empty);
             _dismissListener?.OnDismiss(this);
         }
 
-        public virtual void Cancel()
-        {
-            if (_created)
-            {
-                CancelEvent?.Invoke(this, EventArgs.Empty);
-                _cancelListener?.OnCancel(this);
-            }
-            Dismiss();
-        }
+        public virtual void Cancel() => Dismiss();
 
         /// <summary>What the screen shows of the dialog besides its views, e.g. a picker's value.</summary>
         internal virtual string Describe() => null;

@@ -24,8 +24,7 @@ namespace Android.App
         {
             _listener = listener;
             _picker = new TimePicker(context) { Hour = hourOfDay, Minute = minute, Is24HourView = is24HourView };
-            SetButton((int)DialogButtonType.Positive, "OK", (s, e) => _listener?.OnTimeSet(_picker, _picker.Hour, _picker.Minute));
-            SetButton((int)DialogButtonType.Negative, "Abbrechen", (s, e) => Cancel());
+            SetPositiveButton(() => _listener?.OnTimeSet(_picker, _picker.Hour, _picker.Minute));
         }
 
         /// <summary>The user turned the picker to a new time.</summary>
@@ -37,7 +36,7 @@ namespace Android.App
             _picker.Hour = hourOfDay;
             _picker.Minute = minute;
             OnTimeChanged(_picker, hourOfDay, minute);
-            Buttons.Find(b => b.which == (int)DialogButtonType.Positive).tap();
+            TapPositiveButton();
         }
 
         internal override string Describe() => "Uhrzeit " + _picker.Hour.ToString("00") + ":" + _picker.Minute.ToString("00");

@@ -1,11 +1,11 @@
-// Part of the Android stand-in: the power manager and its wake locks. While a lock that keeps the
-// screen on is held, the phone's screen says so.
+// Part of the Android stand-in: the power manager and its wake locks, which keep the screen on;
+// while one is held, the phone's screen says so.
 using System;
 
 namespace Android.OS
 {
     [Flags]
-    public enum WakeLockFlags { Partial = 1, ScreenDim = 6, ScreenBright = 10, Full = 26 }
+    public enum WakeLockFlags { Full = 26 }
 
     public class PowerManager : Java.Lang.Object
     {
@@ -17,14 +17,12 @@ namespace Android.OS
         public class WakeLock : Java.Lang.Object
         {
             readonly PowerManager _manager;
-            readonly bool _keepsScreenOn;
             readonly string _tag;
             int _count;
 
             internal WakeLock(PowerManager manager, WakeLockFlags flags, string tag)
             {
                 _manager = manager;
-                _keepsScreenOn = flags != WakeLockFlags.Partial;
                 _tag = tag;
             }
 
@@ -32,7 +30,7 @@ namespace Android.OS
 
             public void Acquire()
             {
-                if (_count++ == 0 && _keepsScreenOn)
+                if (_count++ == 0)
                     _manager.ScreenLocksHeld++;
             }
 
@@ -40,7 +38,7 @@ namespace Android.OS
             {
                 if (_count == 0)
                     throw new Java.Lang.Exception("WakeLock under-locked " + _tag);
-                if (--_count == 0 && _keepsScreenOn)
+                if (--_count == 0)
                     _manager.ScreenLocksHeld--;
             }
         }

@@ -96,17 +96,18 @@ namespace Android.StandIn
                     if (Chooser != null)
                         CloseChooser();
                     else if (dialog != null)
-                        return CancelDialog(dialog);
+                        dialog.Cancel();
                     else
                         top?.OnBackPressed();
                     return null;
                 case "cancel":
                     if (Chooser != null)
-                    {
                         CloseChooser();
-                        return null;
-                    }
-                    return dialog == null ? "Kein Dialog" : CancelDialog(dialog);
+                    else if (dialog != null)
+                        dialog.Cancel();
+                    else
+                        return "Kein Dialog";
+                    return null;
                 case "tab":
                     return Front == null ? NoApp : Android.StandIn.Screen.SelectTab(Front, Number(arg));
                 case "page":
@@ -139,13 +140,6 @@ namespace Android.StandIn
 
         static IEnumerable<MenuItem> Items(IMenu menu) => Enumerable.Range(0, menu.Size()).Select(i => menu.GetItem(i)).OfType<MenuItem>();
 
-        static string CancelDialog(Dialog dialog)
-        {
-            if (!dialog.Cancelable)
-                return "Dialog lässt sich nicht abbrechen";
-            dialog.Cancel();
-            return null;
-        }
 
         const string NoApp = "Keine App auf dem Bildschirm";
 
@@ -165,7 +159,7 @@ namespace Android.StandIn
                 screen.Append(ActivityScreen(top));
             foreach (var dialog in OpenDialogs)
             {
-                screen.AppendLine("Dialog" + (dialog.TitleText != null ? ": " + dialog.TitleText : ""));
+                screen.AppendLine("Dialog");
                 if (dialog.Describe() is string description)
                     screen.AppendLine("  " + description);
                 RenderViews(dialog.ContentView, screen);

@@ -163,7 +163,7 @@ namespace Android.StandIn
             activity.PerformCreate(null);
             if (!activity.IsFinishing)
             {
-                activity.PerformStart(false);
+                activity.PerformStart();
                 activity.PerformResume();
                 _unshown = activity;
             }
@@ -188,7 +188,7 @@ namespace Android.StandIn
             if (index == _activities.Count && TopActivity is Activity next && !next.IsFinishing)
             {
                 if (next.LifeState == Activity.Created)
-                    next.PerformStart(true);
+                    next.PerformStart();
                 if (next.LifeState == Activity.Started)
                     next.PerformResume();
             }

@@ -1,30 +1,27 @@
-// Part of the Android stand-in: a fragment shown as a dialog. Its view goes into the dialog that
-// OnCreateDialog makes; the dialog shows while the fragment is started, and closing the dialog
-// removes the fragment.
+// Part of the Android stand-in: a fragment shown as a dialog. Its view goes into a dialog that shows
+// while the fragment is started; closing the dialog removes the fragment.
 using System;
 using Android.App;
 using Android.Content;
-using Android.OS;
 using Android.Runtime;
 using Android.Views;
 
 namespace AndroidX.Fragment.App
 {
-    public partial class DialogFragment : Fragment, IDialogInterfaceOnDismissListener, IDialogInterfaceOnCancelListener
+    public partial class DialogFragment : Fragment, IDialogInterfaceOnDismissListener
     {
+        FragmentManager _shownIn;
+        Dialog _dialog;
         bool _dismissed = true;
 
         public DialogFragment() { }
 
         public DialogFragment(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
-        public Dialog Dialog { get; private set; }
-
-        public bool Cancelable { get; set; } = true;
-
         public virtual void Show(FragmentManager manager, string tag)
         {
             _dismissed = false;
+            _shownIn = manager;
             manager.BeginTransaction().Add(this, tag).Commit();
         }
 
@@ -37,47 +34,40 @@ namespace AndroidX.Fragment.App
             if (_dismissed)
                 return;
             _dismissed = true;
-            Dialog?.Dismiss();
-            if (Manager != null)
-                Manager.BeginTransaction().Remove(this).CommitAllowingStateLoss();
+            _dialog?.Dismiss();
+            (Manager ?? _shownIn).BeginTransaction().Remove(this).Commit();
         }
-
-        public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(Context);
 
         public virtual void OnDismiss(IDialogInterface dialog)
         {
-            if (Dialog != null)
+            if (_dialog != null)
                 DismissInternal();
         }
 
-        public virtual void OnCancel(IDialogInterface dialog) { }
-
         internal override LayoutInflater GetLayoutInflater()
         {
-            Dialog = OnCreateDialog(null);
-            return Dialog.Context.LayoutInflater;
+            _dialog = new Dialog(Context);
+            return _dialog.Context.LayoutInflater;
         }
 
         internal override void AfterStep(int newState, bool up)
         {
-            if (Dialog == null)
+            if (_dialog == null)
                 return;
             if (up && newState == ViewCreated)
             {
                 if (View != null)
-                    Dialog.SetContentView(View);
-                Dialog.SetCancelable(Cancelable);
-                Dialog.SetOnCancelListener(this);
-                Dialog.SetOnDismissListener(this);
+                    _dialog.SetContentView(View);
+                _dialog.SetOnDismissListener(this);
             }
             else if (up && newState == Started)
-                Dialog.Show();
+                _dialog.Show();
             else if (!up && newState == ViewCreated)
-                Dialog.Hide();
+                _dialog.Hide();
             else if (!up && newState == Created)
             {
-                var dialog = Dialog;
-                Dialog = null;
+                var dialog = _dialog;
+                _dialog = null;
                 dialog.Dismiss();
             }
         }

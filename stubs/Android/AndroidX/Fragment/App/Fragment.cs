@@ -15,6 +15,7 @@ namespace AndroidX.Fragment.App
         internal const int Initial = 0, Created = 1, ViewCreated = 2, Started = 3, Resumed = 4;
 
         FragmentManager _childFragmentManager;
+        bool _hasOptionsMenu;
 
         public Fragment() { }
 
@@ -24,6 +25,7 @@ namespace AndroidX.Fragment.App
         internal FragmentManager Manager;
         internal int ContainerId;
         internal bool Added, Detached;
+        internal bool IsMenuVisible = true;
 
         public FragmentActivity Activity => Manager?.HostActivity;
 
@@ -31,35 +33,15 @@ namespace AndroidX.Fragment.App
 
         public Resources Resources => (Context ?? throw new InvalidOperationException("Fragment " + this + " not attached to a context.")).Resources;
 
-        public Bundle Arguments { get; set; }
-
         public View View { get; internal set; }
 
         public string Tag { get; internal set; }
-
-        public int Id => ContainerId;
-
-        public FragmentManager FragmentManager => Manager;
-
-        public FragmentManager ParentFragmentManager => Manager ?? throw new InvalidOperationException("Fragment " + this + " not associated with a fragment manager.");
 
         public FragmentManager ChildFragmentManager => _childFragmentManager ??= new FragmentManager(this);
 
         internal FragmentManager ChildManagerIfAny => _childFragmentManager;
 
-        public Fragment ParentFragment => Manager?.ParentFragment;
-
-        public bool IsAdded => Manager != null && Added;
-
-        public bool IsDetached => Detached;
-
-        public bool IsRemoving { get; internal set; }
-
         public bool IsHidden { get; internal set; }
-
-        public bool IsResumed => State == Resumed;
-
-        public bool IsVisible => IsAdded && !IsHidden && View != null && View.Visibility == ViewStates.Visible;
 
         public virtual bool UserVisibleHint { get; set; } = true;
 
@@ -69,27 +51,20 @@ namespace AndroidX.Fragment.App
             get => _hasOptionsMenu;
             set
             {
-                if (_hasOptionsMenu != value && IsAdded && !IsHidden)
+                if (_hasOptionsMenu != value && Added && !IsHidden)
                     Activity?.InvalidateOptionsMenu();
                 _hasOptionsMenu = value;
             }
         }
-        bool _hasOptionsMenu;
 
-        public bool IsMenuVisible { get; private set; } = true;
-
-        public virtual void SetMenuVisibility(bool menuVisible)
+        internal void SetMenuVisibility(bool menuVisible)
         {
-            if (IsMenuVisible != menuVisible && HasOptionsMenu && IsAdded && !IsHidden)
+            if (IsMenuVisible != menuVisible && HasOptionsMenu && Added && !IsHidden)
                 Activity?.InvalidateOptionsMenu();
             IsMenuVisible = menuVisible;
         }
 
-        public void StartActivity(Intent intent) => (Activity ?? throw new InvalidOperationException("Fragment " + this + " not attached to an activity.")).StartActivity(intent);
-
         #region Life cycle
-        public virtual void OnAttach(Context context) { }
-
         public virtual void OnAttachFragment(Fragment childFragment) { }
 
         public virtual void OnCreate(Bundle savedInstanceState) { }
@@ -106,15 +81,11 @@ namespace AndroidX.Fragment.App
 
         public virtual void OnResume() { }
 
-        public virtual void OnPause() { }
-
         public virtual void OnStop() { }
 
         public virtual void OnDestroyView() { }
 
         public virtual void OnDestroy() { }
-
-        public virtual void OnDetach() { }
 
         public virtual void OnHiddenChanged(bool hidden) { }
 
@@ -128,8 +99,6 @@ namespace AndroidX.Fragment.App
 
         #region Options menu
         public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater) { }
-
-        public virtual void OnPrepareOptionsMenu(IMenu menu) { }
 
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
         #endregion

@@ -16,8 +16,6 @@ namespace AndroidX.Fragment.App
 
         public FragmentManager SupportFragmentManager => _supportFragmentManager ??= new FragmentManager(this, FragmentState(LifeState, LifeState));
 
-        public virtual void OnAttachFragment(Fragment fragment) { }
-
         internal override void MoveFragments(int state) => SupportFragmentManager.DispatchState(FragmentState(state, LifeState));
 
         // The activity's states as its fragments see them: created (with views once started), started, resumed.
@@ -29,22 +27,12 @@ namespace AndroidX.Fragment.App
             _ => Fragment.Initial
         };
 
-        internal override void SaveFragments(Bundle outState) => SupportFragmentManager.DispatchSaveInstanceState(outState);
+        internal override void SaveFragments() => SupportFragmentManager.DispatchSaveInstanceState();
 
         internal override bool CreateOptionsMenu(IMenu menu) =>
             base.CreateOptionsMenu(menu) | SupportFragmentManager.DispatchCreateOptionsMenu(menu, MenuInflater);
 
-        internal override bool PrepareOptionsMenu(IMenu menu) =>
-            base.PrepareOptionsMenu(menu) | SupportFragmentManager.DispatchPrepareOptionsMenu(menu);
-
         internal override bool MenuItemSelected(IMenuItem item) =>
             base.MenuItemSelected(item) || SupportFragmentManager.DispatchOptionsItemSelected(item);
-
-        /// <summary>Back pops the fragment back stack first; with none left the activity finishes.</summary>
-        public override void OnBackPressed()
-        {
-            if (!SupportFragmentManager.PopBackStackImmediate())
-                base.OnBackPressed();
-        }
     }
 }

@@ -1,7 +1,7 @@
 // Part of the Android stand-in: the fragment manager of an activity (SupportFragmentManager) or of a
-// fragment (ChildFragmentManager). It runs committed transactions on the main thread, keeps the back
-// stack, moves its fragments through their life cycle in step with its host and puts their views
-// into the host's container views.
+// fragment (ChildFragmentManager). It runs committed transactions on the main thread, moves its
+// fragments through their life cycle in step with its host and puts their views into the host's
+// container views.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,11 +14,10 @@ namespace AndroidX.Fragment.App
     public partial class FragmentManager : Java.Lang.Object
     {
         readonly FragmentActivity _activity;
+        readonly Fragment _parent;
         readonly List<Fragment> _added = new List<Fragment>();
         readonly List<Fragment> _active = new List<Fragment>();
         readonly List<FragmentTransaction> _pending = new List<FragmentTransaction>();
-        readonly List<FragmentTransaction> _backStack = new List<FragmentTransaction>();
-        bool _executing;
 
         internal FragmentManager(FragmentActivity activity, int state)
         {
@@ -28,13 +27,11 @@ namespace AndroidX.Fragment.App
 
         internal FragmentManager(Fragment parent)
         {
-            ParentFragment = parent;
+            _parent = parent;
             State = parent.State;
         }
 
-        internal Fragment ParentFragment { get; }
-
-        internal FragmentActivity HostActivity => _activity ?? ParentFragment.Activity;
+        internal FragmentActivity HostActivity => _activity ?? _parent.Activity;
 
         /// <summary>The host's state, the most its fragments may reach.</summary>
         internal int State { get; private set; }
@@ -42,146 +39,69 @@ namespace AndroidX.Fragment.App
         /// <summary>The added fragments, in the order they were added.</summary>
         public IList<Fragment> Fragments => _added.ToList();
 
-        public int BackStackEntryCount => _backStack.Count;
-
-        public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
-
         public Fragment FindFragmentByTag(string tag) =>
             _added.LastOrDefault(f => f.Tag == tag) ?? _active.LastOrDefault(f => f.Tag == tag);
 
-        public Fragment FindFragmentById(int id) =>
-            _added.LastOrDefault(f => f.ContainerId == id) ?? _active.LastOrDefault(f => f.ContainerId == id);
-
         #region Transactions
+        public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
+
         internal void Enqueue(FragmentTransaction transaction)
         {
-            lock (_pending)
-                _pending.Add(transaction);
-            Phone.Current.Post(() => ExecutePendingTransactions());
+            _pending.Add(transaction);
+            Phone.Current.Post(ExecutePendingTransactions);
         }
 
-        public bool ExecutePendingTransactions()
+        internal void ExecutePendingTransactions()
         {
-            if (_executing)
-                return false;
-            var done = false;
-            while (true)
+            while (_pending.Count > 0)
             {
-                FragmentTransaction next;
-                lock (_pending)
-                {
-                    if (_pending.Count == 0)
-                        return done;
-                    next = _pending[0];
-                    _pending.RemoveAt(0);
-                }
+                var next = _pending[0];
+                _pending.RemoveAt(0);
                 Execute(next);
-                done = true;
             }
         }
 
         internal void Execute(FragmentTransaction transaction)
         {
-            _executing = true;
-            try
-            {
-                var ops = transaction.Expand(_added);
-                if (transaction.AddedToBackStack)
-                    _backStack.Add(transaction);
-                Run(ops);
-            }
-            finally
-            {
-                _executing = false;
-            }
-        }
-
-        public void PopBackStack() => Phone.Current.Post(() => PopBackStackImmediate());
-
-        public bool PopBackStackImmediate()
-        {
-            ExecutePendingTransactions();
-            if (_backStack.Count == 0)
-                return false;
-            var transaction = _backStack[_backStack.Count - 1];
-            _backStack.RemoveAt(_backStack.Count - 1);
-            _executing = true;
-            try
-            {
-                Run(transaction.Reversed());
-            }
-            finally
-            {
-                _executing = false;
-            }
-            return true;
-        }
-
-        void Run(IList<(FragmentTransaction.Op op, Fragment fragment)> ops)
-        {
-            foreach (var (op, fragment) in ops)
+            foreach (var (op, fragment) in transaction.Ops)
             {
                 switch (op)
                 {
                     case FragmentTransaction.Op.Add:
-                        if (_added.Contains(fragment))
-                            throw new InvalidOperationException("Fragment already added: " + fragment);
-                        _added.Add(fragment);
+                    case FragmentTransaction.Op.Attach:
+                        if (op == FragmentTransaction.Op.Attach ? !fragment.Detached : _added.Contains(fragment))
+                            break;
+                        if (fragment.Manager != null && fragment.Manager != this)
+                            throw new InvalidOperationException("Fragment " + fragment + " belongs to another fragment manager.");
+                        fragment.Detached = false;
                         fragment.Added = true;
-                        fragment.IsRemoving = false;
-                        Activate(fragment);
+                        fragment.Manager = this;
+                        _added.Add(fragment);
+                        if (!_active.Contains(fragment))
+                            _active.Add(fragment);
                         break;
                     case FragmentTransaction.Op.Remove:
-                        _added.Remove(fragment);
-                        fragment.Added = false;
-                        fragment.IsRemoving = true;
-                        break;
-                    case FragmentTransaction.Op.Hide:
-                    case FragmentTransaction.Op.Show:
-                        var hidden = op == FragmentTransaction.Op.Hide;
-                        if (fragment.IsHidden != hidden)
-                        {
-                            fragment.IsHidden = hidden;
-                            if (fragment.View != null)
-                                fragment.View.Visibility = hidden ? ViewStates.Gone : ViewStates.Visible;
-                            fragment.OnHiddenChanged(hidden);
-                        }
-                        break;
                     case FragmentTransaction.Op.Detach:
-                        if (!fragment.Detached)
-                        {
-                            fragment.Detached = true;
-                            _added.Remove(fragment);
-                            fragment.Added = false;
-                        }
+                        fragment.Detached = op == FragmentTransaction.Op.Detach;
+                        fragment.Added = false;
+                        _added.Remove(fragment);
                         break;
-                    case FragmentTransaction.Op.Attach:
-                        if (fragment.Detached)
-                        {
-                            fragment.Detached = false;
-                            _added.Add(fragment);
-                            fragment.Added = true;
-                            Activate(fragment);
-                        }
+                    default:
+                        var hidden = op == FragmentTransaction.Op.Hide;
+                        if (fragment.IsHidden == hidden)
+                            break;
+                        fragment.IsHidden = hidden;
+                        if (fragment.View != null)
+                            fragment.View.Visibility = hidden ? ViewStates.Gone : ViewStates.Visible;
+                        fragment.OnHiddenChanged(hidden);
                         break;
                 }
             }
             // Fragments going away leave before the new ones come up.
-            var touched = ops.Select(o => o.fragment).Distinct().ToList();
-            foreach (var fragment in touched.Where(f => !f.Added))
-                MoveToState(fragment, TargetState(fragment));
-            foreach (var fragment in touched.Where(f => f.Added))
+            var touched = transaction.Ops.Select(o => o.fragment).Distinct().ToList();
+            foreach (var fragment in touched.Where(f => !f.Added).Concat(touched.Where(f => f.Added)))
                 MoveToState(fragment, TargetState(fragment));
             HostActivity?.InvalidateOptionsMenu();
-        }
-
-        void Activate(Fragment fragment)
-        {
-            if (fragment.Manager != null && fragment.Manager != this)
-                throw new InvalidOperationException("Fragment " + fragment + " belongs to another fragment manager.");
-            fragment.Manager = this;
-            if (!_active.Contains(fragment))
-                _active.Add(fragment);
         }
         #endregion
 
@@ -190,26 +110,15 @@ namespace AndroidX.Fragment.App
         internal void DispatchState(int state)
         {
             State = state;
-            ExecutePendingTransactionsIfUp(state);
+            if (state > Fragment.Initial)
+                ExecutePendingTransactions();
             foreach (var fragment in _active.ToList())
                 MoveToState(fragment, TargetState(fragment));
         }
 
-        void ExecutePendingTransactionsIfUp(int state)
-        {
-            if (state > Fragment.Initial)
-                ExecutePendingTransactions();
-        }
-
-        int TargetState(Fragment fragment)
-        {
-            if (fragment.Added)
-                return State;
-            // A detached fragment, or a removed one a back stack entry can bring back, keeps its instance.
-            if (fragment.Detached || _backStack.Any(t => t.Mentions(fragment)))
-                return Math.Min(State, Fragment.Created);
-            return Fragment.Initial;
-        }
+        // A detached fragment keeps its instance but not its view; a removed one is destroyed.
+        int TargetState(Fragment fragment) =>
+            fragment.Added ? State : fragment.Detached ? Math.Min(State, Fragment.Created) : Fragment.Initial;
 
         void MoveToState(Fragment f, int target)
         {
@@ -219,11 +128,7 @@ namespace AndroidX.Fragment.App
                 {
                     case Fragment.Initial:
                         f.Manager = this;
-                        f.OnAttach(HostActivity);
-                        if (ParentFragment != null)
-                            ParentFragment.OnAttachFragment(f);
-                        else
-                            _activity.OnAttachFragment(f);
+                        _parent?.OnAttachFragment(f);
                         f.OnCreate(null);
                         break;
                     case Fragment.Created:
@@ -248,9 +153,6 @@ namespace AndroidX.Fragment.App
                 f.ChildManagerIfAny?.DispatchState(f.State - 1);
                 switch (f.State)
                 {
-                    case Fragment.Resumed:
-                        f.OnPause();
-                        break;
                     case Fragment.Started:
                         f.OnStop();
                         break;
@@ -262,7 +164,6 @@ namespace AndroidX.Fragment.App
                         break;
                     case Fragment.Created:
                         f.OnDestroy();
-                        f.OnDetach();
                         break;
                 }
                 f.State--;
@@ -279,10 +180,8 @@ namespace AndroidX.Fragment.App
         {
             ViewGroup container = null;
             if (f.ContainerId != 0)
-            {
-                container = (ParentFragment != null ? ParentFragment.View?.FindViewById(f.ContainerId) : _activity.FindViewById(f.ContainerId)) as ViewGroup
+                container = (_parent != null ? _parent.View?.FindViewById(f.ContainerId) : _activity.FindViewById(f.ContainerId)) as ViewGroup
                     ?? throw new InvalidOperationException("No view found for id 0x" + f.ContainerId.ToString("x") + " (" + ResourceRegistry.GetName(f.ContainerId) + ") for fragment " + f);
-            }
             var view = f.OnCreateView(f.GetLayoutInflater(), container, null);
             f.View = view;
             if (view == null)
@@ -293,21 +192,23 @@ namespace AndroidX.Fragment.App
             f.OnViewCreated(view, null);
         }
 
-        internal void DispatchSaveInstanceState(Bundle outState)
+        internal void DispatchSaveInstanceState()
         {
             foreach (var fragment in _added)
             {
                 fragment.OnSaveInstanceState(new Bundle());
-                fragment.ChildManagerIfAny?.DispatchSaveInstanceState(outState);
+                fragment.ChildManagerIfAny?.DispatchSaveInstanceState();
             }
         }
         #endregion
 
         #region Options menu
+        IEnumerable<Fragment> Shown => _added.Where(f => !f.IsHidden && f.State >= Fragment.Created).ToList();
+
         internal bool DispatchCreateOptionsMenu(IMenu menu, MenuInflater inflater)
         {
             var show = false;
-            foreach (var fragment in _added.Where(f => !f.IsHidden && f.State >= Fragment.Created))
+            foreach (var fragment in Shown)
             {
                 if (fragment.HasOptionsMenu && fragment.IsMenuVisible)
                 {
@@ -319,32 +220,9 @@ namespace AndroidX.Fragment.App
             return show;
         }
 
-        internal bool DispatchPrepareOptionsMenu(IMenu menu)
-        {
-            var show = false;
-            foreach (var fragment in _added.Where(f => !f.IsHidden && f.State >= Fragment.Created))
-            {
-                if (fragment.HasOptionsMenu && fragment.IsMenuVisible)
-                {
-                    fragment.OnPrepareOptionsMenu(menu);
-                    show = true;
-                }
-                show |= fragment.ChildManagerIfAny?.DispatchPrepareOptionsMenu(menu) ?? false;
-            }
-            return show;
-        }
-
-        internal bool DispatchOptionsItemSelected(IMenuItem item)
-        {
-            foreach (var fragment in _added.Where(f => !f.IsHidden && f.State >= Fragment.Created).ToList())
-            {
-                if (fragment.HasOptionsMenu && fragment.IsMenuVisible && fragment.OnOptionsItemSelected(item))
-                    return true;
-                if (fragment.ChildManagerIfAny?.DispatchOptionsItemSelected(item) == true)
-                    return true;
-            }
-            return false;
-        }
+        internal bool DispatchOptionsItemSelected(IMenuItem item) =>
+            Shown.Any(f => (f.HasOptionsMenu && f.IsMenuVisible && f.OnOptionsItemSelected(item))
+                || f.ChildManagerIfAny?.DispatchOptionsItemSelected(item) == true);
         #endregion
     }
 }

@@ -15,12 +15,10 @@ namespace AndroidX.Fragment.App
 
         public abstract Fragment GetItem(int position);
 
-        public virtual long GetItemId(int position) => position;
-
         public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
         {
             _transaction ??= _fragmentManager.BeginTransaction();
-            var tag = "android:switcher:" + container.Id + ":" + GetItemId(position);
+            var tag = "android:switcher:" + container.Id + ":" + position;
             var fragment = _fragmentManager.FindFragmentByTag(tag);
             if (fragment != null)
                 _transaction.Attach(fragment);
@@ -61,7 +59,7 @@ namespace AndroidX.Fragment.App
         {
             var transaction = _transaction;
             _transaction = null;
-            transaction?.CommitNowAllowingStateLoss();
+            transaction?.CommitNow();
         }
 
         public override bool IsViewFromObject(View view, Java.Lang.Object @object) => ((Fragment)@object).View == view;
