@@ -1,6 +1,6 @@
 // Part of the Android stand-in: an activity, one screen of the app. The phone creates it for an
-// intent and drives its life cycle (see StandIn/Phone.Host.cs); it holds the content view, the
-// options menu and the dialogs shown over it.
+// intent and drives its life cycle (see StandIn/Phone.Host.cs); it holds the content view and the
+// options menu. The phone never makes an activity again, so OnRestoreInstanceState is not called.
 using System;
 using System.Reflection;
 using Android.Content;
@@ -54,13 +54,11 @@ namespace Android.App
         protected virtual void OnRestoreInstanceState(Bundle savedInstanceState) { }
 
         // The phone's calls; a fragment activity moves its fragments along (MoveFragments).
-        internal void PerformCreate(Bundle savedInstanceState)
+        internal void PerformCreate()
         {
-            OnCreate(savedInstanceState);
+            OnCreate(null);
             LifeState = Created;
             MoveFragments(Created);
-            if (savedInstanceState != null)
-                OnRestoreInstanceState(savedInstanceState);
         }
 
         internal void PerformStart()

@@ -160,7 +160,7 @@ namespace Android.StandIn
             var activity = (Activity)Create(intent.ComponentType);
             activity.Intent = intent;
             _activities.Add(activity);
-            activity.PerformCreate(null);
+            activity.PerformCreate();
             if (!activity.IsFinishing)
             {
                 activity.PerformStart();

@@ -1,6 +1,5 @@
 // Part of the Android stand-in: an activity that hosts fragments through its SupportFragmentManager.
 using System;
-using Android.OS;
 using Android.Runtime;
 using Android.Views;
 
