@@ -1,8 +1,6 @@
 // Part of the MvvmCross replacement: Android views (activities and fragments) with a binding context whose
 // DataContext is their view model.
-using System;
 using Android.OS;
-using Android.Runtime;
 using Android.Views;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
@@ -24,11 +22,6 @@ namespace MvvmCross.Droid.Views
     public class MvxFragment : Fragment, IMvxAndroidView
     {
         public MvxFragment()
-        {
-            BindingContext = new MvxAndroidBindingContext(null, null);
-        }
-
-        protected MvxFragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
             BindingContext = new MvxAndroidBindingContext(null, null);
         }

@@ -1,8 +1,6 @@
 // Part of the MvvmCross replacement: the compat activity with a view model, loaded from the request in its intent,
 // as the DataContext of its binding context; its layout is inflated with the bindings.
-using System;
 using Android.OS;
-using Android.Runtime;
 using AndroidX.AppCompat.App;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
@@ -16,11 +14,6 @@ namespace MvvmCross.Droid.Support.V7.AppCompat
     public class MvxAppCompatActivity : AppCompatActivity, IMvxAndroidView
     {
         public MvxAppCompatActivity()
-        {
-            BindingContext = new MvxAndroidBindingContext(this, null);
-        }
-
-        protected MvxAppCompatActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
             BindingContext = new MvxAndroidBindingContext(this, null);
         }

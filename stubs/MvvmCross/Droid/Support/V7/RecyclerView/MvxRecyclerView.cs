@@ -1,12 +1,10 @@
 // Part of the MvvmCross replacement: the bindable recycler view (ItemsSource, item template from `MvxItemTemplate`,
 // ItemClick) and its adapter, which inflates each row's template with a binding context whose DataContext is the item.
-using System;
 using System.Collections;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Windows.Input;
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using MvvmCross.Binding.BindingContext;
@@ -30,9 +28,7 @@ namespace MvvmCross.Droid.Support.V7.RecyclerView
 
     public class MvxRecyclerView : AndroidRecyclerView
     {
-        public MvxRecyclerView(Context context, IAttributeSet attrs) : this(context, attrs, 0) { }
-
-        public MvxRecyclerView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle)
+        public MvxRecyclerView(Context context, IAttributeSet attrs) : base(context, attrs, 0)
         {
             var itemTemplateId = attrs?.GetAttributeResourceValue(null, "MvxItemTemplate", 0) ?? 0;
             SetAdapter(new MvxRecyclerAdapter(MvxAndroidBindingContextHelpers.Current())
@@ -40,8 +36,6 @@ namespace MvvmCross.Droid.Support.V7.RecyclerView
                 ItemTemplateSelector = new MvxDefaultTemplateSelector(itemTemplateId)
             });
         }
-
-        protected MvxRecyclerView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         /// <summary>A new adapter takes over the items, template and clicks of the one before.</summary>
         public override void SetAdapter(Adapter adapter)
@@ -99,8 +93,6 @@ namespace MvvmCross.Droid.Support.V7.RecyclerView
         {
             BindingContext = bindingContext;
         }
-
-        protected MvxRecyclerAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         protected IMvxAndroidBindingContext BindingContext { get; }
 
