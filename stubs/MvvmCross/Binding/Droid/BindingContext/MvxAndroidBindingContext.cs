@@ -64,11 +64,6 @@ namespace MvvmCross.Binding.Droid.BindingContext
 
     public static class MvxAndroidBindingContextOwnerExtensions
     {
-        public static View BindingInflate(this IMvxBindingContextOwner owner, int resourceId, ViewGroup viewGroup)
-        {
-            return ((IMvxAndroidBindingContext)owner.BindingContext).BindingInflate(resourceId, viewGroup);
-        }
-
         public static View BindingInflate(this IMvxBindingContextOwner owner, int resourceId, ViewGroup viewGroup, bool attachToRoot)
         {
             return ((IMvxAndroidBindingContext)owner.BindingContext).BindingInflate(resourceId, viewGroup, attachToRoot);
