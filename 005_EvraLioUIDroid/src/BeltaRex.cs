@@ -76,6 +76,17 @@ namespace EvraLio.UI.Droid
             UpdateToolbarTitle();
         }
 
+        /// <summary>
+        /// A fragment shown again when the one above it is popped gets no OnResume, so the title is
+        /// pushed here as well.
+        /// </summary>
+        public override void OnShown()
+        {
+            base.OnShown();
+
+            UpdateToolbarTitle();
+        }
+
         public override void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater)
         {
             base.OnCreateOptionsMenu(menu, inflater);

@@ -67,6 +67,14 @@ namespace EvraLio.UI.Droid
             UpdateToolbarTitle();
         }
 
+        public override void OnHiddenChanged(bool hidden)
+        {
+            base.OnHiddenChanged(hidden);
+
+            if (!hidden)
+                UpdateToolbarTitle();
+        }
+
         public override void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater)
         {
             base.OnCreateOptionsMenu(menu, inflater);
