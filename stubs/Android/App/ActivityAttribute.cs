@@ -9,6 +9,8 @@ namespace Android.App
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
     public sealed class ActivityAttribute : Attribute
     {
+        public string Label { get; set; }
+
         public string Theme { get; set; }
 
         /// <summary>The activity the phone starts when the app is launched.</summary>

@@ -36,7 +36,7 @@ namespace AndroidX.AppCompat.App
         {
             _activity = activity;
             Toolbar = toolbar;
-            _title = toolbar?.Title;
+            _title = toolbar?.Title ?? activity.Attribute?.Label;
         }
 
         /// <summary>The toolbar of the layout that is the action bar; null for the window's own bar.</summary>
