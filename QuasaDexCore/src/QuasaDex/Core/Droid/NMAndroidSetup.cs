@@ -8,6 +8,7 @@ using MvvmCross.Platform.Plugins;
 using QuasaDex.Core.Droid.Fragging;
 using QuasaDex.Data.Core.UserPreferences;
 using QuasaDex.Data.Droid.UserPreferences;
+using QuasaDex.Misc.Core.App;
 using QuasaDex.Misc.Droid;
 using QuasaDex.Resources.Core;
 using QuasaDex.Resources.Core.I18n;
@@ -45,6 +46,7 @@ namespace QuasaDex.Core.Droid
 			Mvx.LazyConstructAndRegisterSingleton<INMUserPreferencesService, NMUserPreferencesService>();
 			Mvx.LazyConstructAndRegisterSingleton<INMStringResourceService, NMStringResourceService>();
 			Mvx.LazyConstructAndRegisterSingleton<INMLocaleService, NMLocaleService>();
+			Mvx.LazyConstructAndRegisterSingleton<INMAppInfoService, NMAppInfoService>();
 
 			LoadLibraryPlugins();
 		}

@@ -1,0 +1,29 @@
+using MvvmCross.Platform.Droid;
+using QuasaDex.Misc.Core.App;
+
+namespace QuasaDex.Misc.Droid
+{
+	#region NMAppInfoService
+	/// <summary>
+	/// The app's information from its installed package.
+	/// </summary>
+	public class NMAppInfoService : INMAppInfoService
+	{
+		private readonly IMvxAndroidGlobals _androidGlobals;
+
+		public NMAppInfoService(IMvxAndroidGlobals androidGlobals)
+		{
+			_androidGlobals = androidGlobals;
+		}
+
+		public string CurrentVersionString
+		{
+			get
+			{
+				var context = _androidGlobals.ApplicationContext;
+				return context.PackageManager.GetPackageInfo(context.PackageName, 0).VersionName;
+			}
+		}
+	}
+	#endregion
+}
