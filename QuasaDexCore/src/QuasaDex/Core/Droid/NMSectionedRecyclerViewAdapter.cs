@@ -4,7 +4,7 @@ namespace QuasaDex.Core.Droid
 {
 	#region NMSectionedRecyclerViewAdapter<TSection>
 	/// <summary>
-	/// Adapter over a list of TSection sections, every one of which has a header.
+	/// Adapter over a list of TSection sections, which show their headers.
 	/// </summary>
 	public abstract class NMSectionedRecyclerViewAdapter<TSection> : NMBaseRecyclerViewAdapter
 		where TSection : INMSectionViewItem
