@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Android.StandIn;
 
 namespace Example
 {
@@ -7,7 +8,7 @@ namespace Example
     {
         public static async Task<int> Main(string[] args)
         {
-            var what = args.Length > 0 ? args[0] : "app";
+            var what = args.Length > 0 && !args[0].StartsWith("--") ? args[0] : "app";
             switch (what)
             {
                 case "notifications":
@@ -16,8 +17,15 @@ namespace Example
                 case "security":
                     await SecurityExample.Run();
                     return 0;
+                case "app":
+                    // The app on the stand-in phone, its data in the folder given with --data (else a new temporary one).
+                    var data = Array.IndexOf(args, "--data");
+                    var phone = new Phone(data >= 0 && data + 1 < args.Length ? args[data + 1] : null);
+                    phone.Start(typeof(EvraLio.UI.Droid.Setup).Assembly);
+                    phone.Run(Console.In, Console.Out);
+                    return 0;
                 default:
-                    Console.Error.WriteLine("usage: dotnet run --project example [-- notifications|security]");
+                    Console.Error.WriteLine("usage: dotnet run --project example [-- app [--data <folder>]|notifications|security]");
                     return 2;
             }
         }

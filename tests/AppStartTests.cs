@@ -1,0 +1,109 @@
+using System.Linq;
+using Android.StandIn;
+using EvraLio.Core;
+using EvraLio.UI.Droid;
+using MvvmCross.Core.ViewModels;
+using MvvmCross.Core.Views;
+using MvvmCross.Platform;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The app on the stand-in phone: its start, the bottom tabs, up and back, and its launch from
+    /// anywhere, through the phone's typed commands and its printed screen.
+    /// </summary>
+    [Collection("Phone")]
+    public class AppStartTests
+    {
+        const string UpArrow = "← nach oben";
+
+        /// <summary>Starts the app and goes on from its splash screen.</summary>
+        static Phone StartApp()
+        {
+            var phone = new Phone();
+            phone.Start(typeof(Setup).Assembly);
+            phone.Command("screen");
+            return phone;
+        }
+
+        /// <summary>What the app does when a screen shows another view model.</summary>
+        static string Show<TViewModel>(Phone phone) where TViewModel : IMvxViewModel
+        {
+            phone.Post(() => Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(new MvxViewModelRequest(typeof(TViewModel))));
+            return phone.Command("screen");
+        }
+
+        static string FirstLine(string screen) => screen.Split('\n')[0];
+
+        [Fact]
+        public void Start_ShowsTheSplashScreen_ThenTheRootScreenOnTheFirstTab()
+        {
+            var phone = new Phone();
+            phone.Start(typeof(Setup).Assembly);
+            Assert.Equal("[SplashScreenView]", FirstLine(phone.Screen()));
+
+            var screen = phone.Command("screen");
+            Assert.Equal("[RootView]", FirstLine(screen));
+            Assert.Contains("toolbar \"Auswertung\"", screen);
+            Assert.Contains("analysisView_recyclerView", screen);
+            Assert.Contains("bottom_navigation home* \"Auswertung\" | diary \"Tagebuch\" | headache \"Kopfschmerz\" | sport \"Erfolge\" | more \"Mehr\"", screen);
+            Assert.DoesNotContain(UpArrow, screen);
+        }
+
+        [Fact]
+        public void Tabs_ShowTheirRootWithItsTitle_ClearTheStack_AndTheSameTabTwicePushesNothing()
+        {
+            var phone = StartApp();
+            Assert.Contains(UpArrow, Show<InfoViewModel>(phone));
+
+            foreach (var (item, title) in new[] { ("diary", "Tagebuch"), ("headache", "Kopfschmerz"), ("sport", "Erfolge"), ("more", "Mehr"), ("home", "Auswertung") })
+            {
+                var screen = phone.Command("nav " + item);
+                Assert.Contains("toolbar \"" + title + "\"", screen);
+                Assert.Contains(item + "* \"" + title + "\"", screen);
+                Assert.DoesNotContain(UpArrow, screen);
+            }
+
+            phone.Command("nav diary");
+            Assert.Contains("toolbar \"Tagebuch\"", phone.Command("nav diary"));
+            Assert.Equal("Die App ist geschlossen.", FirstLine(phone.Command("back")));
+        }
+
+        [Fact]
+        public void UpAndBack_PopTheStack_AndBackAtTheRootLeavesTheApp()
+        {
+            var phone = StartApp();
+            Assert.Contains("infoRecyclerView", Show<InfoViewModel>(phone));
+
+            var screen = phone.Command("up");
+            Assert.Contains("analysisView_recyclerView", screen);
+            Assert.DoesNotContain("infoRecyclerView", screen);
+            Assert.Equal("Kein Pfeil nach oben", FirstLine(phone.Command("up")));
+
+            Show<InfoViewModel>(phone);
+            screen = phone.Command("back");
+            Assert.Contains("toolbar \"Auswertung\"", screen);
+            Assert.DoesNotContain("infoRecyclerView", screen);
+
+            Assert.Equal("Die App ist geschlossen.", FirstLine(phone.Command("back")));
+            Assert.True(phone.AppClosed);
+        }
+
+        [Fact]
+        public void AppLaunchService_StartsTheMainLauncherActivity()
+        {
+            var phone = StartApp();
+            phone.Command("back");
+            Assert.True(phone.AppClosed);
+
+            phone.Post(() => Mvx.Resolve<IAppLaunchService>().LaunchApp());
+            Assert.Equal("[SplashScreenView]", FirstLine(phone.Command("screen")));
+            var screen = phone.Command("screen");
+
+            Assert.Equal("[RootView]", FirstLine(screen));
+            Assert.Contains("toolbar \"Auswertung\"", screen);
+            Assert.Single(phone.Activities);
+        }
+    }
+}
