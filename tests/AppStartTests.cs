@@ -1,4 +1,3 @@
-using System.Linq;
 using Android.StandIn;
 using EvraLio.Core;
 using EvraLio.UI.Droid;
