@@ -91,7 +91,7 @@ namespace Example
         {
             Mvx.Reset();
             var phone = new Phone(dataFolder);
-            phone.Start(typeof(SecurityExample).Assembly);
+            phone.Start(typeof(SecurityExample).Assembly, typeof(SecurityExampleActivity));
             Mvx.RegisterSingleton<IMvxPluginManager>(new MvxPluginManager());
             Mvx.RegisterSingleton<IMvxAndroidGlobals>(new SecurityExampleGlobals());
             Mvx.RegisterSingleton<IMvxAndroidCurrentTopActivity>(new MvxAndroidCurrentTopActivity());
@@ -142,7 +142,7 @@ namespace Example
     }
 
     /// <summary>The example's own screen, on which the fingerprint dialog opens.</summary>
-    [Activity(Label = "Sicherheit", MainLauncher = true)]
+    [Activity(Label = "Sicherheit")]
     public class SecurityExampleActivity : FragmentActivity
     {
     }

@@ -49,9 +49,10 @@ namespace Android.StandIn
 
         /// <summary>
         /// Starts the app of an assembly: registers its resources (and those of the libraries it
-        /// references), creates its [Application] class, then starts its main launcher activity.
+        /// references), creates its [Application] class, then starts its main launcher activity
+        /// (or the given one, for a host that is no app).
         /// </summary>
-        public void Start(Assembly appAssembly)
+        public void Start(Assembly appAssembly, Type launcherActivity = null)
         {
             OnPhone(() =>
             {
@@ -63,7 +64,7 @@ namespace Android.StandIn
                     : (Application)Create(applicationType, IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
                 Application.Context = application;
                 application.OnCreate();
-                var launcher = types.FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>(false)?.MainLauncher == true)
+                var launcher = launcherActivity ?? types.FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>(false)?.MainLauncher == true)
                     ?? throw new InvalidOperationException("The app has no main launcher activity.");
                 _started = true;
                 StartActivity(application, new Intent(application, launcher) { Action = ActionMain }.AddFlags(ActivityFlags.NewTask));
