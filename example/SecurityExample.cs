@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
@@ -150,9 +149,5 @@ namespace Example
     public class SecurityExampleGlobals : IMvxAndroidGlobals
     {
         public Context ApplicationContext => Application.Context;
-
-        public string ExecutableNamespace => typeof(SecurityExampleGlobals).Namespace;
-
-        public Assembly ExecutableAssembly => typeof(SecurityExampleGlobals).Assembly;
     }
 }

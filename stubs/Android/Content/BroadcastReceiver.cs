@@ -11,8 +11,6 @@ namespace Android.Content
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class BroadcastReceiverAttribute : Attribute
     {
-        public bool Enabled { get; set; } = true;
-
         public bool Exported { get; set; }
     }
 }

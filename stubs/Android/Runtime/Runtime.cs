@@ -16,15 +16,11 @@ namespace Android.Runtime
         public RegisterAttribute(string name) { Name = name; }
 
         public string Name { get; }
-
-        public string DoNotGenerateAcw { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = false)]
     public sealed class PreserveAttribute : Attribute
     {
         public bool AllMembers { get; set; }
-
-        public bool Conditional { get; set; }
     }
 }

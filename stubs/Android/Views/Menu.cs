@@ -24,7 +24,6 @@ namespace Android.Views
     public interface IMenu
     {
         IMenuItem Add(int groupId, int itemId, int order, string title);
-        IMenuItem FindItem(int id);
         IMenuItem GetItem(int index);
         int Size();
         void Clear();
@@ -64,8 +63,6 @@ namespace Android.Views
             _items.Add(item);
             return item;
         }
-
-        public IMenuItem FindItem(int id) => _items.FirstOrDefault(i => i.ItemId == id);
 
         public IMenuItem GetItem(int index) => _items[index];
 

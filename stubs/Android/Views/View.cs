@@ -38,10 +38,6 @@ namespace Android.Views
             ContentDescription = a.Text("contentDescription");
         }
 
-        public View(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs) { }
-
-        public View(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : this(context, attrs) { }
-
         public View(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public Context Context { get; }

@@ -37,8 +37,6 @@ namespace Android.Webkit
         readonly Dictionary<string, Java.Lang.Object> _interfaces = new Dictionary<string, Java.Lang.Object>();
         WebViewClient _client;
 
-        public WebView(Context context) : base(context) { }
-
         public WebView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         public WebSettings Settings { get; } = new WebSettings();

@@ -1,5 +1,5 @@
 // Part of the MvvmCross replacement: bindings written in code, e.g.
-// set.Bind(view).For(v => v.Text).To(vm => vm.Title).WithConversion("StringToUpperCase").OneWay(); set.Apply();
+// set.Bind(view).For(v => v.Text).To(vm => vm.Title).OneWay(); set.Apply();
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
@@ -16,11 +16,6 @@ namespace MvvmCross.Binding.BindingContext
         public MvxFluentBindingDescriptionSet(TOwningTarget owner)
         {
             _owner = owner;
-        }
-
-        public MvxFluentBindingDescription<TOwningTarget, TSource> Bind()
-        {
-            return Bind(_owner);
         }
 
         public MvxFluentBindingDescription<TChildTarget, TSource> Bind<TChildTarget>(TChildTarget childTarget) where TChildTarget : class
@@ -69,13 +64,6 @@ namespace MvvmCross.Binding.BindingContext
             return To(MvxPropertyNames.Of(sourceProperty.Body));
         }
 
-        public MvxFluentBindingDescription<TTarget, TSource> WithConversion(string converterName, object converterParameter = null)
-        {
-            _description.ConverterName = converterName;
-            _description.ConverterParameter = converterParameter;
-            return this;
-        }
-
         public MvxFluentBindingDescription<TTarget, TSource> WithConversion(IMvxValueConverter converter, object converterParameter = null)
         {
             _description.Converter = converter;
@@ -93,17 +81,10 @@ namespace MvvmCross.Binding.BindingContext
             _description.Mode = MvxBindingMode.OneWay;
             return this;
         }
-
-        public MvxFluentBindingDescription<TTarget, TSource> TwoWay()
-        {
-            _description.Mode = MvxBindingMode.TwoWay;
-            return this;
-        }
     }
 
     static class MvxPropertyNames
     {
-        /// <summary>The dotted path of a member expression such as `vm => vm.A.B[2]`.</summary>
         public static string Of(Expression expression)
         {
             var parts = new List<string>();

@@ -7,21 +7,12 @@ namespace MvvmCross.Core.ViewModels
 {
     public interface IMvxCommand : ICommand
     {
-        void RaiseCanExecuteChanged();
-
         void Execute();
-
-        bool CanExecute();
     }
 
     public abstract class MvxCommandBase
     {
         public event EventHandler CanExecuteChanged;
-
-        public void RaiseCanExecuteChanged()
-        {
-            MvxMainThread.Run(() => CanExecuteChanged?.Invoke(this, EventArgs.Empty));
-        }
     }
 
     public class MvxCommand : MvxCommandBase, IMvxCommand
@@ -60,8 +51,6 @@ namespace MvvmCross.Core.ViewModels
         }
 
         public bool CanExecute(object parameter) => CanExecute(MvxConvert.To<T>(parameter));
-
-        public bool CanExecute() => CanExecute(default(T));
 
         public bool CanExecute(T parameter) => _canExecute == null || _canExecute(parameter);
 

@@ -2,7 +2,6 @@
 // finds that class and runs it once per phone.
 using System;
 using System.Linq;
-using System.Reflection;
 using Android.Content;
 using Android.StandIn;
 using MvvmCross.Binding.Bindings.Target.Construction;
@@ -29,10 +28,6 @@ namespace MvvmCross.Droid.Platform
         }
 
         public Context ApplicationContext { get; }
-
-        public string ExecutableNamespace => GetType().Namespace;
-
-        public Assembly ExecutableAssembly => GetType().Assembly;
 
         protected override IMvxTrace CreateDebugTrace() => new MvxAndroidLogTrace();
 

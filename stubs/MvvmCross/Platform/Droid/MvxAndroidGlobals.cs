@@ -1,5 +1,4 @@
 // Part of the MvvmCross replacement: what the Android setup tells the app about itself.
-using System.Reflection;
 using Android.Content;
 
 namespace MvvmCross.Platform.Droid
@@ -7,9 +6,5 @@ namespace MvvmCross.Platform.Droid
     public interface IMvxAndroidGlobals
     {
         Context ApplicationContext { get; }
-
-        string ExecutableNamespace { get; }
-
-        Assembly ExecutableAssembly { get; }
     }
 }
