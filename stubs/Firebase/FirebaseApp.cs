@@ -15,7 +15,7 @@ namespace Firebase
 
         FirebaseApp() { }
 
-        /// <summary>Whether the phone has Google Play services; without them Firebase cannot start.</summary>
+        // Whether the phone has Google Play services; without them Firebase cannot start.
         public static bool PlayServicesAvailable { get; set; } = true;
 
         public static FirebaseApp InitializeApp(Context context)

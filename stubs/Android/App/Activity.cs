@@ -33,7 +33,7 @@ namespace Android.App
 
         public bool IsDestroyed => LifeState == Destroyed;
 
-        /// <summary>The window's content frame (android:id/content) that SetContentView fills.</summary>
+        // The window's content frame (android:id/content) that SetContentView fills.
         public ViewGroup ContentView => _content ??= new FrameLayout(this) { Id = Android.Resource.Id.Content };
 
         #region Life cycle
@@ -134,10 +134,10 @@ namespace Android.App
 
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
 
-        /// <summary>The menu is made again, when the screen next shows it.</summary>
+        // The menu is made again, when the screen next shows it.
         public virtual void InvalidateOptionsMenu() => _menu = null;
 
-        /// <summary>The options menu as the toolbar shows it now; null while the activity shows none.</summary>
+        // The options menu as the toolbar shows it now; null while the activity shows none.
         internal IMenu OptionsMenu
         {
             get
@@ -153,13 +153,13 @@ namespace Android.App
 
         internal virtual bool CreateOptionsMenu(IMenu menu) => OnCreateOptionsMenu(menu);
 
-        /// <summary>A tapped menu item (or the toolbar's up arrow, Android.Resource.Id.Home).</summary>
+        // A tapped menu item (or the toolbar's up arrow, Android.Resource.Id.Home).
         internal virtual bool MenuItemSelected(IMenuItem item) => OnOptionsItemSelected(item);
         #endregion
 
         public virtual void OnBackPressed() => Finish();
 
-        /// <summary>Ends the activity; the phone removes it from the back stack when it settles.</summary>
+        // Ends the activity; the phone removes it from the back stack when it settles.
         public virtual void Finish()
         {
             if (IsFinishing || IsDestroyed)

@@ -13,10 +13,10 @@ namespace Android.App
 
         public string Theme { get; set; }
 
-        /// <summary>The activity the phone starts when the app is launched.</summary>
+        // The activity the phone starts when the app is launched.
         public bool MainLauncher { get; set; }
 
-        /// <summary>The activity leaves the back stack as soon as another one starts.</summary>
+        // The activity leaves the back stack as soon as another one starts.
         public bool NoHistory { get; set; }
 
         public ScreenOrientation ScreenOrientation { get; set; }

@@ -21,7 +21,7 @@ namespace Android.App
             _phone = phone;
         }
 
-        /// <summary>Sets the alarm (replacing one with an equal pending intent) for the given time in milliseconds since 1970 (UTC).</summary>
+        // Sets the alarm (replacing one with an equal pending intent) for the given time in milliseconds since 1970 (UTC).
         public void SetExactAndAllowWhileIdle(AlarmType type, long triggerAtMillis, PendingIntent operation)
         {
             Cancel(operation);

@@ -11,7 +11,7 @@ namespace Android.App
 
         public Application(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
-        /// <summary>The running application's context.</summary>
+        // The running application's context.
         public static Context Context { get; set; }
 
         public override Context ApplicationContext => this;

@@ -26,7 +26,7 @@ namespace Android.App
 
         public DatePicker DatePicker { get; }
 
-        /// <summary>The user picks a day (month 1 is January here) and taps OK; false if the picker does not offer it.</summary>
+        // The user picks a day (month 1 is January here) and taps OK; false if the picker does not offer it.
         internal bool Pick(DateTime date)
         {
             var millis = new DateTimeOffset(date.Date).ToUnixTimeMilliseconds();

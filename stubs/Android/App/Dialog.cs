@@ -38,10 +38,10 @@ namespace Android.App
 
         public Context Context { get; }
 
-        /// <summary>The dialog's window content.</summary>
+        // The dialog's window content.
         internal ViewGroup ContentView => _content ??= new FrameLayout(Context);
 
-        /// <summary>The dialog's buttons, as the screen shows them and taps reach them.</summary>
+        // The dialog's buttons, as the screen shows them and taps reach them.
         internal readonly List<(int which, string label, Action tap)> Buttons = new List<(int, string, Action)>();
 
         internal void SetContentView(View view)
@@ -71,7 +71,7 @@ namespace Android.App
 
         public virtual void Cancel() => Dismiss();
 
-        /// <summary>What the screen shows of the dialog besides its views, e.g. a picker's value.</summary>
+        // What the screen shows of the dialog besides its views, e.g. a picker's value.
         internal virtual string Describe() => null;
     }
 }

@@ -56,12 +56,12 @@ namespace Android.App
 
         public IList<NotificationChannel> NotificationChannels => _channels.ToList();
 
-        /// <summary>The notifications in the notification center, oldest first.</summary>
+        // The notifications in the notification center, oldest first.
         internal IList<Notification> Posted => _posted.Select(p => p.notification).ToList();
 
         public bool AreNotificationsEnabled() => _phone.NotificationsEnabled;
 
-        /// <summary>Creates the channel; an existing channel of that id only gets the new name.</summary>
+        // Creates the channel; an existing channel of that id only gets the new name.
         public void CreateNotificationChannel(NotificationChannel channel)
         {
             var existing = GetNotificationChannel(channel.Id);
@@ -79,7 +79,7 @@ namespace Android.App
             _posted.RemoveAll(p => p.notification.ChannelId == channelId);
         }
 
-        /// <summary>Posts (or replaces) the notification; like Android, nothing is shown without its channel or while notifications are off.</summary>
+        // Posts (or replaces) the notification; like Android, nothing is shown without its channel or while notifications are off.
         public void Notify(int id, Notification notification)
         {
             if (GetNotificationChannel(notification.ChannelId) == null || !AreNotificationsEnabled())

@@ -27,10 +27,10 @@ namespace Android.App
             SetPositiveButton(() => _listener?.OnTimeSet(_picker, _picker.Hour, _picker.Minute));
         }
 
-        /// <summary>The user turned the picker to a new time.</summary>
+        // The user turned the picker to a new time.
         public virtual void OnTimeChanged(TimePicker view, int hourOfDay, int minute) { }
 
-        /// <summary>The user turns the picker to a time and taps OK.</summary>
+        // The user turns the picker to a time and taps OK.
         internal void Pick(int hourOfDay, int minute)
         {
             _picker.Hour = hourOfDay;

@@ -24,7 +24,7 @@ namespace Android.Content.PM
 
     public class PackageManager : Java.Lang.Object
     {
-        /// <summary>The phone has the one app installed, so any name gives its package.</summary>
+        // The phone has the one app installed, so any name gives its package.
         public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
         {
             var assembly = Android.App.Application.Context.GetType().Assembly;

@@ -14,7 +14,7 @@ namespace Android.Content
             return new SharedPreferences(Path.Combine(Phone.DataFolder, "shared_prefs", name + ".xml"));
         }
 
-        /// <summary>Delivers the broadcast to the receiver class the intent names, on the main thread.</summary>
+        // Delivers the broadcast to the receiver class the intent names, on the main thread.
         public virtual void SendBroadcast(Intent intent)
         {
             Phone.SendBroadcast(this, intent);

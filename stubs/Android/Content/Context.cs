@@ -12,7 +12,7 @@ namespace Android.Content
 
         protected Context(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
-        /// <summary>The phone this context lives on.</summary>
+        // The phone this context lives on.
         public Phone Phone => Phone.Current;
 
         public virtual Context ApplicationContext => Android.App.Application.Context;

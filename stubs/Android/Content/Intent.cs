@@ -49,7 +49,7 @@ namespace Android.Content
 
         public ActivityFlags Flags { get; set; }
 
-        /// <summary>The activity, receiver or service class the intent is addressed to; null for an implicit intent.</summary>
+        // The activity, receiver or service class the intent is addressed to; null for an implicit intent.
         public System.Type ComponentType { get; set; }
 
         public Bundle Extras { get; } = new Bundle();

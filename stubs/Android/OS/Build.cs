@@ -16,7 +16,7 @@ namespace Android.OS
     {
         public static class VERSION
         {
-            /// <summary>The phone's Android version; lower it to run the code paths of older devices.</summary>
+            // The phone's Android version; lower it to run the code paths of older devices.
             public static BuildVersionCodes SdkInt { get; set; } = BuildVersionCodes.Q;
         }
     }

@@ -13,7 +13,7 @@ namespace Android.OS
 
         public WakeLock NewWakeLock(WakeLockFlags levelAndFlags, string tag) => new WakeLock(this, levelAndFlags, tag);
 
-        /// <summary>Counted: each Acquire needs its Release.</summary>
+        // Counted: each Acquire needs its Release.
         public class WakeLock : Java.Lang.Object
         {
             readonly PowerManager _manager;

@@ -16,7 +16,7 @@ namespace Android.StandIn
 {
     public partial class Phone
     {
-        /// <summary>Reads commands until `quit` or the input ends, and prints the screen after each.</summary>
+        // Reads commands until `quit` or the input ends, and prints the screen after each.
         public void Run(TextReader input, TextWriter output)
         {
             output.Write(Screen());
@@ -34,7 +34,7 @@ namespace Android.StandIn
             }
         }
 
-        /// <summary>Runs one command, lets the phone settle, and gives the screen (after any message of the command).</summary>
+        // Runs one command, lets the phone settle, and gives the screen (after any message of the command).
         public string Command(string line)
         {
             string message;
@@ -143,10 +143,10 @@ namespace Android.StandIn
 
         const string NoApp = "Keine App auf dem Bildschirm";
 
-        /// <summary>The views of the front window: the front dialog, else the top activity.</summary>
+        // The views of the front window: the front dialog, else the top activity.
         View Front => OpenDialogs.LastOrDefault()?.ContentView ?? TopActivity?.ContentView;
 
-        /// <summary>The phone's screen as text; first the screens of activities that were on top only in between.</summary>
+        // The phone's screen as text; first the screens of activities that were on top only in between.
         public string Screen()
         {
             var screen = new StringBuilder(string.Concat(_passedScreens));

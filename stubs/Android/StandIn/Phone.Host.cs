@@ -33,25 +33,23 @@ namespace Android.StandIn
             AddSystemService(Context.PowerService, () => _powerManager);
         }
 
-        /// <summary>The activities of the app's task, the bottom one first.</summary>
+        // The activities of the app's task, the bottom one first.
         public IReadOnlyList<Activity> Activities => _activities.ToList();
 
-        /// <summary>The activity on top, the one the screen shows; null when the app is closed.</summary>
+        // The activity on top, the one the screen shows; null when the app is closed.
         public Activity TopActivity => _activities.LastOrDefault();
 
-        /// <summary>Whether the app was started and its last activity has ended.</summary>
+        // Whether the app was started and its last activity has ended.
         public bool AppClosed => _started && _activities.Count == 0;
 
-        /// <summary>The share chooser the app opened, until it is closed with `back` or `cancel`.</summary>
+        // The share chooser the app opened, until it is closed with `back` or `cancel`.
         public Intent Chooser { get; private set; }
 
         internal bool IsMainThread => _mainThread == null || Thread.CurrentThread == _mainThread;
 
-        /// <summary>
-        /// Starts the app of an assembly: registers its resources (and those of the libraries it
-        /// references), creates its [Application] class, then starts its main launcher activity
-        /// (or the given one, for a host that is no app).
-        /// </summary>
+        // Starts the app of an assembly: registers its resources (and those of the libraries it
+        // references), creates its [Application] class, then starts its main launcher activity
+        // (or the given one, for a host that is no app).
         public void Start(Assembly appAssembly, Type launcherActivity = null)
         {
             OnPhone(() =>
@@ -71,7 +69,7 @@ namespace Android.StandIn
             });
         }
 
-        /// <summary>Runs work as the phone's main thread does, then lets everything it started settle.</summary>
+        // Runs work as the phone's main thread does, then lets everything it started settle.
         void OnPhone(Action action)
         {
             _mainThread = Thread.CurrentThread;
@@ -90,7 +88,7 @@ namespace Android.StandIn
             }
         }
 
-        /// <summary>Runs the posted work until none is due and no background work the app started is still running.</summary>
+        // Runs the posted work until none is due and no background work the app started is still running.
         void Settle(int baseline)
         {
             var watch = System.Diagnostics.Stopwatch.StartNew();
@@ -140,7 +138,7 @@ namespace Android.StandIn
             Post(() => Launch(intent));
         }
 
-        /// <summary>Creates the intent's activity on top of the task; the flags and NoHistory decide which activities leave.</summary>
+        // Creates the intent's activity on top of the task; the flags and NoHistory decide which activities leave.
         void Launch(Intent intent)
         {
             _started = true;
@@ -176,7 +174,7 @@ namespace Android.StandIn
                 previous.PerformStop(true);
         }
 
-        /// <summary>Takes a finished activity off the task; the one below it comes back on top.</summary>
+        // Takes a finished activity off the task; the one below it comes back on top.
         internal void RemoveActivity(Activity activity)
         {
             var index = _activities.IndexOf(activity);
@@ -211,7 +209,7 @@ namespace Android.StandIn
 
         internal void CloseDialogsOf(Activity activity) => _dialogs.RemoveAll(d => d.Context == activity);
 
-        /// <summary>The dialogs over the top activity, the front one last.</summary>
+        // The dialogs over the top activity, the front one last.
         internal IList<Dialog> OpenDialogs => _dialogs.Where(d => !(d.Context is Activity a) || a == TopActivity).ToList();
 
         internal void ShowToast(string text)
@@ -220,7 +218,7 @@ namespace Android.StandIn
                 _toasts.Add(text);
         }
 
-        /// <summary>The toasts shown since the last call.</summary>
+        // The toasts shown since the last call.
         internal IList<string> TakeToasts()
         {
             lock (_toasts)
@@ -234,7 +232,7 @@ namespace Android.StandIn
         internal void CloseChooser() => Chooser = null;
         #endregion
 
-        /// <summary>Hands the continuations of the app's awaits to the phone's main thread.</summary>
+        // Hands the continuations of the app's awaits to the phone's main thread.
         sealed class HostSynchronizationContext : SynchronizationContext
         {
             readonly Phone _phone;

@@ -11,7 +11,7 @@ namespace Android.StandIn
     {
         NotificationManager _notificationManager;
 
-        /// <summary>The user's system setting: may the app show notifications.</summary>
+        // The user's system setting: may the app show notifications.
         public bool NotificationsEnabled { get; set; } = true;
 
         partial void OnCreatedNotifications()
@@ -30,7 +30,7 @@ namespace Android.StandIn
             Post(() => receiver.OnReceive(context.ApplicationContext ?? context, intent));
         }
 
-        /// <summary>One line for each open notification, numbered as `open <n>` takes them.</summary>
+        // One line for each open notification, numbered as `open <n>` takes them.
         public IList<string> DescribeNotifications()
         {
             var lines = new List<string>();
@@ -47,7 +47,7 @@ namespace Android.StandIn
             return lines;
         }
 
-        /// <summary>Taps notification number n (from 1): sends its content intent; false when there is none.</summary>
+        // Taps notification number n (from 1): sends its content intent; false when there is none.
         public bool OpenNotification(int number)
         {
             var posted = _notificationManager.Posted;

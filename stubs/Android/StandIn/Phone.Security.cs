@@ -22,13 +22,13 @@ namespace Android.StandIn
             FingerprintsEnrolled = true;
         }
 
-        /// <summary>Whether the phone has a fingerprint sensor.</summary>
+        // Whether the phone has a fingerprint sensor.
         public bool FingerprintHardwarePresent { get; set; }
 
-        /// <summary>Whether the user has enrolled fingers on the sensor.</summary>
+        // Whether the user has enrolled fingers on the sensor.
         public bool FingerprintsEnrolled { get; set; }
 
-        /// <summary>Whether a scan waits for a finger.</summary>
+        // Whether a scan waits for a finger.
         public bool FingerprintScanRunning => _fingerprintScan != null;
 
         internal FingerprintScan StartFingerprintScan(FingerprintManagerCompat.CryptoObject crypto, FingerprintManagerCompat.AuthenticationCallback callback)
@@ -49,12 +49,10 @@ namespace Android.StandIn
                 EndFingerprintScan(FingerprintState.ErrorCanceled, "Fingerabdruckvorgang abgebrochen.");
         }
 
-        /// <summary>
-        /// Answers the running scan, as the command `finger ok|bad|cancel`: ok authenticates the scan's
-        /// crypto object, bad is a finger not recognised (the scan keeps running), cancel ends the scan
-        /// as cancelled by the user; the fifth bad finger locks the sensor and ends the scan. False when
-        /// no scan runs or the answer is unknown.
-        /// </summary>
+        // Answers the running scan, as the command `finger ok|bad|cancel`: ok authenticates the scan's
+        // crypto object, bad is a finger not recognised (the scan keeps running), cancel ends the scan
+        // as cancelled by the user; the fifth bad finger locks the sensor and ends the scan. False when
+        // no scan runs or the answer is unknown.
         public bool Finger(string answer)
         {
             var scan = _fingerprintScan;

@@ -32,7 +32,7 @@ namespace Android.StandIn
 
         readonly Dictionary<string, Func<Java.Lang.Object>> _systemServices = new Dictionary<string, Func<Java.Lang.Object>>();
 
-        /// <summary>Makes a system service available to Context.GetSystemService under its name.</summary>
+        // Makes a system service available to Context.GetSystemService under its name.
         public void AddSystemService(string name, Func<Java.Lang.Object> service)
         {
             _systemServices[name] = service;
@@ -43,16 +43,16 @@ namespace Android.StandIn
             return _systemServices.TryGetValue(name, out var service) ? service() : null;
         }
 
-        /// <summary>The phone the running code is on; set by the last phone made.</summary>
+        // The phone the running code is on; set by the last phone made.
         public static Phone Current { get; set; }
 
-        /// <summary>Where the app's files, preferences and databases are kept.</summary>
+        // Where the app's files, preferences and databases are kept.
         public string DataFolder { get; }
 
-        /// <summary>The installed app's package name.</summary>
+        // The installed app's package name.
         public string PackageName { get; set; } = "de.app";
 
-        /// <summary>The phone's clock; `clock +minutes` moves it forward.</summary>
+        // The phone's clock; `clock +minutes` moves it forward.
         public DateTime Now => DateTime.Now + _clockOffset;
 
         public void AdvanceClock(TimeSpan span)
@@ -61,7 +61,7 @@ namespace Android.StandIn
             RunUntilIdle();
         }
 
-        /// <summary>Posts work to the main thread; it runs when the phone settles.</summary>
+        // Posts work to the main thread; it runs when the phone settles.
         public void Post(Action action, long delayMillis = 0)
         {
             lock (_posted)
@@ -74,7 +74,7 @@ namespace Android.StandIn
                 _posted.RemoveAll(p => p.action == action);
         }
 
-        /// <summary>Runs all work that is due, including the work it posts, until none is left.</summary>
+        // Runs all work that is due, including the work it posts, until none is left.
         public void RunUntilIdle()
         {
             while (true)

@@ -27,7 +27,7 @@ namespace Android.Webkit
 
     public class WebViewClient : Java.Lang.Object
     {
-        /// <summary>True if the client takes the link; false lets the web view load it.</summary>
+        // True if the client takes the link; false lets the web view load it.
         public virtual bool ShouldOverrideUrlLoading(WebView view, string url) => false;
     }
 
@@ -43,10 +43,10 @@ namespace Android.Webkit
 
         public string Url { get; private set; }
 
-        /// <summary>The page's text, a line for each paragraph, heading or list item.</summary>
+        // The page's text, a line for each paragraph, heading or list item.
         internal IReadOnlyList<string> Lines { get; private set; } = new string[0];
 
-        /// <summary>The page's links: their text and their address.</summary>
+        // The page's links: their text and their address.
         internal IReadOnlyList<(string text, string url)> Links { get; private set; } = new (string, string)[0];
 
         public void SetWebViewClient(WebViewClient client) => _client = client;
@@ -63,7 +63,7 @@ namespace Android.Webkit
             Show(html ?? "<p>Webseite nicht verfügbar</p>");
         }
 
-        /// <summary>Taps the n-th link (from 1): the client may take it, else the web view follows it.</summary>
+        // Taps the n-th link (from 1): the client may take it, else the web view follows it.
         internal void TapLink(int n)
         {
             var href = Links[n - 1].url;

@@ -13,7 +13,7 @@ namespace MvvmCross.Platform
         static readonly Dictionary<Type, Func<object>> Resolvers = new Dictionary<Type, Func<object>>();
         static readonly Dictionary<Type, List<Action<object>>> Callbacks = new Dictionary<Type, List<Action<object>>>();
 
-        /// <summary>Empties the container (a new app start, or a test).</summary>
+        // Empties the container (a new app start, or a test).
         public static void Reset()
         {
             lock (Lock)
@@ -50,7 +50,7 @@ namespace MvvmCross.Platform
             RegisterSingleton(constructor);
         }
 
-        /// <summary>Runs the action now when T can be resolved, else as soon as T gets registered.</summary>
+        // Runs the action now when T can be resolved, else as soon as T gets registered.
         public static void CallbackWhenRegistered<T>(Action<T> action) where T : class
         {
             lock (Lock)
@@ -118,7 +118,7 @@ namespace MvvmCross.Platform
             return (T)IocConstruct(typeof(T));
         }
 
-        /// <summary>Calls the public constructor with the most parameters that can all be resolved.</summary>
+        // Calls the public constructor with the most parameters that can all be resolved.
         public static object IocConstruct(Type type)
         {
             var constructor = type.GetConstructors()
@@ -156,7 +156,7 @@ namespace MvvmCross.Platform
             Write(MvxTraceLevel.Error, tag, message, args);
         }
 
-        /// <summary>Hands the line to the registered IMvxTrace; without one it goes to the debug output.</summary>
+        // Hands the line to the registered IMvxTrace; without one it goes to the debug output.
         static void Write(MvxTraceLevel level, string tag, string message, object[] args)
         {
             var text = args == null || args.Length == 0 ? message : string.Format(message, args);

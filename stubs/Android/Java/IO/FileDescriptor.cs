@@ -5,7 +5,7 @@ namespace Java.IO
     {
         internal FileDescriptor(string name) { Name = name; }
 
-        /// <summary>What the descriptor is open on: the asset's path.</summary>
+        // What the descriptor is open on: the asset's path.
         internal string Name { get; }
     }
 }

@@ -100,7 +100,7 @@ namespace Java.Security
                 throw new KeyStoreException("Uninitialized keystore");
         }
 
-        /// <summary>Keeps a generated key under its alias, replacing the one there.</summary>
+        // Keeps a generated key under its alias, replacing the one there.
         internal static void Store(string alias, string algorithm, byte[] material, bool authenticationRequired)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(PathOf(alias)));

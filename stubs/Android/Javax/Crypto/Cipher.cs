@@ -26,7 +26,7 @@ namespace Javax.Crypto
             _algorithm = algorithm;
         }
 
-        /// <summary>Set by the fingerprint sensor when a scan authenticated this cipher; good for one operation.</summary>
+        // Set by the fingerprint sensor when a scan authenticated this cipher; good for one operation.
         internal bool UserAuthenticated { get; set; }
 
         public static Cipher GetInstance(string transformation)

@@ -10,7 +10,7 @@ namespace MvvmCross.Binding.BindingContext
     {
         object DataContext { get; set; }
 
-        /// <summary>Runs the action when the DataContext is next set (at once when it is set already).</summary>
+        // Runs the action when the DataContext is next set (at once when it is set already).
         void DelayBind(Action action);
 
         void RegisterBinding(object target, IMvxUpdateableBinding binding);
@@ -77,7 +77,7 @@ namespace MvvmCross.Binding.BindingContext
         }
     }
 
-    /// <summary>The current binding contexts of one kind, innermost last.</summary>
+    // The current binding contexts of one kind, innermost last.
     public static class MvxBindingContextStack<TBindingContext>
     {
         [ThreadStatic]
@@ -92,7 +92,7 @@ namespace MvvmCross.Binding.BindingContext
         public static void Pop() => Stack.Pop();
     }
 
-    /// <summary>Makes the binding context current until disposed.</summary>
+    // Makes the binding context current until disposed.
     public class MvxBindingContextStackRegistration<TBindingContext> : IDisposable
     {
         public MvxBindingContextStackRegistration(TBindingContext toRegister)

@@ -76,7 +76,7 @@ namespace MvvmCross.Binding.Bindings
             }
         }
 
-        /// <summary>Nothing is set while there is no DataContext; a path that cannot be followed gives null.</summary>
+        // Nothing is set while there is no DataContext; a path that cannot be followed gives null.
         void UpdateTarget()
         {
             if (_sourcePath.Source == null)
@@ -115,7 +115,7 @@ namespace MvvmCross.Binding.Bindings
         }
     }
 
-    /// <summary>Wraps the bound command so that it executes with a fixed parameter (CommandParameter=...).</summary>
+    // Wraps the bound command so that it executes with a fixed parameter (CommandParameter=...).
     public class MvxCommandParameterValueConverter : MvxValueConverter<ICommand, ICommand>
     {
         protected override ICommand Convert(ICommand value, Type targetType, object parameter, CultureInfo culture)

@@ -41,7 +41,7 @@ namespace MvvmCross.Binding.Bindings
             }
         }
 
-        /// <summary>False when an object on the way is null or lacks the step.</summary>
+        // False when an object on the way is null or lacks the step.
         public bool TryGetValue(out object value)
         {
             value = _source;
@@ -51,7 +51,7 @@ namespace MvvmCross.Binding.Bindings
             return true;
         }
 
-        /// <summary>The property the path ends in (null for an index or when it cannot be followed now).</summary>
+        // The property the path ends in (null for an index or when it cannot be followed now).
         public PropertyInfo LastProperty
         {
             get
@@ -65,7 +65,7 @@ namespace MvvmCross.Binding.Bindings
             }
         }
 
-        /// <summary>Sets the property the path ends in (two-way bindings).</summary>
+        // Sets the property the path ends in (two-way bindings).
         public void SetValue(object value)
         {
             object owner = _source;
@@ -100,7 +100,7 @@ namespace MvvmCross.Binding.Bindings
             return true;
         }
 
-        /// <summary>Watches every object on the path; any change re-subscribes and reports.</summary>
+        // Watches every object on the path; any change re-subscribes and reports.
         void Subscribe()
         {
             Unsubscribe();

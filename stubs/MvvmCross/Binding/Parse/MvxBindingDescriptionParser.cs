@@ -50,7 +50,7 @@ namespace MvvmCross.Binding.Parse
             }
         }
 
-        /// <summary>A quoted text, true/false, null, an int, a double, or else the bare text.</summary>
+        // A quoted text, true/false, null, an int, a double, or else the bare text.
         static object Value(string text)
         {
             text = text.Trim();
@@ -67,7 +67,7 @@ namespace MvvmCross.Binding.Parse
             return text;
         }
 
-        /// <summary>Splits at the separator outside quotes and brackets.</summary>
+        // Splits at the separator outside quotes and brackets.
         static List<string> Split(string text, char separator)
         {
             var parts = new List<string>();

@@ -45,8 +45,8 @@ namespace MvvmCross.Core
 
         protected abstract void InitializeBindings();
 
-        /// <summary>Where views and value converters are found: the assemblies of the setup's class and its bases, of
-        /// the app's class and its bases, and this library.</summary>
+        // Where views and value converters are found: the assemblies of the setup's class and its bases, of
+        // the app's class and its bases, and this library.
         protected virtual IEnumerable<Assembly> GetViewAssemblies()
         {
             var types = new List<Type> { typeof(MvxSetup) };

@@ -16,7 +16,7 @@ namespace MvvmCross.Core.ViewModels
             RaisePropertyChanged(new PropertyChangedEventArgs(whichProperty));
         }
 
-        /// <summary>Raised on the main thread, so bound views change there.</summary>
+        // Raised on the main thread, so bound views change there.
         public virtual void RaisePropertyChanged(PropertyChangedEventArgs changedArgs)
         {
             MvxMainThread.Run(() => PropertyChanged?.Invoke(this, changedArgs));

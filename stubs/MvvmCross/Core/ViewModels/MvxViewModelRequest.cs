@@ -23,7 +23,7 @@ namespace MvvmCross.Core.ViewModels
 
         public IDictionary<string, string> PresentationValues { get; set; } = new Dictionary<string, string>();
 
-        /// <summary>The public readable properties of an object (e.g. `new { id = 5 }`) as parameter texts.</summary>
+        // The public readable properties of an object (e.g. `new { id = 5 }`) as parameter texts.
         public static MvxViewModelRequest For(Type viewModelType, object parameterValuesObject)
         {
             var request = new MvxViewModelRequest(viewModelType);

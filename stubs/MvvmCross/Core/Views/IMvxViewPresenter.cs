@@ -19,7 +19,7 @@ namespace MvvmCross.Core.Views
         System.Type GetViewType(System.Type viewModelType);
     }
 
-    /// <summary>Hands requests and hints to the presenter on the main thread.</summary>
+    // Hands requests and hints to the presenter on the main thread.
     public interface IMvxViewDispatcher
     {
         bool ShowViewModel(MvxViewModelRequest request);

@@ -98,7 +98,7 @@ namespace MvvmCross.Droid.Platform
             _setup = (MvxAndroidSetup)Activator.CreateInstance(FindSetupType(applicationContext), applicationContext);
         }
 
-        /// <summary>The singleton of the running phone (a new phone gets a new setup).</summary>
+        // The singleton of the running phone (a new phone gets a new setup).
         public static MvxAndroidSetupSingleton EnsureSingletonAvailable(Context applicationContext)
         {
             if (_instance == null || _instance._phone != Phone.Current)
@@ -114,7 +114,7 @@ namespace MvvmCross.Droid.Platform
             _setup.Initialize();
         }
 
-        /// <summary>The concrete MvxAndroidSetup with a (Context) constructor, from the application's assembly first.</summary>
+        // The concrete MvxAndroidSetup with a (Context) constructor, from the application's assembly first.
         static Type FindSetupType(Context applicationContext)
         {
             bool IsSetup(Type t) => typeof(MvxAndroidSetup).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(new[] { typeof(Context) }) != null;

@@ -24,7 +24,7 @@ namespace MvvmCross.Droid.Views
             Show(Mvx.Resolve<IMvxAndroidViewsContainer>().GetIntentFor(request));
         }
 
-        /// <summary>Started from the top activity, or else from the application with a new task.</summary>
+        // Started from the top activity, or else from the application with a new task.
         protected virtual void Show(Intent intent)
         {
             var activity = Activity;

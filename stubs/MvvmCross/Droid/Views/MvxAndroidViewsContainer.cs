@@ -18,7 +18,7 @@ namespace MvvmCross.Droid.Views
     {
         Intent GetIntentFor(MvxViewModelRequest request);
 
-        /// <summary>The view model for the request in the intent; without one, for the hint type when it can be made.</summary>
+        // The view model for the request in the intent; without one, for the hint type when it can be made.
         IMvxViewModel Load(Intent intent, Type viewModelTypeHint);
     }
 
@@ -34,10 +34,10 @@ namespace MvvmCross.Droid.Views
 
         protected Context ApplicationContext { get; }
 
-        /// <summary>The type of the most derived `ViewModel` property of a view type.</summary>
+        // The type of the most derived `ViewModel` property of a view type.
         public static Type ServedViewModelType(Type viewType) => MvxConvert.Property(viewType, "ViewModel")?.PropertyType;
 
-        /// <summary>Adds every concrete activity and fragment of the assemblies that serves a concrete view model type.</summary>
+        // Adds every concrete activity and fragment of the assemblies that serves a concrete view model type.
         public void AddAll(IEnumerable<Assembly> assemblies)
         {
             foreach (var type in assemblies.Distinct().SelectMany(a => a.CreatableTypes()))

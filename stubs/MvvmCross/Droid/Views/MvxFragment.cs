@@ -18,7 +18,7 @@ namespace MvvmCross.Droid.Views
         IMvxViewModel ViewModel { get; set; }
     }
 
-    /// <summary>A fragment whose view model is its DataContext; OnCreateView gives its binding context the inflater.</summary>
+    // A fragment whose view model is its DataContext; OnCreateView gives its binding context the inflater.
     public class MvxFragment : Fragment, IMvxAndroidView
     {
         public MvxFragment()
@@ -40,7 +40,7 @@ namespace MvvmCross.Droid.Views
             set => DataContext = value;
         }
 
-        /// <summary>A fragment made again after its state was saved gets its view model back from the cache.</summary>
+        // A fragment made again after its state was saved gets its view model back from the cache.
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);

@@ -55,7 +55,7 @@ namespace MvvmCross.Platform.Converters
             throw new KeyNotFoundException("No value converter is registered as " + converterName);
         }
 
-        /// <summary>Registers every creatable converter of the assemblies under its class name without "ValueConverter"/"Converter".</summary>
+        // Registers every creatable converter of the assemblies under its class name without "ValueConverter"/"Converter".
         public void Fill(IEnumerable<Assembly> assemblies)
         {
             foreach (var type in assemblies.Distinct().SelectMany(a => a.CreatableTypes())

@@ -9,7 +9,7 @@ namespace MvvmCross.Platform.Core
     {
         public static T To<T>(object value) => (T)To(value, typeof(T));
 
-        /// <summary>Null gives the type's default; numbers, enums and text convert into each other.</summary>
+        // Null gives the type's default; numbers, enums and text convert into each other.
         public static object To(object value, Type type)
         {
             if (type == null || type == typeof(object))
@@ -30,7 +30,7 @@ namespace MvvmCross.Platform.Core
             return value;
         }
 
-        /// <summary>The public instance property of that name declared nearest to the type (a `new` property hides its base's).</summary>
+        // The public instance property of that name declared nearest to the type (a `new` property hides its base's).
         public static PropertyInfo Property(Type type, string name)
         {
             for (; type != null; type = type.BaseType)

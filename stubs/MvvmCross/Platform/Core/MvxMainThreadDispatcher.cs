@@ -11,7 +11,7 @@ namespace MvvmCross.Platform.Core
 
     public static class MvxMainThread
     {
-        /// <summary>Runs the action now on the main thread, else through the registered dispatcher (or now when none is registered).</summary>
+        // Runs the action now on the main thread, else through the registered dispatcher (or now when none is registered).
         public static void Run(Action action)
         {
             if (Mvx.TryResolve<IMvxMainThreadDispatcher>(out var dispatcher))
@@ -21,8 +21,8 @@ namespace MvvmCross.Platform.Core
         }
     }
 
-    /// <summary>Runs at once where the synchronization context (or, without one, the thread) is the one it was made
-    /// with; elsewhere it posts the work to the given queue.</summary>
+    // Runs at once where the synchronization context (or, without one, the thread) is the one it was made
+    // with; elsewhere it posts the work to the given queue.
     public class MvxMainThreadDispatcher : IMvxMainThreadDispatcher
     {
         readonly SynchronizationContext _mainContext = SynchronizationContext.Current;

@@ -24,7 +24,7 @@ namespace MvvmCross.Platform.Plugins
     {
         readonly HashSet<Type> _loaded = new HashSet<Type>();
 
-        /// <summary>For the loader `N.PluginLoader` loads the assembly `N.Droid` and runs its `N.Droid.Plugin` once.</summary>
+        // For the loader `N.PluginLoader` loads the assembly `N.Droid` and runs its `N.Droid.Plugin` once.
         public void EnsurePlatformAdaptionLoaded<T>() where T : IMvxPluginLoader
         {
             lock (_loaded)

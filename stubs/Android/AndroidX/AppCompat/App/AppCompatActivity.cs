@@ -15,7 +15,7 @@ namespace AndroidX.AppCompat.App
 
         public AppCompatActivity(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
-        /// <summary>The action bar: the toolbar given to SetSupportActionBar, else the window's own bar.</summary>
+        // The action bar: the toolbar given to SetSupportActionBar, else the window's own bar.
         public ActionBar SupportActionBar => _supportActionBar ??= new ActionBar(this, null);
 
         internal ActionBar ActionBarIfAny => _supportActionBar;
@@ -39,7 +39,7 @@ namespace AndroidX.AppCompat.App
             _title = toolbar?.Title ?? activity.Attribute?.Label;
         }
 
-        /// <summary>The toolbar of the layout that is the action bar; null for the window's own bar.</summary>
+        // The toolbar of the layout that is the action bar; null for the window's own bar.
         internal Toolbar Toolbar { get; }
 
         public string Title
@@ -55,7 +55,7 @@ namespace AndroidX.AppCompat.App
 
         public void SetTitle(int resId) => Title = _activity.Resources.GetString(resId);
 
-        /// <summary>Whether the bar shows the up arrow, which sends Android.Resource.Id.Home to the menu handlers.</summary>
+        // Whether the bar shows the up arrow, which sends Android.Resource.Id.Home to the menu handlers.
         internal bool HomeAsUp { get; private set; }
 
         public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => HomeAsUp = showHomeAsUp;

@@ -45,7 +45,7 @@ namespace AndroidX.Fragment.App
 
         public virtual bool UserVisibleHint { get; set; } = true;
 
-        /// <summary>Whether the fragment adds items to its activity's options menu.</summary>
+        // Whether the fragment adds items to its activity's options menu.
         public bool HasOptionsMenu
         {
             get => _hasOptionsMenu;

@@ -33,10 +33,10 @@ namespace AndroidX.Fragment.App
 
         internal FragmentActivity HostActivity => _activity ?? _parent.Activity;
 
-        /// <summary>The host's state, the most its fragments may reach.</summary>
+        // The host's state, the most its fragments may reach.
         internal int State { get; private set; }
 
-        /// <summary>The added fragments, in the order they were added.</summary>
+        // The added fragments, in the order they were added.
         public IList<Fragment> Fragments => _added.ToList();
 
         public Fragment FindFragmentByTag(string tag) =>
@@ -106,7 +106,7 @@ namespace AndroidX.Fragment.App
         #endregion
 
         #region Life cycle
-        /// <summary>Moves all fragments along when the host (activity or parent fragment) changes its state.</summary>
+        // Moves all fragments along when the host (activity or parent fragment) changes its state.
         internal void DispatchState(int state)
         {
             State = state;

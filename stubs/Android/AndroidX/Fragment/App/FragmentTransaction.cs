@@ -43,7 +43,7 @@ namespace AndroidX.Fragment.App
 
         internal FragmentTransaction Detach(Fragment fragment) => Do(Op.Detach, fragment);
 
-        /// <summary>The manager runs the operations when the main thread next gets to it.</summary>
+        // The manager runs the operations when the main thread next gets to it.
         public int Commit()
         {
             MarkCommitted();

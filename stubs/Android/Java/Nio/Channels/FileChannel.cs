@@ -12,7 +12,7 @@ namespace Java.Nio.Channels
 
         public long Size() => _stream.Length;
 
-        /// <summary>Writes up to count bytes of the source channel here, from position on; gives the number written.</summary>
+        // Writes up to count bytes of the source channel here, from position on; gives the number written.
         public async Task<long> TransferFromAsync(FileChannel src, long position, long count)
         {
             var buffer = new byte[81920];

@@ -17,7 +17,7 @@ namespace Javax.Crypto.Spec
 
         internal byte[] Key { get; }
 
-        /// <summary>Set for a keystore key that only a cipher authenticated by a fingerprint scan may use.</summary>
+        // Set for a keystore key that only a cipher authenticated by a fingerprint scan may use.
         internal bool UserAuthenticationRequired { get; set; }
     }
 

@@ -66,7 +66,7 @@ namespace MvvmCross.Binding.Bindings.Target
         }
     }
 
-    /// <summary>Converts the value to TargetType first; changes the target reports while being set are not passed back.</summary>
+    // Converts the value to TargetType first; changes the target reports while being set are not passed back.
     public abstract class MvxConvertingTargetBinding : MvxTargetBinding
     {
         bool _isUpdatingTarget;
@@ -98,8 +98,8 @@ namespace MvvmCross.Binding.Bindings.Target
         }
     }
 
-    /// <summary>A public property of the target; two-way when the target has a `{Name}Changed` or `{Name}Change` event.
-    /// An equal text or value is not set again; an object (a list, say) always is.</summary>
+    // A public property of the target; two-way when the target has a `{Name}Changed` or `{Name}Change` event.
+    // An equal text or value is not set again; an object (a list, say) always is.
     public class MvxPropertyInfoTargetBinding : MvxConvertingTargetBinding
     {
         readonly PropertyInfo _property;
@@ -140,7 +140,7 @@ namespace MvvmCross.Binding.Bindings.Target
         }
     }
 
-    /// <summary>An event of the target (Click, LongClick...) that executes the bound command when it may.</summary>
+    // An event of the target (Click, LongClick...) that executes the bound command when it may.
     public class MvxEventCommandTargetBinding : MvxConvertingTargetBinding
     {
         readonly EventInfo _event;
@@ -182,7 +182,7 @@ namespace MvvmCross.Binding.Bindings.Target
             public void Invoke(object sender, EventArgs e) => Action();
         }
 
-        /// <summary>A handler of the event's own delegate type (EventHandler or EventHandler&lt;T&gt;) that runs the action.</summary>
+        // A handler of the event's own delegate type (EventHandler or EventHandler&lt;T&gt;) that runs the action.
         public static Delegate Handler(EventInfo eventInfo, Action action)
         {
             var relay = new Relay { Action = action };

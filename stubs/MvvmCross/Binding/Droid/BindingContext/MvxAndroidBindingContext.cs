@@ -58,7 +58,7 @@ namespace MvvmCross.Binding.Droid.BindingContext
 
     public static class MvxAndroidBindingContextHelpers
     {
-        /// <summary>The innermost binding context registered (a fragment's while it makes its adapters, or the one inflating).</summary>
+        // The innermost binding context registered (a fragment's while it makes its adapters, or the one inflating).
         public static IMvxAndroidBindingContext Current() => MvxBindingContextStack<IMvxAndroidBindingContext>.Current;
     }
 

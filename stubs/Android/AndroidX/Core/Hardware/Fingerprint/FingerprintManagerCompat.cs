@@ -23,7 +23,7 @@ namespace AndroidX.Core.Hardware.Fingerprint
 
         public bool HasEnrolledFingerprints => _phone.FingerprintHardwarePresent && _phone.FingerprintsEnrolled;
 
-        /// <summary>Starts a scan; its result reaches the callback when the user answers it.</summary>
+        // Starts a scan; its result reaches the callback when the user answers it.
         public void Authenticate(CryptoObject crypto, int flags, CancellationSignal cancel, AuthenticationCallback callback, Object handler)
         {
             if (cancel != null && cancel.IsCanceled)

@@ -32,7 +32,7 @@ namespace MvvmCross.Droid.Support.V7.AppCompat
             set => DataContext = value;
         }
 
-        /// <summary>Before the activity's own OnCreate, the setup has run and the activity has its view model.</summary>
+        // Before the activity's own OnCreate, the setup has run and the activity has its view model.
         protected override void OnCreate(Bundle savedInstanceState)
         {
             MvxAndroidSetupSingleton.EnsureSingletonAvailable(ApplicationContext).EnsureInitialized();

@@ -37,7 +37,7 @@ namespace MvvmCross.Droid.Support.V7.RecyclerView
             });
         }
 
-        /// <summary>A new adapter takes over the items, template and clicks of the one before.</summary>
+        // A new adapter takes over the items, template and clicks of the one before.
         public override void SetAdapter(Adapter adapter)
         {
             if (GetAdapter() is IMvxRecyclerAdapter existing && adapter is IMvxRecyclerAdapter replacement && existing != replacement)
@@ -86,7 +86,7 @@ namespace MvvmCross.Droid.Support.V7.RecyclerView
         IEnumerable _itemsSource;
         IMvxTemplateSelector _itemTemplateSelector = new MvxDefaultTemplateSelector();
 
-        /// <summary>Takes the binding context that is current (MvxBindingContextStackRegistration).</summary>
+        // Takes the binding context that is current (MvxBindingContextStackRegistration).
         public MvxRecyclerAdapter() : this(MvxAndroidBindingContextHelpers.Current()) { }
 
         public MvxRecyclerAdapter(IMvxAndroidBindingContext bindingContext)
@@ -108,7 +108,7 @@ namespace MvvmCross.Droid.Support.V7.RecyclerView
             }
         }
 
-        /// <summary>Setting the same collection again shows its items again; an observable one is followed.</summary>
+        // Setting the same collection again shows its items again; an observable one is followed.
         public virtual IEnumerable ItemsSource
         {
             get => _itemsSource;
@@ -168,7 +168,7 @@ namespace MvvmCross.Droid.Support.V7.RecyclerView
         }
     }
 
-    /// <summary>A row: its view, its binding context (DataContext = the item), and the item click command.</summary>
+    // A row: its view, its binding context (DataContext = the item), and the item click command.
     public class MvxRecyclerViewHolder : AndroidRecyclerView.ViewHolder, IMvxBindingContextOwner
     {
         public MvxRecyclerViewHolder(View itemView, IMvxAndroidBindingContext context) : base(itemView)
