@@ -1,6 +1,4 @@
-// Part of the Android stand-in: an activity, one screen of the app. The phone creates it for an
-// intent and drives its life cycle (see StandIn/Phone.Host.cs); it holds the content view and the
-// options menu. The phone never makes an activity again, so OnRestoreInstanceState is not called.
+// Part of the Android stand-in: an activity, one screen of the app.
 using System;
 using System.Reflection;
 using Android.Content;

@@ -1,5 +1,4 @@
-// Part of the Android stand-in: alarms. An alarm's pending intent is sent when the phone's clock
-// passes its time (the phone runs it as posted work that is due then).
+// Part of the Android stand-in: alarms.
 using System;
 using System.Collections.Generic;
 using Android.StandIn;

@@ -1,5 +1,4 @@
-// Part of the Android stand-in: the date picker dialog. The command `date <yyyy-mm-dd>` picks a day
-// and taps its OK button; `cancel` closes it.
+// Part of the Android stand-in: the date picker dialog.
 using System;
 using Android.Content;
 using Android.Widget;

@@ -1,5 +1,4 @@
-// Part of the Android stand-in: a dialog, a small window over the activity. The phone shows the
-// open dialogs on its screen; the last one is what `cancel`, `back` and taps act on.
+// Part of the Android stand-in: a dialog, a small window over the activity.
 using System;
 using System.Collections.Generic;
 using Android.Content;

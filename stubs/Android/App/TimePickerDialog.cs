@@ -1,5 +1,4 @@
-// Part of the Android stand-in: the time picker dialog. The command `time <hh:mm>` turns the picker
-// to a time (OnTimeChanged) and taps its OK button; `cancel` closes it.
+// Part of the Android stand-in: the time picker dialog.
 using System;
 using Android.Content;
 using Android.Widget;

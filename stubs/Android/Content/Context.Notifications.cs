@@ -1,5 +1,4 @@
-// Part of the Android stand-in: the context's members for preferences, broadcasts and the
-// alarm and notification services.
+// Part of the Android stand-in: the context's members for preferences, broadcasts and the alarm and notification services.
 using System.IO;
 
 namespace Android.Content

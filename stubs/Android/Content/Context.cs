@@ -1,5 +1,4 @@
-// Part of the Android stand-in: the context every app component runs in. Other files add members
-// with `partial`.
+// Part of the Android stand-in: the context every app component runs in.
 using System;
 using Android.Runtime;
 using Android.StandIn;

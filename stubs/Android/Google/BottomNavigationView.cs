@@ -1,5 +1,4 @@
-// Part of the Android stand-in: the material bottom navigation. Its items come from the menu named
-// by app:menu, the first selected; `nav <item>` on the phone selects one as a tap does.
+// Part of the Android stand-in: the material bottom navigation.
 using Android.Content;
 using Android.Util;
 using Android.Views;

@@ -1,6 +1,5 @@
 // Part of the Android stand-in: the material tab layout, set up with a view pager: it has a tab for
-// each page, titled by the pager's adapter; selecting a tab moves the pager, moving the pager
-// selects the tab. Each tab is a small view in the layout holding the custom view set on it.
+// each page, titled by the pager's adapter; selecting a tab moves the pager, moving the pager selects the tab.
 using System.Collections.Generic;
 using Android.Content;
 using Android.Util;

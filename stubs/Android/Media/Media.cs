@@ -1,5 +1,4 @@
-// Part of the Android stand-in: audio. The phone plays nothing aloud; it keeps the volume of its
-// music and which asset a media player plays (Phone.AudioPlaying).
+// Part of the Android stand-in: audio.
 using Android.StandIn;
 
 namespace Android.Media

@@ -1,6 +1,5 @@
 // Part of the Android stand-in: the phone's touches as typed commands, read line by line, and the
-// text screen printed after each of them (the top activity's views, toolbar title, options menu,
-// and whatever dialog, toast or chooser is open).
+// text screen printed after each of them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,8 +1,4 @@
-// Part of the Android stand-in: the phone as the app's host. It starts the app (application class,
-// then the main launcher activity), keeps the activities of its task in a back stack and moves them
-// through their life cycle, keeps the open dialogs, toasts and share chooser, and lets the work the
-// app posts or runs in the background settle before the screen is shown. It also offers the power
-// service (wake locks).
+// Part of the Android stand-in: the phone as the app's host.
 using System;
 using System.Collections.Generic;
 using System.Linq;

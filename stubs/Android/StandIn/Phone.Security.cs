@@ -1,5 +1,4 @@
-// Part of the Android stand-in: the phone's fingerprint sensor. A scan the app starts waits for the
-// user's answer, the typed command `finger ok|bad|cancel`.
+// Part of the Android stand-in: the phone's fingerprint sensor.
 using Android.Hardware.Fingerprint;
 using AndroidX.Core.Hardware.Fingerprint;
 

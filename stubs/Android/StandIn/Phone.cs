@@ -1,6 +1,4 @@
-// Part of the Android stand-in: the phone itself. It keeps the app's data folder and the clock,
-// and runs the work posted to the main thread. Other files of this folder add its screen,
-// its commands, its alarms and its notifications.
+// Part of the Android stand-in: the phone itself.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,7 +1,4 @@
-// Part of the Android stand-in: the resource registry. It knows the assemblies whose resources the
-// phone has (the app and the libraries it references), maps each id of their generated Resource
-// classes to its type and name and back, and reads their embedded "Resources/..." files (values
-// with the phone's German locale preferred, layouts, menus) and "Assets/..." files.
+// Part of the Android stand-in: the resource registry.
 using System;
 using System.Collections.Generic;
 using System.IO;

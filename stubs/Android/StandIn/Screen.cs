@@ -1,10 +1,5 @@
-// Part of the Android stand-in: the phone's text screen. Render gives a line for each visible view
-// that has an id or shows something: the id's resource name (else the view's type), then what it
-// shows - "text", [typed text] (hint), [x]/[ ] check boxes, (x)/( ) radio buttons, progress/max,
-// image=, animation=, tabs and bottom navigation items (* marks the selected), page n/m, a web
-// page's address, text and numbered links - and (disabled) or alpha= where that applies; children
-// are indented under their parent's line. The touches of the typed commands act on the visible
-// views and give null when done, else why they could not be done.
+// Part of the Android stand-in: the phone's text screen.
+// Render gives a line for each visible view that has an id or shows something, children indented; touches give null when done, else why not.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,5 +1,4 @@
-// Part of the Android stand-in: the keyboard. The phone's keyboard is its typed commands, so there
-// is no soft keyboard to show or hide.
+// Part of the Android stand-in: the keyboard.
 namespace Android.Views.InputMethods
 {
     public enum ImeAction { Done = 6 }

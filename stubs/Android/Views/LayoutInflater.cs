@@ -1,7 +1,4 @@
-// Part of the Android stand-in: the layout inflater. It reads a layout's XML (embedded
-// "Resources/layout/<name>.xml" of the assembly whose Resource class holds the id) and makes its
-// views: Android widgets by their tag, everything else by its [Register] name or full class name,
-// each constructed with (Context, IAttributeSet).
+// Part of the Android stand-in: the layout inflater.
 using System;
 using System.Collections.Generic;
 using System.Linq;

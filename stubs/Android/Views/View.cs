@@ -1,5 +1,4 @@
-// Part of the Android stand-in: the view, the base of everything on the screen. Views form a tree;
-// the phone shows the visible ones as text lines (see StandIn/Screen.cs).
+// Part of the Android stand-in: the view, the base of everything on the screen.
 using System;
 using System.Globalization;
 using Android.Content;

@@ -1,9 +1,4 @@
-// Part of the Android stand-in: the web view. It loads pages of the app's assets
-// (file:///android_asset/<path>); the phone has no network. The screen shows the page's text
-// without its tags and its links, numbered; tapping a link asks the client's
-// ShouldOverrideUrlLoading and follows the link if the client does not take it. With JavaScript
-// enabled, a page's scripts may write what `document.write(...)` gives: text in quotes and calls of
-// the methods of the JavaScript interfaces added ("appVersion.getVersionString()"), joined with +.
+// Part of the Android stand-in: the web view.
 using System;
 using System.Collections.Generic;
 using System.IO;

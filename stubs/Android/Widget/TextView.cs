@@ -1,6 +1,4 @@
-// Part of the Android stand-in: text views, edit texts and buttons. Text that changes tells the
-// text watchers and the TextChanged/AfterTextChanged handlers; `done` on the phone sends the Done
-// editor action.
+// Part of the Android stand-in: text views, edit texts and buttons.
 using System;
 using System.Collections.Generic;
 using Android.Content;

@@ -1,7 +1,4 @@
-// Part of the Android stand-in: the recycler view. The stand-in lays out every item each time the
-// adapter's data change (no scrolling), so every row is in the view tree; a row keeps its view
-// holder, bound again, while its position keeps its view type. Item decorations are asked for each
-// row's offsets (kept with the row) and to draw on a canvas that keeps nothing.
+// Part of the Android stand-in: the recycler view.
 using System;
 using System.Collections.Generic;
 using Android.Content;

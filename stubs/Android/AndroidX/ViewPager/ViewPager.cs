@@ -1,6 +1,4 @@
-// Part of the Android stand-in: the view pager and its adapter. The pager makes all pages of its
-// adapter when the phone next settles (as a real pager does on its layout pass) and shows the
-// current one; moving to a page tells the handlers as a swipe does: scrolled, selected, idle.
+// Part of the Android stand-in: the view pager and its adapter.
 using System;
 using System.Collections.Generic;
 using Android.Content;

@@ -1,5 +1,4 @@
-// Part of the Android stand-in: the Lottie animation view. Nothing moves on the text screen: the
-// view keeps which animation (an asset) it shows and whether it plays.
+// Part of the Android stand-in: the Lottie animation view.
 using Android.Content;
 using Android.StandIn;
 using Android.Util;

@@ -1,5 +1,4 @@
-// Part of the Android stand-in: java.security keys. The RSA keys hold their key material in the forms
-// .NET's System.Security.Cryptography imports (PKCS#8 private key, X.509 SubjectPublicKeyInfo).
+// Part of the Android stand-in: java.security keys.
 namespace Java.Security
 {
     public interface IKey

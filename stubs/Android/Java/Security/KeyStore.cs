@@ -1,6 +1,4 @@
 // Part of the Android stand-in: java.security.KeyStore of type "AndroidKeyStore", the device's keystore.
-// Its keys are kept as files in the phone's data folder (folder "keystore"), one a alias, so every
-// keystore over the same data folder sees what another one wrote.
 using System;
 using System.IO;
 using Android.StandIn;

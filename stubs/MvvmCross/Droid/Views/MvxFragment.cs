@@ -1,5 +1,4 @@
-// Part of the MvvmCross replacement: Android views (activities and fragments) with a binding context whose
-// DataContext is their view model.
+// Part of the MvvmCross replacement: Android views (activities and fragments) with a binding context whose DataContext is their view model.
 using Android.OS;
 using Android.Views;
 using MvvmCross.Binding.BindingContext;

@@ -1,5 +1,4 @@
-// Part of the MvvmCross replacement: the messenger. A subscription lives while its token is
-// referenced, and a message reaches the subscribers of exactly its own type.
+// Part of the MvvmCross replacement: the messenger.
 using System;
 using System.Collections.Generic;
 using System.Linq;

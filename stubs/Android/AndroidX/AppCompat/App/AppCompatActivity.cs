@@ -1,5 +1,4 @@
-// Part of the Android stand-in: the compat activity with its action bar; SetSupportActionBar makes
-// a toolbar of the layout the action bar.
+// Part of the Android stand-in: the compat activity with its action bar; SetSupportActionBar makes a toolbar of the layout the action bar.
 using System;
 using Android.Runtime;
 using AndroidX.AppCompat.Widget;

@@ -1,5 +1,4 @@
-// Part of the Android stand-in: the file provider, which hands other apps content:// addresses of
-// files in the app's data folder.
+// Part of the Android stand-in: the file provider, which hands other apps content:// addresses of files in the app's data folder.
 using System;
 using System.IO;
 using Android.Content;

@@ -1,5 +1,4 @@
-// Part of the Android stand-in: a fragment shown as a dialog. Its view goes into a dialog that shows
-// while the fragment is started; closing the dialog removes the fragment.
+// Part of the Android stand-in: a fragment shown as a dialog.
 using System;
 using Android.App;
 using Android.Content;

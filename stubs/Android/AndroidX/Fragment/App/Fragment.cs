@@ -1,5 +1,4 @@
 // Part of the Android stand-in: a fragment, a part of an activity's screen with its own life cycle.
-// Its fragment manager moves it through the states in step with its host (see FragmentManager.cs).
 using System;
 using Android.Content;
 using Android.Content.Res;

@@ -1,7 +1,4 @@
-// Part of the Android stand-in: the fragment manager of an activity (SupportFragmentManager) or of a
-// fragment (ChildFragmentManager). It runs committed transactions on the main thread, moves its
-// fragments through their life cycle in step with its host and puts their views into the host's
-// container views.
+// Part of the Android stand-in: the fragment manager of an activity (SupportFragmentManager) or of a fragment (ChildFragmentManager).
 using System;
 using System.Collections.Generic;
 using System.Linq;

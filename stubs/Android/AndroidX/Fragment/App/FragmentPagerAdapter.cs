@@ -1,6 +1,4 @@
-// Part of the Android stand-in: a pager adapter whose pages are fragments, added to the pager
-// through the given fragment manager. Only the current page has the user-visible hint and its
-// menu shown.
+// Part of the Android stand-in: a pager adapter whose pages are fragments, added to the pager through the given fragment manager.
 using Android.Views;
 
 namespace AndroidX.Fragment.App

@@ -1,5 +1,4 @@
-// Part of the MvvmCross replacement: the binding context of an Android view owner. BindingInflate inflates a layout
-// with this context current, so the views' MvxBind attributes bind against its DataContext.
+// Part of the MvvmCross replacement: the binding context of an Android view owner.
 using Android.Content;
 using Android.Views;
 using MvvmCross.Binding.BindingContext;
