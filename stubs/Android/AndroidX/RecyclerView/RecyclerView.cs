@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Android.Content;
 using Android.Graphics;
 using Android.Runtime;
+using Android.StandIn;
 using Android.Util;
 using Android.Views;
 
@@ -67,7 +68,7 @@ namespace AndroidX.RecyclerView.Widget
         readonly List<ItemDecoration> _decorations = new List<ItemDecoration>();
         List<ViewHolder> _holders = new List<ViewHolder>();
         Adapter _adapter;
-        bool _layingOut, _again;
+        bool _layoutRequested;
 
         public RecyclerView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs) { }
 
@@ -99,27 +100,18 @@ namespace AndroidX.RecyclerView.Widget
         public override void AddView(View child, int index, ViewGroup.LayoutParams layoutParams) =>
             base.AddView(child, index, layoutParams as LayoutParams ?? new LayoutParams(layoutParams ?? new ViewGroup.LayoutParams(-1, -2)));
 
+        // As Android, lays out the rows when the phone next gets to it (a data change or an adapter
+        // set in between is taken along), every row each time.
         void LayOut()
         {
-            if (_layingOut)
-            {
-                _again = true;
+            if (_layoutRequested)
                 return;
-            }
-            _layingOut = true;
-            try
+            _layoutRequested = true;
+            Phone.Current.Post(() =>
             {
-                do
-                {
-                    _again = false;
-                    LayOutOnce();
-                }
-                while (_again);
-            }
-            finally
-            {
-                _layingOut = false;
-            }
+                _layoutRequested = false;
+                LayOutOnce();
+            });
         }
 
         void LayOutOnce()
