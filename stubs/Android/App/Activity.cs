@@ -11,7 +11,6 @@ namespace Android.App
 {
     public partial class Activity : ContextWrapper
     {
-        // The life cycle states the phone moves an activity through.
         internal const int Initial = 0, Created = 1, Started = 2, Resumed = 3, Destroyed = -1;
 
         FrameLayout _content;
@@ -151,7 +150,6 @@ namespace Android.App
 
         internal virtual bool CreateOptionsMenu(IMenu menu) => OnCreateOptionsMenu(menu);
 
-        // A tapped menu item (or the toolbar's up arrow, Android.Resource.Id.Home).
         internal virtual bool MenuItemSelected(IMenuItem item) => OnOptionsItemSelected(item);
         #endregion
 

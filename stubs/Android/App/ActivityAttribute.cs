@@ -12,7 +12,6 @@ namespace Android.App
 
         public string Theme { get; set; }
 
-        // The activity the phone starts when the app is launched.
         public bool MainLauncher { get; set; }
 
         // The activity leaves the back stack as soon as another one starts.

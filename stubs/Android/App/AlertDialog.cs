@@ -13,7 +13,6 @@ namespace Android.App
             Buttons.Add((Negative, "Abbrechen", Cancel));
         }
 
-        // The OK button: runs the action, then closes the dialog.
         internal void SetPositiveButton(Action action) => Buttons.Insert(0, (Positive, "OK", () =>
         {
             action();

@@ -11,7 +11,6 @@ namespace Android.App
 
         public Application(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
-        // The running application's context.
         public static Context Context { get; set; }
 
         public override Context ApplicationContext => this;

@@ -37,10 +37,8 @@ namespace Android.App
 
         public Context Context { get; }
 
-        // The dialog's window content.
         internal ViewGroup ContentView => _content ??= new FrameLayout(Context);
 
-        // The dialog's buttons, as the screen shows them and taps reach them.
         internal readonly List<(int which, string label, Action tap)> Buttons = new List<(int, string, Action)>();
 
         internal void SetContentView(View view)

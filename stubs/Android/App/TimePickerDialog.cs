@@ -26,7 +26,6 @@ namespace Android.App
             SetPositiveButton(() => _listener?.OnTimeSet(_picker, _picker.Hour, _picker.Minute));
         }
 
-        // The user turned the picker to a new time.
         public virtual void OnTimeChanged(TimePicker view, int hourOfDay, int minute) { }
 
         // The user turns the picker to a time and taps OK.

@@ -11,7 +11,6 @@ namespace Android.Content
 
         protected Context(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
-        // The phone this context lives on.
         public Phone Phone => Phone.Current;
 
         public virtual Context ApplicationContext => Android.App.Application.Context;

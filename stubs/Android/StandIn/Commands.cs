@@ -142,7 +142,6 @@ namespace Android.StandIn
 
         const string NoApp = "Keine App auf dem Bildschirm";
 
-        // The views of the front window: the front dialog, else the top activity.
         View Front => OpenDialogs.LastOrDefault()?.ContentView ?? TopActivity?.ContentView;
 
         // The phone's screen as text; first the screens of activities that were on top only in between.

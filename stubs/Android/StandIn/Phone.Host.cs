@@ -29,13 +29,10 @@ namespace Android.StandIn
             AddSystemService(Context.PowerService, () => _powerManager);
         }
 
-        // The activities of the app's task, the bottom one first.
         public IReadOnlyList<Activity> Activities => _activities.ToList();
 
-        // The activity on top, the one the screen shows; null when the app is closed.
         public Activity TopActivity => _activities.LastOrDefault();
 
-        // Whether the app was started and its last activity has ended.
         public bool AppClosed => _started && _activities.Count == 0;
 
         // The share chooser the app opened, until it is closed with `back` or `cancel`.
@@ -214,7 +211,6 @@ namespace Android.StandIn
                 _toasts.Add(text);
         }
 
-        // The toasts shown since the last call.
         internal IList<string> TakeToasts()
         {
             lock (_toasts)

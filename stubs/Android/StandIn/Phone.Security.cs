@@ -21,13 +21,10 @@ namespace Android.StandIn
             FingerprintsEnrolled = true;
         }
 
-        // Whether the phone has a fingerprint sensor.
         public bool FingerprintHardwarePresent { get; set; }
 
-        // Whether the user has enrolled fingers on the sensor.
         public bool FingerprintsEnrolled { get; set; }
 
-        // Whether a scan waits for a finger.
         public bool FingerprintScanRunning => _fingerprintScan != null;
 
         internal FingerprintScan StartFingerprintScan(FingerprintManagerCompat.CryptoObject crypto, FingerprintManagerCompat.AuthenticationCallback callback)

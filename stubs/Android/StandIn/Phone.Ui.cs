@@ -28,7 +28,6 @@ namespace Android.StandIn
             AddSystemService(Content.Context.AudioService, () => Audio);
         }
 
-        // Registers the resources and assets of an app's assembly and the libraries it references.
         public void RegisterResources(System.Reflection.Assembly assembly) => ResourceRegistry.Register(assembly);
     }
 }

@@ -47,7 +47,6 @@ namespace Android.StandIn
         // Where the app's files, preferences and databases are kept.
         public string DataFolder { get; }
 
-        // The installed app's package name.
         public string PackageName { get; set; } = "de.app";
 
         // The phone's clock; `clock +minutes` moves it forward.
@@ -59,7 +58,6 @@ namespace Android.StandIn
             RunUntilIdle();
         }
 
-        // Posts work to the main thread; it runs when the phone settles.
         public void Post(Action action, long delayMillis = 0)
         {
             lock (_posted)

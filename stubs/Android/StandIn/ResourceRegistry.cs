@@ -34,7 +34,6 @@ namespace Android.StandIn
             get { lock (_lock) return _assemblies.ToList(); }
         }
 
-        // Registers an assembly's resources and assets, and those of the assemblies it references.
         public static void Register(Assembly assembly)
         {
             lock (_lock)
@@ -167,7 +166,6 @@ namespace Android.StandIn
             Assemblies.Select(a => a.GetManifestResourceStream("Assets/" + path.TrimStart('/'))).FirstOrDefault(s => s != null);
     }
 
-    // The attributes of one element of a layout file.
     public class LayoutAttributes : Java.Lang.Object, Util.IAttributeSet
     {
         readonly XElement _element;

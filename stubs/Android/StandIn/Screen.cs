@@ -145,21 +145,18 @@ namespace Android.StandIn
             return null;
         });
 
-        // Presses the keyboard's Done key in an edit text.
         public static string Done(View root, string name, int n = 1) => Act<TextView>(root, name, n, text =>
         {
             text.OnEditorAction(ImeAction.Done);
             return null;
         });
 
-        // Drags a seek bar to a value and lets go.
         public static string Seek(View root, string name, int value, int n = 1) => Act<SeekBar>(root, name, n, seekBar =>
         {
             seekBar.Seek(value);
             return null;
         });
 
-        // Taps an item of the shown bottom navigation by its id's name.
         public static string Navigate(View root, string item)
         {
             var navigation = Shown(root).OfType<NavigationBarView>().FirstOrDefault();

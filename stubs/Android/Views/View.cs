@@ -66,7 +66,6 @@ namespace Android.Views
 
         public event EventHandler Click;
 
-        // Runs the Click handlers; false if there are none.
         public virtual bool PerformClick()
         {
             Click?.Invoke(this, EventArgs.Empty);

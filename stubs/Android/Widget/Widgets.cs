@@ -188,7 +188,6 @@ namespace Android.Widget
             ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(this, progress, fromUser));
         }
 
-        // The user drags the bar to a value and lets go.
         internal void Seek(int progress)
         {
             SetProgress(progress, true);

@@ -18,7 +18,6 @@ namespace Android.Content.Res
 
         public Resources(DisplayMetrics metrics) { DisplayMetrics = metrics; }
 
-        // The resources of the phone the code runs on.
         public static Resources System => Phone.Current.Resources;
 
         public DisplayMetrics DisplayMetrics { get; }
@@ -63,7 +62,6 @@ namespace Android.Content.Res
         }
     }
 
-    // The phone's configuration; the app only names it.
     public class Configuration : Java.Lang.Object { }
 
     public class AssetManager : Java.Lang.Object

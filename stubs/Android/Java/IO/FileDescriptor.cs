@@ -5,7 +5,6 @@ namespace Java.IO
     {
         internal FileDescriptor(string name) { Name = name; }
 
-        // What the descriptor is open on: the asset's path.
         internal string Name { get; }
     }
 }

@@ -98,7 +98,6 @@ namespace Java.Security
                 throw new KeyStoreException("Uninitialized keystore");
         }
 
-        // Keeps a generated key under its alias, replacing the one there.
         internal static void Store(string alias, string algorithm, byte[] material, bool authenticationRequired)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(PathOf(alias)));

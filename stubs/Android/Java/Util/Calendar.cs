@@ -18,7 +18,6 @@ namespace Java.Util
             _time = time;
         }
 
-        // A calendar set to the phone's current time.
         public static Calendar Instance => new Calendar(Phone.Current?.Now ?? DateTime.Now);
 
         public Date Time => new Date(_time);

@@ -92,7 +92,6 @@ namespace MvvmCross.Binding.BindingContext
         public static void Pop() => Stack.Pop();
     }
 
-    // Makes the binding context current until disposed.
     public class MvxBindingContextStackRegistration<TBindingContext> : IDisposable
     {
         public MvxBindingContextStackRegistration(TBindingContext toRegister)

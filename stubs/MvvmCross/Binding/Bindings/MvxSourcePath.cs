@@ -65,7 +65,6 @@ namespace MvvmCross.Binding.Bindings
             }
         }
 
-        // Sets the property the path ends in (two-way bindings).
         public void SetValue(object value)
         {
             object owner = _source;

@@ -8,7 +8,6 @@ namespace MvvmCross.Platform.IoC
 {
     public static class MvxTypeExtensions
     {
-        // The concrete classes of the assembly that have a public constructor.
         public static IEnumerable<Type> CreatableTypes(this Assembly assembly)
         {
             Type[] types;

@@ -44,7 +44,6 @@ namespace AndroidX.Fragment.App
 
         public virtual bool UserVisibleHint { get; set; } = true;
 
-        // Whether the fragment adds items to its activity's options menu.
         public bool HasOptionsMenu
         {
             get => _hasOptionsMenu;

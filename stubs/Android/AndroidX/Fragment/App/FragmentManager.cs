@@ -33,7 +33,6 @@ namespace AndroidX.Fragment.App
         // The host's state, the most its fragments may reach.
         internal int State { get; private set; }
 
-        // The added fragments, in the order they were added.
         public IList<Fragment> Fragments => _added.ToList();
 
         public Fragment FindFragmentByTag(string tag) =>

@@ -10,7 +10,6 @@ namespace MvvmCross.Droid.Support.V7.RecyclerView.ItemTemplates
         int GetItemLayoutId(int fromViewType);
     }
 
-    // Every row gets the one item template.
     public class MvxDefaultTemplateSelector : IMvxTemplateSelector
     {
         public MvxDefaultTemplateSelector(int itemTemplateId = 0)
