@@ -5,10 +5,7 @@ using System.Globalization;
 
 namespace MvvmCross.Core.ViewModels
 {
-    public interface IMvxBundle
-    {
-        IDictionary<string, string> Data { get; }
-    }
+    public interface IMvxBundle { }
 
     public class MvxViewModelRequest
     {

@@ -39,14 +39,6 @@ namespace MvvmCross.Droid.Views
             set => DataContext = value;
         }
 
-        // A fragment made again after its state was saved gets its view model back from the cache.
-        public override void OnCreate(Bundle savedInstanceState)
-        {
-            base.OnCreate(savedInstanceState);
-            if (ViewModel == null && savedInstanceState != null)
-                ViewModel = Mvx.Resolve<IMvxMultipleViewModelCache>().GetAndClear(MvxAndroidViewsContainer.ServedViewModelType(GetType()));
-        }
-
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             ((IMvxAndroidBindingContext)BindingContext).LayoutInflaterHolder = new MvxSimpleLayoutInflaterHolder(inflater);
