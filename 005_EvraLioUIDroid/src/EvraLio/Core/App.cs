@@ -1,4 +1,5 @@
 using MvvmCross.Core.ViewModels;
+using MvvmCross.Platform;
 using QuasaDex.Notifications.Core;
 
 namespace EvraLio.Core
@@ -13,6 +14,7 @@ namespace EvraLio.Core
         {
             base.Initialize();
 
+            Mvx.LazyConstructAndRegisterSingleton<IDiaryRepository, DiaryRepository>();
             RegisterAppStart<RootViewModel>();
         }
         #endregion

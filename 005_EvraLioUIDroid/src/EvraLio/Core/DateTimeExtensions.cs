@@ -18,7 +18,7 @@ namespace EvraLio.Core
         /// </summary>
         public static long ToEpochMillis(this DateTime dateTime)
         {
-            return (long)(dateTime.ToUniversalTime() - DateTime.UnixEpoch).TotalMilliseconds;
+            return (dateTime.ToUniversalTime() - DateTime.UnixEpoch).Ticks / TimeSpan.TicksPerMillisecond;
         }
     }
     #endregion

@@ -1,15 +1,18 @@
 using System;
 using System.Collections.Generic;
 using QuasaDex.Misc.Core.TimeOfDay;
+using SQLite;
 
 namespace EvraLio.Core
 {
     #region HeadacheEntry
     /// <summary>
-    /// A recorded headache with its answers.
+    /// A recorded headache with its answers, a row of the diary database.
     /// </summary>
     public class HeadacheEntry
     {
+        [PrimaryKey, AutoIncrement]
+        public int Id { get; set; }
         public DateTime Date { get; set; }
         public DateTime From { get; set; }
         public DateTime Until { get; set; }

@@ -62,6 +62,15 @@ namespace EvraLio.Core
     }
     #endregion
 
+    #region Diary
+    public interface IDiaryRepository
+    {
+        void SaveHeadacheEntry(HeadacheEntry entry);
+
+        IList<HeadacheEntry> GetHeadacheEntries();
+    }
+    #endregion
+
     #region Report and export
     public interface IPdfGeneratorService
     {

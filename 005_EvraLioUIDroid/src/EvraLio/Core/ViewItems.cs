@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform.UI;
@@ -18,6 +19,7 @@ namespace EvraLio.Core
 
     public class CategoryDateHeaderViewItem : HeaderViewItem
     {
+        public string Title { get; set; }
     }
 
     public class TitleTextIconHeaderViewItem : HeaderViewItem
@@ -26,6 +28,8 @@ namespace EvraLio.Core
 
     public class OkayButtonViewItem : BaseViewItem
     {
+        public string Title { get; set; }
+        public IMvxCommand Command { get; set; }
     }
 
     public class TextViewItem : BaseViewItem
@@ -42,16 +46,104 @@ namespace EvraLio.Core
     #endregion
 
     #region Questions
-    public class YesNoQuestionViewItem : BaseViewItem
+    /// <summary>
+    /// A question with its text; each answer is handed to the action given.
+    /// </summary>
+    public abstract class QuestionViewItem<TAnswer> : BaseViewItem
     {
+        private readonly Action<TAnswer> _answered;
+
+        protected QuestionViewItem(string question, Action<TAnswer> answered)
+        {
+            Question = question;
+            _answered = answered;
+        }
+
+        public string Question { get; }
+
+        protected void Answer(TAnswer answer) => _answered?.Invoke(answer);
     }
 
+    public class YesNoQuestionViewItem : QuestionViewItem<YesNoUndefined>
+    {
+        public YesNoQuestionViewItem(string question, Action<YesNoUndefined> answered) : base(question, answered)
+        {
+            AnswerCommand = new MvxCommand<YesNoUndefined>(answer =>
+            {
+                Answer(answer);
+                SelectedAnswer = answer;
+            });
+        }
+
+        private YesNoUndefined _selectedAnswer;
+        public YesNoUndefined SelectedAnswer
+        {
+            get { return _selectedAnswer; }
+            private set { SetProperty(ref _selectedAnswer, value); }
+        }
+
+        public IMvxCommand AnswerCommand { get; }
+    }
+
+    /// <summary>
+    /// From and until of a time span; until is never before from.
+    /// </summary>
     public class FromToDatePickerViewItem : BaseViewItem
     {
+        public string FromLabel => "Beginn";
+        public string UntilLabel => "Ende";
+
+        private DateTime _from;
+        public DateTime From
+        {
+            get { return _from; }
+            set { SetProperty(ref _from, value); }
+        }
+
+        private DateTime _until;
+        public DateTime Until
+        {
+            get { return _until; }
+            set { SetProperty(ref _until, value); }
+        }
     }
 
-    public class RangeQuestionViewItem : BaseViewItem
+    /// <summary>
+    /// A question answered on a scale from 0 to the last of its value texts.
+    /// </summary>
+    public class RangeQuestionViewItem : QuestionViewItem<int>
     {
+        private readonly IList<string> _valueTexts;
+
+        public RangeQuestionViewItem(string question, IList<string> valueTexts, Action<int> answered) : base(question, answered)
+        {
+            _valueTexts = valueTexts;
+            ValueChangedCommand = new MvxCommand<int>(value => Value = value);
+            ValueSelectedCommand = new MvxCommand<int>(value =>
+            {
+                Value = value;
+                Answer(value);
+            });
+        }
+
+        public int Max => _valueTexts.Count - 1;
+
+        private int _value;
+        public int Value
+        {
+            get { return _value; }
+            private set
+            {
+                SetProperty(ref _value, value);
+                RaisePropertyChanged(nameof(ValueText));
+            }
+        }
+
+        public string ValueText => _valueTexts[Value];
+
+        public IMvxCommand ValueChangedCommand { get; }
+
+        public IMvxCommand ValueSelectedCommand { get; }
     }
 
     public class QuestionWithOptionsSliderViewItem : BaseViewItem
@@ -59,15 +151,30 @@ namespace EvraLio.Core
     }
 
     /// <summary>
-    /// A question answered with one of up to three answers.
+    /// A question answered with one of up to three answers; its answer is the answer's index.
     /// </summary>
-    public class SingleChoiceQuestionViewItem : BaseViewItem
+    public class SingleChoiceQuestionViewItem : QuestionViewItem<int>
     {
-        public IList<string> Answers { get; protected set; }
+        public SingleChoiceQuestionViewItem(string question, IList<string> answers, Action<int> answered) : base(question, answered)
+        {
+            Answers = answers;
+            SelectedAnswerCommand = new MvxCommand<int>(index =>
+            {
+                Answer(index);
+                SelectedAnswerIndexWithUnselectedDefaultValue = index;
+            });
+        }
 
-        public IMvxCommand SelectedAnswerCommand { get; protected set; }
+        public IList<string> Answers { get; }
 
-        public int SelectedAnswerIndexWithUnselectedDefaultValue { get; protected set; } = -1;
+        public IMvxCommand SelectedAnswerCommand { get; }
+
+        private int _selectedAnswerIndex = -1;
+        public int SelectedAnswerIndexWithUnselectedDefaultValue
+        {
+            get { return _selectedAnswerIndex; }
+            private set { SetProperty(ref _selectedAnswerIndex, value); }
+        }
     }
     #endregion
 

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using System.Linq;
+using MvvmCross.Plugins.File;
+using SQLite;
+
+namespace EvraLio.Core
+{
+    #region DiaryRepository
+    /// <summary>
+    /// The diary's entries in one database file in the app's files folder.
+    /// </summary>
+    public class DiaryRepository : IDiaryRepository
+    {
+        public const string DatabaseFileName = "Diary.db3";
+        private readonly SQLiteConnection _connection;
+
+        public DiaryRepository(IMvxFileStore fileStore)
+        {
+            fileStore.EnsureFolderExists(string.Empty);
+            _connection = new SQLiteConnection(fileStore.NativePath(DatabaseFileName));
+            _connection.CreateTable<HeadacheEntry>();
+        }
+
+        public void SaveHeadacheEntry(HeadacheEntry entry) => _connection.Insert(entry);
+
+        public IList<HeadacheEntry> GetHeadacheEntries() => _connection.Table<HeadacheEntry>().OrderBy(e => e.From).ToList();
+    }
+    #endregion
+}
