@@ -1,5 +1,4 @@
 // Part of the Android stand-in: the time picker dialog.
-using System;
 using Android.Content;
 using Android.Widget;
 

@@ -1,5 +1,4 @@
 // Part of the MvvmCross replacement: property change notification for view models and view items.
-using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
