@@ -12,7 +12,7 @@ namespace MvvmCross.Core.ViewModels
 
     public abstract class MvxCommandBase
     {
-        public event EventHandler CanExecuteChanged;
+        public event EventHandler CanExecuteChanged { add { } remove { } }
     }
 
     public class MvxCommand : MvxCommandBase, IMvxCommand
