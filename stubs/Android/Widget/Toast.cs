@@ -4,7 +4,7 @@ using Android.StandIn;
 
 namespace Android.Widget
 {
-    public enum ToastLength { Short = 0, Long = 1 }
+    public enum ToastLength { Short = 0 }
 
     public class Toast : Java.Lang.Object
     {

@@ -1,26 +1,17 @@
 // Part of the Android stand-in: java.security keys.
 namespace Java.Security
 {
-    public interface IKey
-    {
-        string Algorithm { get; }
-    }
+    public interface IKey { }
 
-    public interface IPublicKey : IKey
-    {
-    }
+    public interface IPublicKey : IKey { }
 
-    public interface IPrivateKey : IKey
-    {
-    }
+    public interface IPrivateKey : IKey { }
 
     sealed class RsaPublicKey : Java.Lang.Object, IPublicKey
     {
         internal RsaPublicKey(byte[] subjectPublicKeyInfo) { SubjectPublicKeyInfo = subjectPublicKeyInfo; }
 
         internal byte[] SubjectPublicKeyInfo { get; }
-
-        public string Algorithm => "RSA";
     }
 
     sealed class RsaPrivateKey : Java.Lang.Object, IPrivateKey
@@ -28,7 +19,5 @@ namespace Java.Security
         internal RsaPrivateKey(byte[] pkcs8) { Pkcs8 = pkcs8; }
 
         internal byte[] Pkcs8 { get; }
-
-        public string Algorithm => "RSA";
     }
 }
