@@ -8,11 +8,7 @@ using Android.Widget;
 
 namespace Android.Content
 {
-    public interface IDialogInterface
-    {
-        void Cancel();
-        void Dismiss();
-    }
+    public interface IDialogInterface { }
 
     public interface IDialogInterfaceOnDismissListener
     {
