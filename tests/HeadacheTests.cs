@@ -83,9 +83,8 @@ namespace Tests
             phone.Post(() => RangeTimePickerDialog.Show(Android.App.Application.Context, new TimeOfDay(8, 30, 0), new TimeOfDay(18, 0, 0), new TimeOfDay(12, 0, 0), default, t => picked = t));
             phone.Command("screen");
 
-            var screen = phone.Command("time " + time);
+            Assert.Equal(accepted, !phone.Command("time " + time).Contains("Hinweis: Bitte eine Uhrzeit von 08:30 bis 18:00 wählen."));
             Assert.Equal(accepted, picked?.ToString("H:mm") == time);
-            Assert.Equal(accepted, !screen.Contains("Hinweis: Bitte eine Uhrzeit von 08:30 bis 18:00 wählen."));
         }
 
         [Fact]
