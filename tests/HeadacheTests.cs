@@ -26,7 +26,7 @@ namespace Tests
             return phone;
         }
 
-        static string Run(Phone phone, params string[] commands) => commands.Select(phone.Command).Last();
+        static string Run(Phone phone, params string[] commands) => commands.Aggregate("", (_, command) => phone.Command(command));
 
         // From 2030-01-02 14:30 until 16:00 the same day.
         static readonly string[] SameDay = { "tap DateTimeDateView 2", "date 2030-01-02", "tap TimeOfDayValueTextView 2", "time 16:00",
