@@ -1,9 +1,7 @@
 // Part of the Android stand-in: the recycler view.
-using System;
 using System.Collections.Generic;
 using Android.Content;
 using Android.Graphics;
-using Android.Runtime;
 using Android.StandIn;
 using Android.Util;
 using Android.Views;
@@ -17,8 +15,6 @@ namespace AndroidX.RecyclerView.Widget
             internal readonly List<RecyclerView> Views = new List<RecyclerView>();
 
             protected Adapter() { }
-
-            protected Adapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
             public abstract int ItemCount { get; }
 
@@ -71,8 +67,6 @@ namespace AndroidX.RecyclerView.Widget
         bool _layoutRequested;
 
         public RecyclerView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs) { }
-
-        public RecyclerView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public Adapter GetAdapter() => _adapter;
 

@@ -1,6 +1,4 @@
 // Part of the Android stand-in: the compat activity with its action bar; SetSupportActionBar makes a toolbar of the layout the action bar.
-using System;
-using Android.Runtime;
 using AndroidX.AppCompat.Widget;
 using AndroidX.Fragment.App;
 
@@ -11,8 +9,6 @@ namespace AndroidX.AppCompat.App
         ActionBar _supportActionBar;
 
         public AppCompatActivity() { }
-
-        public AppCompatActivity(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
         // The action bar: the toolbar given to SetSupportActionBar, else the window's own bar.
         public ActionBar SupportActionBar => _supportActionBar ??= new ActionBar(this, null);

@@ -1,8 +1,6 @@
 // Part of the Android stand-in: a fragment shown as a dialog.
-using System;
 using Android.App;
 using Android.Content;
-using Android.Runtime;
 using Android.Views;
 
 namespace AndroidX.Fragment.App
@@ -14,8 +12,6 @@ namespace AndroidX.Fragment.App
         bool _dismissed = true;
 
         public DialogFragment() { }
-
-        public DialogFragment(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
         public virtual void Show(FragmentManager manager, string tag)
         {
