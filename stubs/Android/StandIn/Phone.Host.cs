@@ -40,9 +40,7 @@ namespace Android.StandIn
 
         internal bool IsMainThread => _mainThread == null || Thread.CurrentThread == _mainThread;
 
-        // Starts the app of an assembly: registers its resources (and those of the libraries it
-        // references), creates its [Application] class, then starts its main launcher activity
-        // (or the given one, for a host that is no app).
+        // Creates the app's [Application] class, then starts its main launcher activity (or the given one, for a host that is no app).
         public void Start(Assembly appAssembly, Type launcherActivity = null)
         {
             OnPhone(() =>

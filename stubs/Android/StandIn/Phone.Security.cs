@@ -45,10 +45,7 @@ namespace Android.StandIn
                 EndFingerprintScan(FingerprintState.ErrorCanceled, "Fingerabdruckvorgang abgebrochen.");
         }
 
-        // Answers the running scan, as the command `finger ok|bad|cancel`: ok authenticates the scan's
-        // crypto object, bad is a finger not recognised (the scan keeps running), cancel ends the scan
-        // as cancelled by the user; the fifth bad finger locks the sensor and ends the scan. False when
-        // no scan runs or the answer is unknown.
+        // `finger ok|bad|cancel`: a bad finger keeps the scan running, the fifth locks the sensor and ends it.
         public bool Finger(string answer)
         {
             var scan = _fingerprintScan;

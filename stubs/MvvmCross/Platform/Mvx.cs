@@ -12,7 +12,6 @@ namespace MvvmCross.Platform
         static readonly Dictionary<Type, Func<object>> Resolvers = new Dictionary<Type, Func<object>>();
         static readonly Dictionary<Type, List<Action<object>>> Callbacks = new Dictionary<Type, List<Action<object>>>();
 
-        // Empties the container (a new app start, or a test).
         public static void Reset()
         {
             lock (Lock)
