@@ -1,6 +1,7 @@
 // Part of the Android stand-in: the phone itself.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 
 namespace Android.StandIn
@@ -16,6 +17,8 @@ namespace Android.StandIn
             DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "phone-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataFolder);
             Current = this;
+            // The phone's language is German, as the app's users'.
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo("de-DE");
             OnCreatedNotifications();
             OnCreatedSecurity();
             OnCreatedUi();

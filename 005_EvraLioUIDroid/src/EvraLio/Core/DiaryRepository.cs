@@ -19,11 +19,19 @@ namespace EvraLio.Core
             fileStore.EnsureFolderExists(string.Empty);
             _connection = new SQLiteConnection(fileStore.NativePath(DatabaseFileName));
             _connection.CreateTable<HeadacheEntry>();
+            _connection.CreateTable<MedicationEntry>();
         }
 
         public void SaveHeadacheEntry(HeadacheEntry entry) => _connection.Insert(entry);
 
         public IList<HeadacheEntry> GetHeadacheEntries() => _connection.Table<HeadacheEntry>().OrderBy(e => e.From).ToList();
+
+        /// <summary>
+        /// A day keeps one medication entry: saving it again replaces it.
+        /// </summary>
+        public void SaveMedicationEntry(MedicationEntry entry) => _connection.InsertOrReplace(entry);
+
+        public IList<MedicationEntry> GetMedicationEntries() => _connection.Table<MedicationEntry>().OrderBy(e => e.Date).ToList();
     }
     #endregion
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Newtonsoft.Json;
 using QuasaDex.Misc.Core.TimeOfDay;
 using SQLite;
 
@@ -29,12 +30,20 @@ namespace EvraLio.Core
 
     #region MedicationEntry
     /// <summary>
-    /// The medications taken on a day.
+    /// The medications taken on a day, a row of the diary database with its medications as JSON.
     /// </summary>
     public class MedicationEntry
     {
+        [PrimaryKey, AutoIncrement]
+        public int Id { get; set; }
         public DateTime Date { get; set; }
-        public IList<Medication> MedicationsList { get; set; }
+        [Ignore]
+        public IList<Medication> MedicationsList { get; set; } = new List<Medication>();
+        public string Medications
+        {
+            get { return JsonConvert.SerializeObject(MedicationsList); }
+            set { MedicationsList = JsonConvert.DeserializeObject<List<Medication>>(value); }
+        }
     }
 
     public class Medication

@@ -68,6 +68,10 @@ namespace EvraLio.Core
         void SaveHeadacheEntry(HeadacheEntry entry);
 
         IList<HeadacheEntry> GetHeadacheEntries();
+
+        void SaveMedicationEntry(MedicationEntry entry);
+
+        IList<MedicationEntry> GetMedicationEntries();
     }
     #endregion
 
