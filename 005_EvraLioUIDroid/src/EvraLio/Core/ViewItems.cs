@@ -24,6 +24,9 @@ namespace EvraLio.Core
 
     public class TitleTextIconHeaderViewItem : HeaderViewItem
     {
+        public string Title { get; set; }
+        public string Text { get; set; }
+        public ImageResource Icon { get; set; }
     }
 
     public class OkayButtonViewItem : BaseViewItem
@@ -34,6 +37,7 @@ namespace EvraLio.Core
 
     public class TextViewItem : BaseViewItem
     {
+        public string Text { get; set; }
     }
 
     public class TitleTextIconViewItem : BaseViewItem
