@@ -15,6 +15,7 @@ namespace EvraLio.Core
             base.Initialize();
 
             Mvx.LazyConstructAndRegisterSingleton<IDiaryRepository, DiaryRepository>();
+            Mvx.RegisterSingleton(Mvx.IocConstruct<AchievementService>());
             RegisterAppStart<RootViewModel>();
         }
         #endregion

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using MvvmCross.Plugins.File;
@@ -22,14 +23,24 @@ namespace EvraLio.Core
             _connection.CreateTable<MedicationEntry>();
         }
 
-        public void SaveHeadacheEntry(HeadacheEntry entry) => _connection.Insert(entry);
+        public event EventHandler EntrySaved;
+
+        public void SaveHeadacheEntry(HeadacheEntry entry)
+        {
+            _connection.Insert(entry);
+            EntrySaved?.Invoke(this, EventArgs.Empty);
+        }
 
         public IList<HeadacheEntry> GetHeadacheEntries() => _connection.Table<HeadacheEntry>().OrderBy(e => e.From).ToList();
 
         /// <summary>
         /// A day keeps one medication entry: saving it again replaces it.
         /// </summary>
-        public void SaveMedicationEntry(MedicationEntry entry) => _connection.InsertOrReplace(entry);
+        public void SaveMedicationEntry(MedicationEntry entry)
+        {
+            _connection.InsertOrReplace(entry);
+            EntrySaved?.Invoke(this, EventArgs.Empty);
+        }
 
         public IList<MedicationEntry> GetMedicationEntries() => _connection.Table<MedicationEntry>().OrderBy(e => e.Date).ToList();
     }

@@ -49,12 +49,6 @@ namespace EvraLio.Core
     }
     #endregion
 
-    #region Achievements
-    public class AchievementAwardedViewModel : BaseViewModel
-    {
-    }
-    #endregion
-
     #region Passcode
     public class AuthenticationViewModel : BaseViewModel
     {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
@@ -65,6 +66,8 @@ namespace EvraLio.Core
     #region Diary
     public interface IDiaryRepository
     {
+        event EventHandler EntrySaved;
+
         void SaveHeadacheEntry(HeadacheEntry entry);
 
         IList<HeadacheEntry> GetHeadacheEntries();

@@ -98,19 +98,6 @@ namespace EvraLio.Core
     }
     #endregion
 
-    #region AchievementsViewModel
-    /// <summary>
-    /// Root of the achievements tab.
-    /// </summary>
-    public class AchievementsViewModel : BaseViewModel
-    {
-        public AchievementsViewModel()
-        {
-            Title = "Erfolge";
-        }
-    }
-    #endregion
-
     #region MoreViewModel
     /// <summary>
     /// Root of the last tab: the list that leads to the other screens.

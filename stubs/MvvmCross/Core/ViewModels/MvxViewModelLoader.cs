@@ -1,4 +1,8 @@
-// Part of the MvvmCross replacement: makes the view model for a request (IoC constructor injection, then Start).
+// Part of the MvvmCross replacement: makes the view model for a request (IoC constructor injection, Init with the
+// request's parameters by name, then Start).
+using System;
+using System.Globalization;
+using System.Linq;
 using MvvmCross.Platform;
 
 namespace MvvmCross.Core.ViewModels
@@ -13,6 +17,9 @@ namespace MvvmCross.Core.ViewModels
         public IMvxViewModel LoadViewModel(MvxViewModelRequest request, IMvxBundle savedState)
         {
             var viewModel = (IMvxViewModel)Mvx.IocConstruct(request.ViewModelType);
+            var init = request.ViewModelType.GetMethod("Init");
+            init?.Invoke(viewModel, init.GetParameters().Select(p => request.ParameterValues.TryGetValue(p.Name, out var text)
+                ? Convert.ChangeType(text, p.ParameterType, CultureInfo.InvariantCulture) : null).ToArray());
             viewModel.Start();
             return viewModel;
         }

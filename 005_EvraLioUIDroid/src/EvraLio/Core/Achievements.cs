@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MvvmCross.Core.ViewModels;
+using MvvmCross.Core.Views;
+using MvvmCross.Platform;
+using QuasaDex.Data.Core.UserPreferences;
+
+namespace EvraLio.Core
+{
+    #region Achievement
+    /// <summary>
+    /// An achievement, earned when its rule holds for the diary's headache and medication entries.
+    /// </summary>
+    public class Achievement
+    {
+        private readonly Func<IList<HeadacheEntry>, IList<MedicationEntry>, bool> _rule;
+
+        public Achievement(string title, Func<IList<HeadacheEntry>, IList<MedicationEntry>, bool> rule)
+        {
+            Title = title;
+            _rule = rule;
+        }
+
+        public string Title { get; }
+
+        public bool IsEarnedBy(IList<HeadacheEntry> headacheEntries, IList<MedicationEntry> medicationEntries) => _rule(headacheEntries, medicationEntries);
+
+        public static readonly (string Title, Achievement[] Achievements)[] Categories =
+        {
+            ("Tagebuch", new[] { new Achievement("Erster Eintrag", (h, m) => h.Count + m.Count >= 1), Entries(5), Entries(25) }),
+            ("Ausdauer", new[] { DaysInARow(3), DaysInARow(7), DaysInARow(30) }),
+            ("Medikamente", new[] { MedicationDays(1, "Erste Medikamente eingetragen"), MedicationDays(10, "Medikamente an 10 Tagen eingetragen") })
+        };
+
+        private static Achievement Entries(int count) => new Achievement(count + " Einträge", (h, m) => h.Count + m.Count >= count);
+
+        private static Achievement MedicationDays(int count, string title) => new Achievement(title, (h, m) => m.Count(e => e.MedicationsList.Count > 0) >= count);
+
+        /// <summary>
+        /// Days in a row with a headache or medication entry each.
+        /// </summary>
+        private static Achievement DaysInARow(int count) => new Achievement(count + " Tage in Folge eingetragen", (h, m) =>
+        {
+            int run = 0, longest = 0;
+            var previous = DateTime.MinValue;
+            foreach (var day in h.Select(e => e.Date.Date).Concat(m.Select(e => e.Date.Date)).Distinct().OrderBy(d => d))
+            {
+                run = previous != DateTime.MinValue && day == previous.AddDays(1) ? run + 1 : 1;
+                longest = Math.Max(longest, run);
+                previous = day;
+            }
+            return longest >= count;
+        });
+    }
+    #endregion
+
+    #region AchievementService
+    /// <summary>
+    /// Checks the achievements whenever the diary saves an entry and shows each newly earned one
+    /// once; which were awarded is kept in the user preferences.
+    /// </summary>
+    public class AchievementService
+    {
+        private readonly IDiaryRepository _diaryRepository;
+        private readonly INMUserPreferencesService _preferences;
+
+        public AchievementService(IDiaryRepository diaryRepository, INMUserPreferencesService preferences)
+        {
+            _diaryRepository = diaryRepository;
+            _preferences = preferences;
+            _diaryRepository.EntrySaved += (sender, e) => CheckAchievements();
+        }
+
+        public bool IsAwarded(Achievement achievement) => _preferences.GetBool("Achievement." + achievement.Title, false);
+
+        private void CheckAchievements()
+        {
+            var headacheEntries = _diaryRepository.GetHeadacheEntries();
+            var medicationEntries = _diaryRepository.GetMedicationEntries();
+            foreach (var achievement in Achievement.Categories.SelectMany(c => c.Achievements))
+            {
+                if (IsAwarded(achievement) || !achievement.IsEarnedBy(headacheEntries, medicationEntries))
+                    continue;
+                _preferences.PutBool("Achievement." + achievement.Title, true);
+                Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(MvxViewModelRequest.For(typeof(AchievementAwardedViewModel), new { title = achievement.Title }));
+            }
+        }
+    }
+    #endregion
+
+    #region AchievementsViewModel
+    public class AchievementStickerViewItem
+    {
+        public string Title { get; set; }
+        public bool IsEarned { get; set; }
+    }
+
+    public class AchievementCategoryViewItem
+    {
+        public string Title { get; set; }
+        public IList<AchievementStickerViewItem> Stickers { get; set; }
+    }
+
+    /// <summary>
+    /// Root of the achievements tab: the categories, each with its stickers, earned or not.
+    /// </summary>
+    public class AchievementsViewModel : BaseViewModel
+    {
+        public AchievementsViewModel(AchievementService achievementService)
+        {
+            Title = "Erfolge";
+            Categories = Achievement.Categories.Select(c => new AchievementCategoryViewItem
+            {
+                Title = c.Title,
+                Stickers = c.Achievements.Select(a => new AchievementStickerViewItem { Title = a.Title, IsEarned = achievementService.IsAwarded(a) }).ToList()
+            }).ToList();
+        }
+
+        public IList<AchievementCategoryViewItem> Categories { get; }
+    }
+    #endregion
+
+    #region AchievementAwardedViewModel
+    /// <summary>
+    /// The dialog that tells of a newly earned achievement, with its confetti.
+    /// </summary>
+    public class AchievementAwardedViewModel : BaseViewModel
+    {
+        public string AnimationAssetName => "confetti.json";
+
+        public void Init(string title)
+        {
+            Title = title;
+        }
+    }
+    #endregion
+}

@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+using System.Linq;
+using Android.StandIn;
+using EvraLio.Core;
+using EvraLio.UI.Droid;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Achievements: earned through the stand-in phone by recording a headache, and the rules'
+    /// boundaries.
+    /// </summary>
+    [Collection("Phone")]
+    public class AchievementsTests
+    {
+        static Phone Start(string data)
+        {
+            var phone = new Phone(data);
+            phone.Start(typeof(Setup).Assembly);
+            phone.Command("screen");
+            return phone;
+        }
+
+        /// <summary>The sticker's line two above its title's: dimmed stickers show their alpha.</summary>
+        static string Sticker(Phone phone, string title)
+        {
+            var lines = phone.Command("nav sport").Split('\n').Select(line => line.Trim()).ToList();
+            return lines[lines.IndexOf("AchievementStickerItemView_Title \"" + title + "\"") - 2];
+        }
+
+        [Fact]
+        public void FirstEntry_ShowsTheAwardedDialogOnce_AndItsStickerStaysEarnedAfterARestart()
+        {
+            var data = Directory.CreateTempSubdirectory().FullName;
+            var phone = Start(data);
+            Assert.Equal(8, phone.Command("nav sport").Split('\n').Count(line => line.Trim() == "AchievementStickerItemView alpha=0.2"));
+
+            phone.Command("nav headache");
+            var screen = phone.Command("tap GeneralFooterView_OkayButton");
+            Assert.StartsWith("[AchievementAwardedView]", screen);
+            Assert.Contains("AchievementAwardedView_Title \"Erster Eintrag\"", screen);
+            Assert.Contains("animation=confetti.json playing", screen);
+            phone.Command("back");
+            Assert.Equal("AchievementStickerItemView", Sticker(phone, "Erster Eintrag"));
+
+            phone = Start(data);
+            Assert.Equal("AchievementStickerItemView", Sticker(phone, "Erster Eintrag"));
+            phone.Command("nav headache");
+            Assert.StartsWith("[RootView]", phone.Command("tap GeneralFooterView_OkayButton"));
+        }
+
+        [Theory]
+        [InlineData("5 Einträge", 5, false)]
+        [InlineData("7 Tage in Folge eingetragen", 7, false)]
+        [InlineData("Medikamente an 10 Tagen eingetragen", 10, true)]
+        public void Rule_IsEarnedAtItsCount_AndOneEntryShortEarnsNothing(string title, int count, bool medications)
+        {
+            var achievement = Achievement.Categories.SelectMany(c => c.Achievements).Single(a => a.Title == title);
+            bool EarnedBy(int n)
+            {
+                var days = Enumerable.Range(0, n).Select(i => new DateTime(2030, 1, 1).AddDays(i)).ToList();
+                return achievement.IsEarnedBy(days.Where(_ => !medications).Select(d => new HeadacheEntry { Date = d }).ToList(),
+                    days.Where(_ => medications).Select(d => new MedicationEntry { Date = d, MedicationsList = { new Medication { Name = "Ibuprofen" } } }).ToList());
+            }
+
+            Assert.False(EarnedBy(count - 1));
+            Assert.True(EarnedBy(count));
+        }
+    }
+}
