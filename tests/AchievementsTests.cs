@@ -8,10 +8,6 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>
-    /// Achievements: earned through the stand-in phone by recording a headache, and the rules'
-    /// boundaries.
-    /// </summary>
     [Collection("Phone")]
     public class AchievementsTests
     {
@@ -23,7 +19,7 @@ namespace Tests
             return phone;
         }
 
-        /// <summary>The sticker's line two above its title's: dimmed stickers show their alpha.</summary>
+        // The sticker's line, two above its title's: a dimmed one shows its alpha.
         static string Sticker(Phone phone, string title)
         {
             var lines = phone.Command("nav sport").Split('\n').Select(line => line.Trim()).ToList();

@@ -37,20 +37,10 @@ namespace EvraLio.Core
 
         private static Achievement MedicationDays(int count, string title) => new Achievement(title, (h, m) => m.Count(e => e.MedicationsList.Count > 0) >= count);
 
-        /// <summary>
-        /// Days in a row with a headache or medication entry each.
-        /// </summary>
         private static Achievement DaysInARow(int count) => new Achievement(count + " Tage in Folge eingetragen", (h, m) =>
         {
-            int run = 0, longest = 0;
-            var previous = DateTime.MinValue;
-            foreach (var day in h.Select(e => e.Date.Date).Concat(m.Select(e => e.Date.Date)).Distinct().OrderBy(d => d))
-            {
-                run = previous != DateTime.MinValue && day == previous.AddDays(1) ? run + 1 : 1;
-                longest = Math.Max(longest, run);
-                previous = day;
-            }
-            return longest >= count;
+            var days = new HashSet<DateTime>(h.Select(e => e.Date.Date).Concat(m.Select(e => e.Date.Date)));
+            return days.Any(day => Enumerable.Range(1, count - 1).All(i => days.Contains(day.AddDays(i))));
         });
     }
     #endregion
@@ -72,7 +62,7 @@ namespace EvraLio.Core
             _diaryRepository.EntrySaved += (sender, e) => CheckAchievements();
         }
 
-        public bool IsAwarded(Achievement achievement) => _preferences.GetBool("Achievement." + achievement.Title, false);
+        public bool IsAwarded(Achievement achievement) => _preferences.GetBool("Erfolg: " + achievement.Title, false);
 
         private void CheckAchievements()
         {
@@ -82,7 +72,7 @@ namespace EvraLio.Core
             {
                 if (IsAwarded(achievement) || !achievement.IsEarnedBy(headacheEntries, medicationEntries))
                     continue;
-                _preferences.PutBool("Achievement." + achievement.Title, true);
+                _preferences.PutBool("Erfolg: " + achievement.Title, true);
                 Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(MvxViewModelRequest.For(typeof(AchievementAwardedViewModel), new { title = achievement.Title }));
             }
         }
@@ -90,17 +80,9 @@ namespace EvraLio.Core
     #endregion
 
     #region AchievementsViewModel
-    public class AchievementStickerViewItem
-    {
-        public string Title { get; set; }
-        public bool IsEarned { get; set; }
-    }
+    public record AchievementStickerViewItem(string Title, bool IsEarned);
 
-    public class AchievementCategoryViewItem
-    {
-        public string Title { get; set; }
-        public IList<AchievementStickerViewItem> Stickers { get; set; }
-    }
+    public record AchievementCategoryViewItem(string Title, IList<AchievementStickerViewItem> Stickers);
 
     /// <summary>
     /// Root of the achievements tab: the categories, each with its stickers, earned or not.
@@ -110,11 +92,8 @@ namespace EvraLio.Core
         public AchievementsViewModel(AchievementService achievementService)
         {
             Title = "Erfolge";
-            Categories = Achievement.Categories.Select(c => new AchievementCategoryViewItem
-            {
-                Title = c.Title,
-                Stickers = c.Achievements.Select(a => new AchievementStickerViewItem { Title = a.Title, IsEarned = achievementService.IsAwarded(a) }).ToList()
-            }).ToList();
+            Categories = Achievement.Categories.Select(c => new AchievementCategoryViewItem(c.Title,
+                c.Achievements.Select(a => new AchievementStickerViewItem(a.Title, achievementService.IsAwarded(a))).ToList())).ToList();
         }
 
         public IList<AchievementCategoryViewItem> Categories { get; }
