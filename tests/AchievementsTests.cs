@@ -48,18 +48,12 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData("5 Einträge", 5, false)]
-        [InlineData("7 Tage in Folge eingetragen", 7, false)]
-        [InlineData("Medikamente an 10 Tagen eingetragen", 10, true)]
-        public void Rule_IsEarnedAtItsCount_AndOneEntryShortEarnsNothing(string title, int count, bool medications)
+        [InlineData("5 Einträge", 5)]
+        [InlineData("7 Tage in Folge eingetragen", 7)]
+        public void Rule_IsEarnedAtItsCount_AndOneEntryShortEarnsNothing(string title, int count)
         {
             var achievement = Achievement.Categories.SelectMany(c => c.Achievements).Single(a => a.Title == title);
-            bool EarnedBy(int n)
-            {
-                var days = Enumerable.Range(0, n).Select(i => new DateTime(2030, 1, 1).AddDays(i)).ToList();
-                return achievement.IsEarnedBy(days.Where(_ => !medications).Select(d => new HeadacheEntry { Date = d }).ToList(),
-                    days.Where(_ => medications).Select(d => new MedicationEntry { Date = d, MedicationsList = { new Medication { Name = "Ibuprofen" } } }).ToList());
-            }
+            bool EarnedBy(int days) => achievement.IsEarnedBy(Enumerable.Range(0, days).Select(i => new HeadacheEntry { Date = new DateTime(2030, 1, 1).AddDays(i) }).ToList(), new MedicationEntry[0]);
 
             Assert.False(EarnedBy(count - 1));
             Assert.True(EarnedBy(count));

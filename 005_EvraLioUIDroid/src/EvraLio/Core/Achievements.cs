@@ -10,22 +10,11 @@ namespace EvraLio.Core
 {
     #region Achievement
     /// <summary>
-    /// An achievement, earned when its rule holds for the diary's headache and medication entries.
+    /// An achievement, earned when its rule holds for the diary's headache and medication entries;
+    /// each category has a few.
     /// </summary>
-    public class Achievement
+    public record Achievement(string Title, Func<IList<HeadacheEntry>, IList<MedicationEntry>, bool> IsEarnedBy)
     {
-        private readonly Func<IList<HeadacheEntry>, IList<MedicationEntry>, bool> _rule;
-
-        public Achievement(string title, Func<IList<HeadacheEntry>, IList<MedicationEntry>, bool> rule)
-        {
-            Title = title;
-            _rule = rule;
-        }
-
-        public string Title { get; }
-
-        public bool IsEarnedBy(IList<HeadacheEntry> headacheEntries, IList<MedicationEntry> medicationEntries) => _rule(headacheEntries, medicationEntries);
-
         public static readonly (string Title, Achievement[] Achievements)[] Categories =
         {
             ("Tagebuch", new[] { new Achievement("Erster Eintrag", (h, m) => h.Count + m.Count >= 1), Entries(5), Entries(25) }),
