@@ -10,8 +10,7 @@ namespace EvraLio.Core
 {
     #region Achievement
     /// <summary>
-    /// An achievement, earned when its rule holds for the diary's headache and medication entries;
-    /// each category has a few.
+    /// An achievement, earned when its rule holds for the diary's entries.
     /// </summary>
     public record Achievement(string Title, Func<IList<HeadacheEntry>, IList<MedicationEntry>, bool> IsEarnedBy)
     {
@@ -36,8 +35,8 @@ namespace EvraLio.Core
 
     #region AchievementService
     /// <summary>
-    /// Checks the achievements whenever the diary saves an entry and shows each newly earned one
-    /// once; which were awarded is kept in the user preferences.
+    /// On each saved entry shows every newly earned achievement once; the awarded ones are kept in
+    /// the user preferences.
     /// </summary>
     public class AchievementService
     {
@@ -57,10 +56,8 @@ namespace EvraLio.Core
         {
             var headacheEntries = _diaryRepository.GetHeadacheEntries();
             var medicationEntries = _diaryRepository.GetMedicationEntries();
-            foreach (var achievement in Achievement.Categories.SelectMany(c => c.Achievements))
+            foreach (var achievement in Achievement.Categories.SelectMany(c => c.Achievements).Where(a => !IsAwarded(a) && a.IsEarnedBy(headacheEntries, medicationEntries)))
             {
-                if (IsAwarded(achievement) || !achievement.IsEarnedBy(headacheEntries, medicationEntries))
-                    continue;
                 _preferences.PutBool("Erfolg: " + achievement.Title, true);
                 Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(MvxViewModelRequest.For(typeof(AchievementAwardedViewModel), new { title = achievement.Title }));
             }
@@ -74,7 +71,7 @@ namespace EvraLio.Core
     public record AchievementCategoryViewItem(string Title, IList<AchievementStickerViewItem> Stickers);
 
     /// <summary>
-    /// Root of the achievements tab: the categories, each with its stickers, earned or not.
+    /// Root of the achievements tab: each category with its stickers.
     /// </summary>
     public class AchievementsViewModel : BaseViewModel
     {
@@ -90,17 +87,11 @@ namespace EvraLio.Core
     #endregion
 
     #region AchievementAwardedViewModel
-    /// <summary>
-    /// The dialog that tells of a newly earned achievement, with its confetti.
-    /// </summary>
     public class AchievementAwardedViewModel : BaseViewModel
     {
         public string AnimationAssetName => "confetti.json";
 
-        public void Init(string title)
-        {
-            Title = title;
-        }
+        public void Init(string title) => Title = title;
     }
     #endregion
 }
