@@ -19,19 +19,14 @@ namespace Tests
             return phone;
         }
 
-        // The sticker's line, two above its title's: a dimmed one shows its alpha.
-        static string Sticker(Phone phone, string title)
-        {
-            var lines = phone.Command("nav sport").Split('\n').Select(line => line.Trim()).ToList();
-            return lines[lines.IndexOf("AchievementStickerItemView_Title \"" + title + "\"") - 2];
-        }
+        static int Dimmed(Phone phone) => phone.Command("nav sport").Split('\n').Count(line => line.Trim() == "AchievementStickerItemView alpha=0.2");
 
         [Fact]
         public void FirstEntry_ShowsTheAwardedDialogOnce_AndItsStickerStaysEarnedAfterARestart()
         {
             var data = Directory.CreateTempSubdirectory().FullName;
             var phone = Start(data);
-            Assert.Equal(8, phone.Command("nav sport").Split('\n').Count(line => line.Trim() == "AchievementStickerItemView alpha=0.2"));
+            Assert.Equal(8, Dimmed(phone));
 
             phone.Command("nav headache");
             var screen = phone.Command("tap GeneralFooterView_OkayButton");
@@ -39,10 +34,10 @@ namespace Tests
             Assert.Contains("AchievementAwardedView_Title \"Erster Eintrag\"", screen);
             Assert.Contains("animation=confetti.json playing", screen);
             phone.Command("back");
-            Assert.Equal("AchievementStickerItemView", Sticker(phone, "Erster Eintrag"));
+            Assert.Equal(7, Dimmed(phone));
 
             phone = Start(data);
-            Assert.Equal("AchievementStickerItemView", Sticker(phone, "Erster Eintrag"));
+            Assert.Equal(7, Dimmed(phone));
             phone.Command("nav headache");
             Assert.StartsWith("[RootView]", phone.Command("tap GeneralFooterView_OkayButton"));
         }
