@@ -43,7 +43,7 @@ namespace Tests
             Assert.Contains("RangeQuestionItemView_ValueTextView \"stark\"", screen);
             Assert.Contains("RadioButton3 (x) \"Unsicher\"", screen);
 
-            Assert.Contains("RangeQuestionItemView_SeekBar 0/3", Run(phone, "tap GeneralFooterView_OkayButton"));
+            Assert.Contains("RangeQuestionItemView_SeekBar 0/3", Run(phone, "tap GeneralFooterView_OkayButton", "back"));
 
             StartOnHeadacheTab(data);
             var entry = Assert.Single(Mvx.Resolve<IDiaryRepository>().GetHeadacheEntries());
