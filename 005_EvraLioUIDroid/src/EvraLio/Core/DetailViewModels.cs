@@ -69,17 +69,4 @@ namespace EvraLio.Core
     {
     }
     #endregion
-
-    #region Reminders
-    /// <summary>
-    /// The reminders, one page each kind.
-    /// </summary>
-    public class RemindersViewModel : AbstractDetailViewModel
-    {
-    }
-
-    public class RemindersPageViewModel : BaseViewModel
-    {
-    }
-    #endregion
 }

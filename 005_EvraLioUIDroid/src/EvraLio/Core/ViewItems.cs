@@ -242,20 +242,6 @@ namespace EvraLio.Core
     }
     #endregion
 
-    #region Reminders
-    public abstract class ReminderBaseViewItem : BaseViewItem
-    {
-    }
-
-    public class ReminderSingleViewItem : ReminderBaseViewItem
-    {
-    }
-
-    public class ReminderRecurringViewItem : ReminderBaseViewItem
-    {
-    }
-    #endregion
-
     #region More
     public class MoreTwoOptionsViewItem : BaseViewItem
     {
