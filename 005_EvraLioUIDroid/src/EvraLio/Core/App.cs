@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Threading;
 using MvvmCross.Core.ViewModels;
@@ -21,32 +22,23 @@ namespace EvraLio.Core
             Mvx.LazyConstructAndRegisterSingleton<IDiaryRepository, DiaryRepository>();
             Mvx.RegisterSingleton(Mvx.IocConstruct<AchievementService>());
             RegisterAppStart<RootViewModel>();
-            // The phone's alarms end with it; the reminders switched on are scheduled anew.
-            Mvx.CallbackWhenRegistered<INMLocalNotificationService>(_ =>
-            {
-                foreach (var reminder in RemindersPageViewModel.CreateReminders())
-                    reminder.Schedule();
-            });
+            // Alarms end with the phone: reminders are scheduled anew.
+            Mvx.CallbackWhenRegistered<INMLocalNotificationService>(_ => Array.ForEach(RemindersPageViewModel.Reminders, r => r.Schedule()));
         }
         #endregion
 
         #region Notifications
-        /// <summary>
-        /// A tapped reminder shows the screen it is for.
-        /// </summary>
+        // A tapped reminder starts the app anew; its screen follows.
         protected override void OnNotification(string title, bool appWasInForeground, NMNotificationType type, string actionIdentifier, IDictionary<string, string> userInfo, bool isOpenedByTap)
         {
-            if (isOpenedByTap && userInfo != null && userInfo.TryGetValue(ReminderBaseViewItem.ScreenKey, out var screen))
-            {
-                // The tap starts the app's screens anew; the reminder's screen comes once they are up.
-                var request = new MvxViewModelRequest(GetType().Assembly.GetType(screen));
-                SynchronizationContext.Current.Post(_ => Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(request), null);
-            }
+            if (isOpenedByTap && userInfo != null && userInfo.TryGetValue("reminder", out var screen))
+                SynchronizationContext.Current.Post(_ => Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(new MvxViewModelRequest(Type.GetType("EvraLio.Core." + screen))), null);
         }
 
         protected override void OnSilentNotification(bool appWasInForeground, NMNotificationType type, string actionIdentifier, IDictionary<string, string> userInfo)
         {
-            RemindersPageViewModel.OnReminderDue(userInfo);
+            if (userInfo != null && userInfo.TryGetValue("reminder", out var id))
+                Array.Find(RemindersPageViewModel.Reminders, r => r.Id == id).ScheduleNext(DateTime.Parse(userInfo["at"]));
         }
         #endregion
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using MvvmCross.Platform;
 using MvvmCross.Platform.UI;
@@ -10,16 +9,12 @@ using QuasaDex.Notifications.Core.LocalNotifications;
 
 namespace EvraLio.Core
 {
-    #region RemindersViewModel
-    /// <summary>
-    /// The reminders screen: one page with the reminders.
-    /// </summary>
+    #region Reminders
     public class RemindersViewModel : AbstractDetailViewModel
     {
         public RemindersViewModel()
         {
-            Title = "Erinnerungen";
-            EntryCategoryBarViewItems.Add(new EntryCategoryBarViewItem { Title = Title, ImageResource = new ImageResource { ResourceName = "reminders" }, ColorResource = new MvxColor(0, 0, 0) });
+            EntryCategoryBarViewItems.Add(new EntryCategoryBarViewItem { Title = "Erinnerungen", ImageResource = new ImageResource { ResourceName = "reminders" }, ColorResource = new MvxColor(0, 0, 0) });
         }
 
         public override void Start()
@@ -29,102 +24,59 @@ namespace EvraLio.Core
         }
     }
 
-    /// <summary>
-    /// The reminders under their headers; each one switched on is scheduled as a local notification.
-    /// </summary>
     public class RemindersPageViewModel : BaseViewModel
     {
-        public IList<NMListSectionViewItem<ReminderBaseViewItem, TitleTextIconHeaderViewItem>> Sections { get; } = new[]
-        {
-            new NMListSectionViewItem<ReminderBaseViewItem, TitleTextIconHeaderViewItem>(CreateReminders().OfType<ReminderRecurringViewItem>())
-                { Header = new TitleTextIconHeaderViewItem { Title = "Täglich", Text = "Jeden Tag zur gewählten Uhrzeit" } },
-            new NMListSectionViewItem<ReminderBaseViewItem, TitleTextIconHeaderViewItem>(CreateReminders().OfType<ReminderSingleViewItem>())
-                { Header = new TitleTextIconHeaderViewItem { Title = "Einmalig", Text = "Einmal zum gewählten Zeitpunkt" } }
-        };
+        public IEnumerable<object> Sections { get; } = Reminders.Select(r => new NMListSectionViewItem<ReminderBaseViewItem, TitleTextIconHeaderViewItem>(new[] { r })
+            { Header = new TitleTextIconHeaderViewItem { Title = r is ReminderSingleViewItem ? "Einmalig" : "Täglich" } }).ToList();
 
-        public static IList<ReminderBaseViewItem> CreateReminders() => new ReminderBaseViewItem[]
+        // Each is named after the view model of its screen.
+        public static ReminderBaseViewItem[] Reminders => new ReminderBaseViewItem[]
         {
-            new ReminderRecurringViewItem("diary", "Tagebuch führen", typeof(DiaryViewModel), DateTime.Today.AddHours(20)),
-            new ReminderSingleViewItem("headache", "Kopfschmerz eintragen", typeof(HeadacheViewModel), DateTime.Today.AddDays(1).AddHours(9))
+            new ReminderRecurringViewItem { Id = nameof(DiaryViewModel), Title = "Tagebuch führen", DefaultTime = DateTime.Today.AddHours(20) },
+            new ReminderSingleViewItem { Id = nameof(HeadacheViewModel), Title = "Kopfschmerz eintragen", DefaultTime = DateTime.Today.AddHours(33) }
         };
-
-        /// <summary>
-        /// A recurring reminder's silent notification comes with its shown one: the next is scheduled.
-        /// </summary>
-        public static void OnReminderDue(IDictionary<string, string> userInfo)
-        {
-            if (userInfo != null && userInfo.TryGetValue(ReminderBaseViewItem.Key, out var id) && userInfo.TryGetValue(ReminderBaseViewItem.AtKey, out var at))
-                CreateReminders().Single(r => r.Id == id).ScheduleNext(DateTime.Parse(at, CultureInfo.InvariantCulture));
-        }
     }
-    #endregion
 
-    #region Reminder view items
     /// <summary>
-    /// A reminder for a screen, switched on or off, at a time; both are kept in the user preferences.
+    /// A reminder switched on or off, at its time; both are kept in the user preferences.
     /// </summary>
     public abstract class ReminderBaseViewItem : BaseViewItem
     {
-        public const string Key = "reminder", AtKey = "at", ScreenKey = "screen";
-        private readonly Type _screen;
+        public string Id { get; set; }
+        public string Title { get; set; }
+        public DateTime DefaultTime { get; set; }
 
-        protected ReminderBaseViewItem(string id, string title, Type screen, DateTime time)
-        {
-            Id = id;
-            Title = title;
-            _screen = screen;
-            _isEnabled = Preferences.GetBool(Key + id, false);
-            _time = DateTime.TryParse(Preferences.GetString(Key + id + AtKey), CultureInfo.InvariantCulture, DateTimeStyles.None, out var stored) ? stored : time;
-        }
-
-        public string Id { get; }
-        public string Title { get; }
-
-        private bool _isEnabled;
         public bool IsEnabled
         {
-            get { return _isEnabled; }
-            set { if (SetProperty(ref _isEnabled, value)) Save(); }
+            get { return Preferences.GetBool("reminder." + Id, false); }
+            set { Preferences.PutBool("reminder." + Id, value); Schedule(); }
         }
 
-        private DateTime _time;
         public DateTime Time
         {
-            get { return _time; }
-            set { if (SetProperty(ref _time, value)) Save(); }
+            get { return DateTime.TryParse(Preferences.GetString("reminder.time." + Id), out var time) ? time : DefaultTime; }
+            set { Preferences.PutString("reminder.time." + Id, value.ToString("s")); Schedule(); }
         }
 
-        /// <summary>
-        /// The first time after the given one when the reminder is due, null when none is.
-        /// </summary>
         public abstract DateTime? NextTime(DateTime after);
 
-        /// <summary>
-        /// Cancels the reminder's notifications and, when it is switched on, schedules its next one.
-        /// </summary>
         public void Schedule()
         {
-            Notifications.CancelScheduledLocalNotification(Key, Id);
+            Notifications.CancelScheduledLocalNotification("reminder", Id);
             if (IsEnabled)
                 ScheduleNext(DateTime.Now);
         }
 
+        // A recurring reminder's silent notification, due with it, schedules the next one.
         public void ScheduleNext(DateTime after)
         {
             var next = NextTime(after);
             if (next == null)
                 return;
-            var userInfo = new Dictionary<string, string> { [Key] = Id, [AtKey] = next.Value.ToString("s"), [ScreenKey] = _screen.FullName };
-            Notifications.ScheduleLocalNotification(new NMLocalNotification { Id = Id + userInfo[AtKey], DateTime = next.Value, Title = Title, CategoryIdentifier = "REMINDERS", UserInfo = userInfo });
+            var userInfo = new Dictionary<string, string> { ["reminder"] = Id, ["at"] = next.Value.ToString("s") };
+            Notifications.ScheduleActionableLocalNotification(next.Value, Title, "REMINDERS", userInfo);
             if (this is ReminderRecurringViewItem)
                 Notifications.ScheduleLocalNotification(next.Value, null, userInfo);
-        }
-
-        private void Save()
-        {
-            Preferences.PutBool(Key + Id, IsEnabled);
-            Preferences.PutString(Key + Id + AtKey, Time.ToString("s"));
-            Schedule();
         }
 
         private static INMUserPreferencesService Preferences => Mvx.Resolve<INMUserPreferencesService>();
@@ -133,21 +85,13 @@ namespace EvraLio.Core
 
     public class ReminderSingleViewItem : ReminderBaseViewItem
     {
-        public ReminderSingleViewItem(string id, string title, Type screen, DateTime time) : base(id, title, screen, time)
-        {
-        }
-
-        public DateTime MinimumTime { get; } = DateTime.Now;
+        public DateTime MinimumTime => DateTime.Now;
 
         public override DateTime? NextTime(DateTime after) => Time > after ? Time : (DateTime?)null;
     }
 
     public class ReminderRecurringViewItem : ReminderBaseViewItem
     {
-        public ReminderRecurringViewItem(string id, string title, Type screen, DateTime time) : base(id, title, screen, time)
-        {
-        }
-
         public override DateTime? NextTime(DateTime after)
         {
             var time = after.Date + Time.TimeOfDay;
