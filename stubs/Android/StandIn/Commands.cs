@@ -168,6 +168,8 @@ namespace Android.StandIn
                 screen.AppendLine(DescribeChooser(Chooser));
             if (_powerManager.ScreenLocksHeld > 0)
                 screen.AppendLine("Bildschirm bleibt an");
+            if (AudioPlaying != null)
+                screen.AppendLine("Ton spielt: " + AudioPlaying);
             foreach (var toast in TakeToasts())
                 screen.AppendLine("Hinweis: " + toast);
             return screen.ToString();

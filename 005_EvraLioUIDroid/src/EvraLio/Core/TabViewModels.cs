@@ -97,17 +97,4 @@ namespace EvraLio.Core
         }
     }
     #endregion
-
-    #region MoreViewModel
-    /// <summary>
-    /// Root of the last tab: the list that leads to the other screens.
-    /// </summary>
-    public class MoreViewModel : BaseViewModel
-    {
-        public MoreViewModel()
-        {
-            Title = "Mehr";
-        }
-    }
-    #endregion
 }

@@ -241,10 +241,4 @@ namespace EvraLio.Core
         }
     }
     #endregion
-
-    #region More
-    public class MoreTwoOptionsViewItem : BaseViewItem
-    {
-    }
-    #endregion
 }

@@ -19,7 +19,7 @@ namespace MvvmCross.Core.ViewModels
             var viewModel = (IMvxViewModel)Mvx.IocConstruct(request.ViewModelType);
             var init = request.ViewModelType.GetMethod("Init");
             init?.Invoke(viewModel, init.GetParameters().Select(p => request.ParameterValues.TryGetValue(p.Name, out var text)
-                ? Convert.ChangeType(text, p.ParameterType, CultureInfo.InvariantCulture) : null).ToArray());
+                ? p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, text) : Convert.ChangeType(text, p.ParameterType, CultureInfo.InvariantCulture) : null).ToArray());
             viewModel.Start();
             return viewModel;
         }

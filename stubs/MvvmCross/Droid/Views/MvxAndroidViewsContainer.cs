@@ -54,10 +54,12 @@ namespace MvvmCross.Droid.Views
             _views[viewModelType] = viewType;
         }
 
+        // The view of the view model type, or else of its nearest concrete base type that has one.
         public Type GetViewType(Type viewModelType)
         {
-            if (_views.TryGetValue(viewModelType, out var viewType))
-                return viewType;
+            for (var type = viewModelType; type != null && !type.IsAbstract; type = type.BaseType)
+                if (_views.TryGetValue(type, out var viewType))
+                    return viewType;
             throw new KeyNotFoundException("No view serves " + viewModelType.FullName);
         }
 
