@@ -12,55 +12,39 @@ namespace EvraLio.Core
     /// </summary>
     public class MoreViewModel : BaseViewModel
     {
-        private readonly IAssetService _assetService;
-
         public MoreViewModel(IConfigurationService configurationService, IAssetService assetService)
         {
-            _assetService = assetService;
             Title = "Mehr";
             ShowInfoTextCommand = Show<InfoViewModel>(new { topic = InfoTopic.App });
             Items = new List<BaseViewItem>
             {
-                new MoreViewItem("Info zu Kopfschmerzen", Show<InfoViewModel>(new { topic = InfoTopic.Headache })),
+                new MoreViewItem("Info zu Kopfschmerzen", Show<InfoViewModel>()),
                 new MoreViewItem("Erinnerungen", Show<RemindersViewModel>()),
                 new MoreViewItem("Entspannungsübung", Show<RelaxationExerciseViewModel>()),
                 new MoreViewItem("Schnelltest", Show<QuickTestViewModel>()),
                 new MoreViewItem("Arztbericht", Show<DoctorsReportViewModel>()),
                 new MoreViewItem("Datenexport", Show<DatabaseExportViewModel>()),
                 new MoreViewItem("Medizinischer Hinweis", Show<MedicalDisclaimerViewModel>()),
-                new MoreTwoOptionsViewItem { First = ShowPage("imprint.html", "Impressum"), Second = ShowPage("privacy.html", "Datenschutz") }
+                new MoreTwoOptionsViewItem { First = Page("Impressum", "imprint.html"), Second = Page("Datenschutz", "privacy.html") }
             };
             if (configurationService.BuildConfig == AppBuildConfig.Debug)
-            {
                 Items.Add(new MoreViewItem("Debug", Show<DebugViewModel>()));
-            }
+
+            MoreViewItem Page(string title, string assetPath) => new MoreViewItem(title,
+                new MvxCommand(() => ShowViewModel<WebViewViewModel>(new { url = assetService.GetFileUrlForAssetAtPath(assetPath), title })));
         }
 
         public override IMvxCommand ShowInfoTextCommand { get; }
 
         public IList<BaseViewItem> Items { get; }
 
-        private IMvxCommand Show<TViewModel>(object parameters = null) where TViewModel : IMvxViewModel
-        {
-            return new MvxCommand(() => ShowViewModel<TViewModel>(parameters));
-        }
-
-        private MoreViewItem ShowPage(string assetPath, string title)
-        {
-            return new MoreViewItem(title, new MvxCommand(() => ShowViewModel<WebViewViewModel>(new { url = _assetService.GetFileUrlForAssetAtPath(assetPath), title })));
-        }
+        private IMvxCommand Show<TViewModel>(object parameters = null) where TViewModel : IMvxViewModel => new MvxCommand(() => ShowViewModel<TViewModel>(parameters));
     }
 
-    public class MoreViewItem : BaseViewItem
+    public class MoreViewItem(string title, IMvxCommand command) : BaseViewItem
     {
-        public MoreViewItem(string title, IMvxCommand command)
-        {
-            Title = title;
-            Command = command;
-        }
-
-        public string Title { get; }
-        public IMvxCommand Command { get; }
+        public string Title { get; } = title;
+        public IMvxCommand Command { get; } = command;
     }
 
     public class MoreTwoOptionsViewItem : BaseViewItem
@@ -80,44 +64,34 @@ namespace EvraLio.Core
     }
 
     /// <summary>
-    /// Sections of information texts on a topic, each a header and a text with bold and link parts;
-    /// for the quick test's result, which question types the answers fit.
+    /// Info texts: sections of a header and a text with bold and link parts; for the quick test's
+    /// result, whether the answers fit each question type (indexes in fittingTypes).
     /// </summary>
     public class InfoViewModel : BaseViewModel
     {
-        private static readonly Dictionary<InfoTopic, string[]> Texts = new Dictionary<InfoTopic, string[]>
+        private static readonly string[][] Texts =
         {
-            [InfoTopic.Headache] = new[] { "Kopfschmerzen",
-                "Migräne", "Anfallsartig, oft einseitig und pochend, 4 bis 72 Stunden lang, häufig mit [b]Übelkeit[/b] und Licht- oder Lärmempfindlichkeit.",
-                "Spannungskopfschmerz", "Beidseitig und drückend, leicht bis mittelstark; Bewegung macht ihn nicht schlimmer.",
-                "Zu viele Schmerzmittel", "Wer an mehr als 10 Tagen im Monat Schmerzmittel nimmt, kann davon selbst Kopfschmerzen bekommen." },
-            [InfoTopic.App] = new[] { "Über die App",
-                "Tagebuch", "Tragen Sie Kopfschmerzen und Medikamente ein; die [b]Auswertung[/b] zeigt den Verlauf.",
-                "Ihre Daten", "Ihre Einträge bleiben auf Ihrem Gerät, siehe [link=file:///android_asset/privacy-de.html]Datenschutz[/link]." },
-            [InfoTopic.MedicalDisclaimer] = new[] { "Medizinischer Hinweis",
-                "Keine Diagnose", "Die App ersetzt keine ärztliche Beratung. Bei neuen, sehr starken oder veränderten Kopfschmerzen fragen Sie bitte Ihre Ärztin oder Ihren Arzt." }
+            new[] { "Kopfschmerzen", "Migräne", "Oft einseitig und pochend, mit [b]Übelkeit[/b].",
+                "Spannungskopfschmerz", "Beidseitig und drückend." },
+            new[] { "Über die App", "Tagebuch", "Die [b]Auswertung[/b] zeigt Ihren Verlauf.",
+                "Ihre Daten", "Siehe [link=file:///android_asset/privacy-de.html]Datenschutz[/link]." },
+            new[] { "Medizinischer Hinweis", "Keine Diagnose", "Die App ersetzt keine ärztliche Beratung." }
         };
+
+        private IMvxCommand _showInfoTextCommand;
+
+        public override IMvxCommand ShowInfoTextCommand => _showInfoTextCommand;
 
         public IList<NMListSectionViewItem<BaseViewItem, HeaderViewItem>> Sections { get; private set; }
 
-        public override IMvxCommand ShowInfoTextCommand => _showInfoTextCommand;
-        private IMvxCommand _showInfoTextCommand;
-
-        /// <summary>
-        /// fittingTypes: the quick test's question types the answers fit, comma separated.
-        /// </summary>
         public virtual void Init(InfoTopic topic, string fittingTypes)
         {
-            var texts = topic != InfoTopic.QuickTestResult ? Texts[topic]
-                : new[] { "Ergebnis" }.Concat(QuickTestViewModel.Types.SelectMany((type, i) => new[] { type.Title,
-                    (fittingTypes ?? "").Split(',').Contains(((QuickTestQuestionType)i).ToString())
-                        ? "Ihre Antworten passen dazu. Sprechen Sie mit Ihrer Ärztin oder Ihrem Arzt darüber."
-                        : "Ihre Antworten sprechen eher nicht dafür." })).ToArray();
-            if (topic == InfoTopic.QuickTestResult)
+            var texts = Texts.ElementAtOrDefault((int)topic);
+            if (texts == null)
             {
+                texts = QuickTestViewModel.Types.SelectMany((type, i) => new[] { type.Title, fittingTypes.Contains(i.ToString()) ? "Passt zu Ihren Antworten." : "Eher nicht." }).Prepend("Ergebnis").ToArray();
                 _showInfoTextCommand = new MvxCommand(() => ShowViewModel<MedicalDisclaimerViewModel>());
             }
-
             Title = texts[0];
             Sections = Enumerable.Range(0, texts.Length / 2).Select(i => new NMListSectionViewItem<BaseViewItem, HeaderViewItem>(new[] { new TextViewItem { Text = texts[2 * i + 2] } })
             {
@@ -126,29 +100,67 @@ namespace EvraLio.Core
         }
     }
 
-    /// <summary>
-    /// The medical disclaimer, shown as an info text.
-    /// </summary>
     public class MedicalDisclaimerViewModel : InfoViewModel
     {
-        public override void Init(InfoTopic topic, string fittingTypes)
+        public override void Init(InfoTopic topic, string fittingTypes) => base.Init(InfoTopic.MedicalDisclaimer, null);
+    }
+    #endregion
+
+    #region QuickTestViewModel
+    /// <summary>
+    /// Yes/no questions, one question type after the other; a type fits when most of its questions
+    /// are answered yes. The result is shown as an info text in place of the test.
+    /// </summary>
+    public class QuickTestViewModel : BaseViewModel
+    {
+        public static readonly (string Title, string[] Questions)[] Types =
         {
-            base.Init(InfoTopic.MedicalDisclaimer, null);
+            ("Migräne", new[] { "Oft einseitig?", "Pochend?", "Mit Übelkeit?" }),
+            ("Spannungskopfschmerz", new[] { "Beidseitig?", "Drückend?" }),
+            ("Kopfschmerz durch Schmerzmittel", new[] { "Schmerzmittel an mehr als 10 Tagen im Monat?" })
+        };
+
+        private readonly IList<NMListSectionViewItem<BaseViewItem, HeaderViewItem, BaseViewItem>> _sections;
+
+        public QuickTestViewModel()
+        {
+            Title = "Schnelltest";
+            ShowInfoTextCommand = new MvxCommand(() => ShowViewModel<MedicalDisclaimerViewModel>());
+            _sections = Types.Select((type, i) => new NMListSectionViewItem<BaseViewItem, HeaderViewItem, BaseViewItem>(type.Questions.Select(q => new YesNoQuestionViewItem(q, null)))
+            {
+                Header = new TitleTextIconHeaderViewItem { Title = type.Title, Text = $"Teil {i + 1} von {Types.Length}" },
+                Footer = new OkayButtonViewItem { Title = i < Types.Length - 1 ? "Weiter" : "Auswerten", Command = new MvxCommand(() => SelectedQuestionType = i + 1) }
+            }).ToList();
         }
+
+        public override IMvxCommand ShowInfoTextCommand { get; }
+
+        private int _selectedQuestionType;
+        public int SelectedQuestionType
+        {
+            get { return _selectedQuestionType; }
+            private set
+            {
+                if (value == Types.Length)
+                    ShowViewModel<InfoViewModel>(new { topic = InfoTopic.QuickTestResult, fittingTypes = string.Concat(_sections.Select((section, i) =>
+                        2 * section.OfType<YesNoQuestionViewItem>().Count(q => q.SelectedAnswer == YesNoUndefined.Yes) > section.Count ? i.ToString() : "")) });
+                else if (SetProperty(ref _selectedQuestionType, value))
+                    RaisePropertyChanged(nameof(Sections));
+            }
+        }
+
+        public IList<NMListSectionViewItem<BaseViewItem, HeaderViewItem, BaseViewItem>> Sections => new[] { _sections[SelectedQuestionType] };
     }
     #endregion
 
     #region RelaxationExerciseViewModel
     /// <summary>
-    /// Plays, pauses and stops the exercise's audio; the screen stays on while it plays, and
-    /// leaving the screen stops it.
+    /// The exercise's audio; the screen stays on only while it plays. Leaving the screen stops it.
     /// </summary>
     public class RelaxationExerciseViewModel : BaseViewModel
     {
-        private const string AudioFile = "relaxation_exercise.wav";
         private readonly INMAudioPlayerService _audioPlayer;
         private readonly INMDeviceScreenAutoLockService _autoLockService;
-        private bool _isLoaded;
         private bool _isStarted;
 
         public RelaxationExerciseViewModel(INMAudioPlayerService audioPlayer, INMDeviceScreenAutoLockService autoLockService)
@@ -156,13 +168,9 @@ namespace EvraLio.Core
             _audioPlayer = audioPlayer;
             _autoLockService = autoLockService;
             Title = "Entspannungsübung";
-            PlayCommand = new MvxCommand(Play);
-            PauseCommand = new MvxCommand(() =>
-            {
-                if (_audioPlayer.IsPlaying)
-                    _audioPlayer.PausePlayback();
-                Update();
-            });
+            audioPlayer.LoadAudioFile("relaxation_exercise.wav");
+            PlayCommand = new MvxCommand(() => Update(!audioPlayer.IsPlaying, audioPlayer.StartPlayback, true));
+            PauseCommand = new MvxCommand(() => Update(audioPlayer.IsPlaying, audioPlayer.PausePlayback, _isStarted));
             StopCommand = new MvxCommand(Stop);
         }
 
@@ -172,35 +180,15 @@ namespace EvraLio.Core
 
         public string State => _audioPlayer.IsPlaying ? "Läuft" : _isStarted ? "Pausiert" : "Gestoppt";
 
-        public override void OnViewModelWillDisappear()
-        {
-            base.OnViewModelWillDisappear();
-            Stop();
-        }
+        public override void OnViewModelWillDisappear() => Stop();
 
-        private void Play()
-        {
-            if (!_isLoaded)
-            {
-                _audioPlayer.LoadAudioFile(AudioFile);
-                _isLoaded = true;
-            }
-            if (!_audioPlayer.IsPlaying)
-                _audioPlayer.StartPlayback();
-            _isStarted = true;
-            Update();
-        }
+        private void Stop() => Update(_isStarted, _audioPlayer.StopPlayback, false);
 
-        private void Stop()
+        private void Update(bool condition, System.Action action, bool isStarted)
         {
-            if (_isStarted)
-                _audioPlayer.StopPlayback();
-            _isStarted = false;
-            Update();
-        }
-
-        private void Update()
-        {
+            if (condition)
+                action();
+            _isStarted = isStarted;
             if (_audioPlayer.IsPlaying)
                 _autoLockService.DisableAutoLock();
             else

@@ -54,7 +54,7 @@ namespace MvvmCross.Droid.Views
             _views[viewModelType] = viewType;
         }
 
-        // The view of the view model type, or else of its nearest concrete base type that has one.
+        // Else the view of the nearest concrete base type.
         public Type GetViewType(Type viewModelType)
         {
             for (var type = viewModelType; type != null && !type.IsAbstract; type = type.BaseType)

@@ -1,0 +1,67 @@
+using System.Linq;
+using Android.StandIn;
+using EvraLio.Core;
+using EvraLio.UI.Droid;
+using MvvmCross.Platform;
+using QuasaDex.Misc.Core.App;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The more tab's screens on the stand-in phone.</summary>
+    [Collection("Phone")]
+    public class MoreTests
+    {
+        static Phone Start()
+        {
+            var phone = new Phone();
+            phone.Start(typeof(Setup).Assembly);
+            phone.Command("screen");
+            phone.Command("nav more");
+            return phone;
+        }
+
+        static string Run(Phone phone, params string[] commands) => commands.Aggregate("", (_, command) => phone.Command(command));
+
+        [Fact]
+        public void QuickTest_ShowsItsResultInPlaceOfTheTest()
+        {
+            var phone = Start();
+            var screen = Run(phone, "tap list_item_more_title 4", "tap YesNoQuestionItemView_YesRadioButton 1", "tap YesNoQuestionItemView_YesRadioButton 2",
+                "tap GeneralFooterView_OkayButton", "tap GeneralFooterView_OkayButton", "tap GeneralFooterView_OkayButton");
+            Assert.Contains("toolbar \"Ergebnis\"", screen);
+            Assert.Equal(new[] { true, false, false }, screen.Split('\n').Where(l => l.Contains("text_row")).Select(l => l.Contains("Passt zu")));
+            Assert.Contains("list_item_more_title \"Schnelltest\"", Run(phone, "back"));
+        }
+
+        [Fact]
+        public void WebPage_FollowsLinksOnTheHostOfTheFirstFollowedLinkOnly_AndMailLinksToTheChooser()
+        {
+            var phone = Start();
+            var screen = Run(phone, "tap list_item_more_first");
+            Assert.Contains("WebView file:///android_asset/imprint-de.html", screen);
+            Assert.Contains("Version " + Mvx.Resolve<INMAppInfoService>().CurrentVersionString, screen);
+            Assert.Contains("WebView file:///android_asset/privacy-de.html", Run(phone, "tap link 2", "tap link 2"));
+            Assert.Contains("Teilen: kontakt@example.org – message/rfc822", Run(phone, "tap link 1", "tap link 1"));
+        }
+
+        [Fact]
+        public void AssetService_PrefersTheCopyInThePhonesLanguage()
+        {
+            Start();
+            var assets = Mvx.Resolve<IAssetService>();
+            Assert.Equal(("imprint-de.html", "a.wav"), (assets.GetLocalizedAssetPathForAssetAtPath("imprint.html"), assets.GetLocalizedAssetPathForAssetAtPath("a.wav")));
+        }
+
+        [Fact]
+        public void RelaxationExercise_PlaysAgainAfterStop_AndKeepsTheScreenOnOnlyWhileItPlays()
+        {
+            var phone = Start();
+            var screen = Run(phone, "tap list_item_more_title 3", "tap relaxation_play", "tap relaxation_stop", "tap relaxation_play");
+            Assert.Contains("Ton spielt: relaxation_exercise.wav\n", screen);
+            Assert.Contains("Bildschirm bleibt an", screen);
+            Assert.DoesNotContain("Bildschirm bleibt an", Run(phone, "tap relaxation_pause"));
+            Assert.Contains("Ton spielt", Run(phone, "tap relaxation_play"));
+        }
+    }
+}
