@@ -9,6 +9,11 @@ namespace EvraLio.Core
     /// </summary>
     public abstract class AbstractDetailViewModel : BaseViewModel
     {
+        protected AbstractDetailViewModel()
+        {
+            TabSelectedCommand = new MvxCommand<int>(index => SelectedEntryCategoryIndex = index);
+        }
+
         #region Properties
         public IList<EntryCategoryBarViewItem> EntryCategoryBarViewItems { get; protected set; } = new List<EntryCategoryBarViewItem>();
 
@@ -20,27 +25,6 @@ namespace EvraLio.Core
         }
 
         public IMvxCommand TabSelectedCommand { get; protected set; }
-        #endregion
-    }
-    #endregion
-
-    #region Diary
-    /// <summary>
-    /// A diary day's entry categories, one page each.
-    /// </summary>
-    public class DiaryCategoryPagingViewModel : AbstractDetailViewModel
-    {
-    }
-
-    /// <summary>
-    /// One entry category of a diary day.
-    /// </summary>
-    public class DiaryCategoryViewModel : BaseViewModel
-    {
-        #region Properties
-        public EntryMode EntryMode { get; protected set; }
-
-        public IMvxCommand UpdateEntryModeCommand { get; protected set; }
         #endregion
     }
     #endregion

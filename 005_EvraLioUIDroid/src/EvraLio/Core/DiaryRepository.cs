@@ -21,6 +21,7 @@ namespace EvraLio.Core
             _connection = new SQLiteConnection(fileStore.NativePath(DatabaseFileName));
             _connection.CreateTable<HeadacheEntry>();
             _connection.CreateTable<MedicationEntry>();
+            _connection.CreateTable<CategoryEntry>();
         }
 
         public event EventHandler EntrySaved;
@@ -36,13 +37,22 @@ namespace EvraLio.Core
         /// <summary>
         /// A day keeps one medication entry: saving it again replaces it.
         /// </summary>
-        public void SaveMedicationEntry(MedicationEntry entry)
-        {
-            _connection.InsertOrReplace(entry);
-            EntrySaved?.Invoke(this, EventArgs.Empty);
-        }
+        public void SaveMedicationEntry(MedicationEntry entry) => Save(entry, entry.Id);
 
         public IList<MedicationEntry> GetMedicationEntries() => _connection.Table<MedicationEntry>().OrderBy(e => e.Date).ToList();
+
+        public void SaveCategoryEntry(CategoryEntry entry) => Save(entry, entry.Id);
+
+        public IList<CategoryEntry> GetCategoryEntries() => _connection.Table<CategoryEntry>().OrderBy(e => e.Date).ToList();
+
+        private void Save(object entry, int id)
+        {
+            if (id == 0)
+                _connection.Insert(entry);
+            else
+                _connection.Update(entry);
+            EntrySaved?.Invoke(this, EventArgs.Empty);
+        }
     }
     #endregion
 }

@@ -49,14 +49,6 @@ namespace EvraLio.Core
         High
     }
 
-    /// <summary>
-    /// What a diary category's list is being edited for; None while it is only shown.
-    /// </summary>
-    public enum EntryMode
-    {
-        None
-    }
-
     public enum AppBuildConfig
     {
         Debug,

@@ -75,6 +75,10 @@ namespace EvraLio.Core
         void SaveMedicationEntry(MedicationEntry entry);
 
         IList<MedicationEntry> GetMedicationEntries();
+
+        void SaveCategoryEntry(CategoryEntry entry);
+
+        IList<CategoryEntry> GetCategoryEntries();
     }
     #endregion
 

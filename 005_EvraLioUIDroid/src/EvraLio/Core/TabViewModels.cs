@@ -19,19 +19,6 @@ namespace EvraLio.Core
     }
     #endregion
 
-    #region DiaryViewModel
-    /// <summary>
-    /// Root of the diary tab.
-    /// </summary>
-    public class DiaryViewModel : BaseViewModel
-    {
-        public DiaryViewModel()
-        {
-            Title = "Tagebuch";
-        }
-    }
-    #endregion
-
     #region HeadacheViewModel
     /// <summary>
     /// Root of the headache tab: the questionnaire that records a headache; its okay button saves

@@ -19,6 +19,7 @@ namespace EvraLio.Core
 
     public class CategoryDateHeaderViewItem : HeaderViewItem
     {
+        public DateTime Date { get; set; }
         public string Title { get; set; }
     }
 
@@ -41,10 +42,6 @@ namespace EvraLio.Core
     }
 
     public class TitleTextIconViewItem : BaseViewItem
-    {
-    }
-
-    public class EmptyStatusTextViewItem : BaseViewItem
     {
     }
     #endregion
@@ -150,10 +147,6 @@ namespace EvraLio.Core
         public IMvxCommand ValueSelectedCommand { get; }
     }
 
-    public class QuestionWithOptionsSliderViewItem : BaseViewItem
-    {
-    }
-
     /// <summary>
     /// A question answered with one of up to three answers; its answer is the answer's index.
     /// </summary>
@@ -183,22 +176,6 @@ namespace EvraLio.Core
     #endregion
 
     #region Diary
-    public class TextEntryViewItem : BaseViewItem
-    {
-    }
-
-    public class TextAndDatePickerViewItem : BaseViewItem
-    {
-    }
-
-    public class MedicationEntryViewItem : BaseViewItem
-    {
-    }
-
-    public class MedicationNamesViewItem : BaseViewItem
-    {
-    }
-
     /// <summary>
     /// An entry category's tab in a pager: its title, icon and colour.
     /// </summary>
