@@ -12,7 +12,6 @@ namespace Tests
     [Collection("Phone")]
     public class DiaryTests
     {
-        // Today's categories, as a day's pager.
         static Phone Today(string data = null)
         {
             var phone = new Phone(data);
@@ -24,13 +23,13 @@ namespace Tests
         static string Run(Phone phone, params string[] commands) => commands.Aggregate("", (_, command) => phone.Command(command));
 
         [Fact]
-        public void MedicationAndNote_AreKept_AndAnOkayWithNothingEnteredKeepsNothing()
+        public void MedicationAndNote_AreKept_ButNothingEnteredIsNot()
         {
             var data = Directory.CreateTempSubdirectory().FullName;
             Assert.Contains("\"08:15 Ibuprofen, Linderung: gut\"", Run(Today(data), "tab 5", "tap list_item_okay_button", "tab 2", "tap list_item_okay_button",
-                "tap list_item_okay_button", "tap list_item_okay_button", "type list_item_text_entry_editText Ibuprofen", "tap TimeOfDayValueTextView",
-                "time 8:15", "seek RangeQuestionItemView_SeekBar 3", "tap list_item_okay_button"));
-            Run(Today(data), "tab 6", "type list_item_text_entry_editText Viel Wasser", "done list_item_text_entry_editText");
+                "tap list_item_okay_button", "tap list_item_okay_button", "type list_item_text_entry Ibuprofen", "tap TimeOfDayValueTextView",
+                "time 8:15", "seek RangeQuestionItemView_SeekBar 3", "tap list_item_okay_button", "back", "back"));
+            Run(Today(data), "tab 6", "type list_item_text_entry Viel Wasser", "done list_item_text_entry");
 
             var diary = Mvx.Resolve<IDiaryRepository>();
             var medication = Assert.Single(Assert.Single(diary.GetMedicationEntries()).MedicationsList);

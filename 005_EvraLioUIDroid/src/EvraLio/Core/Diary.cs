@@ -34,7 +34,6 @@ namespace EvraLio.Core
         {
             _diaryRepository = diaryRepository;
             Title = "Tagebuch";
-            ShowDayCommand = new MvxCommand<CategoryDateHeaderViewItem>(day => ShowViewModel<DiaryCategoryPagingViewModel>(new { date = day.Date }));
         }
 
         private IList<CategoryDateHeaderViewItem> _days;
@@ -44,7 +43,7 @@ namespace EvraLio.Core
             private set { SetProperty(ref _days, value); }
         }
 
-        public IMvxCommand ShowDayCommand { get; }
+        public IMvxCommand ShowDayCommand => new MvxCommand<CategoryDateHeaderViewItem>(day => ShowViewModel<DiaryCategoryPagingViewModel>(new { date = day.Date }));
 
         public override void OnViewModelWillAppear()
         {
@@ -54,7 +53,7 @@ namespace EvraLio.Core
             Days = entries.Select(e => e.Date).Append(DateTime.Today).Distinct().OrderByDescending(date => date).Select(date => new CategoryDateHeaderViewItem
             {
                 Date = date,
-                Title = string.Join(", ", entries.Where(e => e.Date == date).Select(e => e.Item2).DefaultIfEmpty(DiaryCategoryViewModel.NoEntries))
+                Title = string.Join(", ", entries.Where(e => e.Date == date).Select(e => e.Item2))
             }).ToList();
         }
     }
@@ -85,9 +84,8 @@ namespace EvraLio.Core
     }
     public class DiaryCategoryViewModel : BaseViewModel
     {
-        public const string NoEntries = "Keine Einträge";
+        private const string NoEntries = "Keine Einträge";
         public static readonly string[] Titles = { "Kopfschmerz", "Medikamente", "Schlaf", "Stress", "Trinken", "Notizen" };
-        private static readonly string[] Levels = { "Stärke offen", "keine", "leicht", "mittel", "stark" };
         private static readonly string[] Reliefs = { "offen", "gar nicht", "wenig", "mittel", "gut" };
         private readonly IDiaryRepository _diaryRepository;
         private DateTime _date;
@@ -118,12 +116,6 @@ namespace EvraLio.Core
         {
             _date = date;
             _category = category;
-        }
-
-        public override void Start()
-        {
-            base.Start();
-
             CreateSections();
         }
 
@@ -134,7 +126,7 @@ namespace EvraLio.Core
             if (_category == 0)
             {
                 sections = _diaryRepository.GetHeadacheEntries().Where(e => e.Date == _date)
-                    .Select(e => new Section { Header = Header($"{e.From:HH:mm} – {e.Until:HH:mm} Uhr, {Levels[(int)e.Level]}") }).ToList();
+                    .Select(e => new Section { Header = Header($"{e.From:HH:mm} – {e.Until:HH:mm} Uhr") }).ToList();
                 if (sections.Count == 0)
                 {
                     section.Items.Add(new EmptyStatusTextViewItem { Text = NoEntries });
@@ -236,11 +228,6 @@ namespace EvraLio.Core
 
     public class TextAndDatePickerViewItem : BaseViewItem
     {
-        public TextAndDatePickerViewItem()
-        {
-            TextChangedCommand = new MvxCommand<string>(text => Text = text);
-        }
-
         public string Hint { get; set; }
         public int MaxLines { get; set; } = 1;
 
@@ -252,7 +239,7 @@ namespace EvraLio.Core
         }
 
         public DateTime Date { get; set; }
-        public IMvxCommand TextChangedCommand { get; }
+        public IMvxCommand TextChangedCommand => new MvxCommand<string>(text => Text = text);
         public IMvxCommand DoneCommand { get; set; }
     }
 

@@ -47,10 +47,7 @@ namespace EvraLio.Core
 
         private void Save(object entry, int id)
         {
-            if (id == 0)
-                _connection.Insert(entry);
-            else
-                _connection.Update(entry);
+            _ = id == 0 ? _connection.Insert(entry) : _connection.Update(entry);
             EntrySaved?.Invoke(this, EventArgs.Empty);
         }
     }
