@@ -28,29 +28,4 @@ namespace EvraLio.Core
         #endregion
     }
     #endregion
-
-    #region Analysis
-    /// <summary>
-    /// The pager "for physicians" with the analysis detail pages.
-    /// </summary>
-    public class AnalysisDetailViewModel : AbstractDetailViewModel
-    {
-    }
-
-    public abstract class AbstractAnalysisDetailPageViewModel : BaseViewModel
-    {
-    }
-
-    public abstract class AbstractAnalysisCategoryDailyViewModel : BaseViewModel
-    {
-    }
-
-    public class HeadacheAnalysisDetailViewModel : BaseViewModel
-    {
-    }
-
-    public class MedicationAnalysisDetailViewModel : BaseViewModel
-    {
-    }
-    #endregion
 }

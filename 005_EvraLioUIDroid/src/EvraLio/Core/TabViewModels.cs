@@ -6,19 +6,6 @@ using QuasaDex.Misc.Core.TimeOfDay;
 
 namespace EvraLio.Core
 {
-    #region AnalysisViewModel
-    /// <summary>
-    /// Root of the first tab: the analysis of the diary.
-    /// </summary>
-    public class AnalysisViewModel : BaseViewModel
-    {
-        public AnalysisViewModel()
-        {
-            Title = "Auswertung";
-        }
-    }
-    #endregion
-
     #region HeadacheViewModel
     /// <summary>
     /// Root of the headache tab: the questionnaire that records a headache; its okay button saves

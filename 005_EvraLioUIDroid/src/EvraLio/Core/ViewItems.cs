@@ -194,28 +194,4 @@ namespace EvraLio.Core
         public string ResourceName { get; set; }
     }
     #endregion
-
-    #region Analysis
-    public class NoteViewItem : BaseViewItem
-    {
-    }
-
-    public class HeadacheAnalysisDetailHeaderViewItem : HeaderViewItem
-    {
-    }
-
-    public class MedicationAnalysisDetailHeaderViewItem : HeaderViewItem
-    {
-    }
-
-    public class HeadacheAnalysisDetailViewItem : BaseViewItem
-    {
-        public enum Style
-        {
-            Green,
-            Yellow,
-            Red
-        }
-    }
-    #endregion
 }

@@ -1,11 +1,13 @@
 using Android.Content;
+using EvraLio.Core;
 using QuasaDex.Core.Droid;
 
 namespace EvraLio.UI.Droid.Classes.Views.Adapters
 {
     #region AnalysisAdapter
     /// <summary>
-    /// The analysis overview's sections; layout ids serve as view types.
+    /// The analysis overview's sections: a title each, figure and detail rows; layout ids serve as
+    /// view types.
     /// </summary>
     public class AnalysisAdapter : NMBaseRecyclerViewAdapter
     {
@@ -13,24 +15,28 @@ namespace EvraLio.UI.Droid.Classes.Views.Adapters
         {
         }
 
+        protected override int GetItemViewTypeForSectionHeader(int section)
+        {
+            return Resource.Layout.AnalysisCategorySectionHeaderView;
+        }
+
         protected override int GetItemViewTypeForSectionAndRow(int section, int row)
         {
-            // No row type has a layout yet; -23 matches no layout, as in the other adapters.
-            return -23;
+            return GetItemForSectionAndRow(section, row) is TextViewItem
+                ? Resource.Layout.v_frame_text_row
+                : Resource.Layout.AnalysisCategoryOverviewMedicationView;
         }
     }
     #endregion
 
     #region AnalysisDetailPageAdapter
     /// <summary>
-    /// The rows of an analysis detail page; layout ids serve as view types.
+    /// The rows of an analysis detail page, laid out as the overview's.
     /// </summary>
-    public class AnalysisDetailPageAdapter : NMBaseRecyclerViewAdapter
+    public class AnalysisDetailPageAdapter : AnalysisAdapter
     {
-        protected override int GetItemViewTypeForSectionAndRow(int section, int row)
+        public AnalysisDetailPageAdapter() : base(null)
         {
-            // No row type has a layout yet; -23 matches no layout, as in the other adapters.
-            return -23;
         }
     }
     #endregion
