@@ -1,0 +1,50 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Android.StandIn;
+using EvraLio.Core;
+using EvraLio.UI.Droid;
+using MvvmCross.Platform;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("Phone")]
+    public class AnalysisTests
+    {
+        [Fact]
+        public void Overview_AndDetails_ShowTheEntriesFigures_OrTheirEmptyState()
+        {
+            var phone = new Phone();
+            phone.Start(typeof(Setup).Assembly);
+            string Texts(string screen) => string.Join("|", Regex.Matches(screen, "\"(.*)\"").Select(m => m.Groups[1].Value));
+            string Tap(int row) => Texts(phone.Command("up") + phone.Command("tap title " + row));
+            Assert.Matches("Tage\\|Noch keine Einträge.*Tagesübersicht\\|Noch keine Einträge", Tap(16));
+
+            var today = DateTime.Today;
+            var diary = Mvx.Resolve<IDiaryRepository>();
+            diary.SaveHeadacheEntry(new HeadacheEntry { Date = today, From = today.AddHours(8), Until = today.AddHours(10), Level = HeadacheLevel.High });
+            diary.SaveHeadacheEntry(new HeadacheEntry { Date = today.AddDays(-40), Until = today.AddDays(-38), Level = HeadacheLevel.Low });
+            diary.SaveMedicationEntry(new MedicationEntry { Date = today, MedicationsList = { new Medication { Name = "Ibu", PainReliefLevel = PainReliefLevel.Medium, Comments = "gut" } } });
+            phone.Command("nav headache");
+            Assert.Contains("Tage|Kopfschmerztage|1|Kopfschmerzen|1|Mittlere Stärke|3 von 3|Medikamententage|1|Ibu|1×|Dieser Monat|Kopfschmerztage|1|"
+                + "Kopfschmerzen|1|Mittlere Stärke|3 von 3|Medikamententage|1|Ibu|1×|Gesamt|Kopfschmerztage|4|Kopfschmerzen|2|Mittlere Stärke|2 von 3", Texts(phone.Command("nav home")));
+            Assert.Contains("Kopfschmerztage|1|Kopfschmerzen|1|Mittlere Stärke|3 von 3|leicht|0|mittel|0|stark|1", Tap(16));
+            Assert.Contains($"Kopfschmerztage: 1|{today:dd.MM.} 08:00–10:00|stark", Tap(17));
+            Assert.Single(Regex.Matches(phone.Command("screen"), "marker"));
+            Assert.Contains($"Ibu|1×|{today:dd.MM.yyyy} 00:00, Linderung: mittel, gut", Tap(18));
+            Assert.Contains("Kopfschmerz|08:00–10:00, stark|Ibu|00:00, Linderung: mittel|gut", Tap(19));
+        }
+
+        [Fact]
+        public void Periods_EndToday_AndAHeadacheCountsOnEachOfItsDays()
+        {
+            var periods = AnalysisFigures.Periods(new DateTime(2026, 3, 15));
+            var days = new[] { "2026-02-13", "2026-02-14", "2026-02-28", "2026-03-01", "2026-03-15", "2026-03-16" }.Select(DateTime.Parse);
+            Assert.Equal("011110|000110|111111", string.Join("|", periods.Select(p => string.Concat(days.Select(d => p.Contains(d) ? 1 : 0)))));
+
+            var overMidnight = new[] { new HeadacheEntry { Date = new DateTime(2026, 2, 28), Until = new DateTime(2026, 3, 1, 1, 0, 0) } };
+            Assert.Equal(new[] { 2, 1, 2 }, periods.Select(p => AnalysisFigures.HeadacheDays(overMidnight, p.Contains)));
+        }
+    }
+}
