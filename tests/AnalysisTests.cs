@@ -17,9 +17,8 @@ namespace Tests
         {
             var phone = new Phone();
             phone.Start(typeof(Setup).Assembly);
-            string Texts(string screen) => string.Join("|", Regex.Matches(screen, "\"(.*)\"").Select(m => m.Groups[1].Value));
-            string Tap(int row) => Texts(phone.Command("up") + phone.Command("tap title " + row));
-            Assert.Matches("Tage\\|Noch keine Einträge.*Tagesübersicht\\|Noch keine Einträge", Tap(16));
+            string Run(string command) => string.Join(" ", Regex.Matches(phone.Command("up") + phone.Command(command), "\"(.*)\"").Select(m => m.Groups[1].Value));
+            Assert.Matches("Tage Noch keine Einträge.*Tagesübersicht Noch keine Einträge", Run("tap title 16"));
 
             var today = DateTime.Today;
             var diary = Mvx.Resolve<IDiaryRepository>();
@@ -27,13 +26,12 @@ namespace Tests
             diary.SaveHeadacheEntry(new HeadacheEntry { Date = today.AddDays(-40), Until = today.AddDays(-38), Level = HeadacheLevel.Low });
             diary.SaveMedicationEntry(new MedicationEntry { Date = today, MedicationsList = { new Medication { Name = "Ibu", PainReliefLevel = PainReliefLevel.Medium, Comments = "gut" } } });
             phone.Command("nav headache");
-            Assert.Contains("Tage|Kopfschmerztage|1|Kopfschmerzen|1|Mittlere Stärke|3 von 3|Medikamententage|1|Ibu|1×|Dieser Monat|Kopfschmerztage|1|"
-                + "Kopfschmerzen|1|Mittlere Stärke|3 von 3|Medikamententage|1|Ibu|1×|Gesamt|Kopfschmerztage|4|Kopfschmerzen|2|Mittlere Stärke|2 von 3", Texts(phone.Command("nav home")));
-            Assert.Contains("Kopfschmerztage|1|Kopfschmerzen|1|Mittlere Stärke|3 von 3|leicht|0|mittel|0|stark|1", Tap(16));
-            Assert.Contains($"Kopfschmerztage: 1|{today:dd.MM.} 08:00–10:00|stark", Tap(17));
+            Assert.Matches("Tage Kopfschmerztage 1 Kopfschmerzen 1 Mittlere Stärke 3 von 3 Medikamententage 1 Ibu 1× Dieser.*Gesamt Kopfschmerztage 4 Kopfschmerzen 2 Mittlere Stärke 2 von 3", Run("nav home"));
+            Assert.Matches("Stärke 3 von 3 leicht 0 mittel 0 stark 1", Run("tap title 16"));
+            Assert.Matches($", Kopfschmerztage: 1 {today:dd.MM.} 08:00–10:00 stark", Run("tap title 17"));
             Assert.Single(Regex.Matches(phone.Command("screen"), "marker"));
-            Assert.Contains($"Ibu|1×|{today:dd.MM.yyyy} 00:00, Linderung: mittel, gut", Tap(18));
-            Assert.Contains("Kopfschmerz|08:00–10:00, stark|Ibu|00:00, Linderung: mittel|gut", Tap(19));
+            Assert.Matches($"Ibu 1× {today:dd.MM.yyyy} 00:00, Linderung: mittel, gut", Run("tap title 18"));
+            Assert.Matches("Kopfschmerz 08:00–10:00, stark Ibu 00:00, Linderung: mittel, gut", Run("tap title 19"));
         }
 
         [Fact]

@@ -2,15 +2,9 @@ using EvraLio.Core;
 
 namespace EvraLio.UI.Droid
 {
-    public class HeadacheAnalysisDetailPageView : AbstractAnalysisDetailPageView<HeadacheAnalysisDetailPageViewModel>
-    {
-    }
+    public class HeadacheAnalysisDetailPageView : AbstractAnalysisDetailPageView<HeadacheAnalysisDetailPageViewModel> { }
 
-    public class MedicationAnalysisDetailPageView : AbstractAnalysisDetailPageView<MedicationAnalysisDetailPageViewModel>
-    {
-    }
+    public class MedicationAnalysisDetailPageView : AbstractAnalysisDetailPageView<MedicationAnalysisDetailPageViewModel> { }
 
-    public class AnalysisDailyView : AbstractAnalysisCategoryDailyView<AnalysisDailyViewModel>
-    {
-    }
+    public class AnalysisDailyView : AbstractAnalysisCategoryDailyView<AnalysisDailyViewModel> { }
 }

@@ -15,9 +15,7 @@ namespace EvraLio.Core
     {
         public static readonly string[] Levels = { "–", "keine", "leicht", "mittel", "stark" };
 
-        /// <summary>
-        /// The last 30 days and this month end with today; all time takes every day.
-        /// </summary>
+        // The last 30 days and this month end with today; all time takes every day.
         public static (string Title, Period Contains)[] Periods(DateTime today) => new (string, Period)[]
         {
             ("Letzte 30 Tage", d => d > today.AddDays(-30) && d <= today),
@@ -25,9 +23,7 @@ namespace EvraLio.Core
             ("Gesamt", d => true)
         };
 
-        /// <summary>
-        /// A headache counts on each day from its date to the day it ended.
-        /// </summary>
+        // A headache counts on each day from its date to the day it ended.
         public static int HeadacheDays(IEnumerable<HeadacheEntry> entries, Period period) => entries
             .SelectMany(e => Enumerable.Range(0, Math.Max(1, (e.Until.Date - e.Date.Date).Days + 1)).Select(i => e.Date.Date.AddDays(i)))
             .Distinct().Count(period);
@@ -35,11 +31,8 @@ namespace EvraLio.Core
         public static int MedicationDays(IEnumerable<MedicationEntry> entries, Period period) => entries
             .Where(e => e.MedicationsList.Any()).Select(e => e.Date.Date).Distinct().Count(period);
 
-        public static string AverageLevel(IEnumerable<HeadacheEntry> entries)
-        {
-            var levels = entries.Where(e => e.Level > HeadacheLevel.Undefined).Select(e => (int)e.Level - 1).ToList();
-            return levels.Any() ? levels.Average().ToString("0.#") + " von 3" : "–";
-        }
+        public static string AverageLevel(IEnumerable<HeadacheEntry> entries) =>
+            entries.Where(e => e.Level > 0).Average(e => (double?)e.Level - 1) is double a ? a.ToString("0.#") + " von 3" : "–";
     }
     #endregion
 
@@ -48,7 +41,6 @@ namespace EvraLio.Core
     {
         protected readonly IList<HeadacheEntry> Headaches = Mvx.Resolve<IDiaryRepository>().GetHeadacheEntries();
         protected readonly IList<MedicationEntry> Medications = Mvx.Resolve<IDiaryRepository>().GetMedicationEntries();
-        protected readonly (string Title, Period Contains)[] Periods = AnalysisFigures.Periods(DateTime.Today);
 
         public IList<Section> Sections { get; private set; }
 
@@ -66,12 +58,10 @@ namespace EvraLio.Core
 
         protected IEnumerable<Medication> Intakes(Period period) => Medications.Where(e => period(e.Date.Date)).SelectMany(e => e.MedicationsList);
 
-        protected static string Intake(Medication m) => $"{m.MedicationTimeOfDay}, Linderung: {Levels[(int)m.PainReliefLevel]}";
+        protected static string Intake(Medication m) => $"{m.MedicationTimeOfDay}, Linderung: {Levels[(int)m.PainReliefLevel]}, {m.Comments}".TrimEnd(',', ' ');
 
-        protected IEnumerable<BaseViewItem> HeadacheFigures(Period period) => new[]
-        {
-            Row("Kopfschmerztage", HeadacheDays(Headaches, period)), Row("Kopfschmerzen", In(period).Count()), Row("Mittlere Stärke", AverageLevel(In(period)))
-        };
+        protected IEnumerable<BaseViewItem> HeadacheFigures(Period period) =>
+            new[] { Row("Kopfschmerztage", HeadacheDays(Headaches, period)), Row("Kopfschmerzen", In(period).Count()), Row("Mittlere Stärke", AverageLevel(In(period))) };
 
         protected IEnumerable<BaseViewItem> MedicationFigures(Period period) => new[] { Row("Medikamententage", MedicationDays(Medications, period)) }
             .Concat(Intakes(period).GroupBy(m => m.Name).Select(g => Row(g.Key, g.Count() + "×")));
@@ -84,7 +74,7 @@ namespace EvraLio.Core
         public AnalysisViewModel()
         {
             Title = "Auswertung";
-            Show(Periods.Select(p => Section(p.Title, HeadacheFigures(p.Contains).Concat(MedicationFigures(p.Contains)))).Append(Section("Details", new[]
+            Show(Periods(DateTime.Today).Select(p => Section(p.Title, HeadacheFigures(p.Contains).Concat(MedicationFigures(p.Contains)))).Append(Section("Details", new[]
             {
                 Link<AnalysisDetailViewModel>("Für Ärztinnen und Ärzte"),
                 Link<HeadacheAnalysisDetailViewModel>("Kopfschmerzen"),
@@ -101,10 +91,8 @@ namespace EvraLio.Core
         public override void Start()
         {
             base.Start();
-            EntryCategoryBarViewItems = new[] { "Kopfschmerzen", "Medikamente" }.Select(t => new EntryCategoryBarViewItem
-            {
-                Title = t, ImageResource = new ImageResource { ResourceName = t }, ColorResource = new MvxColor(0, 0, 0)
-            }).ToList();
+            EntryCategoryBarViewItems = new[] { "Kopfschmerzen", "Medikamente" }
+                .Select(t => new EntryCategoryBarViewItem { Title = t, ImageResource = new ImageResource { ResourceName = t }, ColorResource = new MvxColor(0, 0, 0) }).ToList();
             ShowViewModel<HeadacheAnalysisDetailPageViewModel>();
             ShowViewModel<MedicationAnalysisDetailPageViewModel>();
         }
@@ -114,7 +102,7 @@ namespace EvraLio.Core
     {
         protected AbstractAnalysisDetailPageViewModel()
         {
-            Show(Periods.Select(p => Section(p.Title, Rows(p.Contains))));
+            Show(Periods(DateTime.Today).Select(p => Section(p.Title, Rows(p.Contains))));
         }
 
         protected virtual IEnumerable<BaseViewItem> Rows(Period period) => new BaseViewItem[0];
@@ -137,8 +125,9 @@ namespace EvraLio.Core
             Title = "Kopfschmerzen";
             Show(Headaches.Reverse().GroupBy(e => e.Date.ToString("MMMM yyyy")).Select(g => new Section(g.Select(e => new HeadacheAnalysisDetailViewItem
             {
-                Title = $"{e.From:dd.MM. HH:mm}–{e.Until:HH:mm}", Text = Levels[(int)e.Level], RowStyle = (HeadacheAnalysisDetailViewItem.Style)Math.Max(0, (int)e.Level - 2)
-            })) { Header = new HeadacheAnalysisDetailHeaderViewItem { Title = g.Key, Text = "Kopfschmerztage: " + HeadacheDays(Headaches, d => d.ToString("MMMM yyyy") == g.Key) } }));
+                Title = $"{e.From:dd.MM. HH:mm}–{e.Until:HH:mm}", Text = Levels[(int)e.Level],
+                RowStyle = (HeadacheAnalysisDetailViewItem.Style)Math.Max(0, (int)e.Level - 2)
+            })) { Header = new HeadacheAnalysisDetailHeaderViewItem { Title = g.Key + ", Kopfschmerztage: " + HeadacheDays(Headaches, d => d.ToString("MMMM yyyy") == g.Key) } }));
         }
     }
 
@@ -147,11 +136,9 @@ namespace EvraLio.Core
         public MedicationAnalysisDetailViewModel()
         {
             Title = "Medikamente";
-            Show(new[] { new Section { Header = new MedicationAnalysisDetailHeaderViewItem { Title = "Medikamententage, letzte 30 Tage", Text = MedicationDays(Medications, Periods[0].Contains).ToString() } } }
-                .Concat(Medications.Reverse().SelectMany(e => e.MedicationsList.Select(m => (e.Date, m))).GroupBy(i => i.m.Name).Select(g => new Section(g.Select(i => new TextViewItem
-                {
-                    Text = $"{i.Date:dd.MM.yyyy} {Intake(i.m)}, {i.m.Comments}".TrimEnd(',', ' ')
-                })) { Header = new TitleTextIconHeaderViewItem { Title = g.Key, Text = g.Count() + "×" } })));
+            Show(new[] { new Section { Header = new MedicationAnalysisDetailHeaderViewItem { Title = "Medikamententage, letzte 30 Tage", Text = MedicationDays(Medications, Periods(DateTime.Today)[0].Contains).ToString() } } }
+                .Concat(Medications.Reverse().SelectMany(e => e.MedicationsList.Select(m => (e.Date, m))).GroupBy(i => i.m.Name)
+                .Select(g => new Section(g.Select(i => new TextViewItem { Text = $"{i.Date:dd.MM.yyyy} {Intake(i.m)}" })) { Header = new TitleTextIconHeaderViewItem { Title = g.Key, Text = g.Count() + "×" } })));
         }
     }
 
@@ -165,8 +152,7 @@ namespace EvraLio.Core
         {
             Title = "Tagesübersicht";
             Show(Headaches.Select(e => e.Date.Date).Union(Medications.Select(e => e.Date.Date)).OrderByDescending(d => d).Select(d => Section(d.ToString("ddd, dd.MM.yyyy"),
-                In(d.Equals).Select(e => Row("Kopfschmerz", $"{e.From:HH:mm}–{e.Until:HH:mm}, {Levels[(int)e.Level]}")).Concat<BaseViewItem>(Intakes(d.Equals).SelectMany(m => new BaseViewItem[] { Row(m.Name, Intake(m)), new NoteViewItem { Text = m.Comments } })
-                    .Where(r => !(r is NoteViewItem n && string.IsNullOrEmpty(n.Text)))))));
+                In(d.Equals).Select(e => Row("Kopfschmerz", $"{e.From:HH:mm}–{e.Until:HH:mm}, {Levels[(int)e.Level]}")).Concat(Intakes(d.Equals).Select(m => Row(m.Name, Intake(m)))))));
         }
     }
     #endregion
@@ -186,7 +172,6 @@ namespace EvraLio.Core
     public class HeadacheAnalysisDetailHeaderViewItem : HeaderViewItem
     {
         public string Title { get; set; }
-        public string Text { get; set; }
     }
 
     public class MedicationAnalysisDetailHeaderViewItem : TitleTextIconHeaderViewItem
@@ -195,12 +180,7 @@ namespace EvraLio.Core
 
     public class HeadacheAnalysisDetailViewItem : TitleTextIconViewItem
     {
-        public enum Style
-        {
-            Green,
-            Yellow,
-            Red
-        }
+        public enum Style { Green, Yellow, Red }
 
         public Style RowStyle { get; set; }
     }

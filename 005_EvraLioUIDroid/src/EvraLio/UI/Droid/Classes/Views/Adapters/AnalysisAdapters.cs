@@ -6,8 +6,7 @@ namespace EvraLio.UI.Droid.Classes.Views.Adapters
 {
     #region AnalysisAdapter
     /// <summary>
-    /// The analysis overview's sections: a title each, figure and detail rows; layout ids serve as
-    /// view types.
+    /// The analysis overview's sections; layout ids serve as view types.
     /// </summary>
     public class AnalysisAdapter : NMBaseRecyclerViewAdapter
     {
@@ -22,9 +21,7 @@ namespace EvraLio.UI.Droid.Classes.Views.Adapters
 
         protected override int GetItemViewTypeForSectionAndRow(int section, int row)
         {
-            return GetItemForSectionAndRow(section, row) is TextViewItem
-                ? Resource.Layout.v_frame_text_row
-                : Resource.Layout.AnalysisCategoryOverviewMedicationView;
+            return GetItemForSectionAndRow(section, row) is TextViewItem ? Resource.Layout.v_frame_text_row : Resource.Layout.AnalysisCategoryOverviewMedicationView;
         }
     }
     #endregion
