@@ -40,10 +40,6 @@ namespace EvraLio.Core
     {
         public string Text { get; set; }
     }
-
-    public class TitleTextIconViewItem : BaseViewItem
-    {
-    }
     #endregion
 
     #region Questions
