@@ -13,7 +13,7 @@ namespace Tests
     public class AnalysisTests
     {
         [Fact]
-        public void Overview_AndDetails_ShowTheEntriesFigures_OrTheirEmptyState()
+        public void Screens_ShowTheEntriesFigures_OrTheirEmptyState()
         {
             var phone = new Phone();
             phone.Start(typeof(Setup).Assembly);
@@ -25,6 +25,7 @@ namespace Tests
             diary.SaveHeadacheEntry(new HeadacheEntry { Date = today, From = today.AddHours(8), Until = today.AddHours(10), Level = HeadacheLevel.High });
             diary.SaveHeadacheEntry(new HeadacheEntry { Date = today.AddDays(-40), Until = today.AddDays(-38), Level = HeadacheLevel.Low });
             diary.SaveMedicationEntry(new MedicationEntry { Date = today, MedicationsList = { new Medication { Name = "Ibu", PainReliefLevel = PainReliefLevel.Medium, Comments = "gut" } } });
+            Run("back"); Run("back"); // the awarded dialogs
             phone.Command("nav headache");
             Assert.Matches("Tage Kopfschmerztage 1 Kopfschmerzen 1 Mittlere Stärke 3 von 3 Medikamententage 1 Ibu 1× Dieser.*Gesamt Kopfschmerztage 4 Kopfschmerzen 2 Mittlere Stärke 2 von 3", Run("nav home"));
             Assert.Matches("Stärke 3 von 3 leicht 0 mittel 0 stark 1", Run("tap title 16"));

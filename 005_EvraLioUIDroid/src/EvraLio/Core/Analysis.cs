@@ -15,7 +15,7 @@ namespace EvraLio.Core
     {
         public static readonly string[] Levels = { "–", "keine", "leicht", "mittel", "stark" };
 
-        // The last 30 days and this month end with today; all time takes every day.
+        // The last 30 days and this month end today.
         public static (string Title, Period Contains)[] Periods(DateTime today) => new (string, Period)[]
         {
             ("Letzte 30 Tage", d => d > today.AddDays(-30) && d <= today),
@@ -44,7 +44,7 @@ namespace EvraLio.Core
 
         public IList<Section> Sections { get; private set; }
 
-        // A screen without rows, or of an empty diary, begins with a note saying so.
+        // An empty screen or diary begins with a note saying so.
         protected void Show(IEnumerable<Section> sections)
         {
             Sections = sections.DefaultIfEmpty(new Section()).ToList();
