@@ -31,7 +31,7 @@ namespace Tests
             Assert.Matches("Stärke 3 von 3 leicht 0 mittel 0 stark 1", Run("tap title 16"));
             Assert.Matches($", Kopfschmerztage: 1 {today:dd.MM.} 08:00–10:00 stark", Run("tap title 17"));
             Assert.Single(Regex.Matches(phone.Command("screen"), "marker"));
-            Assert.Matches($"Ibu 1× {today:dd.MM.yyyy} 00:00, Linderung: mittel, gut", Run("tap title 18"));
+            Assert.Matches($"Tage 1 Ibu 1× {today:dd.MM.yyyy} 00:00, Linderung: mittel, gut", Run("tap title 18"));
             Assert.Matches("Kopfschmerz 08:00–10:00, stark Ibu 00:00, Linderung: mittel, gut", Run("tap title 19"));
         }
 

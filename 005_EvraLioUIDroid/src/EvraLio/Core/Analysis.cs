@@ -48,7 +48,7 @@ namespace EvraLio.Core
         protected void Show(IEnumerable<Section> sections)
         {
             Sections = sections.DefaultIfEmpty(new Section()).ToList();
-            if (!Sections[0].Any() || !Headaches.Any() && !Medications.Any())
+            if (!Sections.Any(r => r.Any()) || !Headaches.Any() && !Medications.Any())
                 Sections[0].Insert(0, new NoteViewItem { Text = "Noch keine Einträge." });
         }
 
