@@ -1,4 +1,7 @@
+using Android.App;
 using EvraLio.Core;
+using MvvmCross.Platform;
+using MvvmCross.Platform.Droid.Platform;
 
 namespace EvraLio.UI.Droid
 {
@@ -7,5 +10,9 @@ namespace EvraLio.UI.Droid
     /// </summary>
     public class CustomAlertService : ICustomAlertService
     {
+        public void ShowAlert(string title, string message)
+        {
+            new AlertDialog.Builder(Mvx.Resolve<IMvxAndroidCurrentTopActivity>().Activity).SetTitle(title).SetMessage(message).SetPositiveButton("OK", delegate { }).Show();
+        }
     }
 }

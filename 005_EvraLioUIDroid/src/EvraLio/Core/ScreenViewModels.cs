@@ -1,14 +1,6 @@
 namespace EvraLio.Core
 {
     #region More
-    public class DoctorsReportViewModel : BaseViewModel
-    {
-    }
-
-    public class DatabaseExportViewModel : BaseViewModel
-    {
-    }
-
     public class DebugViewModel : BaseViewModel
     {
     }

@@ -57,10 +57,6 @@ namespace EvraLio.Core
 
         void ShareText(string subject, string text);
     }
-
-    public interface ICustomAlertService
-    {
-    }
     #endregion
 
     #region Diary

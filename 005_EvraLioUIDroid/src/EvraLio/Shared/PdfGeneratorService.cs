@@ -223,7 +223,7 @@ namespace EvraLio.Shared
             headacheEntryRow.Columns.Add(timeOfDayColumn);
 
             var columns = headacheEntryRow.Columns as List<PdfColumn>;
-            columns.AddRange(MapEnumToColumn(headacheEntry.Level));
+            columns.AddRange(MapEnumToColumn(headacheEntry.Level, new List<string> { HeadacheLevel.Undefined.ToString() }));
             columns.AddRange(MapEnumToColumn(headacheEntry.Area));
             columns.AddRange(MapEnumToColumn(headacheEntry.PainDescription));
             columns.AddRange(MapEnumToColumn(headacheEntry.DidActivityWorsenTheHeadache));
@@ -356,7 +356,7 @@ namespace EvraLio.Shared
             var page = document.Pages.Add();
 
             page.Width = Constants.DefaultPageWidth;
-            page.Height = Constants.DefaultPageWidth;
+            page.Height = Constants.DefaultPageHeight;
 
             return page;
         }
@@ -609,37 +609,57 @@ namespace EvraLio.Shared
 
     public static class Constants
     {
-        public static readonly double DefaultPageWidth;
+        public static readonly double DefaultPageWidth = 595;
 
-        public static readonly double DefaultPageHeight;
+        public static readonly double DefaultPageHeight = 842;
 
-        public static readonly double DefaultAnswerCellWidth;
+        public static readonly double DefaultAnswerCellWidth = 19;
 
-        public static readonly double DefaultAnswerCellHeight;
+        public static readonly double DefaultAnswerCellHeight = 20;
 
-        public static readonly double DefaultQuestionCellHeight;
+        public static readonly double DefaultQuestionCellHeight = 30;
 
-        public static readonly double DefaultOptionCellWidth;
+        public static readonly double DefaultOptionCellWidth = DefaultAnswerCellWidth;
 
-        public static readonly double DefaultOptionCellHeight;
+        public static readonly double DefaultOptionCellHeight = 50;
 
-        public static readonly Size DateColumnSize;
+        public static readonly Size DateColumnSize = new Size(48, 20);
 
-        private static readonly PdfRgbColor _defaultHeaderCellBackground;
+        private static readonly PdfRgbColor _defaultHeaderCellBackground = PdfRgbColor.LightGray;
 
-        private static IList<PdfRow> _headacheEntryHeaderRows;
+        private static readonly string[] _none = new string[0], _yesNo = { "ja", "nein" };
+
+        private static IList<PdfRow> _headacheEntryHeaderRows = CreateHeaderRows(("Datum", DateColumnSize.Width, _none), ("Uhrzeit", DateColumnSize.Width * 1.25, _none),
+            ("Stärke", 0, new[] { "keine", "leicht", "mittel", "stark" }), ("Ort", 0, new[] { "einseitig", "beidseitig" }), ("Art", 0, new[] { "stechend", "drückend" }),
+            ("Schlim- mer bei Aktivität", 0, _yesNo), ("Übelkeit, Erbrechen", 0, _yesNo), ("Licht- empfind- lich", 0, _yesNo), ("Lärm- empfind- lich", 0, _yesNo),
+            ("Aura", 0, new[] { "ja", "nein", "unsicher" }), ("Medika- mente", 0, _yesNo));
         public static IList<PdfRow> HeadacheEntryHeaderRows
         {
-            get;
-            private set;
+            get { return _headacheEntryHeaderRows; }
+            private set { _headacheEntryHeaderRows = value; }
         }
 
-        private static IList<PdfRow> _medicationEntryHeaderRows;
+        private static IList<PdfRow> _medicationEntryHeaderRows = CreateHeaderRows(("Datum", DateColumnSize.Width, _none), ("Uhrzeit", DefaultAnswerCellWidth * 2, _none),
+            ("Medikament", DefaultAnswerCellWidth * 4, _none), ("Linderung", 0, new[] { "gering", "mittel", "stark" }), ("Bemerkungen", DefaultAnswerCellWidth * 10, _none));
 
         public static IList<PdfRow> MedicationEntryHeaderRows
         {
-            get;
-            private set;
+            get { return _medicationEntryHeaderRows; }
+            private set { _medicationEntryHeaderRows = value; }
+        }
+
+        // A question row over an option row: a question spans its options, which stand upright; one without options keeps its width.
+        private static IList<PdfRow> CreateHeaderRows(params (string Question, double Width, string[] Options)[] questions)
+        {
+            var rows = new[] { new PdfRow { Columns = new List<PdfColumn>() }, new PdfRow { Columns = new List<PdfColumn>() } };
+            foreach (var question in questions)
+            {
+                var width = question.Options.Length == 0 ? question.Width : DefaultOptionCellWidth;
+                rows[0].Columns.Add(new PdfColumn { Content = question.Question, Width = question.Options.Length == 0 ? width : width * question.Options.Length, Height = DefaultQuestionCellHeight, TextAlignment = TextAlignment.Center, Background = _defaultHeaderCellBackground });
+                foreach (var option in question.Options.Length == 0 ? new[] { "" } : question.Options)
+                    rows[1].Columns.Add(new PdfColumn { Content = option, Width = width, Height = DefaultOptionCellHeight, Orientation = TextCellOrientation.Vertical, Background = _defaultHeaderCellBackground });
+            }
+            return rows;
         }
     }
 }
