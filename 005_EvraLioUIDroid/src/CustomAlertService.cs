@@ -10,9 +10,9 @@ namespace EvraLio.UI.Droid
     /// </summary>
     public class CustomAlertService : ICustomAlertService
     {
-        public void ShowAlert(string title, string message)
+        public void ShowAlert(string message)
         {
-            new AlertDialog.Builder(Mvx.Resolve<IMvxAndroidCurrentTopActivity>().Activity).SetTitle(title).SetMessage(message).SetPositiveButton("OK", delegate { }).Show();
+            new AlertDialog.Builder(Mvx.Resolve<IMvxAndroidCurrentTopActivity>().Activity).SetMessage(message).SetPositiveButton("OK", delegate { }).Show();
         }
     }
 }

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: an alert built with a title, a message and its buttons.
+// Part of the Android stand-in: an alert built with a message and one button.
 using System;
 using Android.Content;
 
@@ -11,25 +11,15 @@ namespace Android.App
 {
     public partial class AlertDialog
     {
-        string _title, _message;
+        string _message;
 
-        internal override string Describe() => _title + ": " + _message;
+        internal override string Describe() => _message;
 
         public class Builder : Java.Lang.Object
         {
             readonly AlertDialog _dialog;
 
-            public Builder(Context context)
-            {
-                _dialog = new AlertDialog(context, 0);
-                _dialog.Buttons.Clear();
-            }
-
-            public Builder SetTitle(string title)
-            {
-                _dialog._title = title;
-                return this;
-            }
+            public Builder(Context context) { _dialog = new AlertDialog(context, 0); }
 
             public Builder SetMessage(string message)
             {
@@ -39,11 +29,8 @@ namespace Android.App
 
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler)
             {
-                _dialog.Buttons.Add((Positive, text, () =>
-                {
-                    handler(_dialog, new DialogClickEventArgs());
-                    _dialog.Dismiss();
-                }));
+                _dialog.Buttons.Clear();
+                _dialog.Buttons.Add((Positive, text, () => { handler(_dialog, new DialogClickEventArgs()); _dialog.Dismiss(); }));
                 return this;
             }
 

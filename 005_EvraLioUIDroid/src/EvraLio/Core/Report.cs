@@ -7,70 +7,46 @@ using MvvmCross.Plugins.File;
 
 namespace EvraLio.Core
 {
-    #region ICustomAlertService
     public interface ICustomAlertService
     {
-        void ShowAlert(string title, string message);
+        void ShowAlert(string message);
     }
-    #endregion
 
-    #region DoctorsReportViewModel
-    /// <summary>
-    /// The doctor's report: the stored headache and medication entries, newest first, as a PDF to share.
-    /// </summary>
     public class DoctorsReportViewModel : BaseViewModel
     {
-        public const string FileName = "Arztbericht.pdf";
-
-        public DoctorsReportViewModel(IDiaryRepository diaryRepository, IPdfGeneratorService pdfGeneratorService, ISharingService sharingService)
+        public DoctorsReportViewModel(IDiaryRepository diary, IPdfGeneratorService pdfGenerator, ISharingService sharing)
         {
             Title = "Arztbericht";
-            CreateReportCommand = new MvxCommand(async () =>
-            {
-                var path = await pdfGeneratorService.GeneratePdf(FileName, "Kopfschmerz-Tagebuch: Arztbericht",
-                    diaryRepository.GetHeadacheEntries().OrderByDescending(e => e.From).ToList(),
-                    diaryRepository.GetMedicationEntries().OrderByDescending(e => e.Date).ToList());
-                sharingService.SharePdfFile(Title, path);
-            });
+            ShareCommand = new MvxCommand(async () => sharing.SharePdfFile(Title, await pdfGenerator.GeneratePdf(Title + ".pdf", "Kopfschmerz-Tagebuch: " + Title,
+                diary.GetHeadacheEntries().OrderByDescending(e => e.From).ToList(), diary.GetMedicationEntries().OrderByDescending(e => e.Date).ToList())));
         }
 
-        public IMvxCommand CreateReportCommand { get; }
+        public IMvxCommand ShareCommand { get; }
     }
-    #endregion
 
-    #region DatabaseExportViewModel
-    /// <summary>
-    /// The database export: a copy of the diary database in a zip file that opens only with a generated
-    /// password (AES-256), shared as a binary file; the password is shown once.
-    /// </summary>
+    // A copy of the diary's database in a zip file that opens only with a generated password (AES-256).
     public class DatabaseExportViewModel : BaseViewModel
     {
-        public const string FileName = "Datenexport.zip";
-        private const int PasswordLength = 12;
-
-        // The repository is taken so that the database file exists before it is copied.
-        public DatabaseExportViewModel(IDiaryRepository diaryRepository, IMvxFileStore fileStore, IPasswordGeneratorService passwordGeneratorService, ISharingService sharingService, ICustomAlertService customAlertService)
+        public DatabaseExportViewModel(IDiaryRepository diary, IMvxFileStore fileStore, IPasswordGeneratorService passwords, ISharingService sharing, ICustomAlertService alert)
         {
             Title = "Datenexport";
-            ExportCommand = new MvxCommand(async () =>
+            ShareCommand = new MvxCommand(async () =>
             {
-                var copy = fileStore.NativePath("Datenexport.db3");
+                var copy = fileStore.NativePath("Export.db3");
+                var export = fileStore.NativePath(Title + ".zip");
+                var password = passwords.GenerateRandomHumanReadablePassword(12);
                 await FileUtils.CopyFileAsync(fileStore.NativePath(DiaryRepository.DatabaseFileName), copy);
-                var password = passwordGeneratorService.GenerateRandomHumanReadablePassword(PasswordLength);
-                var export = fileStore.NativePath(FileName);
                 using (var zip = new ZipOutputStream(File.Create(export)) { Password = password })
-                using (var source = File.OpenRead(copy))
                 {
                     zip.PutNextEntry(new ZipEntry(DiaryRepository.DatabaseFileName) { AESKeySize = 256 });
-                    source.CopyTo(zip);
+                    zip.Write(File.ReadAllBytes(copy));
                 }
                 File.Delete(copy);
-                sharingService.ShareBinaryFile(Title, export);
-                customAlertService.ShowAlert("Passwort", "Der Datenexport öffnet sich nur mit diesem Passwort: " + password);
+                sharing.ShareBinaryFile(Title, export);
+                alert.ShowAlert("Der Datenexport öffnet sich nur mit diesem Passwort: " + password);
             });
         }
 
-        public IMvxCommand ExportCommand { get; }
+        public IMvxCommand ShareCommand { get; }
     }
-    #endregion
 }

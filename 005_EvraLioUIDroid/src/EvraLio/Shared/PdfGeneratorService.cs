@@ -627,7 +627,7 @@ namespace EvraLio.Shared
 
         private static readonly PdfRgbColor _defaultHeaderCellBackground = PdfRgbColor.LightGray;
 
-        private static readonly string[] _none = new string[0], _yesNo = { "ja", "nein" };
+        private static readonly string[] _none = { }, _yesNo = { "ja", "nein" };
 
         private static IList<PdfRow> _headacheEntryHeaderRows = CreateHeaderRows(("Datum", DateColumnSize.Width, _none), ("Uhrzeit", DateColumnSize.Width * 1.25, _none),
             ("Stärke", 0, new[] { "keine", "leicht", "mittel", "stark" }), ("Ort", 0, new[] { "einseitig", "beidseitig" }), ("Art", 0, new[] { "stechend", "drückend" }),
@@ -635,29 +635,28 @@ namespace EvraLio.Shared
             ("Aura", 0, new[] { "ja", "nein", "unsicher" }), ("Medika- mente", 0, _yesNo));
         public static IList<PdfRow> HeadacheEntryHeaderRows
         {
-            get { return _headacheEntryHeaderRows; }
-            private set { _headacheEntryHeaderRows = value; }
-        }
+            get;
+            private set;
+        } = _headacheEntryHeaderRows;
 
         private static IList<PdfRow> _medicationEntryHeaderRows = CreateHeaderRows(("Datum", DateColumnSize.Width, _none), ("Uhrzeit", DefaultAnswerCellWidth * 2, _none),
             ("Medikament", DefaultAnswerCellWidth * 4, _none), ("Linderung", 0, new[] { "gering", "mittel", "stark" }), ("Bemerkungen", DefaultAnswerCellWidth * 10, _none));
 
         public static IList<PdfRow> MedicationEntryHeaderRows
         {
-            get { return _medicationEntryHeaderRows; }
-            private set { _medicationEntryHeaderRows = value; }
-        }
+            get;
+            private set;
+        } = _medicationEntryHeaderRows;
 
-        // A question row over an option row: a question spans its options, which stand upright; one without options keeps its width.
+        // A question row over an option row; a question spans its options, which stand upright.
         private static IList<PdfRow> CreateHeaderRows(params (string Question, double Width, string[] Options)[] questions)
         {
             var rows = new[] { new PdfRow { Columns = new List<PdfColumn>() }, new PdfRow { Columns = new List<PdfColumn>() } };
-            foreach (var question in questions)
+            foreach (var (question, width, options) in questions)
             {
-                var width = question.Options.Length == 0 ? question.Width : DefaultOptionCellWidth;
-                rows[0].Columns.Add(new PdfColumn { Content = question.Question, Width = question.Options.Length == 0 ? width : width * question.Options.Length, Height = DefaultQuestionCellHeight, TextAlignment = TextAlignment.Center, Background = _defaultHeaderCellBackground });
-                foreach (var option in question.Options.Length == 0 ? new[] { "" } : question.Options)
-                    rows[1].Columns.Add(new PdfColumn { Content = option, Width = width, Height = DefaultOptionCellHeight, Orientation = TextCellOrientation.Vertical, Background = _defaultHeaderCellBackground });
+                rows[0].Columns.Add(new PdfColumn { Content = question, Width = width + options.Length * DefaultOptionCellWidth, Height = DefaultQuestionCellHeight, TextAlignment = TextAlignment.Center, Background = _defaultHeaderCellBackground });
+                foreach (var option in options.Length == 0 ? new[] { "" } : options)
+                    rows[1].Columns.Add(new PdfColumn { Content = option, Width = options.Length == 0 ? width : DefaultOptionCellWidth, Height = DefaultOptionCellHeight, Orientation = TextCellOrientation.Vertical, Background = _defaultHeaderCellBackground });
             }
             return rows;
         }

@@ -5,14 +5,17 @@ using EvraLio.Core;
 
 namespace EvraLio.UI.Droid
 {
-    public class DoctorsReportView : BeltaRex<DoctorsReportViewModel>
+    public abstract class ShareView<TViewModel> : BeltaRex<TViewModel> where TViewModel : BaseViewModel
     {
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             base.OnCreateView(inflater, container, savedInstanceState);
-            var view = this.BindingInflate(Resource.Layout.DoctorsReportView, container, false);
             Title = ViewModel.Title;
-            return view;
+            return this.BindingInflate(Resource.Layout.ShareView, container, false);
         }
     }
+
+    public class DoctorsReportView : ShareView<DoctorsReportViewModel> { }
+
+    public class DatabaseExportView : ShareView<DatabaseExportViewModel> { }
 }
