@@ -22,8 +22,7 @@ namespace Tests
     [Collection("Phone")]
     public class ReportTests
     {
-        // Headaches on these days of 2030, levels from none up, 27 medications on the second's day; then the screen's
-        // button: the screen and the file shared.
+        // Headaches on these days of 2030 (levels from none up), 27 medications on the last one's day; the screen after its button, the file shared.
         static (string Screen, string File) Share<TViewModel>(params int[] days)
         {
             var phone = new Phone();
@@ -38,8 +37,7 @@ namespace Tests
             return (screen, phone.DataFolder + screen.Split("content://de.ixravik_frankfurt.kopfschmerzwissen")[1].Split('\n')[0]);
         }
 
-        // Each row's texts left to right, each text in the cell filled before it (the title in a first row); below the
-        // header rows a text in an option's column is named after the option, zeros left out.
+        // A page's rows of texts (in the cell filled before them); below the header a text is named after its column's option, zeros left out.
         static string[] Rows(PdfPage page)
         {
             var content = ContentReader.ReadContent(page);
