@@ -22,7 +22,8 @@ namespace Tests
     [Collection("Phone")]
     public class ReportTests
     {
-        // Headaches on these days of 2030 (levels from none up), 27 medications on the last one's day; the screen after its button, the file shared.
+        // Headaches on these days of 2030 (levels from none up), 27 medications on the last one's day,
+        // awards closed; the screen after its button, the file shared.
         static (string Screen, string File) Share<TViewModel>(params int[] days)
         {
             var phone = new Phone();
@@ -31,6 +32,9 @@ namespace Tests
             var dates = days.Select(day => new DateTime(2030, 1, 1).AddDays(day)).ToList();
             dates.ForEach(date => diary.SaveHeadacheEntry(new HeadacheEntry { Date = date, From = date.AddHours(8), Until = date.AddHours(9), Level = (HeadacheLevel)dates.IndexOf(date) + 1 }));
             diary.SaveMedicationEntry(new MedicationEntry { Date = dates.Last(), MedicationsList = Enumerable.Range(1, 27).Select(i => new Medication { Name = "M" + i, PainReliefLevel = PainReliefLevel.Medium }).ToList() });
+            phone.Command("screen");
+            while (!(phone.TopActivity is RootView))
+                phone.Command("back");
             phone.Post(() => Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(new MvxViewModelRequest(typeof(TViewModel))));
             phone.Command("screen");
             var screen = phone.Command("tap ShareView_Button");
