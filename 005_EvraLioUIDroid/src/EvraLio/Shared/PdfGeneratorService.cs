@@ -640,7 +640,7 @@ namespace EvraLio.Shared
         } = _headacheEntryHeaderRows;
 
         private static IList<PdfRow> _medicationEntryHeaderRows = CreateHeaderRows(("Datum", DateColumnSize.Width, _none), ("Uhrzeit", DefaultAnswerCellWidth * 2, _none),
-            ("Medikament", DefaultAnswerCellWidth * 4, _none), ("Linderung", 0, new[] { "gering", "mittel", "stark" }), ("Bemerkungen", DefaultAnswerCellWidth * 10, _none));
+            ("Medikament", DefaultAnswerCellWidth * 4, _none), ("Linderung", 0, new[] { "wenig", "mittel", "gut" }), ("Bemerkungen", DefaultAnswerCellWidth * 10, _none));
 
         public static IList<PdfRow> MedicationEntryHeaderRows
         {
