@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using Android.StandIn;
@@ -22,9 +21,8 @@ namespace Tests
     [Collection("Phone")]
     public class ReportTests
     {
-        // Headaches on these days of 2030 (levels from none up), 27 medications on the last one's day,
-        // awards closed; the screen after its button, the file shared.
-        static (string Screen, string File) Share<TViewModel>(params int[] days)
+        // Headaches on these days of 2030 (levels from none up), 27 medications on the last one's day; the screen after its button, the file shared.
+        static (string Screen, string File) Share<T>(params int[] days)
         {
             var phone = new Phone();
             phone.Start(typeof(Setup).Assembly);
@@ -32,32 +30,28 @@ namespace Tests
             var dates = days.Select(day => new DateTime(2030, 1, 1).AddDays(day)).ToList();
             dates.ForEach(date => diary.SaveHeadacheEntry(new HeadacheEntry { Date = date, From = date.AddHours(8), Until = date.AddHours(9), Level = (HeadacheLevel)dates.IndexOf(date) + 1 }));
             diary.SaveMedicationEntry(new MedicationEntry { Date = dates.Last(), MedicationsList = Enumerable.Range(1, 27).Select(i => new Medication { Name = "M" + i, PainReliefLevel = PainReliefLevel.Medium }).ToList() });
-            phone.Command("screen");
-            while (!(phone.TopActivity is RootView))
-                phone.Command("back");
-            phone.Post(() => Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(new MvxViewModelRequest(typeof(TViewModel))));
+            for (phone.Command("screen"); !(phone.TopActivity is RootView); phone.Command("back")) { }
+            phone.Post(() => Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(new MvxViewModelRequest(typeof(T))));
             phone.Command("screen");
             var screen = phone.Command("tap ShareView_Button");
-            return (screen, phone.DataFolder + screen.Split("content://de.ixravik_frankfurt.kopfschmerzwissen")[1].Split('\n')[0]);
+            return (screen, phone.DataFolder + screen.Split("kopfschmerzwissen")[1].Split('\n')[0]);
         }
 
-        // A page's rows of texts (in the cell filled before them); below the header a text is named after its column's option, zeros left out.
+        // A page's rows of texts (each in the cell filled before it); below the header a text is named after its column's option, zeros left out.
         static string[] Rows(PdfPage page)
         {
             var content = ContentReader.ReadContent(page);
-            var cells = new List<(double X, double Y, string Text)>();
+            var cells = new List<(string X, string Y, string Text)>();
             CSequence cell = null;
             foreach (var op in Enumerable.Range(0, content.Count).Select(i => (COperator)content[i]))
                 if (op.Name == "re")
                     cell = op.Operands;
                 else if (op.Name == "Tj")
-                    cells.Add((cell == null ? 0 : Number(cell[0]), cell == null ? 1e9 : Number(cell[1]), ((CString)op.Operands[0]).Value));
-            var rows = cells.GroupBy(c => c.Y).OrderByDescending(r => r.Key).Select(r => r.OrderBy(c => c.X)).ToList();
+                    cells.Add((cell?[0].ToString(), cell?[1].ToString(), ((CString)op.Operands[0]).Value));
+            var rows = cells.GroupBy(c => c.Y).ToList();
             var options = rows[2].ToDictionary(c => c.X, c => c.Text + ":");
             return rows.Select((row, i) => string.Join(" ", row.Where(c => i < 3 || c.Text != "0").Select(c => (i < 3 ? "" : options.GetValueOrDefault(c.X)) + c.Text))).ToArray();
         }
-
-        static double Number(CObject number) => double.Parse(number.ToString(), CultureInfo.InvariantCulture);
 
         [Fact]
         public void DoctorsReport_SharesAPdf_MarksAndTotalsOf30DaysUnderTheirOptions_MedicationPagesOf26Rows()
