@@ -24,7 +24,7 @@ namespace EvraLio.Core
         public IMvxCommand ShareCommand { get; }
     }
 
-    // A copy of the diary's database in a zip file that opens only with a generated password (AES-256).
+    // A copy of the diary database (which the diary makes) in a zip file that opens only with a generated password (AES-256).
     public class DatabaseExportViewModel : BaseViewModel
     {
         public DatabaseExportViewModel(IDiaryRepository diary, IMvxFileStore fileStore, IPasswordGeneratorService passwords, ISharingService sharing, ICustomAlertService alert)
