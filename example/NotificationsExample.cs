@@ -18,17 +18,13 @@ using QuasaDex.Notifications.Droid;
 
 namespace Example
 {
-    /// <summary>
-    /// The notifications library as an app uses it: the host's set-up, then its services as the
-    /// plug-in loader registered them.
-    /// </summary>
+    // The notifications library as an app uses it.
     public static class NotificationsExample
     {
         public static async Task Run()
         {
             var phone = new Phone();
-            var backend = new ExamplePushBackend();
-            var app = StartHost(backend);
+            var app = StartHost(new ExamplePushBackend());
             app.Log = line => Console.WriteLine("  App: " + line);
 
             Console.WriteLine("Kategorien und Aktionen:");
@@ -36,8 +32,7 @@ namespace Example
             var category = configuration.FindCategoryConfig("ERINNERUNG");
             Console.WriteLine("  ERINNERUNG -> Kanal " + category.ChannelId + " (" + category.ChannelName + ")");
             Console.WriteLine("  Aktion SPAETER -> " + configuration.FindActionConfig("SPAETER")?.Title);
-            Console.WriteLine("  UNBEKANNT -> " + (configuration.FindCategoryConfig("UNBEKANNT")?.ChannelId ?? "nicht gefunden"));
-            Console.WriteLine("  Kanäle des Telefons: " + string.Join(", ", PhoneChannels()));
+            Console.WriteLine("  Kanäle des Telefons: " + string.Join(", ", NotificationManager.NotificationChannels.Select(c => c.Id + " (" + c.Name + ")")));
             Console.WriteLine("  alter Kanal ERINNERUNGEN_v0 entfernt: " + (NotificationManager.GetNotificationChannel("ERINNERUNGEN_v0") == null));
 
             Console.WriteLine("Lokale Benachrichtigungen (Uhr des Telefons " + phone.Now.ToString("HH:mm") + "):");
@@ -68,22 +63,23 @@ namespace Example
 
             Console.WriteLine("Push-Registrierung:");
             var push = Mvx.Resolve<INMPushNotificationService>();
-            using (var subscription = new MessageLog())
+            var messenger = Mvx.Resolve<IMvxMessenger>();
+            var tokens = new[]
             {
-                await push.Register();
-                Console.WriteLine("  registriert: " + push.IsRegistered + ", Kennung " + push.RegisteredPushIdentifier);
-                await push.Unregister();
-                Console.WriteLine("  registriert: " + push.IsRegistered + ", Kennung " + (push.RegisteredPushIdentifier ?? "keine"));
-            }
-            // The app holds its messenger subscriptions, which live as long as it does.
+                messenger.Subscribe<NMRemoteNotificationRegistrationFinishedMessage>(m => Console.WriteLine("  Nachricht: Registrierung fertig (" + m.RegisteredPushIdentifier + ")")),
+                messenger.Subscribe<NMRemoteNotificationUnregistrationFinishedMessage>(m => Console.WriteLine("  Nachricht: Abmeldung fertig"))
+            };
+            await push.Register();
+            Console.WriteLine("  registriert: " + push.IsRegistered + ", Kennung " + push.RegisteredPushIdentifier);
+            await push.Unregister();
+            Console.WriteLine("  registriert: " + push.IsRegistered + ", Kennung " + (push.RegisteredPushIdentifier ?? "keine"));
+            // The app and the subscriptions live as long as the example does.
+            GC.KeepAlive(tokens);
             GC.KeepAlive(app);
         }
 
-        /// <summary>
-        /// The host's part, as an app's setup does it: IoC, messenger, plug-in manager, user
-        /// preferences and the push backend registered, the app initialized, the library's plug-in
-        /// loaded, its categories configured and their channels migrated.
-        /// </summary>
+        // The host's part, as an app's setup does it, then the library's plug-in loader, its
+        // categories configured and their channels migrated.
         public static NotificationsExampleApp StartHost(INMPushBackendService backend)
         {
             Mvx.Reset();
@@ -96,7 +92,7 @@ namespace Example
             app.Initialize();
 
             // An earlier app version left the channel of version 0 behind.
-            CreateChannel("ERINNERUNGEN_v0", "Erinnerungen (alt)");
+            NotificationManager.CreateNotificationChannel(new NotificationChannel("ERINNERUNGEN_v0", "Erinnerungen (alt)", NotificationImportance.Default));
             Mvx.CallbackWhenRegistered<INMNotificationConfigurationServiceAndroid>(service =>
             {
                 service.Ring = true;
@@ -122,31 +118,9 @@ namespace Example
         }
 
         static NotificationManager NotificationManager => (NotificationManager)Application.Context.GetSystemService(Context.NotificationService);
-
-        static IEnumerable<string> PhoneChannels() => NotificationManager.NotificationChannels.Select(c => c.Id + " (" + c.Name + ")");
-
-        static void CreateChannel(string id, string name) => NotificationManager.CreateNotificationChannel(new NotificationChannel(id, name, NotificationImportance.Default));
-
-        /// <summary>Prints the push registration messages while it lives.</summary>
-        sealed class MessageLog : IDisposable
-        {
-            readonly MvxSubscriptionToken[] _tokens;
-
-            public MessageLog()
-            {
-                var messenger = Mvx.Resolve<IMvxMessenger>();
-                _tokens = new[]
-                {
-                    messenger.Subscribe<NMRemoteNotificationRegistrationFinishedMessage>(m => Console.WriteLine("  Nachricht: Registrierung fertig (" + m.RegisteredPushIdentifier + ")")),
-                    messenger.Subscribe<NMRemoteNotificationUnregistrationFinishedMessage>(m => Console.WriteLine("  Nachricht: Abmeldung fertig"))
-                };
-            }
-
-            public void Dispose() => GC.KeepAlive(_tokens);
-        }
     }
 
-    /// <summary>The example's app: its callbacks write what reached them.</summary>
+    // The example's app: its callbacks write what reached them.
     public class NotificationsExampleApp : NMNotificationApp
     {
         public Action<string> Log { get; set; } = line => { };
@@ -164,22 +138,17 @@ namespace Example
         static string Describe(IDictionary<string, string> userInfo) => string.Join(", ", (userInfo ?? new Dictionary<string, string>()).Select(p => p.Key + "=" + p.Value));
     }
 
-    /// <summary>The example's push backend: it keeps the registered identifiers.</summary>
     public class ExamplePushBackend : INMPushBackendService
     {
-        public List<string> Registered { get; } = new List<string>();
-
         public Task RegisterPushIdentifier(string pushIdentifier)
         {
             Console.WriteLine("  Backend: Kennung registriert");
-            Registered.Add(pushIdentifier);
             return Task.CompletedTask;
         }
 
         public Task UnregisterPushIdentifier(string pushIdentifier)
         {
             Console.WriteLine("  Backend: Kennung abgemeldet");
-            Registered.Remove(pushIdentifier);
             return Task.CompletedTask;
         }
     }

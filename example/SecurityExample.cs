@@ -23,21 +23,16 @@ using QuasaDex.Security.Shared.Certificates;
 
 namespace Example
 {
-    /// <summary>
-    /// The security library as an app uses it: the host's set-up, then its services as the plug-in
-    /// loader registered them. Fingerprint scans wait for `finger ok|bad|cancel` on standard input
-    /// (any other command of the phone works too); when the input has ended, the finger is ok.
-    /// </summary>
+    // The security library as an app uses it. Fingerprint scans wait for `finger ok|bad|cancel` on
+    // standard input; when the input has ended, the finger is ok.
     public static class SecurityExample
     {
         public static async Task Run()
         {
             var phone = StartHost();
-            Console.WriteLine("Datenordner: " + phone.DataFolder);
 
             Console.WriteLine("Text verschlüsseln:");
-            const string text = "Migräne seit dem Morgen, Stärke 7";
-            var encrypted = Mvx.Resolve<INMKeystoreService>().Encrypt(text);
+            var encrypted = Mvx.Resolve<INMKeystoreService>().Encrypt("Migräne seit dem Morgen, Stärke 7");
             Console.WriteLine("  verschlüsselt: " + Convert.ToBase64String(encrypted.Data) + " (IV " + Convert.ToBase64String(encrypted.InitializationVector) + ")");
             Console.WriteLine("  entschlüsselt: " + Mvx.Resolve<INMKeystoreService>().Decrypt(encrypted));
 
@@ -46,28 +41,25 @@ namespace Example
             secure.PutString("Arzt", "Dr. Beispielfrau");
             secure.PutInt("Berichtstage", 30);
             secure.PutBool("Erinnerungen", true);
-            PrintSecurePreferences();
+            Console.WriteLine("  Arzt=" + secure.GetString("Arzt") + ", Berichtstage=" + secure.GetInt("Berichtstage", 0) + ", Erinnerungen=" + secure.GetBool("Erinnerungen", false));
             var plain = Directory.EnumerateFiles(phone.DataFolder, "*", SearchOption.AllDirectories).Where(f => File.ReadAllText(f).Contains("Dr. Beispielfrau"));
             Console.WriteLine("  im Klartext im Datenordner: " + (plain.Any() ? string.Join(", ", plain) : "nirgends"));
-
-            Console.WriteLine("App neu gestartet über demselben Datenordner:");
-            phone = StartHost(phone.DataFolder);
-            Console.WriteLine("  entschlüsselt: " + Mvx.Resolve<INMKeystoreService>().Decrypt(encrypted));
-            PrintSecurePreferences();
 
             Console.WriteLine("Fingerabdruck:");
             var fingerprint = Mvx.Resolve<INMFingerprintService>();
             Console.WriteLine("  Sensor: " + fingerprint.FingerprintHardwareState + ", Biometrie: " + fingerprint.BiometryType);
-            var authorized = await AnswerScans(phone, fingerprint.RequestFingerprintAuthorization("Zum Entsperren Finger auflegen", CancellationToken.None));
-            Console.WriteLine("  Anmeldung: " + (authorized ? "erlaubt" : "abgelehnt"));
+            var authorization = fingerprint.RequestFingerprintAuthorization("Zum Entsperren Finger auflegen", CancellationToken.None);
+            await AnswerScans(phone, authorization);
+            Console.WriteLine("  Anmeldung: " + (authorization.Result ? "erlaubt" : "abgelehnt"));
             var keychain = Mvx.Resolve<INMFingerprintKeychainService>();
             Console.WriteLine("  Schlüsselbund nutzbar: " + keychain.CanAccessKeychain);
             try
             {
                 await AnswerScans(phone, keychain.SavePassword("Datenexport", "Kopfweh-2024!", CancellationToken.None));
                 Console.WriteLine("  Passwort gespeichert");
-                var password = await AnswerScans(phone, keychain.LoadPassword("Datenexport", CancellationToken.None));
-                Console.WriteLine("  Passwort geladen: " + password);
+                var password = keychain.LoadPassword("Datenexport", CancellationToken.None);
+                await AnswerScans(phone, password);
+                Console.WriteLine("  Passwort geladen: " + password.Result);
             }
             catch (NMKeychainAccessException exception)
             {
@@ -81,11 +73,7 @@ namespace Example
             Console.WriteLine("SHA-1 von \"Kopfschmerz\": " + Mvx.Resolve<INMCryptoHashService>().GenerateSHA1Hash("Kopfschmerz"));
         }
 
-        /// <summary>
-        /// The host's part, as an app's setup does it: the phone started with the example's
-        /// activity, IoC, plug-in manager and user preferences registered, the library's plug-in
-        /// loaded.
-        /// </summary>
+        // The host's part, as an app's setup does it, then the library's plug-in loader.
         public static Phone StartHost(string dataFolder = null)
         {
             Mvx.Reset();
@@ -99,17 +87,7 @@ namespace Example
             return phone;
         }
 
-        static void PrintSecurePreferences()
-        {
-            var secure = Mvx.Resolve<INMSecureUserPreferencesService>();
-            Console.WriteLine("  Arzt=" + secure.GetString("Arzt") + ", Berichtstage=" + secure.GetInt("Berichtstage", 0)
-                              + ", Erinnerungen=" + secure.GetBool("Erinnerungen", false));
-        }
-
-        /// <summary>
-        /// Shows the phone's screen while a scan waits and hands it the typed commands until the
-        /// task is done.
-        /// </summary>
+        // Shows the screen while a scan waits and hands it the typed commands until the task is done.
         static async Task AnswerScans(Phone phone, Task task)
         {
             var shown = false;
@@ -131,16 +109,9 @@ namespace Example
             await task;
         }
 
-        static async Task<T> AnswerScans<T>(Phone phone, Task<T> task)
-        {
-            await AnswerScans(phone, (Task)task);
-            return await task;
-        }
-
         static string Indent(string screen) => string.Concat(screen.Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => "    " + l + "\n"));
     }
 
-    /// <summary>The example's own screen, on which the fingerprint dialog opens.</summary>
     [Activity(Label = "Sicherheit")]
     public class SecurityExampleActivity : FragmentActivity
     {
