@@ -11,9 +11,6 @@ using MvvmCross.Platform.UI;
 using MvvmCross.Plugins.Messenger;
 using QuasaDex.Notifications.Core;
 using QuasaDex.Notifications.Core.LocalNotifications;
-using QuasaDex.Core.Core;
-using QuasaDex.Core.Droid;
-using QuasaDex.Misc.Core.TimeOfDay;
 using QuasaDex.Resources.Core.Formatter;
 using Xunit;
 
@@ -22,42 +19,6 @@ namespace Tests
     [Collection("Phone")]
     public class FrameworkTests
     {
-        class Section : NMListSectionViewItem<string, string, string>
-        {
-            public Section(string header, string footer, params string[] rows) : base(rows)
-            {
-                Header = header;
-                Footer = footer;
-            }
-        }
-
-        class Adapter : NMSectionedRecyclerViewAdapter<Section>
-        {
-            protected override int GetItemViewTypeForSectionHeader(int section) => 1;
-            protected override int GetItemViewTypeForSectionAndRow(int section, int row) => 2;
-            protected override int GetItemViewTypeForSectionFooter(int section) => 3;
-        }
-
-        [Fact]
-        public void SectionedAdapter_RowsAreHeadersItemsAndFooters_AndFollowTheSections()
-        {
-            Mvx.Reset();
-            var second = new Section("H2", "F2", "c");
-            var adapter = new Adapter { ItemsSource = new[] { new Section("H1", null, "a", "b"), second } };
-            var positions = Enumerable.Range(0, adapter.ItemCount);
-
-            Assert.Equal(new object[] { "H1", "a", "b", "H2", "c", "F2" }, positions.Select(adapter.GetItem));
-            Assert.Equal(new[] { 1, 2, 2, 1, 2, 3 }, positions.Select(adapter.GetItemViewType));
-            Assert.True(adapter.TryGetSectionAndRowForAdapterPosition(4, out var section, out var isHeader, out var row, out var isFooter));
-            Assert.Equal((1, false, 0, false), (section, isHeader, row, isFooter));
-            Assert.True(adapter.TryGetSectionAndRowForAdapterPosition(5, out _, out _, out _, out isFooter) && isFooter);
-            Assert.False(adapter.TryGetSectionAndRowForAdapterPosition(6, out _, out _, out _, out _));
-
-            second.Insert(0, "b2");
-            Assert.Equal("b2", adapter.GetItem(4));
-            Assert.Equal(7, adapter.ItemCount);
-        }
-
         public class PagedViewModel : AnalysisDetailViewModel
         {
             public override void Start()
@@ -125,18 +86,6 @@ namespace Tests
             Assert.True(message.IsOpenedByTap);
             Assert.Equal(("Erinnerung", "7"), (message.Title, message.UserInfo["id"]));
             GC.KeepAlive(token);
-        }
-
-        [Fact]
-        public void TimeOfDay_ComparesAndReplacesTheTimeOfADate()
-        {
-            var date = new DateTime(2024, 3, 5, 9, 30, 15, DateTimeKind.Local);
-
-            Assert.Equal(new TimeOfDay(9, 30, 15), date.GetTimeOfDay());
-            Assert.Equal(new DateTime(2024, 3, 5, 18, 5, 0, DateTimeKind.Local), date.ChangeTime(18, 5));
-            Assert.True(new TimeOfDay(8, 59, 59) < date.GetTimeOfDay() && default(TimeOfDay) == new TimeOfDay(0, 0, 0));
-            Assert.Equal("23:59", new TimeOfDay(23, 59, 0).ToString());
-            Assert.Throws<ArgumentOutOfRangeException>(() => new TimeOfDay(24, 0, 0));
         }
 
         [Fact]

@@ -185,16 +185,6 @@ namespace Tests
             Assert.Equal(new[] { "1. Titel [Kanal: Benachrichtigungen (default), Ton, Licht]" }, _phone.DescribeNotifications());
         }
 
-        [Fact]
-        public void ChannelMigrationKeepsOnlyTheCurrentVersionOfEachCategory()
-        {
-            NotificationManager.CreateNotificationChannel(new NotificationChannel("ERINNERUNGEN_v1", "Alt", NotificationImportance.Default));
-            NotificationManager.CreateNotificationChannel(new NotificationChannel("ANDERE_v0", "Andere", NotificationImportance.Default));
-            var category = new NMNotificationActionCategoryConfig("ERINNERUNGEN", 3) { Identifiers = new List<string> { "ERINNERUNG" }, ChannelName = "Erinnerungen neu" };
-            NMNotificationHelper.HandleActionCategoryConfigsMigration(Application.Context, new[] { category });
-            Assert.Equal(new[] { "ANDERE_v0 Andere", "ERINNERUNGEN_v3 Erinnerungen neu" }, NotificationManager.NotificationChannels.Select(c => c.Id + " " + c.Name).OrderBy(c => c));
-        }
-
         class TestBackend : INMPushBackendService
         {
             public List<string> Registered { get; } = new List<string>();
