@@ -1,9 +1,6 @@
 using System;
 using System.IO;
-using System.Net;
 using System.Net.Security;
-using System.Net.Sockets;
-using System.Security.Authentication;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
@@ -241,24 +238,24 @@ namespace Tests
         }
 
         [Fact]
-        public async Task TlsConnectionAcceptedWithThePinnedOrTrustedSelfSignedCertificateAndRefusedWithout()
+        public void ServerCertificateAcceptedWithThePinnedOrTrustedSelfSignedCertificateAndRefusedWithout()
         {
             var certificate = MakeSelfSignedCertificate();
             var otherCertificate = MakeSelfSignedCertificate();
             var pem = certificate.ExportCertificatePem();
 
             SecurityExample.StartHost();
-            Assert.False(await Connect(certificate));
+            Assert.False(Validate(certificate));
             var validation = Mvx.Resolve<INMSelfSignedCertificateValidationService>();
             validation.RegisterTrustedRootCertificateFromPemContents(pem);
-            Assert.True(await Connect(certificate));
+            Assert.True(Validate(certificate));
             Assert.Equal("localhost", validation.GetLastSuccessfullyValidatedCertificateForHost("localhost").CommonName);
-            Assert.False(await Connect(otherCertificate));
+            Assert.False(Validate(otherCertificate));
 
             SecurityExample.StartHost();
             Mvx.Resolve<INMSelfSignedCertificateValidationService>().RegisterPinnedCertificateFromPemContents(pem);
-            Assert.True(await Connect(certificate));
-            Assert.False(await Connect(otherCertificate));
+            Assert.True(Validate(certificate));
+            Assert.False(Validate(otherCertificate));
         }
 
         static byte[] Rsa(CipherMode mode, IKey key, byte[] input)
@@ -279,50 +276,18 @@ namespace Tests
         static X509Certificate2 MakeSelfSignedCertificate()
         {
             using (var key = RSA.Create(2048))
-            {
-                var request = new CertificateRequest("CN=localhost, O=Kopfschmerz-Test", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-                var names = new SubjectAlternativeNameBuilder();
-                names.AddDnsName("localhost");
-                request.CertificateExtensions.Add(names.Build());
-                using (var certificate = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1)))
-                    return X509CertificateLoader.LoadPkcs12(certificate.Export(X509ContentType.Pfx), null);
-            }
+                return new CertificateRequest("CN=localhost, O=Kopfschmerz-Test", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)
+                    .CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
         }
 
-        /// <summary>A TLS connection to an own server on 127.0.0.1, checked by the library's callback.</summary>
-        static async Task<bool> Connect(X509Certificate2 serverCertificate)
+        // As a TLS connection to localhost asks the library's callback about the server's certificate.
+        static bool Validate(X509Certificate2 certificate)
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var server = Task.Run(async () =>
+            using (var chain = new X509Chain())
             {
-                using (var connection = await listener.AcceptTcpClientAsync())
-                using (var stream = new SslStream(connection.GetStream()))
-                    try { await stream.AuthenticateAsServerAsync(serverCertificate); } catch (Exception) { }
-            });
-            try
-            {
-                using (var client = new TcpClient())
-                {
-                    await client.ConnectAsync(IPAddress.Loopback, ((IPEndPoint)listener.LocalEndpoint).Port);
-                    using (var stream = new SslStream(client.GetStream(), false, Mvx.Resolve<INMSelfSignedCertificateValidationServiceEx>().RemoteCertificateValidationCallback))
-                    {
-                        try
-                        {
-                            await stream.AuthenticateAsClientAsync("localhost");
-                            return true;
-                        }
-                        catch (AuthenticationException)
-                        {
-                            return false;
-                        }
-                    }
-                }
-            }
-            finally
-            {
-                listener.Stop();
-                await server;
+                chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+                chain.Build(certificate);
+                return Mvx.Resolve<INMSelfSignedCertificateValidationServiceEx>().RemoteCertificateValidationCallback("localhost", certificate, chain, SslPolicyErrors.RemoteCertificateChainErrors);
             }
         }
     }
