@@ -1,4 +1,4 @@
-// Part of the Xfinium.Pdf replacement: the document, its pages, and saving them through PdfSharpCore.
+// Part of the Xfinium.Pdf replacement: the document and its pages.
 using System.Collections.Generic;
 using System.IO;
 using PdfSharpCore.Drawing;

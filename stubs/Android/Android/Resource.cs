@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the phone's own resources (android.R): the ids and colours apps name.
+// Part of the Android stand-in: the phone's own resources (android.R).
 using System.Collections.Generic;
 
 namespace Android

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: an activity, one screen of the app.
+// Part of the Android stand-in: the activity.
 using System;
 using System.Reflection;
 using Android.Content;

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the manifest attributes of activities and of the application class, read by the phone when it starts the app.
+// Part of the Android stand-in: the manifest attributes of activities and the application.
 using System;
 using Android.Content.PM;
 using Android.Views;

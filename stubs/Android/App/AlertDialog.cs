@@ -1,4 +1,4 @@
-// Part of the Android stand-in: a dialog with OK and cancel buttons, the base of the pickers.
+// Part of the Android stand-in: a dialog with OK and cancel buttons.
 using System;
 using Android.Content;
 

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the application object the phone creates first.
+// Part of the Android stand-in: the application object.
 using System;
 using Android.Content;
 using Android.Runtime;

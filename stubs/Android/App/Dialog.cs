@@ -1,4 +1,4 @@
-// Part of the Android stand-in: a dialog, a small window over the activity.
+// Part of the Android stand-in: a dialog.
 using System;
 using System.Collections.Generic;
 using Android.Content;

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the intent filter an activity or receiver declares.
+// Part of the Android stand-in: [IntentFilter].
 using System;
 
 namespace Android.App

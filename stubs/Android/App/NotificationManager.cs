@@ -1,5 +1,4 @@
-// Part of the Android stand-in: notification channels and the notifications posted in them; the
-// phone lists the open ones (`notifications`) and taps them (`open <n>`).
+// Part of the Android stand-in: notification channels and notifications.
 using System.Collections.Generic;
 using System.Linq;
 using Android.StandIn;

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: an intent handed to the system to be sent later (by an alarm or a tapped notification) as a broadcast or an activity start.
+// Part of the Android stand-in: pending intents, sent later by an alarm or a tapped notification.
 using System;
 using Android.Content;
 

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: broadcast receivers and their declaration attribute.
+// Part of the Android stand-in: broadcast receivers.
 using System;
 
 namespace Android.Content

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: starting activities from a context, and the power service; the phone does the work (StandIn/Phone.Host.cs).
+// Part of the Android stand-in: starting activities from a context.
 namespace Android.Content
 {
     public abstract partial class Context

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the package manager's information about the installed app; its version name is the app assembly's version.
+// Part of the Android stand-in: the package manager's information about the app.
 using System.Reflection;
 using Android.Content.PM;
 

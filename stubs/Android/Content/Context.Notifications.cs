@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the context's members for preferences, broadcasts and the alarm and notification services.
+// Part of the Android stand-in: the context's preferences, broadcasts and system services.
 using System.IO;
 
 namespace Android.Content

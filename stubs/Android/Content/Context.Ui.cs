@@ -1,4 +1,4 @@
-// Part of the Android stand-in: what a context offers the user interface - resources, assets, strings and the layout inflater.
+// Part of the Android stand-in: resources, assets, strings and the layout inflater of a context.
 using Android.Content.Res;
 using Android.Views;
 

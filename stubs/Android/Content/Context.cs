@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the context every app component runs in.
+// Part of the Android stand-in: the context.
 using System;
 using Android.Runtime;
 using Android.StandIn;

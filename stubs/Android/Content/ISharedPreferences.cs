@@ -1,5 +1,4 @@
-// Part of the Android stand-in: shared preferences, kept as an XML file per name in the phone's
-// data folder (shared_prefs/<name>.xml), read and written on each access.
+// Part of the Android stand-in: shared preferences, an XML file per name in the data folder.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

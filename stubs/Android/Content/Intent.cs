@@ -1,4 +1,4 @@
-// Part of the Android stand-in: intents (action, data, type, flags, extras and the component class they are addressed to).
+// Part of the Android stand-in: intents.
 using System;
 using Android.OS;
 

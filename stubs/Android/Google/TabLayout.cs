@@ -1,5 +1,4 @@
-// Part of the Android stand-in: the material tab layout, set up with a view pager: it has a tab for
-// each page, titled by the pager's adapter; selecting a tab moves the pager, moving the pager selects the tab.
+// Part of the Android stand-in: the material tab layout.
 using System.Collections.Generic;
 using Android.Content;
 using Android.Util;

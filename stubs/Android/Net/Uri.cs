@@ -1,4 +1,4 @@
-// Part of the Android stand-in: an immutable URI reference (scheme://host/path).
+// Part of the Android stand-in: android.net.Uri.
 namespace Android.Net
 {
     public partial class Uri : Java.Lang.Object

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: android.os.Build, the Android version the phone runs.
+// Part of the Android stand-in: android.os.Build.
 namespace Android.OS
 {
     public enum BuildVersionCodes

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: a bundle of named values (intent extras, saved state, arguments).
+// Part of the Android stand-in: a bundle of named values.
 using System.Collections.Generic;
 
 namespace Android.OS

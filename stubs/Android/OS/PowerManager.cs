@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the power manager and its wake locks, which keep the screen on; while one is held, the phone's screen says so.
+// Part of the Android stand-in: the power manager and its wake locks.
 using System;
 
 namespace Android.OS

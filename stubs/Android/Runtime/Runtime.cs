@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the binding attributes and handle types of Xamarin.Android.
+// Part of the Android stand-in: Xamarin.Android's binding attributes and handle types.
 using System;
 
 namespace Android.Runtime

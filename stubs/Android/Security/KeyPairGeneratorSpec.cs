@@ -1,4 +1,4 @@
-// Part of the Android stand-in: android.security.KeyPairGeneratorSpec, the pre-API-23 parameters of a key pair made inside the AndroidKeyStore.
+// Part of the Android stand-in: android.security.KeyPairGeneratorSpec (before API 23).
 using Android.Content;
 using Java.Math;
 using Java.Security.Spec;

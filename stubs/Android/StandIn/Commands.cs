@@ -1,5 +1,4 @@
-// Part of the Android stand-in: the phone's touches as typed commands, read line by line, and the
-// text screen printed after each of them.
+// Part of the Android stand-in: the typed commands and the text screen.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

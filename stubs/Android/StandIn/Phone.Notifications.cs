@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the phone's alarm and notification services, broadcast delivery, and the `notifications` and `open <n>` commands.
+// Part of the Android stand-in: the phone's alarms, broadcasts and notifications.
 using System;
 using System.Collections.Generic;
 using Android.App;

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the phone's user interface parts - its display, resources, assets, layout inflater, keyboard and audio.
+// Part of the Android stand-in: the phone's display, resources, keyboard and audio.
 using Android.Content.Res;
 using Android.Util;
 using Android.Views;

@@ -1,5 +1,4 @@
-// Part of the Android stand-in: the phone's text screen.
-// Render gives a line for each visible view that has an id or shows something, children indented; touches give null when done, else why not.
+// Part of the Android stand-in: the phone's text screen and its touches.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: android.text - editable text, text watchers and spans.
+// Part of the Android stand-in: android.text - editable text, watchers and spans.
 using System;
 using System.Collections.Generic;
 using Android.Graphics;

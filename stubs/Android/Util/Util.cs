@@ -1,5 +1,4 @@
-// Part of the Android stand-in: android.util - the attributes a layout gives a view, the screen's
-// metrics, dimension units and the log (written to the debug output, not onto the screen).
+// Part of the Android stand-in: android.util - attributes, display metrics and the log.
 namespace Android.Util
 {
     // A null namespace matches any, so GetAttributeValue(null, "MvxBind") finds local:MvxBind; a

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: menus (the options menu, the bottom navigation) and the menu inflater that reads "Resources/menu/<name>.xml".
+// Part of the Android stand-in: menus and the menu inflater.
 using System.Collections.Generic;
 using System.Linq;
 using Android.Content;

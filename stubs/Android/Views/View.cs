@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the view, the base of everything on the screen.
+// Part of the Android stand-in: the view.
 using System;
 using System.Globalization;
 using Android.Content;

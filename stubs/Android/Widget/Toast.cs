@@ -1,4 +1,4 @@
-// Part of the Android stand-in: a toast, a short message the phone's screen shows once.
+// Part of the Android stand-in: a toast.
 using Android.Content;
 using Android.StandIn;
 

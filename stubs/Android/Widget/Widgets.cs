@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the widgets and layouts - frames, linear layouts, images, check boxes and radio buttons, seek bars, date and time pickers.
+// Part of the Android stand-in: the widgets and layouts.
 using System;
 using Android.Content;
 using Android.Runtime;

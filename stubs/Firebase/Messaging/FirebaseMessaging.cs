@@ -1,5 +1,4 @@
-// Part of the Firebase stand-in: the device's push token, generated once for the app's data
-// folder and kept there until it is deleted (a token refresh hands out a new one).
+// Part of the Firebase stand-in: the device's push token.
 using System;
 using System.IO;
 using System.Security.Cryptography;

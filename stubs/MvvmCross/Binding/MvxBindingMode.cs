@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: which way a binding carries values.
+// Part of the MvvmCross replacement: binding modes.
 namespace MvvmCross.Binding
 {
     public enum MvxBindingMode

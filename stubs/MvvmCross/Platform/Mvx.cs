@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: the static IoC container (registrations, constructor injection, callbacks when a type gets registered) and the trace.
+// Part of the MvvmCross replacement: the static IoC container and the trace.
 using System;
 using System.Collections.Generic;
 using System.Linq;

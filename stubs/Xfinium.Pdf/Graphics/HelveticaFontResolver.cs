@@ -1,4 +1,4 @@
-// Part of the Xfinium.Pdf replacement: gives PdfSharpCore the Debian DejaVu Sans files for the standard Helvetica font.
+// Part of the Xfinium.Pdf replacement: DejaVu Sans for the standard Helvetica font.
 using System.IO;
 using PdfSharpCore.Fonts;
 

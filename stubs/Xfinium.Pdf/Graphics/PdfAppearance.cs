@@ -1,4 +1,4 @@
-// Part of the Xfinium.Pdf replacement: colours, brushes, pens, the standard font and the string options.
+// Part of the Xfinium.Pdf replacement: colours, brushes, pens, fonts and string options.
 using PdfSharpCore.Drawing;
 using PdfSharpCore.Pdf;
 

@@ -1,4 +1,4 @@
-// Part of the Xfinium.Pdf replacement: page graphics; each drawing call is kept and drawn with PdfSharpCore on saving.
+// Part of the Xfinium.Pdf replacement: page graphics, drawn with PdfSharpCore on saving.
 using System;
 using System.Collections.Generic;
 using PdfSharpCore.Drawing;

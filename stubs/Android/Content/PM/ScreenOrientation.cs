@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the screen orientations an activity can ask for.
+// Part of the Android stand-in: screen orientations.
 namespace Android.Content.PM
 {
     public enum ScreenOrientation

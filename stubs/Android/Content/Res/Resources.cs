@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the app's resources (strings, colours, dimensions, ids) as the phone's German locale sees them, and its assets.
+// Part of the Android stand-in: the app's resources and assets.
 using System;
 using System.Globalization;
 using System.IO;

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the error ids a fingerprint scan ends with.
+// Part of the Android stand-in: the fingerprint error ids.
 namespace Android.Hardware.Fingerprint
 {
     public enum FingerprintState

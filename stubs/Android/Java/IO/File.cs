@@ -1,4 +1,4 @@
-// Part of the Android stand-in: java.io files and file streams, on the files of the phone's file system.
+// Part of the Android stand-in: java.io files and file streams.
 using System.IO;
 using Java.Nio.Channels;
 

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: java.io.FileDescriptor, as an asset's descriptor hands it to a media player.
+// Part of the Android stand-in: java.io.FileDescriptor.
 namespace Java.IO
 {
     public sealed class FileDescriptor : Java.Lang.Object

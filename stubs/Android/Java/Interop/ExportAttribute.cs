@@ -1,4 +1,4 @@
-// Part of the Android stand-in: [Export], the Java name a method is reached by (web views call JavaScript interface methods by it).
+// Part of the Android stand-in: [Export], the Java name of a method.
 using System;
 
 namespace Java.Interop

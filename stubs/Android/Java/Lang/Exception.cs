@@ -1,4 +1,4 @@
-// Part of the Android stand-in: java.lang.Exception, the base of the Java exceptions the project catches.
+// Part of the Android stand-in: java.lang.Exception.
 namespace Java.Lang
 {
     public partial class Exception : System.Exception

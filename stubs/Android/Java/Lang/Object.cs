@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the base of every Java-backed class.
+// Part of the Android stand-in: java.lang.Object.
 using System;
 using Android.Runtime;
 

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: java.lang.CharSequence and java.lang.String; a String wraps a .NET string.
+// Part of the Android stand-in: java.lang.CharSequence and java.lang.String.
 namespace Java.Lang
 {
     public partial interface ICharSequence

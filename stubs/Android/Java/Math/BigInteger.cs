@@ -1,4 +1,4 @@
-// Part of the Android stand-in: java.math.BigInteger, as far as the keystore's certificate specs use it.
+// Part of the Android stand-in: java.math.BigInteger.
 namespace Java.Math
 {
     public class BigInteger : Java.Lang.Object

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the java.security exceptions that the keystore and ciphers throw.
+// Part of the Android stand-in: the java.security exceptions.
 namespace Java.Security
 {
     public class GeneralSecurityException : Java.Lang.Exception

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: java.security.KeyPairGenerator for RSA key pairs made inside the AndroidKeyStore under the alias of their spec.
+// Part of the Android stand-in: java.security.KeyPairGenerator for RSA keys in the AndroidKeyStore.
 using Android.Security;
 using Android.Security.Keystore;
 using Java.Security.Spec;

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: java.security.KeyStore of type "AndroidKeyStore", the device's keystore.
+// Part of the Android stand-in: java.security.KeyStore of type "AndroidKeyStore".
 using System;
 using System.IO;
 using Android.StandIn;

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: java.security.SecureRandom, on .NET's cryptographic random numbers.
+// Part of the Android stand-in: java.security.SecureRandom.
 namespace Java.Security
 {
     public class SecureRandom : Java.Lang.Object

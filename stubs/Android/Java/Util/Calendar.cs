@@ -1,4 +1,4 @@
-// Part of the Android stand-in: java.util.Calendar and java.util.Date, on the phone's clock.
+// Part of the Android stand-in: java.util.Calendar and java.util.Date.
 using System;
 using Android.StandIn;
 

@@ -1,5 +1,4 @@
-// Part of the Android stand-in: javax.crypto.Cipher for AES/CBC with PKCS#5/7 padding and RSA/ECB with
-// PKCS#1 padding, handing the work on to .NET's System.Security.Cryptography.
+// Part of the Android stand-in: javax.crypto.Cipher (AES/CBC, RSA/ECB) on .NET's cryptography.
 using System;
 using System.Security.Cryptography;
 using Java.Security;

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the javax.crypto exceptions that ciphers throw.
+// Part of the Android stand-in: the javax.crypto exceptions.
 using Java.Security;
 
 namespace Javax.Crypto

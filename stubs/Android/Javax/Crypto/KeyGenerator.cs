@@ -1,4 +1,4 @@
-// Part of the Android stand-in: javax.crypto.KeyGenerator for AES keys made inside the AndroidKeyStore.
+// Part of the Android stand-in: javax.crypto.KeyGenerator for AES keys in the AndroidKeyStore.
 using Android.Security.Keystore;
 using Java.Security;
 using Java.Security.Spec;

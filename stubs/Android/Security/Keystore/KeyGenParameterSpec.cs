@@ -1,5 +1,4 @@
-// Part of the Android stand-in: android.security.keystore.KeyGenParameterSpec (API 23+), the parameters of a
-// key made inside the AndroidKeyStore; KeyStorePurpose and KeyPermanentlyInvalidatedException.
+// Part of the Android stand-in: android.security.keystore.KeyGenParameterSpec and its types.
 using System;
 using Java.Math;
 using Java.Security;

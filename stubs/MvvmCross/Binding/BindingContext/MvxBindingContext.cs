@@ -1,5 +1,4 @@
-// Part of the MvvmCross replacement: the binding context of a view (its DataContext and its bindings), the owners of
-// one, and the stack of current binding contexts that list adapters made inside a registration take.
+// Part of the MvvmCross replacement: binding contexts, their owners and the stack of current ones.
 using System;
 using System.Collections.Generic;
 using MvvmCross.Binding.Bindings;

@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: bindings written in code, set.Bind(view).For(v => v.Text).To(vm => vm.Title).OneWay(); set.Apply();
+// Part of the MvvmCross replacement: bindings written in code (binding sets).
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;

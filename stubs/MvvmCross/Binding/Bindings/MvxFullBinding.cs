@@ -1,5 +1,4 @@
-// Part of the MvvmCross replacement: one binding of a target (view property, event, custom binding) to a source path
-// of the binding context's DataContext, with converter and mode.
+// Part of the MvvmCross replacement: one binding of a target to a source path.
 using System;
 using System.Globalization;
 using System.Windows.Input;

@@ -1,5 +1,4 @@
-// Part of the MvvmCross replacement: the source side of a binding, a dotted and indexed path ("A.B[2].C", "." for
-// the source itself) that is watched through INotifyPropertyChanged and INotifyCollectionChanged.
+// Part of the MvvmCross replacement: the source path of a binding, watched for changes.
 using System;
 using System.Collections;
 using System.Collections.Generic;

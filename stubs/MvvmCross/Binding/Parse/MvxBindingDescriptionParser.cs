@@ -1,5 +1,4 @@
-// Part of the MvvmCross replacement: reads the `MvxBind` text of a layout, e.g.
-// "Text Title; Visibility IsX, Converter=BoolToInvisible, ConverterParameter=true, Mode=OneWay; Click ItemCommand, CommandParameter=2".
+// Part of the MvvmCross replacement: reads the `MvxBind` text of a layout.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: the steps that set the app up, in order; the platform setup fills in its parts.
+// Part of the MvvmCross replacement: the setup steps.
 using System;
 using System.Collections.Generic;
 using System.Linq;

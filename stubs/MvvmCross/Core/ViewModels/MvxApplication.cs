@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: the app object the setup creates and initializes.
+// Part of the MvvmCross replacement: the app object.
 namespace MvvmCross.Core.ViewModels
 {
     public partial interface IMvxApplication

@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: commands that view models offer to views.
+// Part of the MvvmCross replacement: commands.
 using System;
 using System.Windows.Input;
 using MvvmCross.Platform.Core;

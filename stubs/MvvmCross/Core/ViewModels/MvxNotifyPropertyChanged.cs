@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: property change notification for view models and view items.
+// Part of the MvvmCross replacement: property change notification.
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;

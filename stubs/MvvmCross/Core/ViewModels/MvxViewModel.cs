@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: view models, which show other view models through the view dispatcher.
+// Part of the MvvmCross replacement: view models.
 using MvvmCross.Core.Views;
 using MvvmCross.Platform;
 

@@ -1,5 +1,4 @@
-// Part of the MvvmCross replacement: makes the view model for a request (IoC constructor injection, Init with the
-// request's parameters by name, then Start).
+// Part of the MvvmCross replacement: makes the view model for a request.
 using System;
 using System.Globalization;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: a request to show a view model, its parameter bundle and the presentation hints.
+// Part of the MvvmCross replacement: view model requests and presentation hints.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: what shows and closes the views of view models, and which view serves which view model.
+// Part of the MvvmCross replacement: the view presenter and the views container.
 using MvvmCross.Core.ViewModels;
 
 namespace MvvmCross.Core.Views

@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: the Android setup (the app's Setup class derives from it) and the singleton that finds that class and runs it once per phone.
+// Part of the MvvmCross replacement: the Android setup and the singleton that runs it.
 using System;
 using System.Linq;
 using Android.Content;

@@ -1,5 +1,4 @@
-// Part of the MvvmCross replacement: the presenter that starts an activity for a request and finishes the activity of
-// a view model that closes, and the dispatcher that hands it the requests on the main thread.
+// Part of the MvvmCross replacement: the Android presenter and the view dispatcher.
 using Android.App;
 using Android.Content;
 using MvvmCross.Core.ViewModels;

@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: which view (activity or fragment) serves which view model, and the intents that carry a view model request to a new activity.
+// Part of the MvvmCross replacement: which view serves which view model, and the intents of requests.
 using System;
 using System.Collections.Generic;
 using System.Linq;

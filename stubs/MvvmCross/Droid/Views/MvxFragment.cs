@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: Android views (activities and fragments) with a binding context whose DataContext is their view model.
+// Part of the MvvmCross replacement: Android views with a binding context, and the fragment.
 using Android.OS;
 using Android.Views;
 using MvvmCross.Binding.BindingContext;

@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: the launcher activity that shows its layout, runs the setup, then starts the app (IMvxAppStart).
+// Part of the MvvmCross replacement: the splash screen activity that runs the setup and starts the app.
 using Android.App;
 using Android.OS;
 using MvvmCross.Core.ViewModels;

@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: value converters and their registry (found by class name without "Converter").
+// Part of the MvvmCross replacement: value converters and their registry.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: loose conversion of bound values to the type a property or command takes.
+// Part of the MvvmCross replacement: conversion of bound values.
 using System;
 using System.Globalization;
 using System.Reflection;

@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: runs work on the UI thread (the phone's main thread).
+// Part of the MvvmCross replacement: runs work on the main thread.
 using System;
 using System.Threading;
 

@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: what the Android setup tells the app about itself.
+// Part of the MvvmCross replacement: the Android globals.
 using Android.Content;
 
 namespace MvvmCross.Platform.Droid

@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: one lazily constructed instance that several registrations share.
+// Part of the MvvmCross replacement: a lazily made instance that registrations share.
 using System;
 
 namespace MvvmCross.Platform.IoC

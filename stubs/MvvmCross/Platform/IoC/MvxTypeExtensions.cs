@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: type scanning of an assembly.
+// Part of the MvvmCross replacement: type scanning.
 using System;
 using System.Collections.Generic;
 using System.Linq;

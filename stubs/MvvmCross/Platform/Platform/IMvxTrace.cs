@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: where Mvx.Trace, Warning and Error lines go.
+// Part of the MvvmCross replacement: the trace.
 namespace MvvmCross.Platform.Platform
 {
     public enum MvxTraceLevel

@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: plug-ins and the manager that loads a plug-in's platform half.
+// Part of the MvvmCross replacement: plug-ins and the plug-in manager.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

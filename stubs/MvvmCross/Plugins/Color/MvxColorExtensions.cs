@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: the colour plug-in's Android half, an MvxColor as an Android colour.
+// Part of the MvvmCross replacement: the colour plug-in's Android half.
 using MvvmCross.Platform.UI;
 
 namespace MvvmCross.Plugins.Color.Droid

@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: the file plug-in, files below the app's files folder on the phone (absolute paths are taken as they are).
+// Part of the MvvmCross replacement: the file plug-in, files in the app's files folder.
 using System;
 using System.IO;
 using Android.StandIn;

@@ -1,4 +1,4 @@
-// Part of the Xfinium.Pdf replacement: breaks text into lines of a width and measures it.
+// Part of the Xfinium.Pdf replacement: breaks text into lines and measures it.
 using System.Collections.Generic;
 using PdfSharpCore.Drawing;
 

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the compat activity with its action bar; SetSupportActionBar makes a toolbar of the layout the action bar.
+// Part of the Android stand-in: the compat activity and its action bar.
 using AndroidX.AppCompat.Widget;
 using AndroidX.Fragment.App;
 

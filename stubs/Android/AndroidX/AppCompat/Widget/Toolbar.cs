@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the toolbar an activity uses as its action bar; the screen shows its title.
+// Part of the Android stand-in: the toolbar.
 using Android.Content;
 using Android.Util;
 using Android.Views;

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the file provider, which hands other apps content:// addresses of files in the app's data folder.
+// Part of the Android stand-in: the file provider, content:// addresses of the app's files.
 using System;
 using System.IO;
 using Android.Content;

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: androidx.core.os.CancellationSignal, which stops a running operation.
+// Part of the Android stand-in: androidx.core.os.CancellationSignal.
 using System;
 
 namespace AndroidX.Core.OS

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: a fragment, a part of an activity's screen with its own life cycle.
+// Part of the Android stand-in: a fragment.
 using System;
 using Android.Content;
 using Android.Content.Res;

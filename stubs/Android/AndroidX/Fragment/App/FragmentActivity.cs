@@ -1,4 +1,4 @@
-// Part of the Android stand-in: an activity that hosts fragments through its SupportFragmentManager.
+// Part of the Android stand-in: an activity that hosts fragments.
 using System;
 using Android.Runtime;
 using Android.Views;

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: the fragment manager of an activity (SupportFragmentManager) or of a fragment (ChildFragmentManager).
+// Part of the Android stand-in: the fragment manager of an activity or a fragment.
 using System;
 using System.Collections.Generic;
 using System.Linq;

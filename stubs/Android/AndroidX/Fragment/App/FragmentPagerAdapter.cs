@@ -1,4 +1,4 @@
-// Part of the Android stand-in: a pager adapter whose pages are fragments, added to the pager through the given fragment manager.
+// Part of the Android stand-in: a pager adapter whose pages are fragments.
 using Android.Views;
 
 namespace AndroidX.Fragment.App

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: a fragment transaction, a set of fragment operations that its manager runs together once committed.
+// Part of the Android stand-in: a fragment transaction.
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: java.nio file channels, on .NET file streams.
+// Part of the Android stand-in: java.nio file channels.
 using System.IO;
 using System.Threading.Tasks;
 

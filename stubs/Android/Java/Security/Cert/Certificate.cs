@@ -1,4 +1,4 @@
-// Part of the Android stand-in: java.security.cert.Certificate (as the keystore hands it out with a key pair) and CertificateException.
+// Part of the Android stand-in: java.security.cert.Certificate and CertificateException.
 namespace Java.Security.Cert
 {
     public class Certificate : Java.Lang.Object

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: java.security.spec.AlgorithmParameterSpec, the mark of key and cipher parameters.
+// Part of the Android stand-in: java.security.spec.AlgorithmParameterSpec.
 namespace Java.Security.Spec
 {
     public interface IAlgorithmParameterSpec

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: javax.crypto.spec.SecretKeySpec (also the form of the keystore's own secret keys) and IvParameterSpec.
+// Part of the Android stand-in: javax.crypto.spec.SecretKeySpec and IvParameterSpec.
 using Java.Security;
 using Java.Security.Spec;
 

@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: the target side of a binding (a view's property, event or custom setter).
+// Part of the MvvmCross replacement: the target side of a binding.
 using System;
 using System.Reflection;
 using System.Windows.Input;

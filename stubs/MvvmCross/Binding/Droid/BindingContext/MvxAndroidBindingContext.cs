@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: the binding context of an Android view owner.
+// Part of the MvvmCross replacement: the binding context of an Android view.
 using Android.Content;
 using Android.Views;
 using MvvmCross.Binding.BindingContext;

@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: the base of custom target bindings on Android views.
+// Part of the MvvmCross replacement: the base of custom target bindings.
 using MvvmCross.Binding.Bindings.Target;
 
 namespace MvvmCross.Binding.Droid.Target

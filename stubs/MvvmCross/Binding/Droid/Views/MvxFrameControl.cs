@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: a frame with its own binding context and DataContext; it inflates its template layout when its DataContext is first set.
+// Part of the MvvmCross replacement: a frame that inflates its template with its own DataContext.
 using System;
 using Android.Content;
 using Android.Runtime;

@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: the activity on top of the phone's task.
+// Part of the MvvmCross replacement: the top activity.
 using Android.App;
 using Android.StandIn;
 

@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: view models kept aside under a tag for the view that is made again for them.
+// Part of the MvvmCross replacement: view models kept for views made again.
 using System;
 using System.Collections.Generic;
 using MvvmCross.Core.ViewModels;

@@ -1,5 +1,4 @@
-// Part of the Android stand-in: androidx FingerprintManagerCompat, the app's access to the phone's
-// fingerprint sensor (see StandIn/Phone.Security.cs, where the scans are answered).
+// Part of the Android stand-in: androidx FingerprintManagerCompat.
 using Android.Content;
 using Android.StandIn;
 using AndroidX.Core.OS;

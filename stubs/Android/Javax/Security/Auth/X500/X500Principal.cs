@@ -1,4 +1,4 @@
-// Part of the Android stand-in: javax.security.auth.x500.X500Principal, a distinguished name.
+// Part of the Android stand-in: javax.security.auth.x500.X500Principal.
 namespace Javax.Security.Auth.X500
 {
     public class X500Principal : Java.Lang.Object

@@ -1,5 +1,4 @@
-// Part of the MvvmCross replacement: finds the target binding for a view and a target name (custom factories first,
-// then the view's property or event of that name).
+// Part of the MvvmCross replacement: finds the target binding for a view and a target name.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
-// Part of the MvvmCross replacement: the inflater hook that binds each inflated view's `MvxBind` attribute against
-// the binding context that is current while it is made.
+// Part of the MvvmCross replacement: the inflater hook that binds `MvxBind` attributes.
 using Android.Util;
 using Android.Views;
 using MvvmCross.Binding.BindingContext;

@@ -1,5 +1,4 @@
-// Part of the MvvmCross replacement: the compat activity with a view model, loaded from the request in its intent,
-// as the DataContext of its binding context; its layout is inflated with the bindings.
+// Part of the MvvmCross replacement: the compat activity with a view model.
 using Android.OS;
 using AndroidX.AppCompat.App;
 using MvvmCross.Binding.BindingContext;

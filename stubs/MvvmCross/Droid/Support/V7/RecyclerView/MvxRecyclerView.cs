@@ -1,5 +1,4 @@
-// Part of the MvvmCross replacement: the bindable recycler view (ItemsSource, item template from `MvxItemTemplate`,
-// ItemClick) and its adapter, which inflates each row's template with a binding context whose DataContext is the item.
+// Part of the MvvmCross replacement: the bindable recycler view and its adapter.
 using System.Collections;
 using System.Collections.Specialized;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: marks a fragment whose view model belongs to it alone.
+// Part of the MvvmCross replacement: [MvxOwnedViewModelFragment].
 using System;
 
 namespace MvvmCross.Platform.Droid.Views.Attributes

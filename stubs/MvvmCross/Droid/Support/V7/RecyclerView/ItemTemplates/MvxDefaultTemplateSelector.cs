@@ -1,4 +1,4 @@
-// Part of the MvvmCross replacement: which layout a recycler row gets.
+// Part of the MvvmCross replacement: the item template selector.
 namespace MvvmCross.Droid.Support.V7.RecyclerView.ItemTemplates
 {
     public interface IMvxTemplateSelector
