@@ -18,7 +18,6 @@ using QuasaDex.Notifications.Droid;
 
 namespace Example
 {
-    // The notifications library as an app uses it.
     public static class NotificationsExample
     {
         public static async Task Run()
@@ -78,8 +77,6 @@ namespace Example
             GC.KeepAlive(app);
         }
 
-        // The host's part, as an app's setup does it, then the library's plug-in loader, its
-        // categories configured and their channels migrated.
         public static NotificationsExampleApp StartHost(INMPushBackendService backend)
         {
             Mvx.Reset();

@@ -73,7 +73,6 @@ namespace Example
             Console.WriteLine("SHA-1 von \"Kopfschmerz\": " + Mvx.Resolve<INMCryptoHashService>().GenerateSHA1Hash("Kopfschmerz"));
         }
 
-        // The host's part, as an app's setup does it, then the library's plug-in loader.
         public static Phone StartHost(string dataFolder = null)
         {
             Mvx.Reset();

@@ -8,16 +8,11 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>
-    /// The app on the stand-in phone: its start, the bottom tabs, up and back, and its launch from
-    /// anywhere, through the phone's typed commands and its printed screen.
-    /// </summary>
     [Collection("Phone")]
     public class AppStartTests
     {
         const string UpArrow = "← nach oben";
 
-        /// <summary>Starts the app and goes on from its splash screen.</summary>
         static Phone StartApp()
         {
             var phone = new Phone();
@@ -26,7 +21,6 @@ namespace Tests
             return phone;
         }
 
-        /// <summary>What the app does when a screen shows another view model.</summary>
         static string Show<TViewModel>(Phone phone) where TViewModel : IMvxViewModel
         {
             phone.Post(() => Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(new MvxViewModelRequest(typeof(TViewModel))));

@@ -10,10 +10,6 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>
-    /// Recording a headache on the stand-in phone: the questionnaire, its time limits, and the
-    /// entry in the diary database.
-    /// </summary>
     [Collection("Phone")]
     public class HeadacheTests
     {

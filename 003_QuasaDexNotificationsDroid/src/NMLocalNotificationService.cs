@@ -123,9 +123,6 @@ namespace QuasaDex.Notifications.Droid
         #endregion
 
         #region Internal methods
-        /// <summary>
-        /// Called by the receivers: a delivered notification is no longer scheduled.
-        /// </summary>
         internal static void OnDelivered(NMLocalNotification localNotification)
         {
             var service = (NMLocalNotificationService)Mvx.Resolve<INMLocalNotificationService>();

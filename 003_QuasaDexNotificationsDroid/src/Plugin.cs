@@ -15,7 +15,6 @@ namespace QuasaDex.Notifications.Droid
     {
         public void Load()
         {
-            // One configuration service serves as the neutral and the Android interface.
             var configurationService = new NMNotificationConfigurationServiceAndroid();
             Mvx.RegisterSingleton<INMNotificationConfigurationService>(configurationService);
             Mvx.RegisterSingleton<INMNotificationConfigurationServiceAndroid>(configurationService);

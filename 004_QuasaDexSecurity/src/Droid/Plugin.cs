@@ -34,7 +34,6 @@ namespace QuasaDex.Security.Droid
             Mvx.LazyConstructAndRegisterSingleton<INMCryptoHashService, NMCryptoHashService>();
             Mvx.LazyConstructAndRegisterSingleton<INMCertificateLoaderService, NMCertificateLoaderService>();
 
-            // One validation service serves as all three of its interfaces.
             var certificateValidationService = new Lazy<NMSelfSignedCertificateValidationService>(
                 () => Mvx.IocConstruct<NMSelfSignedCertificateValidationService>());
             Mvx.RegisterSingleton<INMSelfSignedCertificateValidationService>(() => certificateValidationService.Value);

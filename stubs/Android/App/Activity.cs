@@ -30,7 +30,6 @@ namespace Android.App
 
         public bool IsDestroyed => LifeState == Destroyed;
 
-        // The window's content frame (android:id/content) that SetContentView fills.
         public ViewGroup ContentView => _content ??= new FrameLayout(this) { Id = Android.Resource.Id.Content };
 
         #region Life cycle

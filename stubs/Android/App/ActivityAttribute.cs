@@ -14,7 +14,6 @@ namespace Android.App
 
         public bool MainLauncher { get; set; }
 
-        // The activity leaves the back stack as soon as another one starts.
         public bool NoHistory { get; set; }
 
         public ScreenOrientation ScreenOrientation { get; set; }

@@ -55,7 +55,6 @@ namespace Android.App
 
         public IList<NotificationChannel> NotificationChannels => _channels.ToList();
 
-        // The notifications in the notification center, oldest first.
         internal IList<Notification> Posted => _posted.Select(p => p.notification).ToList();
 
         public bool AreNotificationsEnabled() => _phone.NotificationsEnabled;

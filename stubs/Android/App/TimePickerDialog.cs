@@ -27,7 +27,6 @@ namespace Android.App
 
         public virtual void OnTimeChanged(TimePicker view, int hourOfDay, int minute) { }
 
-        // The user turns the picker to a time and taps OK.
         internal void Pick(int hourOfDay, int minute)
         {
             _picker.Hour = hourOfDay;

@@ -47,7 +47,6 @@ namespace Google.Android.Material.Tabs
             public void Select() => Parent.SelectTab(this);
         }
 
-        // A tab as it is on the screen; tapping it selects it.
         internal class TabView : LinearLayout
         {
             public TabView(Context context, Tab tab) : base(context) { Tab = tab; }

@@ -14,7 +14,6 @@ namespace Android.StandIn
 {
     public partial class Phone
     {
-        // Reads commands until `quit` or the input ends, and prints the screen after each.
         public void Run(TextReader input, TextWriter output)
         {
             output.Write(Screen());

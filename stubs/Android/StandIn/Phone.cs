@@ -33,7 +33,6 @@ namespace Android.StandIn
 
         readonly Dictionary<string, Func<Java.Lang.Object>> _systemServices = new Dictionary<string, Func<Java.Lang.Object>>();
 
-        // Makes a system service available to Context.GetSystemService under its name.
         public void AddSystemService(string name, Func<Java.Lang.Object> service)
         {
             _systemServices[name] = service;
@@ -47,7 +46,6 @@ namespace Android.StandIn
         // The phone the running code is on; set by the last phone made.
         public static Phone Current { get; set; }
 
-        // Where the app's files, preferences and databases are kept.
         public string DataFolder { get; }
 
         public string PackageName { get; set; } = "de.app";

@@ -74,7 +74,6 @@ namespace Android.StandIn
                 return _byId.TryGetValue(id, out var entry) ? entry : null;
         }
 
-        // The name of a resource, e.g. "toolbar" for an id; null for an unknown id.
         public static string GetName(int id) => Find(id)?.Name;
 
         // The class name of a resource type of XML: "dimen" gives "Dimension", "id" gives "Id".
@@ -101,7 +100,6 @@ namespace Android.StandIn
             return match.Success ? GetId(match.Groups[2].Value, match.Groups[3].Value, match.Groups[1].Value, preferred) : 0;
         }
 
-        // The root element of a layout or menu file, and the assembly it is in.
         public static (Assembly assembly, XElement element) LoadXml(int id)
         {
             var entry = Find(id) ?? throw new NotFound("Resource ID #0x" + id.ToString("x"));

@@ -41,7 +41,6 @@ namespace Android.Webkit
         // The page's text, a line for each paragraph, heading or list item.
         internal IReadOnlyList<string> Lines { get; private set; } = new string[0];
 
-        // The page's links: their text and their address.
         internal IReadOnlyList<(string text, string url)> Links { get; private set; } = new (string, string)[0];
 
         public void SetWebViewClient(WebViewClient client) => _client = client;

@@ -66,7 +66,6 @@ namespace Android.Content.Res
 
     public class AssetManager : Java.Lang.Object
     {
-        // An asset of the app or a library; an IOException if there is none.
         public Stream Open(string fileName) => ResourceRegistry.OpenAsset(fileName) ?? throw new Java.IO.IOException(fileName);
 
         public AssetFileDescriptor OpenFd(string fileName)

@@ -5,9 +5,6 @@ using System.Collections.ObjectModel;
 namespace QuasaDex.Core.Core
 {
 	#region NMListSectionViewItem<TItem, THeader, TFooter>
-	/// <summary>
-	/// Section that is itself the observable list of its rows, with a header and a footer.
-	/// </summary>
 	public class NMListSectionViewItem<TItem, THeader, TFooter> : ObservableCollection<TItem>, INMSectionViewItem
 	{
 		#region Constructors
@@ -34,9 +31,6 @@ namespace QuasaDex.Core.Core
 	#endregion
 
 	#region NMListSectionViewItem<TItem, THeader>
-	/// <summary>
-	/// List section without a footer.
-	/// </summary>
 	public class NMListSectionViewItem<TItem, THeader> : NMListSectionViewItem<TItem, THeader, object>
 	{
 		#region Constructors

@@ -7,9 +7,6 @@ namespace QuasaDex.Core.Droid
 	#region ActivityExtensions
 	public static class ActivityExtensions
 	{
-		/// <summary>
-		/// Hides the soft keyboard of the activity's window, if one is shown.
-		/// </summary>
 		public static void CloseSoftKeyboard(this Activity activity)
 		{
 			var contentView = activity?.FindViewById(Android.Resource.Id.Content);

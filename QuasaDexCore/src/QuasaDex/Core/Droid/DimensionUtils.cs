@@ -7,9 +7,6 @@ namespace QuasaDex.Core.Droid
 	#region DimensionUtils
 	public static class DimensionUtils
 	{
-		/// <summary>
-		/// Density-independent pixels to pixels of this screen, rounded to the nearest pixel.
-		/// </summary>
 		public static int DpToPx(float dp)
 		{
 			return (int)Math.Round(TypedValue.ApplyDimension(ComplexUnitType.Dip, dp, Application.Context.Resources.DisplayMetrics));

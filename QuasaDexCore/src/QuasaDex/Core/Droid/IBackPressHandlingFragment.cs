@@ -5,9 +5,6 @@ namespace QuasaDex.Core.Droid
 	/// </summary>
 	public interface IBackPressHandlingFragment
 	{
-		/// <summary>
-		/// True when the fragment consumed the back press.
-		/// </summary>
 		bool OnHandleBackPress();
 	}
 }

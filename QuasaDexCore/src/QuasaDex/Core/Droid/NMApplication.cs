@@ -5,9 +5,6 @@ using Android.Runtime;
 namespace QuasaDex.Core.Droid
 {
 	#region NMApplication
-	/// <summary>
-	/// Base of the maker's Android application classes.
-	/// </summary>
 	public abstract class NMApplication : Application
 	{
 		protected NMApplication(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)

@@ -45,9 +45,6 @@ namespace QuasaDex.Core.Droid
 
 		public Fragment CurrentFragment => _fragments.LastOrDefault();
 
-		/// <summary>
-		/// True when popping leaves the root fragment on the stack.
-		/// </summary>
 		public bool CanPopFragmentKeepingRootFragment => _fragments.Count > 1;
 		#endregion
 
@@ -63,9 +60,6 @@ namespace QuasaDex.Core.Droid
 			});
 		}
 
-		/// <summary>
-		/// Removes the top fragment and shows the one below; an empty stack stays as it is.
-		/// </summary>
 		public void PopFragment(FragmentTransaction transaction, bool animated)
 		{
 			if (_fragments.Count == 0)
@@ -110,9 +104,6 @@ namespace QuasaDex.Core.Droid
 			outState.PutString(SavedStateKey, string.Join(",", _fragments.Select(f => f.Tag)));
 		}
 
-		/// <summary>
-		/// Finds the fragments the fragment manager restored by their saved tags.
-		/// </summary>
 		public void OnRestoreSavedInstanceState(Bundle savedInstanceState)
 		{
 			var tags = savedInstanceState?.GetString(SavedStateKey);

@@ -5,10 +5,6 @@ using MvvmCross.Core.ViewModels;
 namespace QuasaDex.Core.Droid
 {
 	#region NMRequestBasedSupportFragmentPagerAdapter
-	/// <summary>
-	/// Pager adapter whose pages are the fragments of view model requests, in the order they were
-	/// added.
-	/// </summary>
 	public class NMRequestBasedSupportFragmentPagerAdapter : FragmentPagerAdapter
 	{
 		private readonly List<Fragment> _pages = new List<Fragment>();

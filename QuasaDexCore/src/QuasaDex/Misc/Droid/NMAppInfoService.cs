@@ -4,9 +4,6 @@ using QuasaDex.Misc.Core.App;
 namespace QuasaDex.Misc.Droid
 {
 	#region NMAppInfoService
-	/// <summary>
-	/// The app's information from its installed package.
-	/// </summary>
 	public class NMAppInfoService : INMAppInfoService
 	{
 		private readonly IMvxAndroidGlobals _androidGlobals;

@@ -5,9 +5,6 @@ using MvvmCross.Binding.Bindings.Target;
 namespace QuasaDex.Misc.Droid
 {
 	#region NMBinding
-	/// <summary>
-	/// Names of the framework's binding targets.
-	/// </summary>
 	public static class NMBinding
 	{
 		/// <summary>

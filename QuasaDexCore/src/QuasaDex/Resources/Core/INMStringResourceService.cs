@@ -1,8 +1,5 @@
 namespace QuasaDex.Resources.Core
 {
-	/// <summary>
-	/// The platform's lookup of localized strings by their name.
-	/// </summary>
 	public interface INMStringResourceService
 	{
 		/// <summary>

@@ -4,9 +4,6 @@ using QuasaDex.Resources.Core;
 namespace QuasaDex.Resources.Droid
 {
 	#region NMStringResourceService
-	/// <summary>
-	/// Looks the names up among the app's Android string resources.
-	/// </summary>
 	public class NMStringResourceService : INMStringResourceService
 	{
 		private readonly IMvxAndroidGlobals _androidGlobals;

@@ -10,7 +10,6 @@ namespace AndroidX.Fragment.App
 {
     public partial class Fragment : Java.Lang.Object
     {
-        // The life cycle states: attached and created, view created, started, resumed.
         internal const int Initial = 0, Created = 1, ViewCreated = 2, Started = 3, Resumed = 4;
 
         FragmentManager _childFragmentManager;
@@ -89,7 +88,6 @@ namespace AndroidX.Fragment.App
 
         public virtual void OnSaveInstanceState(Bundle outState) { }
 
-        // What a dialog fragment adds to the steps (DialogFragment.cs).
         internal virtual LayoutInflater GetLayoutInflater() => Context.LayoutInflater;
 
         internal virtual void AfterStep(int newState, bool up) { }

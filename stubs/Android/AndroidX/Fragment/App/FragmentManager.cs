@@ -102,7 +102,6 @@ namespace AndroidX.Fragment.App
         #endregion
 
         #region Life cycle
-        // Moves all fragments along when the host (activity or parent fragment) changes its state.
         internal void DispatchState(int state)
         {
             State = state;

@@ -5,9 +5,6 @@ using MvvmCross.Core.ViewModels;
 namespace QuasaDex.Core.Droid.Fragging
 {
 	#region NMPendingRequests
-	/// <summary>
-	/// The requests a fragment host got before it was ready to show them, in the order they came.
-	/// </summary>
 	public class NMPendingRequests
 	{
 		readonly INMFragmentHost _host;
@@ -28,9 +25,6 @@ namespace QuasaDex.Core.Droid.Fragging
 				_requests.Add((request, fragment));
 		}
 
-		/// <summary>
-		/// From now on requests are shown at once; the kept ones are shown first.
-		/// </summary>
 		public void OnHostReady()
 		{
 			IsHostReady = true;

@@ -4,9 +4,6 @@ using QuasaDex.Data.Core.UserPreferences;
 
 namespace QuasaDex.Data.Droid.UserPreferences
 {
-	/// <summary>
-	/// User preferences kept in the app's private shared preferences.
-	/// </summary>
 	public class NMUserPreferencesService : INMUserPreferencesService
 	{
 		#region Fields

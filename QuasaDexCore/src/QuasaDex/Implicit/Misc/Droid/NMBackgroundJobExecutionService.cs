@@ -2,9 +2,6 @@ using QuasaDex.Implicit.Misc.Core;
 
 namespace QuasaDex.Implicit.Misc.Droid
 {
-	/// <summary>
-	/// The Android side of the background job service.
-	/// </summary>
 	public interface INMBackgroundJobExecutionServiceDroid : INMBackgroundJobExecutionService
 	{
 	}

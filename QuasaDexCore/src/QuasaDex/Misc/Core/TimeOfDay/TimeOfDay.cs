@@ -4,9 +4,6 @@ using System.Globalization;
 namespace QuasaDex.Misc.Core.TimeOfDay
 {
 	#region TimeOfDay
-	/// <summary>
-	/// A time of the day without a date; the default value is midnight (00:00:00).
-	/// </summary>
 	public struct TimeOfDay : IEquatable<TimeOfDay>, IComparable<TimeOfDay>
 	{
 		#region Constructor
@@ -30,9 +27,6 @@ namespace QuasaDex.Misc.Core.TimeOfDay
 		#endregion
 
 		#region Formatting
-		/// <summary>
-		/// Formats with DateTime format strings, e.g. "HH:mm".
-		/// </summary>
 		public string ToString(string format)
 		{
 			return ToString(format, CultureInfo.CurrentCulture);

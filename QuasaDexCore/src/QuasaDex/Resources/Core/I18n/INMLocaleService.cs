@@ -1,8 +1,5 @@
 namespace QuasaDex.Resources.Core.I18n
 {
-	/// <summary>
-	/// The language the user reads the app in.
-	/// </summary>
 	public interface INMLocaleService
 	{
 		/// <summary>

@@ -22,7 +22,6 @@ namespace AndroidX.Core.Hardware.Fingerprint
 
         public bool HasEnrolledFingerprints => _phone.FingerprintHardwarePresent && _phone.FingerprintsEnrolled;
 
-        // Starts a scan; its result reaches the callback when the user answers it.
         public void Authenticate(CryptoObject crypto, int flags, CancellationSignal cancel, AuthenticationCallback callback, Object handler)
         {
             if (cancel != null && cancel.IsCanceled)

@@ -167,7 +167,6 @@ namespace MvvmCross.Droid.Support.V7.RecyclerView
         }
     }
 
-    // A row: its view, its binding context (DataContext = the item), and the item click command.
     public class MvxRecyclerViewHolder : AndroidRecyclerView.ViewHolder, IMvxBindingContextOwner
     {
         public MvxRecyclerViewHolder(View itemView, IMvxAndroidBindingContext context) : base(itemView)
