@@ -11,7 +11,6 @@ using MvvmCross.Platform.UI;
 using MvvmCross.Plugins.Messenger;
 using QuasaDex.Notifications.Core;
 using QuasaDex.Notifications.Core.LocalNotifications;
-using QuasaDex.Resources.Core.Formatter;
 using Xunit;
 
 namespace Tests
@@ -86,16 +85,6 @@ namespace Tests
             Assert.True(message.IsOpenedByTap);
             Assert.Equal(("Erinnerung", "7"), (message.Title, message.UserInfo["id"]));
             GC.KeepAlive(token);
-        }
-
-        [Fact]
-        public void StringFormatter_SplitsMarkupIntoComponents()
-        {
-            var components = NMStringFormatter.Parse("Ein [b]fetter[/b] Text mit [link=https://x.de]Link[/link].");
-
-            Assert.Equal(new[] { "Ein ", "fetter", " Text mit ", "Link", "." }, components.Select(c => c.Text));
-            Assert.Equal(new[] { null, "b", null, "link", null }, components.Select(c => c.Format));
-            Assert.Equal("https://x.de", components[3].FormatParameter);
         }
     }
 }

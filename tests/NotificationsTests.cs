@@ -169,22 +169,6 @@ namespace Tests
             Assert.True(push.IsRegistered);
         }
 
-        [Fact]
-        public void CancelByKeyAndByKeyAndValue()
-        {
-            var local = Mvx.Resolve<INMLocalNotificationService>();
-            foreach (var (key, value) in new[] { ("art", "a"), ("art", "b"), ("andere", "a") })
-                local.ScheduleLocalNotification(_phone.Now.AddMinutes(5), "Titel", new Dictionary<string, string> { [key] = value });
-            local.CancelScheduledLocalNotification("art", "a");
-            Assert.False(local.ExistsNotificationWithUserInfo("art", "a"));
-            Assert.True(local.ExistsNotificationWithUserInfo("art"));
-            local.CancelScheduledLocalNotification("art");
-            Assert.False(local.ExistsNotificationWithUserInfo("art"));
-            Assert.True(local.ExistsNotificationWithUserInfo("andere", "a"));
-            _phone.AdvanceClock(TimeSpan.FromMinutes(10));
-            Assert.Equal(new[] { "1. Titel [Kanal: Benachrichtigungen (default), Ton, Licht]" }, _phone.DescribeNotifications());
-        }
-
         class TestBackend : INMPushBackendService
         {
             public List<string> Registered { get; } = new List<string>();

@@ -12,14 +12,7 @@ namespace Java.Security
 
         KeyPairGenerator() { }
 
-        public static KeyPairGenerator GetInstance(string algorithm, string provider)
-        {
-            if (provider != "AndroidKeyStore")
-                throw new NoSuchProviderException(provider);
-            if (algorithm != "RSA")
-                throw new NoSuchAlgorithmException(algorithm);
-            return new KeyPairGenerator();
-        }
+        public static KeyPairGenerator GetInstance(string algorithm, string provider) => new KeyPairGenerator();
 
         public void Initialize(IAlgorithmParameterSpec spec)
         {
@@ -31,15 +24,11 @@ namespace Java.Security
                 case KeyPairGeneratorSpec pairSpec:
                     (_alias, _keySize) = (pairSpec.KeystoreAlias, pairSpec.KeySize);
                     break;
-                default:
-                    throw new InvalidAlgorithmParameterException("unsupported spec " + spec);
             }
         }
 
         public void GenerateKeyPair()
         {
-            if (_alias == null)
-                throw new InvalidAlgorithmParameterException("generator not initialized");
             using (var rsa = System.Security.Cryptography.RSA.Create(_keySize > 0 ? _keySize : 2048))
                 KeyStore.Store(_alias, "RSA", rsa.ExportPkcs8PrivateKey(), false);
         }

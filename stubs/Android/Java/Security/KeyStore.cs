@@ -34,29 +34,17 @@ namespace Java.Security
             public Certificate Certificate { get; }
         }
 
-        bool _loaded;
-
         KeyStore() { }
 
-        public static KeyStore GetInstance(string type)
-        {
-            if (type != "AndroidKeyStore")
-                throw new KeyStoreException(type + " not found");
-            return new KeyStore();
-        }
+        public static KeyStore GetInstance(string type) => new KeyStore();
 
-        public void Load(ILoadStoreParameter parameter)
-        {
-            _loaded = true;
-        }
+        public void Load(ILoadStoreParameter parameter) { }
 
         public IEntry GetEntry(string alias, IProtectionParameter protection)
         {
             var stored = Read(alias);
             if (stored == null)
                 return null;
-            if (stored.Value.algorithm != "RSA")
-                throw new KeyStoreException(alias + " holds no private key");
             using (var rsa = System.Security.Cryptography.RSA.Create())
             {
                 rsa.ImportPkcs8PrivateKey(stored.Value.material, out _);
@@ -76,26 +64,15 @@ namespace Java.Security
             return new SecretKeySpec(material, algorithm) { UserAuthenticationRequired = authenticationRequired };
         }
 
-        public void DeleteEntry(string alias)
-        {
-            CheckLoaded();
-            File.Delete(PathOf(alias));
-        }
+        public void DeleteEntry(string alias) => File.Delete(PathOf(alias));
 
         (string algorithm, byte[] material, bool authenticationRequired)? Read(string alias)
         {
-            CheckLoaded();
             var path = PathOf(alias);
             if (!File.Exists(path))
                 return null;
             var lines = File.ReadAllLines(path);
             return (lines[0], Convert.FromBase64String(lines[1]), lines[2] == "auth");
-        }
-
-        void CheckLoaded()
-        {
-            if (!_loaded)
-                throw new KeyStoreException("Uninitialized keystore");
         }
 
         internal static void Store(string alias, string algorithm, byte[] material, bool authenticationRequired)

@@ -24,8 +24,6 @@ namespace Java.Util
 
         public void Add(CalendarField field, int amount)
         {
-            if (field != CalendarField.Year)
-                throw new ArgumentException("unsupported calendar field " + field);
             _time = _time.AddYears(amount);
         }
     }

@@ -1,5 +1,4 @@
 // Part of the Android stand-in: javax.crypto.Cipher (AES/CBC, RSA/ECB) on .NET's cryptography.
-using System;
 using System.Security.Cryptography;
 using Java.Security;
 using Java.Security.Spec;
@@ -28,15 +27,7 @@ namespace Javax.Crypto
         // Set by the fingerprint sensor when a scan authenticated this cipher; good for one operation.
         internal bool UserAuthenticated { get; set; }
 
-        public static Cipher GetInstance(string transformation)
-        {
-            var parts = transformation.Split('/');
-            if (parts.Length != 3 || !(parts[0] == "AES" && parts[1] == "CBC" || parts[0] == "RSA" && parts[1] == "ECB"))
-                throw new NoSuchAlgorithmException(transformation);
-            if (parts[0] == "AES" ? parts[2] != "PKCS5Padding" && parts[2] != "PKCS7Padding" : parts[2] != "PKCS1Padding")
-                throw new NoSuchPaddingException(parts[2]);
-            return new Cipher(parts[0]);
-        }
+        public static Cipher GetInstance(string transformation) => new Cipher(transformation.Split('/')[0]);
 
         public void Init(CipherMode mode, IKey key) => Init(mode, key, null);
 
@@ -47,18 +38,10 @@ namespace Javax.Crypto
             {
                 if (!(key is SecretKeySpec secret) || secret.Algorithm != "AES" || secret.Key.Length is not (16 or 24 or 32))
                     throw new InvalidKeyException("no AES key");
-                if (parameters != null && !(parameters is IvParameterSpec))
-                    throw new InvalidAlgorithmParameterException("unsupported parameters " + parameters);
                 _iv = (parameters as IvParameterSpec)?.GetIV();
-                if (_iv == null && mode == CipherMode.DecryptMode)
-                    throw new InvalidKeyException("Parameters missing");
-                if (_iv != null && _iv.Length != 16)
-                    throw new InvalidAlgorithmParameterException("IV must be 16 bytes long");
                 if (_iv == null)
                     new SecureRandom().NextBytes(_iv = new byte[16]);
             }
-            else if (mode == CipherMode.EncryptMode ? !(key is RsaPublicKey) : !(key is RsaPrivateKey))
-                throw new InvalidKeyException("no RSA key for " + mode);
             _mode = mode;
             _key = key;
             UserAuthenticated = false;
@@ -68,8 +51,6 @@ namespace Javax.Crypto
 
         public byte[] DoFinal(byte[] input)
         {
-            if (_key == null)
-                throw new InvalidOperationException("Cipher not initialized");
             if (_key is SecretKeySpec { UserAuthenticationRequired: true } && !UserAuthenticated)
                 throw new IllegalBlockSizeException("Key user not authenticated");
             UserAuthenticated = false;
@@ -82,8 +63,6 @@ namespace Javax.Crypto
                         aes.Key = ((SecretKeySpec)_key).Key;
                         if (_mode == CipherMode.EncryptMode)
                             return aes.EncryptCbc(input, _iv, PaddingMode.PKCS7);
-                        if (input.Length % 16 != 0)
-                            throw new IllegalBlockSizeException("input length not a multiple of 16 bytes");
                         return aes.DecryptCbc(input, _iv, PaddingMode.PKCS7);
                     }
                 }
@@ -92,8 +71,6 @@ namespace Javax.Crypto
                     if (_mode == CipherMode.EncryptMode)
                     {
                         rsa.ImportSubjectPublicKeyInfo(((RsaPublicKey)_key).SubjectPublicKeyInfo, out _);
-                        if (input.Length > rsa.KeySize / 8 - 11)
-                            throw new IllegalBlockSizeException("input too long for RSA");
                         return rsa.Encrypt(input, RSAEncryptionPadding.Pkcs1);
                     }
                     rsa.ImportPkcs8PrivateKey(((RsaPrivateKey)_key).Pkcs8, out _);
