@@ -10,7 +10,6 @@ namespace Android.StandIn
     {
         NotificationManager _notificationManager;
 
-        // The user's system setting: may the app show notifications.
         public bool NotificationsEnabled { get; set; } = true;
 
         partial void OnCreatedNotifications()

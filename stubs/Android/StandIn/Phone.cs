@@ -43,7 +43,6 @@ namespace Android.StandIn
             return _systemServices.TryGetValue(name, out var service) ? service() : null;
         }
 
-        // The phone the running code is on; set by the last phone made.
         public static Phone Current { get; set; }
 
         public string DataFolder { get; }

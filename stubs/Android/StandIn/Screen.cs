@@ -167,7 +167,6 @@ namespace Android.StandIn
             return null;
         }
 
-        // Taps the n-th (from 1) tab of the first shown tab layout.
         public static string SelectTab(View root, int n)
         {
             var tab = Shown(root).OfType<TabLayout>().FirstOrDefault()?.GetTabAt(n - 1);
@@ -175,7 +174,6 @@ namespace Android.StandIn
             return tab == null ? "Nicht auf dem Bildschirm: tab " + n : null;
         }
 
-        // Swipes the first shown view pager to its n-th (from 1) page.
         public static string Page(View root, int n)
         {
             var pager = Shown(root).OfType<ViewPager>().FirstOrDefault();

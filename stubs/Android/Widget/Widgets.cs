@@ -98,7 +98,6 @@ namespace Android.Widget
         public RadioButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
-    // Keeps at most one of its radio buttons checked.
     public class RadioGroup : LinearLayout
     {
         public RadioGroup(Context context, IAttributeSet attrs) : base(context, attrs) { }
