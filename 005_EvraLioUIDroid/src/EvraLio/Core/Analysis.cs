@@ -92,7 +92,7 @@ namespace EvraLio.Core
         {
             base.Start();
             EntryCategoryBarViewItems = new[] { "Kopfschmerzen", "Medikamente" }
-                .Select(t => new EntryCategoryBarViewItem { Title = t, ImageResource = new ImageResource { ResourceName = t }, ColorResource = new MvxColor(0, 0, 0) }).ToList();
+                .Select(t => new EntryCategoryBarViewItem { Title = t, ImageResource = new ImageResource { ResourceName = "ic_diary_category" }, ColorResource = new MvxColor(0, 0, 0) }).ToList();
             ShowViewModel<HeadacheAnalysisDetailPageViewModel>();
             ShowViewModel<MedicationAnalysisDetailPageViewModel>();
         }

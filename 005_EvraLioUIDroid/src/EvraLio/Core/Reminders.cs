@@ -14,7 +14,7 @@ namespace EvraLio.Core
     {
         public RemindersViewModel()
         {
-            EntryCategoryBarViewItems.Add(new EntryCategoryBarViewItem { Title = "Erinnerungen", ImageResource = new ImageResource { ResourceName = "reminders" }, ColorResource = new MvxColor(0, 0, 0) });
+            EntryCategoryBarViewItems.Add(new EntryCategoryBarViewItem { Title = "Erinnerungen", ImageResource = new ImageResource { ResourceName = "ic_diary_category" }, ColorResource = new MvxColor(0, 0, 0) });
         }
 
         public override void Start()
