@@ -74,13 +74,13 @@ namespace EvraLio.Core
         public AnalysisViewModel()
         {
             Title = "Auswertung";
-            Show(Periods(DateTime.Today).Select(p => Section(p.Title, HeadacheFigures(p.Contains).Concat(MedicationFigures(p.Contains)))).Append(Section("Details", new[]
+            Show(Periods(DateTime.Today).Select(p => Section(p.Title, HeadacheFigures(p.Contains).Concat(MedicationFigures(p.Contains)))).Append(Section("Details", new[] { new AnalysisCategoriesViewItem { Categories = new[]
             {
                 Link<AnalysisDetailViewModel>("Für Ärztinnen und Ärzte"),
                 Link<HeadacheAnalysisDetailViewModel>("Kopfschmerzen"),
                 Link<MedicationAnalysisDetailViewModel>("Medikamente"),
                 Link<AnalysisDailyViewModel>("Tagesübersicht")
-            })));
+            } } })));
         }
 
         private TitleTextIconViewItem Link<T>(string title) where T : IMvxViewModel => new TitleTextIconViewItem { Title = title, Command = new MvxCommand(() => ShowViewModel<T>()) };
@@ -163,6 +163,14 @@ namespace EvraLio.Core
         public string Title { get; set; }
         public string Text { get; set; }
         public IMvxCommand Command { get; set; }
+    }
+
+    /// <summary>
+    /// The overview's categories, shown as a grid.
+    /// </summary>
+    public class AnalysisCategoriesViewItem : BaseViewItem
+    {
+        public IList<TitleTextIconViewItem> Categories { get; set; }
     }
 
     public class NoteViewItem : TextViewItem

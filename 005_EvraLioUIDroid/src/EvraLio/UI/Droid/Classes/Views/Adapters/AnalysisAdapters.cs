@@ -1,5 +1,9 @@
 using Android.Content;
+using Android.Views;
+using AndroidX.RecyclerView.Widget;
 using EvraLio.Core;
+using MvvmCross.Binding.Droid.BindingContext;
+using MvvmCross.Droid.Support.V7.RecyclerView;
 using QuasaDex.Core.Droid;
 
 namespace EvraLio.UI.Droid.Classes.Views.Adapters
@@ -10,8 +14,11 @@ namespace EvraLio.UI.Droid.Classes.Views.Adapters
     /// </summary>
     public class AnalysisAdapter : NMBaseRecyclerViewAdapter
     {
+        private readonly Context _context;
+
         public AnalysisAdapter(Context context)
         {
+            _context = context;
         }
 
         protected override int GetItemViewTypeForSectionHeader(int section)
@@ -21,7 +28,26 @@ namespace EvraLio.UI.Droid.Classes.Views.Adapters
 
         protected override int GetItemViewTypeForSectionAndRow(int section, int row)
         {
-            return GetItemForSectionAndRow(section, row) is TextViewItem ? Resource.Layout.v_frame_text_row : Resource.Layout.AnalysisCategoryOverviewMedicationView;
+            var item = GetItemForSectionAndRow(section, row);
+            if (item is AnalysisCategoriesViewItem)
+                return Resource.Layout.AnalysisOverviewCategoriesView;
+
+            return item is TextViewItem ? Resource.Layout.v_frame_text_row : Resource.Layout.AnalysisCategoryOverviewMedicationView;
+        }
+
+        /// <summary>
+        /// The categories are laid out in a grid of two columns.
+        /// </summary>
+        protected override View InflateViewForHolder(ViewGroup parent, int viewType, IMvxAndroidBindingContext bindingContext)
+        {
+            var view = base.InflateViewForHolder(parent, viewType, bindingContext);
+            if (view is MvxRecyclerView grid)
+            {
+                grid.SetLayoutManager(new GridLayoutManager(_context, 2, GridLayoutManager.Vertical, false));
+                grid.AddItemDecoration(new AnalysisOverviewCategoryItemDecoration(DimensionUtils.DpToPx(8), 2));
+            }
+
+            return view;
         }
     }
     #endregion
