@@ -1,11 +1,11 @@
 using System.IO;
-using System.Linq;
 using Android.StandIn;
 using EvraLio.Core;
 using EvraLio.UI.Droid;
 using MvvmCross.Platform;
 using QuasaDex.Misc.Core.TimeOfDay;
 using Xunit;
+using static Tests.PhoneCommands;
 
 namespace Tests
 {
@@ -19,8 +19,6 @@ namespace Tests
             Run(phone, "screen", "nav diary", "tap list_item_category_date_header_date 1");
             return phone;
         }
-
-        static string Run(Phone phone, params string[] commands) => commands.Aggregate("", (_, command) => phone.Command(command));
 
         [Fact]
         public void MedicationAndNote_AreKept_ButNothingEnteredIsNot()

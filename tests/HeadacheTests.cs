@@ -1,12 +1,12 @@
 using System;
 using System.IO;
-using System.Linq;
 using Android.StandIn;
 using EvraLio.Core;
 using EvraLio.UI.Droid;
 using MvvmCross.Platform;
 using QuasaDex.Misc.Core.TimeOfDay;
 using Xunit;
+using static Tests.PhoneCommands;
 
 namespace Tests
 {
@@ -21,8 +21,6 @@ namespace Tests
             phone.Command("nav headache");
             return phone;
         }
-
-        static string Run(Phone phone, params string[] commands) => commands.Aggregate("", (_, command) => phone.Command(command));
 
         // From 2030-01-02 14:30 until 16:00 the same day.
         static readonly string[] SameDay = { "tap DateTimeDateView 2", "date 2030-01-02", "tap TimeOfDayValueTextView 2", "time 16:00",

@@ -5,6 +5,7 @@ using EvraLio.UI.Droid;
 using MvvmCross.Platform;
 using QuasaDex.Misc.Core.App;
 using Xunit;
+using static Tests.PhoneCommands;
 
 namespace Tests
 {
@@ -20,8 +21,6 @@ namespace Tests
             phone.Command("nav more");
             return phone;
         }
-
-        static string Run(Phone phone, params string[] commands) => commands.Aggregate("", (_, command) => phone.Command(command));
 
         [Fact]
         public void QuickTest_ShowsItsResultInPlaceOfTheTest()

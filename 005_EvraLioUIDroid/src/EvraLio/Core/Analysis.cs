@@ -105,7 +105,7 @@ namespace EvraLio.Core
             Show(Periods(DateTime.Today).Select(p => Section(p.Title, Rows(p.Contains))));
         }
 
-        protected virtual IEnumerable<BaseViewItem> Rows(Period period) => new BaseViewItem[0];
+        protected abstract IEnumerable<BaseViewItem> Rows(Period period);
     }
 
     public class HeadacheAnalysisDetailPageViewModel : AbstractAnalysisDetailPageViewModel
