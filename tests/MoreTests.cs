@@ -34,14 +34,15 @@ namespace Tests
         }
 
         [Fact]
-        public void WebPage_FollowsLinksOnTheHostOfTheFirstFollowedLinkOnly_AndMailLinksToTheChooser()
+        public void WebPage_FollowsLinksOnTheHostOfItsOwnPageOnly_AndMailLinksToTheChooser()
         {
             var phone = Start();
-            var screen = Run(phone, "tap list_item_more_first");
+            var screen = Run(phone, "tap list_item_more_first", "tap link 3");
             Assert.Contains("WebView file:///android_asset/imprint-de.html", screen);
             Assert.Contains("Version " + Mvx.Resolve<INMAppInfoService>().CurrentVersionString, screen);
-            Assert.Contains("WebView file:///android_asset/privacy-de.html", Run(phone, "tap link 2", "tap link 2"));
-            Assert.Contains("Teilen: kontakt@example.org – message/rfc822", Run(phone, "tap link 1", "tap link 1"));
+            Assert.Contains("Teilen: kontakt@example.org – message/rfc822", Run(phone, "tap link 1"));
+            Assert.Contains("WebView file:///android_asset/imprint-de.html", Run(phone, "back", "tap link 3"));
+            Assert.Contains("WebView file:///android_asset/privacy-de.html", Run(phone, "tap link 2"));
         }
 
         [Fact]

@@ -9,8 +9,7 @@ using MvvmCross.Platform.Droid.Platform;
 namespace EvraLio.UI.Droid
 {
 	/// <summary>
-	/// The first URL seen here becomes the anchor host, and every later link must share that exact
-	/// host.
+	/// The page the WebView loaded is the anchor host, and every link must share that exact host.
 	/// </summary>
 	public class BaseWebViewClient : WebViewClient
 	{
@@ -24,11 +23,11 @@ namespace EvraLio.UI.Droid
 
         public override bool ShouldOverrideUrlLoading(global::Android.Webkit.WebView view, string url)
         {
-            // The first page loaded through LoadUrl usually does not pass through here, so the
-            // anchor is the first link the user follows.
+            // The page loaded through LoadUrl does not pass through here, so the anchor is the
+            // WebView's page when the first link comes.
             if (_initialUrl == null) 
             {
-                _initialUrl = url;
+                _initialUrl = view.Url;
             }
 
             if (url.StartsWith(MailtoString, StringComparison.Ordinal)) {
