@@ -3,7 +3,6 @@ using System;
 using System.Reflection;
 using Android.Content;
 using Android.OS;
-using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 
@@ -17,8 +16,6 @@ namespace Android.App
         IMenu _menu;
 
         public Activity() { }
-
-        public Activity(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
         internal int LifeState { get; private set; }
 

@@ -5,9 +5,7 @@ namespace Android.Runtime
 {
     public enum JniHandleOwnership
     {
-        DoNotTransfer = 0,
-        TransferLocalRef = 1,
-        TransferGlobalRef = 2
+        DoNotTransfer = 0
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = false)]

@@ -119,7 +119,7 @@ namespace Android.StandIn
                     timePicker.Pick(time.Hours, time.Minutes);
                     return null;
                 case "finger":
-                    return Finger(arg) ? null : "Kein Fingerabdruck erwartet";
+                    return Finger(arg) ? null : FingerprintScanRunning ? "finger ok|bad|cancel" : "Kein Fingerabdruck erwartet";
                 case "clock":
                     if (arg == null || !arg.StartsWith("+") || !int.TryParse(arg.Substring(1), out var minutes)) return "clock +<minuten>";
                     AdvanceClock(TimeSpan.FromMinutes(minutes));

@@ -237,25 +237,9 @@ namespace Android.StandIn
                 _phone.Post(() => d(state));
             }
 
-            public override void Send(SendOrPostCallback d, object state)
-            {
-                if (_phone.IsMainThread)
-                {
-                    d(state);
-                    return;
-                }
-                using (var done = new ManualResetEventSlim())
-                {
-                    Post(s => { try { d(s); } finally { done.Set(); } }, state);
-                    done.Wait();
-                }
-            }
-
             public override void OperationStarted() => Interlocked.Increment(ref Operations);
 
             public override void OperationCompleted() => Interlocked.Decrement(ref Operations);
-
-            public override SynchronizationContext CreateCopy() => this;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Part of the Android stand-in: android.util - attributes, display metrics and the log.
+// Part of the Android stand-in: android.util - attributes and display metrics.
 namespace Android.Util
 {
     // A null namespace matches any, so GetAttributeValue(null, "MvxBind") finds local:MvxBind; a
@@ -22,18 +22,5 @@ namespace Android.Util
     {
         public static float ApplyDimension(ComplexUnitType unit, float value, DisplayMetrics metrics) =>
             unit == ComplexUnitType.Dip ? value * metrics.Density : unit == ComplexUnitType.Sp ? value * metrics.ScaledDensity : value;
-    }
-
-    public static class Log
-    {
-        public static int Debug(string tag, string message) => Write("D", tag, message);
-
-        public static int Error(string tag, string message) => Write("E", tag, message);
-
-        static int Write(string level, string tag, string message)
-        {
-            System.Diagnostics.Debug.WriteLine(level + "/" + tag + ": " + message);
-            return 0;
-        }
     }
 }

@@ -3,36 +3,21 @@ namespace Java.Security
 {
     public class GeneralSecurityException : Java.Lang.Exception
     {
-        public GeneralSecurityException(string message, System.Exception cause = null) : base(message, cause) { }
+        public GeneralSecurityException(string message = null, System.Exception cause = null) : base(message, cause) { }
     }
 
-    public class KeyStoreException : GeneralSecurityException
-    {
-        public KeyStoreException(string message) : base(message) { }
-    }
+    public class KeyStoreException : GeneralSecurityException { }
 
-    public class NoSuchAlgorithmException : GeneralSecurityException
-    {
-        public NoSuchAlgorithmException(string message) : base(message) { }
-    }
+    public class NoSuchAlgorithmException : GeneralSecurityException { }
 
-    public class NoSuchProviderException : GeneralSecurityException
-    {
-        public NoSuchProviderException(string message) : base(message) { }
-    }
+    public class NoSuchProviderException : GeneralSecurityException { }
 
-    public class InvalidAlgorithmParameterException : GeneralSecurityException
-    {
-        public InvalidAlgorithmParameterException(string message) : base(message) { }
-    }
+    public class InvalidAlgorithmParameterException : GeneralSecurityException { }
 
-    public class UnrecoverableKeyException : GeneralSecurityException
-    {
-        public UnrecoverableKeyException(string message, System.Exception cause = null) : base(message, cause) { }
-    }
+    public class UnrecoverableKeyException : GeneralSecurityException { }
 
     public class InvalidKeyException : GeneralSecurityException
     {
-        public InvalidKeyException(string message) : base(message) { }
+        public InvalidKeyException(string message = null) : base(message) { }
     }
 }

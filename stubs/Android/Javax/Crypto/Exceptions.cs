@@ -13,8 +13,5 @@ namespace Javax.Crypto
         public IllegalBlockSizeException(string message, System.Exception cause = null) : base(message, cause) { }
     }
 
-    public class NoSuchPaddingException : GeneralSecurityException
-    {
-        public NoSuchPaddingException(string message) : base(message) { }
-    }
+    public class NoSuchPaddingException : GeneralSecurityException { }
 }

@@ -15,10 +15,7 @@ namespace Android.Security.Keystore
         Decrypt = 2
     }
 
-    public class KeyPermanentlyInvalidatedException : InvalidKeyException
-    {
-        public KeyPermanentlyInvalidatedException(string message) : base(message) { }
-    }
+    public class KeyPermanentlyInvalidatedException : InvalidKeyException { }
 
     public class KeyGenParameterSpec : Java.Lang.Object, IAlgorithmParameterSpec
     {

@@ -13,7 +13,6 @@ using MvvmCross.Platform.Droid;
 using MvvmCross.Platform.Droid.Platform;
 using MvvmCross.Platform.Droid.Views;
 using MvvmCross.Platform.IoC;
-using MvvmCross.Platform.Platform;
 using MvvmCross.Plugins.File;
 using MvvmCross.Plugins.File.Droid;
 
@@ -27,8 +26,6 @@ namespace MvvmCross.Droid.Platform
         }
 
         public Context ApplicationContext { get; }
-
-        protected override IMvxTrace CreateDebugTrace() => new MvxAndroidLogTrace();
 
         protected override void InitializePlatform()
         {
@@ -71,17 +68,6 @@ namespace MvvmCross.Droid.Platform
         protected virtual IMvxAndroidViewPresenter CreateViewPresenter()
         {
             return new MvxAndroidViewPresenter();
-        }
-
-        class MvxAndroidLogTrace : IMvxTrace
-        {
-            public void Trace(MvxTraceLevel level, string tag, string message)
-            {
-                if (level == MvxTraceLevel.Error)
-                    Android.Util.Log.Error(tag ?? "Mvx", message);
-                else
-                    Android.Util.Log.Debug(tag ?? "Mvx", message);
-            }
         }
     }
 

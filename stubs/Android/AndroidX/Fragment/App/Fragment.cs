@@ -3,7 +3,6 @@ using System;
 using Android.Content;
 using Android.Content.Res;
 using Android.OS;
-using Android.Runtime;
 using Android.Views;
 
 namespace AndroidX.Fragment.App
@@ -16,8 +15,6 @@ namespace AndroidX.Fragment.App
         bool _hasOptionsMenu;
 
         public Fragment() { }
-
-        public Fragment(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
         internal int State;
         internal FragmentManager Manager;

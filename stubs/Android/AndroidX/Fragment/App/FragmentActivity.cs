@@ -1,6 +1,4 @@
 // Part of the Android stand-in: an activity that hosts fragments.
-using System;
-using Android.Runtime;
 using Android.Views;
 
 namespace AndroidX.Fragment.App
@@ -10,8 +8,6 @@ namespace AndroidX.Fragment.App
         FragmentManager _supportFragmentManager;
 
         public FragmentActivity() { }
-
-        public FragmentActivity(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
         public FragmentManager SupportFragmentManager => _supportFragmentManager ??= new FragmentManager(this, FragmentState(LifeState, LifeState));
 

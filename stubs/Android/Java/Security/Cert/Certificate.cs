@@ -11,8 +11,5 @@ namespace Java.Security.Cert
         public IPublicKey PublicKey { get; }
     }
 
-    public class CertificateException : GeneralSecurityException
-    {
-        public CertificateException(string message) : base(message) { }
-    }
+    public class CertificateException : GeneralSecurityException { }
 }
