@@ -7,7 +7,6 @@ using TransitionCompat = AndroidX.Fragment.App.FragmentTransaction;
 using MvvmCross.Core.ViewModels;
 using Android.Net;
 using QuasaDex.Resources.App.UI.Droid;
-using QuasaDex.Core.Droid;
 
 namespace EvraLio.UI.Droid
 {

@@ -9,7 +9,6 @@ using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Droid.Support.V7.RecyclerView;
 using MvvmCross.Droid.Views;
-using QuasaDex.Core.Droid;
 using EvraLio.Core;
 
 namespace EvraLio.UI.Droid

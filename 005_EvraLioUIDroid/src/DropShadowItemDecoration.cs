@@ -3,7 +3,6 @@ using Android.Graphics;
 using Android.Views;
 using AndroidX.Core.Graphics;
 using AndroidX.RecyclerView.Widget;
-using QuasaDex.Core.Droid;
 
 namespace EvraLio.UI.Droid
 {

@@ -2,6 +2,7 @@ namespace EvraLio.Core
 {
     // The doctor's report gives each value but Undefined and None a column, in the order declared.
 
+    #region YesNoUndefined
     public enum YesNoUndefined
     {
         Undefined,
@@ -16,7 +17,9 @@ namespace EvraLio.Core
         No,
         Unsure
     }
+    #endregion
 
+    #region HeadacheLevel
     public enum HeadacheLevel
     {
         Undefined,
@@ -39,7 +42,9 @@ namespace EvraLio.Core
         Stabbing,
         Hurting
     }
+    #endregion
 
+    #region PainReliefLevel
     public enum PainReliefLevel
     {
         Undefined,
@@ -48,10 +53,13 @@ namespace EvraLio.Core
         Medium,
         High
     }
+    #endregion
 
+    #region AppBuildConfig
     public enum AppBuildConfig
     {
         Debug,
         Release
     }
+    #endregion
 }

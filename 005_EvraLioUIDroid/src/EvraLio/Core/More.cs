@@ -41,10 +41,16 @@ namespace EvraLio.Core
         private IMvxCommand Show<TViewModel>(object parameters = null) where TViewModel : IMvxViewModel => new MvxCommand(() => ShowViewModel<TViewModel>(parameters));
     }
 
-    public class MoreViewItem(string title, IMvxCommand command) : BaseViewItem
+    public class MoreViewItem : BaseViewItem
     {
-        public string Title { get; } = title;
-        public IMvxCommand Command { get; } = command;
+        public MoreViewItem(string title, IMvxCommand command)
+        {
+            Title = title;
+            Command = command;
+        }
+
+        public string Title { get; }
+        public IMvxCommand Command { get; }
     }
 
     public class MoreTwoOptionsViewItem : BaseViewItem

@@ -7,11 +7,14 @@ using MvvmCross.Plugins.File;
 
 namespace EvraLio.Core
 {
+    #region ICustomAlertService
     public interface ICustomAlertService
     {
         void ShowAlert(string message);
     }
+    #endregion
 
+    #region DoctorsReportViewModel
     public class DoctorsReportViewModel : BaseViewModel
     {
         public DoctorsReportViewModel(IDiaryRepository diary, IPdfGeneratorService pdfGenerator, ISharingService sharing)
@@ -23,7 +26,9 @@ namespace EvraLio.Core
 
         public IMvxCommand ShareCommand { get; }
     }
+    #endregion
 
+    #region DatabaseExportViewModel
     // A copy of the diary database (which the diary makes) in a zip file that opens only with a generated password (AES-256).
     public class DatabaseExportViewModel : BaseViewModel
     {
@@ -49,4 +54,5 @@ namespace EvraLio.Core
 
         public IMvxCommand ShareCommand { get; }
     }
+    #endregion
 }

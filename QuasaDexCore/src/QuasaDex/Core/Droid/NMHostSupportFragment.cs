@@ -46,6 +46,16 @@ namespace QuasaDex.Core.Droid
 		{
 			throw new NotSupportedException(GetType().Name + " shows no fragments");
 		}
+
+		public virtual bool CanCloseViewModel(IMvxViewModel viewModel)
+		{
+			return false;
+		}
+
+		public virtual void CloseViewModel(IMvxViewModel viewModel)
+		{
+			throw new NotSupportedException(GetType().Name + " closes no fragments");
+		}
 		#endregion
 	}
 	#endregion

@@ -18,8 +18,8 @@ namespace QuasaDex.Core.Droid.Fragging
 
 		void ShowRequestImmediately(MvxViewModelRequest request, Fragment fragment);
 
-		bool CanCloseViewModel(IMvxViewModel viewModel) => false;
+		bool CanCloseViewModel(IMvxViewModel viewModel);
 
-		void CloseViewModel(IMvxViewModel viewModel) => throw new System.NotSupportedException(GetType().Name + " closes no fragments");
+		void CloseViewModel(IMvxViewModel viewModel);
 	}
 }

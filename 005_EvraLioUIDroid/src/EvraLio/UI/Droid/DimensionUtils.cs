@@ -2,7 +2,7 @@ using System;
 using Android.App;
 using Android.Util;
 
-namespace QuasaDex.Core.Droid
+namespace EvraLio.UI.Droid
 {
 	#region DimensionUtils
 	public static class DimensionUtils

@@ -1,4 +1,4 @@
-namespace QuasaDex.Core.Droid
+namespace EvraLio.UI.Droid
 {
 	/// <summary>
 	/// A fragment that gets the first chance to consume a back press.

@@ -2,7 +2,7 @@ using Android.App;
 using Android.Content;
 using Android.Views.InputMethods;
 
-namespace QuasaDex.Core.Droid
+namespace EvraLio.UI.Droid
 {
 	#region ActivityExtensions
 	public static class ActivityExtensions
