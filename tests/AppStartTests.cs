@@ -1,10 +1,9 @@
 using Android.StandIn;
 using EvraLio.Core;
 using EvraLio.UI.Droid;
-using MvvmCross.Core.ViewModels;
-using MvvmCross.Core.Views;
 using MvvmCross.Platform;
 using Xunit;
+using static Tests.PhoneCommands;
 
 namespace Tests
 {
@@ -19,12 +18,6 @@ namespace Tests
             phone.Start(typeof(Setup).Assembly);
             phone.Command("screen");
             return phone;
-        }
-
-        static string Show<TViewModel>(Phone phone) where TViewModel : IMvxViewModel
-        {
-            phone.Post(() => Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(new MvxViewModelRequest(typeof(TViewModel))));
-            return phone.Command("screen");
         }
 
         static string FirstLine(string screen) => screen.Split('\n')[0];
@@ -48,7 +41,7 @@ namespace Tests
         public void Tabs_ShowTheirRootWithItsTitle_ClearTheStack_AndTheSameTabTwicePushesNothing()
         {
             var phone = StartApp();
-            Assert.Contains(UpArrow, Show<InfoViewModel>(phone));
+            Assert.Contains(UpArrow, Run(phone, "nav more", "menu ZIMenu_InfoButton"));
 
             foreach (var (item, title) in new[] { ("diary", "Tagebuch"), ("headache", "Kopfschmerz"), ("sport", "Erfolge"), ("more", "Mehr"), ("home", "Auswertung") })
             {
@@ -67,16 +60,15 @@ namespace Tests
         public void UpAndBack_PopTheStack_AndBackAtTheRootLeavesTheApp()
         {
             var phone = StartApp();
-            Assert.Contains("infoRecyclerView", Show<InfoViewModel>(phone));
+            Assert.Contains("infoRecyclerView", Run(phone, "nav more", "menu ZIMenu_InfoButton"));
 
             var screen = phone.Command("up");
-            Assert.Contains("analysisView_recyclerView", screen);
+            Assert.Contains("toolbar \"Mehr\"", screen);
             Assert.DoesNotContain("infoRecyclerView", screen);
             Assert.Equal("Kein Pfeil nach oben", FirstLine(phone.Command("up")));
 
-            Show<InfoViewModel>(phone);
-            screen = phone.Command("back");
-            Assert.Contains("toolbar \"Auswertung\"", screen);
+            screen = Run(phone, "menu ZIMenu_InfoButton", "back");
+            Assert.Contains("toolbar \"Mehr\"", screen);
             Assert.DoesNotContain("infoRecyclerView", screen);
 
             Assert.Equal("Die App ist geschlossen.", FirstLine(phone.Command("back")));

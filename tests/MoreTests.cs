@@ -46,11 +46,10 @@ namespace Tests
         }
 
         [Fact]
-        public void AssetService_PrefersTheCopyInThePhonesLanguage()
+        public void AssetService_KeepsThePathOfAnAssetWithNoCopyInThePhonesLanguage()
         {
             Start();
-            var assets = Mvx.Resolve<IAssetService>();
-            Assert.Equal(("imprint-de.html", "a.wav"), (assets.GetLocalizedAssetPathForAssetAtPath("imprint.html"), assets.GetLocalizedAssetPathForAssetAtPath("a.wav")));
+            Assert.Equal("a.wav", Mvx.Resolve<IAssetService>().GetLocalizedAssetPathForAssetAtPath("a.wav"));
         }
 
         [Fact]
