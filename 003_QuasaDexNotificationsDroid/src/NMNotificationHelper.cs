@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Android.App;
 using Android.Content;
+using Android.Media;
 using MvvmCross.Platform;
 using MvvmCross.Plugins.Messenger;
 using Newtonsoft.Json;
@@ -16,7 +17,7 @@ namespace QuasaDex.Notifications.Droid
     /// (subclasses of NMShowNotificationBroadcastReceiver and NMSilentNotificationBroadcastReceiver)
     /// and the activity that opens tapped notifications with intent filters for the actions below and
     /// one link `scheme://host/path/...`; a notification's intents carry the link
-    /// `scheme://host/path/<guid>` and the notification itself.
+    /// `scheme://host/path/<guid>`, the notification itself, its type and the tapped action's identifier.
     /// </summary>
     public static class NMNotificationHelper
     {
@@ -25,7 +26,9 @@ namespace QuasaDex.Notifications.Droid
         public const string SilentNotificationAction = "SILENT_NOTIFICATION";
         public const string ClickNotificationAction = "CLICK_NOTIFICATION";
 
+        internal const string ActionExtra = "QuasaDex.Notifications.Action";
         const string NotificationExtra = "QuasaDex.Notifications.Notification";
+        const string TypeExtra = "QuasaDex.Notifications.Type";
         const string DefaultChannelId = "default";
         const string DefaultChannelName = "Benachrichtigungen";
         #endregion
@@ -34,15 +37,15 @@ namespace QuasaDex.Notifications.Droid
 
         #region Public methods
         /// <summary>
-        /// Creates each category's channel (id ChannelId, name ChannelName) and deletes the channels
-        /// of the category's older versions.
+        /// Creates each category's channel (id ChannelId, name ChannelName, sound SoundName) and deletes
+        /// the channels of the category's older versions.
         /// </summary>
         public static void HandleActionCategoryConfigsMigration(Context context, IList<NMNotificationActionCategoryConfig> actionCategoryConfigs)
         {
             var notificationManager = GetNotificationManager(context);
             foreach (var category in actionCategoryConfigs)
             {
-                notificationManager.CreateNotificationChannel(new NotificationChannel(category.ChannelId, category.ChannelName, NotificationImportance.High));
+                CreateNotificationChannel(context, category);
                 // ChannelId is "<base>_v<version>".
                 var version = int.Parse(category.ChannelId.Substring(category.BaseChannelId.Length + 2));
                 for (var olderVersion = 0; olderVersion < version; olderVersion++)
@@ -61,7 +64,7 @@ namespace QuasaDex.Notifications.Droid
             var notification = GetNotification(intent);
             if (notification == null)
                 return false;
-            Mvx.Resolve<IMvxMessenger>().Publish(new NMNotificationMessage(sender, notification.Title, false, NMNotificationType.Local, null, notification.UserInfo, true));
+            Mvx.Resolve<IMvxMessenger>().Publish(new NMNotificationMessage(sender, notification.Title, false, GetNotificationType(intent), intent.GetStringExtra(ActionExtra), notification.UserInfo, true));
             return true;
         }
         #endregion
@@ -78,10 +81,9 @@ namespace QuasaDex.Notifications.Droid
         /// </summary>
         internal static string GetChannelId(Context context, NMNotificationActionCategoryConfig category)
         {
-            var notificationManager = GetNotificationManager(context);
             var channelId = category?.ChannelId ?? DefaultChannelId;
-            if (notificationManager.GetNotificationChannel(channelId) == null)
-                notificationManager.CreateNotificationChannel(new NotificationChannel(channelId, category?.ChannelName ?? DefaultChannelName, NotificationImportance.High));
+            if (GetNotificationManager(context).GetNotificationChannel(channelId) == null)
+                CreateNotificationChannel(context, category);
             return channelId;
         }
 
@@ -94,7 +96,7 @@ namespace QuasaDex.Notifications.Droid
         /// The intent for the notification with the given action, addressed to the app's component
         /// that declares it (left implicit when the app declares none, as for an activity).
         /// </summary>
-        internal static Intent CreateNotificationIntent(string action, NMLocalNotification notification)
+        internal static Intent CreateNotificationIntent(string action, NMLocalNotification notification, NMNotificationType type = NMNotificationType.Local, string actionIdentifier = null)
         {
             var link = FindDeclaredComponent(ShowNotificationAction).filter;
             var component = FindDeclaredComponent(action).type;
@@ -103,7 +105,14 @@ namespace QuasaDex.Notifications.Droid
             var intent = new Intent(action, Android.Net.Uri.Parse(String.Format("{0}://{1}/{2}/{3}", link.DataScheme, link.DataHost, link.DataPath, notification.Guid)));
             intent.ComponentType = component;
             intent.PutExtra(NotificationExtra, JsonConvert.SerializeObject(notification));
+            intent.PutExtra(TypeExtra, type.ToString());
+            intent.PutExtra(ActionExtra, actionIdentifier);
             return intent;
+        }
+
+        internal static NMNotificationType GetNotificationType(Intent intent)
+        {
+            return Enum.TryParse(intent.GetStringExtra(TypeExtra), out NMNotificationType type) ? type : NMNotificationType.Local;
         }
 
         internal static NMLocalNotification GetNotification(Intent intent)
@@ -114,6 +123,19 @@ namespace QuasaDex.Notifications.Droid
         #endregion
 
         #region Private methods
+        /// <summary>
+        /// The category's channel (without a category the default channel), its sound the app's raw
+        /// resource SoundName where set, played with the usage SoundUsageType names.
+        /// </summary>
+        static void CreateNotificationChannel(Context context, NMNotificationActionCategoryConfig category)
+        {
+            var channel = new NotificationChannel(category?.ChannelId ?? DefaultChannelId, category?.ChannelName ?? DefaultChannelName, NotificationImportance.High);
+            if (!String.IsNullOrEmpty(category?.SoundName))
+                channel.SetSound(Android.Net.Uri.Parse(String.Format("android.resource://{0}/raw/{1}", context.PackageName, category.SoundName)),
+                    new AudioAttributes.Builder().SetUsage(category.SoundUsageType == NMNotificationSoundUsageType.Alarm ? AudioUsageKind.Alarm : AudioUsageKind.Notification).Build());
+            GetNotificationManager(context).CreateNotificationChannel(channel);
+        }
+
         /// <summary>
         /// The app's class (activity or receiver) whose intent filter takes the action, looked for in
         /// the application class's assembly first.

@@ -6,9 +6,9 @@ using QuasaDex.Notifications.Core;
 namespace QuasaDex.Notifications.Droid
 {
     /// <summary>
-    /// Gets the alarm of a due local notification without a title and publishes it as an
-    /// NMSilentNotificationMessage, showing nothing. The app declares a subclass with an intent
-    /// filter for SILENT_NOTIFICATION.
+    /// Gets the alarm of a due local notification without a title, or the tap on a notification's
+    /// action performed in background, and publishes it as an NMSilentNotificationMessage, showing
+    /// nothing. The app declares a subclass with an intent filter for SILENT_NOTIFICATION.
     /// </summary>
     public class NMSilentNotificationBroadcastReceiver : BroadcastReceiver
     {
@@ -17,7 +17,7 @@ namespace QuasaDex.Notifications.Droid
         {
             var notification = NMNotificationHelper.GetNotification(intent);
             NMLocalNotificationService.OnDelivered(notification);
-            Mvx.Resolve<IMvxMessenger>().Publish(new NMSilentNotificationMessage(this, false, NMNotificationType.Local, null, notification.UserInfo));
+            Mvx.Resolve<IMvxMessenger>().Publish(new NMSilentNotificationMessage(this, false, NMNotificationHelper.GetNotificationType(intent), intent.GetStringExtra(NMNotificationHelper.ActionExtra), notification.UserInfo));
         }
         #endregion
     }

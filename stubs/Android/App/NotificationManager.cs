@@ -1,6 +1,7 @@
 // Part of the Android stand-in: notification channels and notifications.
 using System.Collections.Generic;
 using System.Linq;
+using Android.Media;
 using Android.StandIn;
 
 namespace Android.App
@@ -25,6 +26,16 @@ namespace Android.App
         public string Name { get; set; }
 
         public NotificationImportance Importance { get; set; }
+
+        public Android.Net.Uri Sound { get; private set; }
+
+        public AudioAttributes AudioAttributes { get; private set; }
+
+        public void SetSound(Android.Net.Uri sound, AudioAttributes audioAttributes)
+        {
+            Sound = sound;
+            AudioAttributes = audioAttributes;
+        }
     }
 
     public class Notification : Java.Lang.Object
@@ -40,6 +51,8 @@ namespace Android.App
         public int Defaults { get; internal set; }
 
         public bool AutoCancel { get; internal set; }
+
+        internal List<(int icon, string title, PendingIntent intent)> Actions { get; } = new List<(int, string, PendingIntent)>();
     }
 
     public sealed class NotificationManager : Java.Lang.Object

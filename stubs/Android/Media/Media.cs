@@ -7,6 +7,26 @@ namespace Android.Media
 
     public enum VolumeNotificationFlags { None = 0 }
 
+    public enum AudioUsageKind { Alarm = 4, Notification = 5 }
+
+    public class AudioAttributes : Java.Lang.Object
+    {
+        public AudioUsageKind Usage { get; private set; }
+
+        public class Builder : Java.Lang.Object
+        {
+            readonly AudioAttributes _attributes = new AudioAttributes();
+
+            public Builder SetUsage(AudioUsageKind usage)
+            {
+                _attributes.Usage = usage;
+                return this;
+            }
+
+            public AudioAttributes Build() => _attributes;
+        }
+    }
+
     public class AudioManager : Java.Lang.Object
     {
         public int GetStreamMaxVolume(Stream streamType) => 15;

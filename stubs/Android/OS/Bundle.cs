@@ -9,6 +9,8 @@ namespace Android.OS
 
         public void PutString(string key, string value) => Values[key] = value;
 
+        public ICollection<string> KeySet() => Values.Keys;
+
         public string GetString(string key) => Values.TryGetValue(key, out var value) ? value as string : null;
     }
 }

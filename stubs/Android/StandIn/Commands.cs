@@ -127,7 +127,11 @@ namespace Android.StandIn
                 case "notifications":
                     return string.Join("\n", DescribeNotifications());
                 case "open":
-                    return OpenNotification(Number(arg)) ? null : "Keine Benachrichtigung " + arg;
+                    return OpenNotification(Number(arg), parts.Length > 2 ? parts[2] : null) ? null : "Keine Benachrichtigung " + line.Substring(5);
+                case "push":
+                    var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1);
+                    Push(string.Join(" ", words.Where(w => !w.Contains('='))), words.Where(w => w.Contains('=')).ToDictionary(w => w.Split('=')[0], w => w.Split('=', 2)[1]));
+                    return null;
                 default:
                     return "Unbekannter Befehl: " + parts[0];
             }

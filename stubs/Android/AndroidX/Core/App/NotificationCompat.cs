@@ -48,6 +48,12 @@ namespace AndroidX.Core.App
                 return this;
             }
 
+            public Builder AddAction(int icon, string title, PendingIntent intent)
+            {
+                _notification.Actions.Add((icon, title, intent));
+                return this;
+            }
+
             public Notification Build() => _notification;
         }
     }
