@@ -55,6 +55,13 @@ namespace Example
             foreach (var line in phone.DescribeNotifications())
                 Console.WriteLine("  " + line);
 
+            foreach (var action in new[] { "Später erinnern", "Eintragen" })
+            {
+                Console.WriteLine("Aktion „" + action + "“ antippen:");
+                phone.OpenNotification(1, action);
+                phone.RunUntilIdle();
+            }
+
             Console.WriteLine("Benachrichtigung 1 antippen:");
             phone.OpenNotification(1);
             phone.RunUntilIdle();
@@ -72,6 +79,15 @@ namespace Example
             Console.WriteLine("  registriert: " + push.IsRegistered + ", Kennung " + push.RegisteredPushIdentifier);
             await push.Unregister();
             Console.WriteLine("  registriert: " + push.IsRegistered + ", Kennung " + (push.RegisteredPushIdentifier ?? "keine"));
+
+            Console.WriteLine("Push-Nachrichten empfangen (mit Titel, still):");
+            phone.Push("Neuer Artikel", new Dictionary<string, string> { ["category"] = "ERINNERUNG", ["artikel"] = "42" });
+            phone.Push(null, new Dictionary<string, string> { ["abgleich"] = "push" });
+            phone.RunUntilIdle();
+            Console.WriteLine("  " + string.Join("; ", phone.DescribeNotifications()));
+            Console.WriteLine("Push-Benachrichtigung 1 antippen:");
+            phone.OpenNotification(1);
+            phone.RunUntilIdle();
             // The app and the subscriptions live as long as the example does.
             GC.KeepAlive(tokens);
             GC.KeepAlive(app);
@@ -109,7 +125,13 @@ namespace Example
                 {
                     Identifiers = new List<string> { "ERINNERUNG" },
                     ChannelName = "Erinnerungen",
-                    Actions = new List<NMNotificationActionConfig> { new NMNotificationActionConfig { Identifier = "SPAETER", Title = "Später erinnern" } }
+                    SoundName = "glocke",
+                    SoundUsageType = NMNotificationSoundUsageType.Alarm,
+                    Actions = new List<NMNotificationActionConfig>
+                    {
+                        new NMNotificationActionConfig { Identifier = "SPAETER", Title = "Später erinnern", IsPerformedInBackground = true },
+                        new NMNotificationActionConfig { Identifier = "EINTRAGEN", Title = "Eintragen" }
+                    }
                 }
             };
         }
@@ -124,15 +146,16 @@ namespace Example
 
         protected override void OnNotification(string title, bool appWasInForeground, NMNotificationType type, string actionIdentifier, IDictionary<string, string> userInfo, bool isOpenedByTap)
         {
-            Log("OnNotification " + type + " „" + title + "“ angetippt=" + isOpenedByTap + " " + Describe(userInfo));
+            Log("OnNotification " + type + " „" + title + "“ angetippt=" + isOpenedByTap + " " + Describe(actionIdentifier, userInfo));
         }
 
         protected override void OnSilentNotification(bool appWasInForeground, NMNotificationType type, string actionIdentifier, IDictionary<string, string> userInfo)
         {
-            Log("OnSilentNotification " + type + " " + Describe(userInfo));
+            Log("OnSilentNotification " + type + " " + Describe(actionIdentifier, userInfo));
         }
 
-        static string Describe(IDictionary<string, string> userInfo) => string.Join(", ", (userInfo ?? new Dictionary<string, string>()).Select(p => p.Key + "=" + p.Value));
+        static string Describe(string actionIdentifier, IDictionary<string, string> userInfo) => (actionIdentifier == null ? "" : "Aktion " + actionIdentifier + ": ")
+            + string.Join(", ", (userInfo ?? new Dictionary<string, string>()).Select(p => p.Key + "=" + p.Value));
     }
 
     public class ExamplePushBackend : INMPushBackendService
@@ -176,6 +199,7 @@ namespace Example
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            Console.WriteLine("  Telefon: " + GetType().Name + " geöffnet");
             NMNotificationHelper.PublishNotificationMessage(this, Intent);
             Finish();
         }

@@ -44,7 +44,7 @@ namespace Tests
             Assert.Equal("Später erinnern", configuration.FindActionConfig("SPAETER").Title);
             Assert.Null(configuration.FindCategoryConfig("UNBEKANNT"));
             Assert.Null(configuration.FindActionConfig("UNBEKANNT"));
-            Assert.Equal(new[] { "ERINNERUNGEN_v1 Erinnerungen" }, NotificationManager.NotificationChannels.Select(c => c.Id + " " + c.Name));
+            Assert.Equal(new[] { "ERINNERUNGEN_v1 Erinnerungen android.resource://de.app/raw/glocke Alarm" }, NotificationManager.NotificationChannels.Select(c => c.Id + " " + c.Name + " " + c.Sound + " " + c.AudioAttributes.Usage));
         }
 
         [Fact]
@@ -61,7 +61,7 @@ namespace Tests
             Assert.Equal(new[] { "Keine Benachrichtigungen" }, _phone.DescribeNotifications());
             Assert.Single(local.ScheduledNotifications);
             _phone.AdvanceClock(TimeSpan.FromMinutes(10));
-            Assert.Equal(new[] { "1. Kopfschmerztagebuch [Kanal: Erinnerungen (ERINNERUNGEN_v1), Ton, Licht]" }, _phone.DescribeNotifications());
+            Assert.Equal(new[] { "1. Kopfschmerztagebuch [Kanal: Erinnerungen (ERINNERUNGEN_v1), Klang android.resource://de.app/raw/glocke (Alarm), Ton, Licht] Aktionen: Später erinnern, Eintragen" }, _phone.DescribeNotifications());
             Assert.Empty(local.ScheduledNotifications);
             Assert.False(local.ExistsNotificationWithUserInfo("erinnerung"));
             local.RemoveNotificationsFromNotificationCenter();
@@ -122,6 +122,30 @@ namespace Tests
             _phone.RunUntilIdle();
             Assert.Equal("OnNotification Local „Kopfschmerztagebuch“ angetippt=True erinnerung=abend", _callbacks.Skip(1).Single());
             Assert.Equal(new[] { "Keine Benachrichtigungen" }, _phone.DescribeNotifications());
+        }
+
+        [Fact]
+        public void Job25_ActionsReachTheCallbacks()
+        {
+            Mvx.Resolve<INMLocalNotificationService>().ScheduleActionableLocalNotification(_phone.Now.AddMinutes(1), "Kopfschmerztagebuch", "ERINNERUNG", new Dictionary<string, string> { ["erinnerung"] = "abend" });
+            _phone.AdvanceClock(TimeSpan.FromMinutes(2));
+            Assert.True(_phone.OpenNotification(1, "Später erinnern"));
+            _phone.RunUntilIdle();
+            Assert.True(_phone.OpenNotification(1, "Eintragen"));
+            _phone.RunUntilIdle();
+            Assert.Equal(new[] { "OnSilentNotification Local Aktion SPAETER: erinnerung=abend", "OnNotification Local „Kopfschmerztagebuch“ angetippt=True Aktion EINTRAGEN: erinnerung=abend" }, _callbacks);
+        }
+
+        [Fact]
+        public void Job25_PushMessagesReceived()
+        {
+            _phone.Push("Neuer Artikel", new Dictionary<string, string> { ["artikel"] = "42" });
+            _phone.Push(null, new Dictionary<string, string> { ["abgleich"] = "push" });
+            _phone.RunUntilIdle();
+            Assert.Equal(new[] { "1. Neuer Artikel [Kanal: Benachrichtigungen (default), Ton, Licht]" }, _phone.DescribeNotifications());
+            Assert.True(_phone.OpenNotification(1));
+            _phone.RunUntilIdle();
+            Assert.Equal(new[] { "OnSilentNotification Push abgleich=push", "OnNotification Push „Neuer Artikel“ angetippt=True artikel=42" }, _callbacks);
         }
 
         [Fact]
