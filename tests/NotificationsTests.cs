@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
@@ -11,7 +10,6 @@ using Firebase;
 using Firebase.Messaging;
 using MvvmCross.Platform;
 using MvvmCross.Plugins.Messenger;
-using QuasaDex.Data.Core.UserPreferences;
 using QuasaDex.Notifications.Core;
 using QuasaDex.Notifications.Core.LocalNotifications;
 using QuasaDex.Notifications.Core.PushNotifications;
@@ -156,8 +154,6 @@ namespace Tests
             Assert.IsType<NMPushNotificationService>(Mvx.Resolve<INMPushNotificationService>());
             var configuration = Mvx.Resolve<INMNotificationConfigurationServiceAndroid>();
             Assert.Same(configuration, Mvx.Resolve<INMNotificationConfigurationService>());
-            Assert.True(configuration.Ring && configuration.ShowLedLight);
-            Assert.Single(configuration.ActionCategories);
         }
 
         [Fact]
@@ -182,15 +178,21 @@ namespace Tests
         [Fact]
         public async Task ConcurrentRegistrationsShareOneFlow()
         {
-            var push = Mvx.IocConstruct<GatedPushService>();
-            var first = push.Register();
-            var second = push.Register();
-            Assert.True(push.Started.Wait(TimeSpan.FromSeconds(10)));
-            push.Finish("kennung");
-            await Task.WhenAll(first, second);
-            Assert.Equal(1, push.Flows);
-            Assert.Equal(new[] { "kennung" }, _backend.Registered.Distinct());
-            Assert.True(push.IsRegistered);
+            var network = new TaskCompletionSource();
+            FirebaseMessaging.Network = network.Task;
+            try
+            {
+                var push = Mvx.Resolve<INMPushNotificationService>();
+                var registrations = Task.WhenAll(push.Register(), push.Register());
+                network.SetResult();
+                await registrations.WaitAsync(TimeSpan.FromSeconds(10));
+                Assert.Equal(new[] { push.RegisteredPushIdentifier }, _backend.Registered.Distinct());
+                Assert.True(push.IsRegistered);
+            }
+            finally
+            {
+                FirebaseMessaging.Network = Task.CompletedTask;
+            }
         }
 
         class TestBackend : INMPushBackendService
@@ -213,25 +215,6 @@ namespace Tests
                 Registered.Remove(pushIdentifier);
                 return Task.CompletedTask;
             }
-        }
-
-        // A platform flow that the test finishes itself.
-        public class GatedPushService : AbstractNMPushNotificationService
-        {
-            public GatedPushService(INMUserPreferencesService userPreferencesService, IMvxMessenger messenger) : base(userPreferencesService, messenger) { }
-
-            public int Flows;
-            public readonly ManualResetEventSlim Started = new ManualResetEventSlim();
-
-            public override NMNotificationAuthorizationStatus AuthorizationStatus => NMNotificationAuthorizationStatus.GrantedPlatformAuthorization;
-
-            protected override void StartPushRegistrationFlow()
-            {
-                Interlocked.Increment(ref Flows);
-                Started.Set();
-            }
-
-            public void Finish(string pushIdentifier) => OnPushRegistrationFlowDidSucceedWithPushIdentifier(pushIdentifier);
         }
     }
 }

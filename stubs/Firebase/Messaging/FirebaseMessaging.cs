@@ -17,14 +17,18 @@ namespace Firebase.Messaging
 
         static string TokenFile => Path.Combine(Phone.Current.DataFolder, "firebase_messaging_token");
 
-        public Task<string> GetToken()
+        // A test may hold the token back, as a slow network would.
+        public static Task Network { get; set; } = Task.CompletedTask;
+
+        public async Task<string> GetToken()
         {
+            await Network;
             lock (TokenLock)
             {
                 if (!File.Exists(TokenFile))
                     File.WriteAllText(TokenFile, Convert.ToHexString(RandomNumberGenerator.GetBytes(8)).ToLowerInvariant()
                         + ":APA91b" + Convert.ToBase64String(RandomNumberGenerator.GetBytes(48)).Replace('+', '-').Replace('/', '_'));
-                return Task.FromResult(File.ReadAllText(TokenFile));
+                return File.ReadAllText(TokenFile);
             }
         }
 
