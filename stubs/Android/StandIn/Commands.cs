@@ -68,8 +68,8 @@ namespace Android.StandIn
                     }
                     return Front == null ? NoApp : Android.StandIn.Screen.Tap(Front, arg, parts.Length > 2 ? Number(parts[2]) : 1);
                 case "type":
-                    if (parts.Length < 3) return "type <id> <text>";
-                    return Front == null ? NoApp : Android.StandIn.Screen.Type(Front, arg, parts[2]);
+                    if (arg == null) return "type <id> [text]";
+                    return Front == null ? NoApp : Android.StandIn.Screen.Type(Front, arg, parts.Length > 2 ? parts[2] : "");
                 case "done":
                     if (arg == null) return "done <id>";
                     return Front == null ? NoApp : Android.StandIn.Screen.Done(Front, arg);
