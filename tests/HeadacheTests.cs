@@ -56,7 +56,7 @@ namespace Tests
             var screen = Run(phone, "tap TimeOfDayValueTextView 2", "time 14:29");
             Assert.Contains("Hinweis: Bitte eine Uhrzeit von 14:30 bis 23:59 wählen.", screen);
             Assert.Contains("Hinweis: Diese Uhrzeit liegt außerhalb des erlaubten Bereichs.", screen);
-            Assert.Contains("TimeOfDayValueTextView \"16:00\"", screen);
+            Assert.Contains("TimeOfDayTypeLabelTextView \"Uhrzeit\"\n          TimeOfDayValueTextView \"16:00\"\n          HoursLabelTextView \"Std.\"\n          MinutesLabelTextView \"Min.\"", screen);
             Assert.Contains("Hinweis: Bitte eine Uhrzeit bis 16:00 wählen.", Run(phone, "tap TimeOfDayValueTextView 1", "time 16:01"));
 
             screen = Run(phone, "tap DateTimeDateView 2", "date 2030-01-03", "tap TimeOfDayValueTextView 1", "time 23:00", "tap TimeOfDayValueTextView 2", "time 10:00");
