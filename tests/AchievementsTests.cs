@@ -5,6 +5,7 @@ using Android.StandIn;
 using EvraLio.Core;
 using EvraLio.UI.Droid;
 using Xunit;
+using static Tests.PhoneCommands;
 
 namespace Tests
 {
@@ -28,8 +29,7 @@ namespace Tests
             var phone = Start(data);
             Assert.Equal(8, Dimmed(phone));
 
-            phone.Command("nav headache");
-            var screen = phone.Command("tap GeneralFooterView_OkayButton");
+            var screen = Run(phone, "nav diary", "tap list_item_category_date_header_date", "tab 4", "tap YesNoQuestionItemView_YesRadioButton", "tap list_item_okay_button");
             Assert.StartsWith("[AchievementAwardedView]", screen);
             Assert.Contains("AchievementAwardedView_Title \"Erster Eintrag\"", screen);
             Assert.Contains("animation=confetti.json playing", screen);
@@ -48,7 +48,7 @@ namespace Tests
         public void Rule_IsEarnedAtItsCount_AndOneEntryShortEarnsNothing(string title, int count)
         {
             var achievement = Achievement.Categories.SelectMany(c => c.Achievements).Single(a => a.Title == title);
-            bool EarnedBy(int days) => achievement.IsEarnedBy(Enumerable.Range(0, days).Select(i => new HeadacheEntry { Date = new DateTime(2030, 1, 1).AddDays(i) }).ToList(), new MedicationEntry[0]);
+            bool EarnedBy(int days) => achievement.IsEarnedBy(Enumerable.Range(0, days).Select(i => new HeadacheEntry { Date = new DateTime(2030, 1, 1).AddDays(i) }).ToList(), new MedicationEntry[0], new CategoryEntry[0]);
 
             Assert.False(EarnedBy(count - 1));
             Assert.True(EarnedBy(count));

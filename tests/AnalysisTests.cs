@@ -22,6 +22,11 @@ namespace Tests
 
             var today = DateTime.Today;
             var diary = Mvx.Resolve<IDiaryRepository>();
+            diary.SaveCategoryEntry(new CategoryEntry { Date = today, Category = 3, Answer = "Yes" });
+            diary.SaveCategoryEntry(new CategoryEntry { Date = today, Category = 5, Answer = "Notiz" });
+            Run("back");
+            phone.Command("nav headache");
+            Assert.DoesNotContain("Noch keine", Run("nav home"));
             diary.SaveHeadacheEntry(new HeadacheEntry { Date = today, From = today.AddHours(8), Until = today.AddHours(10), Level = HeadacheLevel.High });
             diary.SaveHeadacheEntry(new HeadacheEntry { Date = today.AddDays(-40), Until = today.AddDays(-38), Level = HeadacheLevel.Low });
             diary.SaveMedicationEntry(new MedicationEntry { Date = today, MedicationsList = { new Medication { Name = "Ibu", PainReliefLevel = PainReliefLevel.Medium, Comments = "gut" } } });
@@ -32,7 +37,7 @@ namespace Tests
             Assert.Matches($", Kopfschmerztage: 1 {today:dd.MM.} 08:00–10:00 stark", Run("tap title 17"));
             Assert.Single(Regex.Matches(phone.Command("screen"), "marker"));
             Assert.Matches($"Tage 1 Ibu 1× {today:dd.MM.yyyy} 00:00, Linderung: mittel, gut", Run("tap title 18"));
-            Assert.Matches("Kopfschmerz 08:00–10:00, stark Ibu 00:00, Linderung: mittel, gut", Run("tap title 19"));
+            Assert.Matches("Kopfschmerz 08:00–10:00, stark Ibu 00:00, Linderung: mittel, gut Stress Ja Notiz", Run("tap title 19"));
         }
 
         [Fact]

@@ -1,9 +1,9 @@
+using System;
 using System.IO;
 using Android.StandIn;
 using EvraLio.Core;
 using EvraLio.UI.Droid;
 using MvvmCross.Platform;
-using QuasaDex.Misc.Core.TimeOfDay;
 using Xunit;
 using static Tests.PhoneCommands;
 
@@ -21,18 +21,22 @@ namespace Tests
         }
 
         [Fact]
-        public void MedicationAndNote_AreKept_ButNothingEnteredIsNot()
+        public void MedicationAndNote_AreKept_ButNothingEnteredOrEmptiedIsNot()
         {
             var data = Directory.CreateTempSubdirectory().FullName;
-            Assert.Contains("\"08:15 Ibuprofen, Linderung: gut\"", Run(Today(data), "tab 5", "tap list_item_okay_button", "tab 2", "tap list_item_okay_button",
-                "tap list_item_okay_button", "tap list_item_okay_button", "type list_item_text_entry Ibuprofen", "tap TimeOfDayValueTextView",
-                "time 8:15", "seek RangeQuestionItemView_SeekBar 3", "tap list_item_okay_button", "back", "back"));
+            Assert.Contains("\"08:15 Ibuprofen, Linderung: gar nicht\"", Run(Today(data), "tab 5", "tap list_item_okay_button", "tab 2", "tap list_item_okay_button",
+                "tap list_item_okay_button", "tap list_item_okay_button", "type list_item_text_and_date_picker_entry_text Ibuprofen", "type list_item_text_entry nach dem Essen",
+                "tap DateTimeDateView", $"date {DateTime.Today.AddDays(-1):yyyy-MM-dd}", "tap TimeOfDayValueTextView", "time 8:15", "tap list_item_okay_button", "back", "back", "back",
+                "tap list_item_category_date_header_date 2", "tab 2"));
             Run(Today(data), "tab 6", "type list_item_text_entry Viel Wasser", "done list_item_text_entry");
 
             var diary = Mvx.Resolve<IDiaryRepository>();
-            var medication = Assert.Single(Assert.Single(diary.GetMedicationEntries()).MedicationsList);
-            Assert.Equal(("Ibuprofen", new TimeOfDay(8, 15, 0), PainReliefLevel.High), (medication.Name, medication.MedicationTimeOfDay, medication.PainReliefLevel));
+            var entry = Assert.Single(diary.GetMedicationEntries());
+            Assert.Equal((DateTime.Today.AddDays(-1), "nach dem Essen"), (entry.Date, Assert.Single(entry.MedicationsList).Comments));
             Assert.Equal("Viel Wasser", Assert.Single(diary.GetCategoryEntries()).Answer);
+            Run(Today(data), "tab 6", "type list_item_text_entry", "done list_item_text_entry");
+            Today(data);
+            Assert.Empty(Mvx.Resolve<IDiaryRepository>().GetCategoryEntries());
         }
 
         [Fact]

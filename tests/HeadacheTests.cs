@@ -37,10 +37,12 @@ namespace Tests
             Assert.Contains("RangeQuestionItemView_ValueTextView \"stark\"", screen);
             Assert.Contains("RadioButton3 (x) \"Unsicher\"", screen);
 
-            Assert.Contains("RangeQuestionItemView_SeekBar 0/3", Run(phone, "tap GeneralFooterView_OkayButton", "back"));
+            Assert.Contains("RangeQuestionItemView_SeekBar 0/3", Run(phone, "tap GeneralFooterView_OkayButton", "back", "tap GeneralFooterView_OkayButton"));
 
             StartOnHeadacheTab(data);
-            var entry = Assert.Single(Mvx.Resolve<IDiaryRepository>().GetHeadacheEntries());
+            var entries = Mvx.Resolve<IDiaryRepository>().GetHeadacheEntries();
+            Assert.Equal(HeadacheLevel.None, entries[0].Level);
+            var entry = entries[1];
             Assert.Equal((new DateTime(2030, 1, 2), new DateTime(2030, 1, 2, 14, 30, 0), new DateTime(2030, 1, 2, 16, 0, 0)), (entry.Date, entry.From, entry.Until));
             Assert.Equal((HeadacheLevel.High, HeadachePainArea.Bilateral, HeadachePainDescription.None), (entry.Level, entry.Area, entry.PainDescription));
             Assert.Equal((YesNoUndefined.Yes, YesNoUndefined.No, YesNoUndefined.Undefined), (entry.DidActivityWorsenTheHeadache, entry.DidNauseaOrVomitingOccur, entry.DidHeadacheAccompaniedByPhotoSensitivity));

@@ -29,7 +29,7 @@ namespace Tests
             var diary = Mvx.Resolve<IDiaryRepository>();
             var dates = days.Select(day => new DateTime(2030, 1, 1).AddDays(day)).ToList();
             dates.ForEach(date => diary.SaveHeadacheEntry(new HeadacheEntry { Date = date, From = date.AddHours(8), Until = date.AddHours(9), Level = (HeadacheLevel)dates.IndexOf(date) + 1 }));
-            diary.SaveMedicationEntry(new MedicationEntry { Date = dates.Last(), MedicationsList = Enumerable.Range(1, 27).Select(i => new Medication { Name = "M" + i, PainReliefLevel = PainReliefLevel.Medium }).ToList() });
+            diary.SaveMedicationEntry(new MedicationEntry { Date = dates.Last(), MedicationsList = Enumerable.Range(1, 27).Select(i => new Medication { Name = "M" + i, Comments = "K", PainReliefLevel = PainReliefLevel.Medium }).ToList() });
             for (phone.Command("screen"); !(phone.TopActivity is RootView); phone.Command("back")) { }
             phone.Post(() => Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(new MvxViewModelRequest(typeof(T))));
             phone.Command("screen");
@@ -66,7 +66,7 @@ namespace Tests
                 "02.03.30- 02.03.30 08:00-09:00 leicht:X nein:X", "Total 1 x Kopfschmerz leicht:1 nein:1",
                 "30.01.30- 30.01.30 08:00-09:00 mittel:X ja:X", "01.01.30- 01.01.30 08:00-09:00 keine:X nein:X",
                 "Total 2 x Kopfschmerzen keine:1 mittel:1 ja:1 nein:1" }, pages[0]);
-            Assert.Equal((29, 4, "30.01.30 00:00 M1 mittel:X", "00:00 M27 mittel:X"), (pages[1].Length, pages[2].Length, pages[1][3], pages[2][3]));
+            Assert.Equal((29, 4, "30.01.30 00:00 M1 mittel:X K", "00:00 M27 mittel:X K"), (pages[1].Length, pages[2].Length, pages[1][3], pages[2][3]));
             Assert.All(pdf.Pages.Cast<PdfPage>(), page => Assert.Equal(842, page.Height.Point));
         }
 

@@ -12,22 +12,22 @@ namespace EvraLio.Core
     /// <summary>
     /// An achievement, earned when its rule holds for the diary's entries.
     /// </summary>
-    public record Achievement(string Title, Func<IList<HeadacheEntry>, IList<MedicationEntry>, bool> IsEarnedBy)
+    public record Achievement(string Title, Func<IList<HeadacheEntry>, IList<MedicationEntry>, IList<CategoryEntry>, bool> IsEarnedBy)
     {
         public static readonly (string Title, Achievement[] Achievements)[] Categories =
         {
-            ("Tagebuch", new[] { new Achievement("Erster Eintrag", (h, m) => h.Count + m.Count >= 1), Entries(5), Entries(25) }),
+            ("Tagebuch", new[] { new Achievement("Erster Eintrag", (h, m, c) => h.Count + m.Count + c.Count >= 1), Entries(5), Entries(25) }),
             ("Ausdauer", new[] { DaysInARow(3), DaysInARow(7), DaysInARow(30) }),
             ("Medikamente", new[] { MedicationDays(1, "Erste Medikamente eingetragen"), MedicationDays(10, "Medikamente an 10 Tagen eingetragen") })
         };
 
-        private static Achievement Entries(int count) => new Achievement(count + " Einträge", (h, m) => h.Count + m.Count >= count);
+        private static Achievement Entries(int count) => new Achievement(count + " Einträge", (h, m, c) => h.Count + m.Count + c.Count >= count);
 
-        private static Achievement MedicationDays(int count, string title) => new Achievement(title, (h, m) => m.Count(e => e.MedicationsList.Count > 0) >= count);
+        private static Achievement MedicationDays(int count, string title) => new Achievement(title, (h, m, c) => m.Count(e => e.MedicationsList.Count > 0) >= count);
 
-        private static Achievement DaysInARow(int count) => new Achievement(count + " Tage in Folge eingetragen", (h, m) =>
+        private static Achievement DaysInARow(int count) => new Achievement(count + " Tage in Folge eingetragen", (h, m, c) =>
         {
-            var days = new HashSet<DateTime>(h.Select(e => e.Date.Date).Concat(m.Select(e => e.Date.Date)));
+            var days = new HashSet<DateTime>(h.Select(e => e.Date.Date).Concat(m.Select(e => e.Date.Date)).Concat(c.Select(e => e.Date)));
             return days.Any(day => Enumerable.Range(1, count - 1).All(i => days.Contains(day.AddDays(i))));
         });
     }
@@ -56,7 +56,7 @@ namespace EvraLio.Core
         {
             var headacheEntries = _diaryRepository.GetHeadacheEntries();
             var medicationEntries = _diaryRepository.GetMedicationEntries();
-            foreach (var achievement in Achievement.Categories.SelectMany(c => c.Achievements).Where(a => !IsAwarded(a) && a.IsEarnedBy(headacheEntries, medicationEntries)))
+            foreach (var achievement in Achievement.Categories.SelectMany(c => c.Achievements).Where(a => !IsAwarded(a) && a.IsEarnedBy(headacheEntries, medicationEntries, _diaryRepository.GetCategoryEntries())))
             {
                 _preferences.PutBool("Erfolg: " + achievement.Title, true);
                 Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(MvxViewModelRequest.For(typeof(AchievementAwardedViewModel), new { title = achievement.Title }));

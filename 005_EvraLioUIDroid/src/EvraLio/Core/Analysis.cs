@@ -41,6 +41,7 @@ namespace EvraLio.Core
     {
         protected readonly IList<HeadacheEntry> Headaches = Mvx.Resolve<IDiaryRepository>().GetHeadacheEntries();
         protected readonly IList<MedicationEntry> Medications = Mvx.Resolve<IDiaryRepository>().GetMedicationEntries();
+        protected readonly IList<CategoryEntry> Answers = Mvx.Resolve<IDiaryRepository>().GetCategoryEntries();
 
         public IList<Section> Sections { get; private set; }
 
@@ -48,7 +49,7 @@ namespace EvraLio.Core
         protected void Show(IEnumerable<Section> sections)
         {
             Sections = sections.DefaultIfEmpty(new Section()).ToList();
-            if (!Sections.Any(r => r.Any()) || !Headaches.Any() && !Medications.Any())
+            if (!Sections.Any(r => r.Any()) || !Headaches.Any() && !Medications.Any() && !Answers.Any())
                 Sections[0].Insert(0, new NoteViewItem { Text = "Noch keine Einträge." });
         }
 
@@ -58,7 +59,7 @@ namespace EvraLio.Core
 
         protected IEnumerable<Medication> Intakes(Period period) => Medications.Where(e => period(e.Date.Date)).SelectMany(e => e.MedicationsList);
 
-        protected static string Intake(Medication m) => $"{m.MedicationTimeOfDay}, Linderung: {Levels[(int)m.PainReliefLevel]}, {m.Comments}".TrimEnd(',', ' ');
+        protected static string Intake(Medication m) => $"{m.MedicationTimeOfDay}, Linderung: {DiaryCategoryViewModel.Reliefs[(int)m.PainReliefLevel]}, {m.Comments}".TrimEnd(',', ' ');
 
         protected IEnumerable<BaseViewItem> HeadacheFigures(Period period) =>
             new[] { Row("Kopfschmerztage", HeadacheDays(Headaches, period)), Row("Kopfschmerzen", In(period).Count()), Row("Mittlere Stärke", AverageLevel(In(period))) };
@@ -151,9 +152,14 @@ namespace EvraLio.Core
         public AnalysisDailyViewModel()
         {
             Title = "Tagesübersicht";
-            Show(Headaches.Select(e => e.Date.Date).Union(Medications.Select(e => e.Date.Date)).OrderByDescending(d => d).Select(d => Section(d.ToString("ddd, dd.MM.yyyy"),
-                In(d.Equals).Select(e => Row("Kopfschmerz", $"{e.From:HH:mm}–{e.Until:HH:mm}, {Levels[(int)e.Level]}")).Concat(Intakes(d.Equals).Select(m => Row(m.Name, Intake(m)))))));
+            Show(Headaches.Select(e => e.Date.Date).Union(Medications.Select(e => e.Date.Date)).Union(Answers.Select(e => e.Date)).OrderByDescending(d => d).Select(d => Section(d.ToString("ddd, dd.MM.yyyy"),
+                In(d.Equals).Select(e => Row("Kopfschmerz", $"{e.From:HH:mm}–{e.Until:HH:mm}, {Levels[(int)e.Level]}")).Concat(Intakes(d.Equals).Select(m => Row(m.Name, Intake(m))))
+                .Concat(Answers.Where(e => e.Date == d).Select(Answer)))));
         }
+
+        // A note as itself, the other answers as the diary shows them.
+        private static BaseViewItem Answer(CategoryEntry e) => e.Category == 5 ? new NoteViewItem { Text = e.Answer } : Row(DiaryCategoryViewModel.Titles[e.Category],
+            e.Category == 2 ? string.Join("–", e.Answer.Split('|').Select(t => new DateTime(long.Parse(t)).ToString("HH:mm"))) : e.Category == 3 ? (e.Answer == "Yes" ? "Ja" : "Nein") : DiaryCategoryViewModel.Drinks[int.Parse(e.Answer)]);
     }
     #endregion
 

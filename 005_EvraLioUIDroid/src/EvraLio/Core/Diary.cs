@@ -86,7 +86,7 @@ namespace EvraLio.Core
     {
         private const string NoEntries = "Keine Einträge";
         public static readonly string[] Titles = { "Kopfschmerz", "Medikamente", "Schlaf", "Stress", "Trinken", "Notizen" };
-        private static readonly string[] Reliefs = { "offen", "gar nicht", "wenig", "mittel", "gut" };
+        public static readonly string[] Reliefs = { "offen", "gar nicht", "wenig", "mittel", "gut" }, Drinks = { "wenig", "mittel", "viel" };
         private readonly IDiaryRepository _diaryRepository;
         private DateTime _date;
         private int _category;
@@ -138,11 +138,7 @@ namespace EvraLio.Core
             else
             {
                 var entry = _diaryRepository.GetCategoryEntries().FirstOrDefault(e => e.Date == _date && e.Category == _category) ?? new CategoryEntry { Date = _date, Category = _category };
-                var save = new MvxCommand(() =>
-                {
-                    if (entry.Answer != null)
-                        _diaryRepository.SaveCategoryEntry(entry);
-                });
+                var save = new MvxCommand(() => _diaryRepository.SaveCategoryEntry(entry));
                 section.Items.Add(CreateQuestionRow(entry, save));
                 section.Footer = new OkayButtonViewItem { Title = "Speichern", Command = save };
             }
@@ -154,7 +150,8 @@ namespace EvraLio.Core
         private void CreateMedicationRows(Section section)
         {
             var entries = _diaryRepository.GetMedicationEntries();
-            var entry = entries.FirstOrDefault(e => e.Date == _date) ?? new MedicationEntry { Date = _date };
+            MedicationEntry Day(DateTime date) => entries.FirstOrDefault(e => e.Date == date) ?? new MedicationEntry { Date = date };
+            var entry = Day(_date);
             if (EntryMode == EntryMode.None)
             {
                 foreach (var medication in entry.MedicationsList.OrderBy(m => m.MedicationTimeOfDay))
@@ -165,13 +162,15 @@ namespace EvraLio.Core
                 return;
             }
 
-            var relief = PainReliefLevel.Undefined;
+            var relief = PainReliefLevel.None;
+            var comment = new TextEntryViewItem { Hint = "Bemerkung" };
             var nameAndTime = new TextAndDatePickerViewItem { Hint = "Medikament", Date = _date + DateTime.Now.TimeOfDay };
             nameAndTime.DoneCommand = new MvxCommand(() =>
             {
                 if (!string.IsNullOrWhiteSpace(nameAndTime.Text))
                 {
-                    entry.MedicationsList.Add(new Medication { MedicationTimeOfDay = nameAndTime.Date.GetTimeOfDay(), Name = nameAndTime.Text.Trim(), PainReliefLevel = relief });
+                    entry = Day(nameAndTime.Date.Date);
+                    entry.MedicationsList.Add(new Medication { MedicationTimeOfDay = nameAndTime.Date.GetTimeOfDay(), Name = nameAndTime.Text.Trim(), PainReliefLevel = relief, Comments = comment.Text });
                     _diaryRepository.SaveMedicationEntry(entry);
                 }
                 UpdateEntryModeCommand.Execute(EntryMode.None);
@@ -181,6 +180,7 @@ namespace EvraLio.Core
             if (names.Count > 0)
                 section.Items.Add(new MedicationNamesViewItem { Names = names, SelectNameCommand = new MvxCommand<TextViewItem>(name => nameAndTime.Text = name.Text) });
             section.Items.Add(new QuestionWithOptionsSliderViewItem("Wie gut hat es geholfen?", Reliefs.Skip(1).ToList(), v => relief = (PainReliefLevel)(v + 1)));
+            section.Items.Add(comment);
             section.Footer = new OkayButtonViewItem { Title = "Speichern", Command = nameAndTime.DoneCommand };
         }
 
@@ -200,7 +200,7 @@ namespace EvraLio.Core
                         stress.AnswerCommand.Execute(answer);
                     return stress;
                 case 4:
-                    var drinks = new RangeQuestionViewItem("Wie viel haben Sie getrunken?", new[] { "wenig", "mittel", "viel" }, v => entry.Answer = v.ToString());
+                    var drinks = new RangeQuestionViewItem("Wie viel haben Sie getrunken?", Drinks, v => entry.Answer = v.ToString());
                     if (int.TryParse(kept, out var value))
                         drinks.ValueSelectedCommand.Execute(value);
                     return drinks;

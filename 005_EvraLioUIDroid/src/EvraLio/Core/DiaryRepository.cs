@@ -41,7 +41,16 @@ namespace EvraLio.Core
 
         public IList<MedicationEntry> GetMedicationEntries() => _connection.Table<MedicationEntry>().OrderBy(e => e.Date).ToList();
 
-        public void SaveCategoryEntry(CategoryEntry entry) => Save(entry, entry.Id);
+        /// <summary>
+        /// An entry without an answer is removed.
+        /// </summary>
+        public void SaveCategoryEntry(CategoryEntry entry)
+        {
+            if (entry.Answer != null)
+                Save(entry, entry.Id);
+            else if (_connection.Delete(entry) > 0)
+                entry.Id = 0;
+        }
 
         public IList<CategoryEntry> GetCategoryEntries() => _connection.Table<CategoryEntry>().OrderBy(e => e.Date).ToList();
 

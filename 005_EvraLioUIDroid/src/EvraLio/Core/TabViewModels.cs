@@ -36,7 +36,7 @@ namespace EvraLio.Core
         private void CreateSections()
         {
             var now = DateTime.Now;
-            var entry = new HeadacheEntry();
+            var entry = new HeadacheEntry { Level = HeadacheLevel.None };
             var fromTo = new FromToDatePickerViewItem { From = now.ChangeTime(now.Hour, now.Minute) };
             fromTo.Until = fromTo.From;
             var section = new NMSectionViewItem<BaseViewItem, CategoryDateHeaderViewItem, OkayButtonViewItem>
