@@ -37,10 +37,12 @@ namespace Tests
             Assert.Contains("RangeQuestionItemView_ValueTextView \"stark\"", screen);
             Assert.Contains("RadioButton3 (x) \"Unsicher\"", screen);
 
-            Assert.Contains("RangeQuestionItemView_SeekBar 0/3", Run(phone, "tap GeneralFooterView_OkayButton", "back"));
+            Assert.Contains("RangeQuestionItemView_SeekBar 0/3", Run(phone, "tap GeneralFooterView_OkayButton", "back", "tap GeneralFooterView_OkayButton"));
 
             StartOnHeadacheTab(data);
-            var entry = Assert.Single(Mvx.Resolve<IDiaryRepository>().GetHeadacheEntries());
+            var entries = Mvx.Resolve<IDiaryRepository>().GetHeadacheEntries();
+            Assert.Equal(HeadacheLevel.None, entries[0].Level);
+            var entry = entries[1];
             Assert.Equal((new DateTime(2030, 1, 2), new DateTime(2030, 1, 2, 14, 30, 0), new DateTime(2030, 1, 2, 16, 0, 0)), (entry.Date, entry.From, entry.Until));
             Assert.Equal((HeadacheLevel.High, HeadachePainArea.Bilateral, HeadachePainDescription.None), (entry.Level, entry.Area, entry.PainDescription));
             Assert.Equal((YesNoUndefined.Yes, YesNoUndefined.No, YesNoUndefined.Undefined), (entry.DidActivityWorsenTheHeadache, entry.DidNauseaOrVomitingOccur, entry.DidHeadacheAccompaniedByPhotoSensitivity));
@@ -56,7 +58,7 @@ namespace Tests
             var screen = Run(phone, "tap TimeOfDayValueTextView 2", "time 14:29");
             Assert.Contains("Hinweis: Bitte eine Uhrzeit von 14:30 bis 23:59 wählen.", screen);
             Assert.Contains("Hinweis: Diese Uhrzeit liegt außerhalb des erlaubten Bereichs.", screen);
-            Assert.Contains("TimeOfDayValueTextView \"16:00\"", screen);
+            Assert.Contains("TimeOfDayTypeLabelTextView \"Uhrzeit\"\n          TimeOfDayValueTextView \"16:00\"\n          HoursLabelTextView \"Std.\"\n          MinutesLabelTextView \"Min.\"", screen);
             Assert.Contains("Hinweis: Bitte eine Uhrzeit bis 16:00 wählen.", Run(phone, "tap TimeOfDayValueTextView 1", "time 16:01"));
 
             screen = Run(phone, "tap DateTimeDateView 2", "date 2030-01-03", "tap TimeOfDayValueTextView 1", "time 23:00", "tap TimeOfDayValueTextView 2", "time 10:00");
