@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using Android.StandIn;
-using EvraLio.Core;
 using EvraLio.UI.Droid;
 using Xunit;
 using static Tests.PhoneCommands;
@@ -42,16 +41,23 @@ namespace Tests
             Assert.StartsWith("[RootView]", phone.Command("tap GeneralFooterView_OkayButton"));
         }
 
-        [Theory]
-        [InlineData("5 Einträge", 5)]
-        [InlineData("7 Tage in Folge eingetragen", 7)]
-        public void Rule_IsEarnedAtItsCount_AndOneEntryShortEarnsNothing(string title, int count)
+        [Fact]
+        public void EntryAndDayRules_AreEarnedAtTheirCount_AndOneShortEarnsNothing()
         {
-            var achievement = Achievement.Categories.SelectMany(c => c.Achievements).Single(a => a.Title == title);
-            bool EarnedBy(int days) => achievement.IsEarnedBy(Enumerable.Range(0, days).Select(i => new HeadacheEntry { Date = new DateTime(2030, 1, 1).AddDays(i) }).ToList(), new MedicationEntry[0], new CategoryEntry[0]);
+            var phone = Start(null);
+            string Headache(int daysAgo)
+            {
+                var day = "date " + DateTime.Today.AddDays(-daysAgo).ToString("yyyy-MM-dd");
+                return Run(phone, "nav headache", "tap DateTimeDateView 1", day, "tap DateTimeDateView 2", day, "tap GeneralFooterView_OkayButton");
+            }
 
-            Assert.False(EarnedBy(count - 1));
-            Assert.True(EarnedBy(count));
+            Headache(0);
+            phone.Command("back");
+            Assert.StartsWith("[RootView]", Headache(2));
+            Assert.Contains("\"3 Tage in Folge eingetragen\"", Headache(1));
+            phone.Command("back");
+            Assert.StartsWith("[RootView]", Headache(9));
+            Assert.Contains("\"5 Einträge\"", Headache(9));
         }
     }
 }

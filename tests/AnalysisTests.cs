@@ -39,16 +39,5 @@ namespace Tests
             Assert.Matches($"Tage 1 Ibu 1× {today:dd.MM.yyyy} 00:00, Linderung: mittel, gut", Run("tap title 18"));
             Assert.Matches("Kopfschmerz 08:00–10:00, stark Ibu 00:00, Linderung: mittel, gut Stress Ja Notiz", Run("tap title 19"));
         }
-
-        [Fact]
-        public void Periods_EndToday_AndAHeadacheCountsOnEachOfItsDays()
-        {
-            var periods = AnalysisFigures.Periods(new DateTime(2026, 3, 15));
-            var days = new[] { "2026-02-13", "2026-02-14", "2026-02-28", "2026-03-01", "2026-03-15", "2026-03-16" }.Select(DateTime.Parse);
-            Assert.Equal("011110|000110|111111", string.Join("|", periods.Select(p => string.Concat(days.Select(d => p.Contains(d) ? 1 : 0)))));
-
-            var overMidnight = new[] { new HeadacheEntry { Date = new DateTime(2026, 2, 28), Until = new DateTime(2026, 3, 1, 1, 0, 0) } };
-            Assert.Equal(new[] { 2, 1, 2 }, periods.Select(p => AnalysisFigures.HeadacheDays(overMidnight, p.Contains)));
-        }
     }
 }

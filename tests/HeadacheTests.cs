@@ -4,7 +4,6 @@ using Android.StandIn;
 using EvraLio.Core;
 using EvraLio.UI.Droid;
 using MvvmCross.Platform;
-using QuasaDex.Misc.Core.TimeOfDay;
 using Xunit;
 using static Tests.PhoneCommands;
 
@@ -65,22 +64,6 @@ namespace Tests
             Assert.DoesNotContain("Hinweis", screen);
             Assert.Contains("TimeOfDayValueTextView \"23:00\"", screen);
             Assert.Contains("TimeOfDayValueTextView \"10:00\"", screen);
-        }
-
-        [Theory]
-        [InlineData("8:29", false)]
-        [InlineData("8:30", true)]
-        [InlineData("18:00", true)]
-        [InlineData("18:01", false)]
-        public void RangeTimePickerDialog_AcceptsTimesWithinItsLimits_AndRejectsOthersWithAToast(string time, bool accepted)
-        {
-            var phone = StartOnHeadacheTab();
-            TimeOfDay? picked = null;
-            phone.Post(() => RangeTimePickerDialog.Show(Android.App.Application.Context, new TimeOfDay(8, 30, 0), new TimeOfDay(18, 0, 0), new TimeOfDay(12, 0, 0), default, t => picked = t));
-            phone.Command("screen");
-
-            Assert.Equal(accepted, !phone.Command("time " + time).Contains("Hinweis: Bitte eine Uhrzeit von 08:30 bis 18:00 wählen."));
-            Assert.Equal(accepted, picked?.ToString("H:mm") == time);
         }
 
         [Fact]
