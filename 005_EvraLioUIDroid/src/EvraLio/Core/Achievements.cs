@@ -12,7 +12,7 @@ namespace EvraLio.Core
     /// <summary>
     /// An achievement, earned when its rule holds for the diary's entries.
     /// </summary>
-    public record Achievement(string Title, Func<IList<HeadacheEntry>, IList<MedicationEntry>, IList<CategoryEntry>, bool> IsEarnedBy)
+    public class Achievement
     {
         public static readonly (string Title, Achievement[] Achievements)[] Categories =
         {
@@ -20,6 +20,16 @@ namespace EvraLio.Core
             ("Ausdauer", new[] { DaysInARow(3), DaysInARow(7), DaysInARow(30) }),
             ("Medikamente", new[] { MedicationDays(1, "Erste Medikamente eingetragen"), MedicationDays(10, "Medikamente an 10 Tagen eingetragen") })
         };
+
+        public Achievement(string title, Func<IList<HeadacheEntry>, IList<MedicationEntry>, IList<CategoryEntry>, bool> isEarnedBy)
+        {
+            Title = title;
+            IsEarnedBy = isEarnedBy;
+        }
+
+        public string Title { get; }
+
+        public Func<IList<HeadacheEntry>, IList<MedicationEntry>, IList<CategoryEntry>, bool> IsEarnedBy { get; }
 
         private static Achievement Entries(int count) => new Achievement(count + " Einträge", (h, m, c) => h.Count + m.Count + c.Count >= count);
 
@@ -66,9 +76,17 @@ namespace EvraLio.Core
     #endregion
 
     #region AchievementsViewModel
-    public record AchievementStickerViewItem(string Title, bool IsEarned);
+    public class AchievementStickerViewItem
+    {
+        public string Title { get; set; }
+        public bool IsEarned { get; set; }
+    }
 
-    public record AchievementCategoryViewItem(string Title, IList<AchievementStickerViewItem> Stickers);
+    public class AchievementCategoryViewItem
+    {
+        public string Title { get; set; }
+        public IList<AchievementStickerViewItem> Stickers { get; set; }
+    }
 
     /// <summary>
     /// Root of the achievements tab: each category with its stickers.
@@ -78,8 +96,11 @@ namespace EvraLio.Core
         public AchievementsViewModel(AchievementService achievementService)
         {
             Title = "Erfolge";
-            Categories = Achievement.Categories.Select(c => new AchievementCategoryViewItem(c.Title,
-                c.Achievements.Select(a => new AchievementStickerViewItem(a.Title, achievementService.IsAwarded(a))).ToList())).ToList();
+            Categories = Achievement.Categories.Select(c => new AchievementCategoryViewItem
+            {
+                Title = c.Title,
+                Stickers = c.Achievements.Select(a => new AchievementStickerViewItem { Title = a.Title, IsEarned = achievementService.IsAwarded(a) }).ToList()
+            }).ToList();
         }
 
         public IList<AchievementCategoryViewItem> Categories { get; }

@@ -11,6 +11,7 @@ namespace EvraLio.Core
 {
     using Section = NMSectionViewItem<BaseViewItem, CategoryDateHeaderViewItem, OkayButtonViewItem>;
 
+    #region DiaryViewModel
     public enum EntryMode
     {
         None,
@@ -57,6 +58,9 @@ namespace EvraLio.Core
             }).ToList();
         }
     }
+    #endregion
+
+    #region DiaryCategoryPagingViewModel
     public class DiaryCategoryPagingViewModel : AbstractDetailViewModel
     {
         private static readonly int[] Colors = { 0xE35D5D, 0xF2994A, 0xF2C94C, 0x6FCF97, 0x56CCF2, 0x9B51E0 };
@@ -82,6 +86,9 @@ namespace EvraLio.Core
                 ShowViewModel<DiaryCategoryViewModel>(new { date = _date, category = i });
         }
     }
+    #endregion
+
+    #region DiaryCategoryViewModel
     public class DiaryCategoryViewModel : BaseViewModel
     {
         private const string NoEntries = "Keine Einträge";
@@ -211,6 +218,7 @@ namespace EvraLio.Core
             }
         }
     }
+
     public class EmptyStatusTextViewItem : BaseViewItem
     {
         public string Text { get; set; }
@@ -257,4 +265,5 @@ namespace EvraLio.Core
         public IList<TextViewItem> Names { get; set; }
         public IMvxCommand SelectNameCommand { get; set; }
     }
+    #endregion
 }

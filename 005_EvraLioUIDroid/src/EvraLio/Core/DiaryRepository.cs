@@ -56,7 +56,10 @@ namespace EvraLio.Core
 
         private void Save(object entry, int id)
         {
-            _ = id == 0 ? _connection.Insert(entry) : _connection.Update(entry);
+            if (id == 0)
+                _connection.Insert(entry);
+            else
+                _connection.Update(entry);
             EntrySaved?.Invoke(this, EventArgs.Empty);
         }
     }
