@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Android.StandIn;
 using EvraLio.Core;
 using EvraLio.UI.Droid;
@@ -21,22 +22,22 @@ namespace Tests
         }
 
         [Fact]
-        public void MedicationAndNote_AreKept_ButNothingEnteredOrEmptiedIsNot()
+        public void MedicationNoteAndWhatAPageShows_AreKept_ButNothingEnteredOrEmptiedIsNot()
         {
             var data = Directory.CreateTempSubdirectory().FullName;
-            Assert.Contains("\"08:15 Ibuprofen, Linderung: gar nicht\"", Run(Today(data), "tab 5", "tap list_item_okay_button", "tab 2", "tap list_item_okay_button",
+            Assert.Contains("\"08:15 Ibuprofen, Linderung: gar nicht\"", Run(Today(data), "tab 3", "tap list_item_okay_button", "back", "tab 5", "tap list_item_okay_button", "tab 2", "tap list_item_okay_button",
                 "tap list_item_okay_button", "tap list_item_okay_button", "type list_item_text_and_date_picker_entry_text Ibuprofen", "type list_item_text_entry nach dem Essen",
-                "tap DateTimeDateView", $"date {DateTime.Today.AddDays(-1):yyyy-MM-dd}", "tap TimeOfDayValueTextView", "time 8:15", "tap list_item_okay_button", "back", "back", "back",
+                "tap DateTimeDateView", $"date {DateTime.Today.AddDays(-1):yyyy-MM-dd}", "tap TimeOfDayValueTextView", "time 8:15", "tap list_item_okay_button", "back", "back",
                 "tap list_item_category_date_header_date 2", "tab 2"));
             Run(Today(data), "tab 6", "type list_item_text_entry Viel Wasser", "done list_item_text_entry");
 
             var diary = Mvx.Resolve<IDiaryRepository>();
             var entry = Assert.Single(diary.GetMedicationEntries());
             Assert.Equal((DateTime.Today.AddDays(-1), "nach dem Essen"), (entry.Date, Assert.Single(entry.MedicationsList).Comments));
-            Assert.Equal("Viel Wasser", Assert.Single(diary.GetCategoryEntries()).Answer);
+            Assert.Equal(new[] { $"{DateTime.Today.AddHours(-2).Ticks}|{DateTime.Today.AddHours(6).Ticks}", "0", "Viel Wasser" }, diary.GetCategoryEntries().OrderBy(e => e.Category).Select(e => e.Answer));
             Run(Today(data), "tab 6", "type list_item_text_entry", "done list_item_text_entry");
             Today(data);
-            Assert.Empty(Mvx.Resolve<IDiaryRepository>().GetCategoryEntries());
+            Assert.Equal(new[] { 2, 4 }, Mvx.Resolve<IDiaryRepository>().GetCategoryEntries().Select(e => e.Category).Order());
         }
 
         [Fact]

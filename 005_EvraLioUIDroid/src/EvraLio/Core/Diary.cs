@@ -200,6 +200,7 @@ namespace EvraLio.Core
                     var times = kept?.Split('|').Select(long.Parse).ToArray() ?? new[] { _date.AddHours(-2).Ticks, _date.AddHours(6).Ticks };
                     var sleep = new FromToDatePickerViewItem { From = new DateTime(times[0]), Until = new DateTime(times[1]) };
                     sleep.PropertyChanged += (s, e) => entry.Answer = sleep.From.Ticks + "|" + sleep.Until.Ticks;
+                    entry.Answer = string.Join("|", times);
                     return sleep;
                 case 3:
                     var stress = new YesNoQuestionViewItem("Hatten Sie Stress?", a => entry.Answer = a.ToString());
@@ -208,8 +209,7 @@ namespace EvraLio.Core
                     return stress;
                 case 4:
                     var drinks = new RangeQuestionViewItem("Wie viel haben Sie getrunken?", Drinks, v => entry.Answer = v.ToString());
-                    if (int.TryParse(kept, out var value))
-                        drinks.ValueSelectedCommand.Execute(value);
+                    drinks.ValueSelectedCommand.Execute(int.TryParse(kept, out var value) ? value : 0);
                     return drinks;
                 default:
                     var note = new TextEntryViewItem { Hint = "Notiz", MaxLines = 5, Text = kept, DoneCommand = save };
