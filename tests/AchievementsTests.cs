@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using Android.StandIn;
-using EvraLio.UI.Droid;
 using Xunit;
 using static Tests.PhoneCommands;
 
@@ -11,21 +10,13 @@ namespace Tests
     [Collection("Phone")]
     public class AchievementsTests
     {
-        static Phone Start(string data)
-        {
-            var phone = new Phone(data);
-            phone.Start(typeof(Setup).Assembly);
-            phone.Command("screen");
-            return phone;
-        }
-
         static int Dimmed(Phone phone) => phone.Command("nav sport").Split('\n').Count(line => line.Trim() == "AchievementStickerItemView alpha=0.2");
 
         [Fact]
         public void FirstEntry_ShowsTheAwardedDialogOnce_AndItsStickerStaysEarnedAfterARestart()
         {
             var data = Directory.CreateTempSubdirectory().FullName;
-            var phone = Start(data);
+            var phone = StartApp(data);
             Assert.Equal(8, Dimmed(phone));
 
             var screen = Run(phone, "nav diary", "tap list_item_category_date_header_date", "tab 4", "tap YesNoQuestionItemView_YesRadioButton", "tap list_item_okay_button");
@@ -35,7 +26,7 @@ namespace Tests
             phone.Command("back");
             Assert.Equal(7, Dimmed(phone));
 
-            phone = Start(data);
+            phone = StartApp(data);
             Assert.Equal(7, Dimmed(phone));
             phone.Command("nav headache");
             Assert.StartsWith("[RootView]", phone.Command("tap GeneralFooterView_OkayButton"));
@@ -44,7 +35,7 @@ namespace Tests
         [Fact]
         public void EntryAndDayRules_AreEarnedAtTheirCount_AndOneShortEarnsNothing()
         {
-            var phone = Start(null);
+            var phone = StartApp();
             string Headache(int daysAgo)
             {
                 var day = "date " + DateTime.Today.AddDays(-daysAgo).ToString("yyyy-MM-dd");

@@ -12,14 +12,6 @@ namespace Tests
     {
         const string UpArrow = "← nach oben";
 
-        static Phone StartApp()
-        {
-            var phone = new Phone();
-            phone.Start(typeof(Setup).Assembly);
-            phone.Command("screen");
-            return phone;
-        }
-
         static string FirstLine(string screen) => screen.Split('\n')[0];
 
         [Fact]

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using Android.StandIn;
 using EvraLio.Core;
-using EvraLio.UI.Droid;
 using MvvmCross.Platform;
 using Xunit;
 using static Tests.PhoneCommands;
@@ -13,13 +12,7 @@ namespace Tests
     [Collection("Phone")]
     public class DiaryTests
     {
-        static Phone Today(string data = null)
-        {
-            var phone = new Phone(data);
-            phone.Start(typeof(Setup).Assembly);
-            Run(phone, "screen", "nav diary", "tap list_item_category_date_header_date 1");
-            return phone;
-        }
+        static Phone Today(string data = null) => StartApp(data, "nav diary", "tap list_item_category_date_header_date 1");
 
         [Fact]
         public void MedicationNoteAndWhatAPageShows_AreKept_ButNothingEnteredOrEmptiedIsNot()

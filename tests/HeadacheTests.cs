@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Android.StandIn;
 using EvraLio.Core;
-using EvraLio.UI.Droid;
 using MvvmCross.Platform;
 using Xunit;
 using static Tests.PhoneCommands;
@@ -12,14 +11,7 @@ namespace Tests
     [Collection("Phone")]
     public class HeadacheTests
     {
-        static Phone StartOnHeadacheTab(string data = null)
-        {
-            var phone = new Phone(data);
-            phone.Start(typeof(Setup).Assembly);
-            phone.Command("screen");
-            phone.Command("nav headache");
-            return phone;
-        }
+        static Phone StartOnHeadacheTab(string data = null) => StartApp(data, "nav headache");
 
         // From 2030-01-02 14:30 until 16:00 the same day.
         static readonly string[] SameDay = { "tap DateTimeDateView 2", "date 2030-01-02", "tap TimeOfDayValueTextView 2", "time 16:00",

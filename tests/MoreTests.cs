@@ -1,7 +1,6 @@
 using System.Linq;
 using Android.StandIn;
 using EvraLio.Core;
-using EvraLio.UI.Droid;
 using MvvmCross.Platform;
 using QuasaDex.Misc.Core.App;
 using Xunit;
@@ -13,14 +12,7 @@ namespace Tests
     [Collection("Phone")]
     public class MoreTests
     {
-        static Phone Start()
-        {
-            var phone = new Phone();
-            phone.Start(typeof(Setup).Assembly);
-            phone.Command("screen");
-            phone.Command("nav more");
-            return phone;
-        }
+        static Phone Start() => StartApp(null, "nav more");
 
         [Fact]
         public void QuickTest_ShowsItsResultInPlaceOfTheTest()

@@ -1,5 +1,4 @@
 using Android.StandIn;
-using EvraLio.UI.Droid;
 using Xunit;
 using static Tests.PhoneCommands;
 
@@ -8,13 +7,7 @@ namespace Tests
     [Collection("Phone")]
     public class RemindersTests
     {
-        static Phone Start(string data = null)
-        {
-            var phone = new Phone(data);
-            phone.Start(typeof(Setup).Assembly);
-            Run(phone, "screen", "nav more", "tap list_item_more_title 2");
-            return phone;
-        }
+        static Phone Start(string data = null) => StartApp(data, "nav more", "tap list_item_more_title 2");
 
         static void DailyOn(Phone phone) => Run(phone, "tap reminder_checkbox 1", "tap TimeOfDayValueTextView 1", "time " + phone.Now.AddMinutes(10).ToString("HH:mm"));
 
