@@ -87,6 +87,16 @@ namespace Tests
             phone.Command("finger ok");
             Assert.True(Done(authorization));
             Assert.Contains("image=ic_fp_40px_fill_green", string.Join("\n", Screen.Render(icon)));
+            // Stopped and started again before the stopped scan's cancel error comes: the new scan runs on.
+            var helper = Mvx.Resolve<INMFingerprintUiServiceAndroid>().CreateFingerprintUiHelper();
+            var canceled = false;
+            helper.AuthenticationCanceled += (sender, args) => canceled = true;
+            helper.StartListening(null);
+            helper.StopListening();
+            helper.StartListening(null);
+            phone.Command("screen");
+            Assert.True(phone.FingerprintScanRunning && !canceled);
+            helper.StopListening();
             Mvx.Resolve<INMFingerprintUiServiceAndroid>().InitializeDefaultDialogUi();
 
             var keychain = Mvx.Resolve<INMFingerprintKeychainService>();
@@ -167,6 +177,12 @@ namespace Tests
             preferences = Mvx.Resolve<INMUserPreferencesService>();
             Assert.True(preferences.GetBool("RsaKeyLengthMigration", false));
             Assert.Equal(384, Convert.FromBase64String(preferences.GetString(AesKeyName)).Length);
+
+            // No flag and no AES key stored, as after an unwrap failed: the service starts with a new key.
+            preferences.Remove(AesKeyName);
+            preferences.Remove("RsaKeyLengthMigration");
+            SecurityExample.StartHost(phone.DataFolder);
+            Assert.Equal("neu", Mvx.Resolve<INMKeystoreService>().Decrypt(Mvx.Resolve<INMKeystoreService>().Encrypt("neu")));
         }
 
         [Fact]

@@ -39,10 +39,13 @@ namespace Android.StandIn
             return _fingerprintScan = new FingerprintScan { Crypto = crypto, Callback = callback };
         }
 
+        // As on Android, the scan stops at once and its error comes later, from the main thread.
         internal void CancelFingerprintScan(FingerprintScan scan)
         {
-            if (_fingerprintScan == scan)
-                EndFingerprintScan(FingerprintState.ErrorCanceled, "Fingerabdruckvorgang abgebrochen.");
+            if (_fingerprintScan != scan)
+                return;
+            _fingerprintScan = null;
+            Post(() => scan.Callback.OnAuthenticationError((int)FingerprintState.ErrorCanceled, new Java.Lang.String("Fingerabdruckvorgang abgebrochen.")));
         }
 
         // `finger ok|bad|cancel`: a bad finger keeps the scan running, the fifth locks the sensor and ends it.

@@ -137,6 +137,10 @@ namespace QuasaDex.Security.Droid.Encryption
                 
                 return cipher.DoFinal(encrypted);
             }
+            catch (NMKeyNotValidException)
+            {
+                throw;
+            }
             catch (Exception exception)
             {
                 throw new NMKeystoreException("Failed to decrypt with AES", exception);

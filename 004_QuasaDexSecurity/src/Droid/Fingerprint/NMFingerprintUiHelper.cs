@@ -43,6 +43,12 @@ namespace QuasaDex.Security.Droid.Fingerprint
         private CancellationSignal _cancellationSignal;
         
         private bool _selfCancelled;
+        /// <summary>
+        /// Scans started and not yet ended by a success or an error. The cancel error of a scan
+        /// stopped here can come after the next StartListening; it ends the earlier scan and is
+        /// not reported.
+        /// </summary>
+        private int _pendingScans;
 
         #endregion
         
@@ -151,6 +157,7 @@ namespace QuasaDex.Security.Droid.Fingerprint
             // Reset before Authenticate so that errors from this new scan are reported rather than
             // taken as our own cancel.
             _selfCancelled = false;
+            _pendingScans++;
             _fingerprintManager.Authenticate(cryptoObject, 0, _cancellationSignal, this, null);
 
             if (_fingerprintAuthenticationDialogFragment != null && Activity != null)
@@ -190,6 +197,7 @@ namespace QuasaDex.Security.Droid.Fingerprint
         /// </summary>
         public override void OnAuthenticationSucceeded(FingerprintManagerCompat.AuthenticationResult result)
         {
+            _pendingScans--;
             DismissAuthenticationDialogIfNecessary();
             ShowSuccess(SuccessText);
             // StopListening also sets the self-cancel flag, so any later error or dismissal raises
@@ -201,12 +209,12 @@ namespace QuasaDex.Security.Droid.Fingerprint
         }
 
         /// <summary>
-        /// Errors caused by our own StopListening are ignored; any other error ends the scan and
-        /// raises exactly one of Canceled or Failed.
+        /// Errors caused by our own StopListening are ignored, also when they come after a new scan
+        /// has started; any other error ends the scan and raises exactly one of Canceled or Failed.
         /// </summary>
         public override void OnAuthenticationError(int errMsgId, ICharSequence errString)
         {
-            if (!_selfCancelled)
+            if (--_pendingScans == 0 && !_selfCancelled)
             {
                 DismissAuthenticationDialogIfNecessary();
                 ShowError(errString.ToString());
