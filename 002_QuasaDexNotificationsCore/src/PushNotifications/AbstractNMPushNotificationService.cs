@@ -83,9 +83,10 @@ namespace QuasaDex.Notifications.Core.PushNotifications
 
         public async Task Unregister()
         {
-            if (IsRegistered)
+            if (RegisteredPushIdentifier != null)
             {
-                // Does nothing when not registered; a backend failure keeps the stored identifier.
+                // The identifier the backend holds goes, even when the platform's has changed since;
+                // a backend failure keeps the stored identifier.
                 await PushBackendService.UnregisterPushIdentifier(RegisteredPushIdentifier);
                 RegisteredPushIdentifier = null;
 
