@@ -1,8 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Android.App;
 using Android.StandIn;
+using Android.Views.InputMethods;
+using Android.Widget;
 using EvraLio.Core;
+using MvvmCross.Binding.Droid.BindingContext;
+using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
 using Xunit;
 using static Tests.PhoneCommands;
@@ -31,6 +37,19 @@ namespace Tests
             Run(Today(data), "tab 6", "type list_item_text_entry", "done list_item_text_entry");
             Today(data);
             Assert.Equal(new[] { 2, 4 }, Mvx.Resolve<IDiaryRepository>().GetCategoryEntries().Select(e => e.Category).Order());
+        }
+
+        [Fact]
+        public void TextRowBoundToAnotherItem_RunsOnlyThatItemsDoneCommand()
+        {
+            StartApp();
+            var done = new List<string>();
+            var context = new MvxAndroidBindingContext(Application.Context, null);
+            var text = (EditText)context.BindingInflate(EvraLio.UI.Resource.Layout.list_item_text_entry, null);
+            foreach (var note in new[] { "alt", "neu" })
+                context.DataContext = new TextEntryViewItem { DoneCommand = new MvxCommand(() => done.Add(note)) };
+            text.OnEditorAction(ImeAction.Done);
+            Assert.Equal(new[] { "neu" }, done);
         }
 
         [Fact]

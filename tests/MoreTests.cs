@@ -48,6 +48,15 @@ namespace Tests
         public void RelaxationExercise_PlaysAgainAfterStop_AndKeepsTheScreenOnOnlyWhileItPlays()
         {
             var phone = Start();
+            // Loaded again while it plays: the old player stops and the new one is prepared to start.
+            var audio = Mvx.Resolve<INMAudioPlayerService>();
+            audio.LoadAudioFile("relaxation_exercise.wav");
+            audio.StartPlayback();
+            audio.LoadAudioFile("relaxation_exercise.wav");
+            Assert.Null(phone.AudioPlaying);
+            audio.StartPlayback();
+            audio.StopPlayback();
+
             var screen = Run(phone, "tap list_item_more_title 3", "tap relaxation_play", "tap relaxation_stop", "tap relaxation_play");
             Assert.Contains("Ton spielt: relaxation_exercise.wav\n", screen);
             Assert.Contains("Bildschirm bleibt an", screen);

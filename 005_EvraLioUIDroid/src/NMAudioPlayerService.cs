@@ -64,14 +64,17 @@ namespace EvraLio.UI.Droid
 
                 // OpenFd works only for assets stored uncompressed in the APK.
                 afd = Context.Assets.OpenFd(relativeAssetFilePath);
+                // The old player is released, which also stops it, and the new one must be prepared.
+                _mediaPlayer?.Release();
                 _mediaPlayer = new MediaPlayer();
-                // A new player replaces the old one without releasing it.
+                _mustBePreparedBeforeStart = true;
                 _mediaPlayer.SetDataSource(afd.FileDescriptor, afd.StartOffset, afd.Length);
             }
 			catch (Exception ex)
 			{
-                // Failures are only traced, and _mediaPlayer may be left null, so a later Start
-                // would throw.
+                // A failed load leaves no player, so Start, Pause and Stop do nothing.
+                _mediaPlayer?.Release();
+                _mediaPlayer = null;
                 Mvx.Trace(ex.ToString());
             }
             finally
@@ -91,22 +94,22 @@ namespace EvraLio.UI.Droid
             {
                 _mustBePreparedBeforeStart = false;
                 // Prepare is synchronous, so this call blocks until the player is ready.
-                _mediaPlayer.Prepare();
+                _mediaPlayer?.Prepare();
             }
 
-            _mediaPlayer.Start();
+            _mediaPlayer?.Start();
         }
 
         public void PausePlayback()
         {
-            _mediaPlayer.Pause();
+            _mediaPlayer?.Pause();
         }
 
         public void StopPlayback()
         {
             _mustBePreparedBeforeStart = true;
 
-            _mediaPlayer.Stop();
+            _mediaPlayer?.Stop();
         }
         #endregion
     }

@@ -12,6 +12,8 @@ namespace EvraLio.UI.Droid
     /// </summary>
     public class TextWithNullTagChangeBinding : MvxAndroidTargetBinding
     {
+        private TextWithNullTagWatcher _watcher;
+
         public TextWithNullTagChangeBinding(EditText view) : base(view) { }
 
         public override Type TargetType => typeof(IMvxCommand);
@@ -21,12 +23,17 @@ namespace EvraLio.UI.Droid
             var textView = target as EditText;
             if (textView != null)
             {
+                // Only the watcher of the command set last stays attached.
+                if (_watcher != null)
+                {
+                    textView.RemoveTextChangedListener(_watcher);
+                    _watcher = null;
+                }
                 var command = value as IMvxCommand;
                 if (command != null)
                 {
-                    // A new watcher is added on each set without removing the old one, so every
-                    // command set here stays attached.
-                    textView.AddTextChangedListener(new TextWithNullTagWatcher(textView, command.Execute));
+                    _watcher = new TextWithNullTagWatcher(textView, command.Execute);
+                    textView.AddTextChangedListener(_watcher);
                 }
             }
         }

@@ -21,6 +21,8 @@ namespace EvraLio.UI.Droid.BindingConverters
     {
         public const string DoneAction = "DoneAction";
 
+        private EventHandler<TextView.EditorActionEventArgs> _editorActionHandler;
+
         #region Constructor
         public NMEditTextDoneActionCommandBinding(EditText editText)
             : base(editText)
@@ -40,8 +42,7 @@ namespace EvraLio.UI.Droid.BindingConverters
         }
 
         /// <summary>
-        /// Every call adds one more EditorAction handler and none is ever removed, so each value
-        /// set leaves another handler in place.
+        /// The handler of the value set before is removed, so only the command set last runs.
         /// </summary>
         public override void SetValue(object value)
         {
@@ -50,7 +51,11 @@ namespace EvraLio.UI.Droid.BindingConverters
 
             // Makes the keyboard show a Done key, which the handler below responds to.
             editText.ImeOptions = ImeAction.Done;
-            editText.EditorAction += (object sender, TextView.EditorActionEventArgs e) =>
+            if (_editorActionHandler != null)
+            {
+                editText.EditorAction -= _editorActionHandler;
+            }
+            editText.EditorAction += _editorActionHandler = (object sender, TextView.EditorActionEventArgs e) =>
             {
                 if (e.ActionId == ImeAction.Done)
                 {

@@ -59,6 +59,8 @@ namespace Android.Media
 
         public void Stop() => Stop(true);
 
+        public void Release() => Stop(true);
+
         void Stop(bool unprepare)
         {
             if (IsPlaying && Phone.Current.AudioPlaying == _source)

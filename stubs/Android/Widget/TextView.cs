@@ -85,6 +85,8 @@ namespace Android.Widget
 
         public void AddTextChangedListener(ITextWatcher watcher) => _watchers.Add(watcher);
 
+        public void RemoveTextChangedListener(ITextWatcher watcher) => _watchers.Remove(watcher);
+
         // Sends an editor action (the keyboard's Done key) to the EditorAction handlers; true if one handled it.
         public bool OnEditorAction(ImeAction actionCode)
         {
