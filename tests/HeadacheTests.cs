@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using Android.App;
 using Android.StandIn;
 using EvraLio.Core;
+using EvraLio.UI.Droid;
 using MvvmCross.Platform;
 using Xunit;
 using static Tests.PhoneCommands;
@@ -48,7 +50,6 @@ namespace Tests
 
             var screen = Run(phone, "tap TimeOfDayValueTextView 2", "time 14:29");
             Assert.Contains("Hinweis: Bitte eine Uhrzeit von 14:30 bis 23:59 wählen.", screen);
-            Assert.Contains("Hinweis: Diese Uhrzeit liegt außerhalb des erlaubten Bereichs.", screen);
             Assert.Contains("TimeOfDayTypeLabelTextView \"Uhrzeit\"\n          TimeOfDayValueTextView \"16:00\"\n          HoursLabelTextView \"Std.\"\n          MinutesLabelTextView \"Min.\"", screen);
             Assert.Contains("Hinweis: Bitte eine Uhrzeit bis 16:00 wählen.", Run(phone, "tap TimeOfDayValueTextView 1", "time 16:01"));
 
@@ -56,6 +57,10 @@ namespace Tests
             Assert.DoesNotContain("Hinweis", screen);
             Assert.Contains("TimeOfDayValueTextView \"23:00\"", screen);
             Assert.Contains("TimeOfDayValueTextView \"10:00\"", screen);
+
+            // Set at seconds past 23:59 on a day with no limit of its own: kept at that day's 23:59.
+            var view = new DateTimeView(Application.Context) { MaximumValue = new DateTime(2030, 1, 3, 10, 0, 0), Value = new DateTime(2030, 1, 1, 23, 59, 30) };
+            Assert.Equal(new DateTime(2030, 1, 1, 23, 59, 0), view.Value);
         }
 
         [Fact]

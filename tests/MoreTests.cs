@@ -32,7 +32,7 @@ namespace Tests
             var screen = Run(phone, "tap list_item_more_first", "tap link 3");
             Assert.Contains("WebView file:///android_asset/imprint-de.html", screen);
             Assert.Contains("Version " + Mvx.Resolve<INMAppInfoService>().CurrentVersionString, screen);
-            Assert.Contains("Teilen: kontakt@example.org – message/rfc822", Run(phone, "tap link 1"));
+            Assert.Contains("Teilen: kontakt@example.org – message/rfc822\n  EMAIL: kontakt@example.org\n  SUBJECT: Kopfschmerz-Tagebuch", Run(phone, "tap link 1"));
             Assert.Contains("WebView file:///android_asset/imprint-de.html", Run(phone, "back", "tap link 3"));
             Assert.Contains("WebView file:///android_asset/privacy-de.html", Run(phone, "tap link 2"));
         }

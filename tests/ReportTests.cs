@@ -21,14 +21,14 @@ namespace Tests
     [Collection("Phone")]
     public class ReportTests
     {
-        // Headaches on these days of 2030 (levels from none up), 27 medications on the last one's day; the screen after its button, the file shared.
+        // Headaches on these days of 2030 (levels from none up, kept as many hours after midnight), 27 medications on the last one's day; the screen after its button, the file shared.
         static (string Screen, string File) Share<T>(params int[] days)
         {
             var phone = new Phone();
             phone.Start(typeof(Setup).Assembly);
             var diary = Mvx.Resolve<IDiaryRepository>();
             var dates = days.Select(day => new DateTime(2030, 1, 1).AddDays(day)).ToList();
-            dates.ForEach(date => diary.SaveHeadacheEntry(new HeadacheEntry { Date = date, From = date.AddHours(8), Until = date.AddHours(9), Level = (HeadacheLevel)dates.IndexOf(date) + 1 }));
+            dates.ForEach(date => diary.SaveHeadacheEntry(new HeadacheEntry { Date = date.AddHours(dates.IndexOf(date)), From = date.AddHours(8), Until = date.AddHours(9), Level = (HeadacheLevel)dates.IndexOf(date) + 1 }));
             diary.SaveMedicationEntry(new MedicationEntry { Date = dates.Last(), MedicationsList = Enumerable.Range(1, 27).Select(i => new Medication { Name = "M" + i, Comments = "K", PainReliefLevel = PainReliefLevel.Medium }).ToList() });
             for (phone.Command("screen"); !(phone.TopActivity is RootView); phone.Command("back")) { }
             phone.Post(() => Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(new MvxViewModelRequest(typeof(T))));

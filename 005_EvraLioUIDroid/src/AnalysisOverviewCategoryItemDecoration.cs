@@ -15,7 +15,6 @@ namespace EvraLio.UI.Droid
     {
         private readonly int _gridSpacing;
         private readonly int _gridSize;
-        private bool _needLeftSpacing;
 
 		public AnalysisOverviewCategoryItemDecoration(int gridSpacing, int gridSize)
 		{
@@ -45,21 +44,16 @@ namespace EvraLio.UI.Droid
                 // left item
                 outRect.Left = 0;
                 outRect.Right = offset * 2;
-                // This flag carries state between calls, so the result assumes items are measured
-                // in order, left to right.
-                _needLeftSpacing = true;
 
             } else if ((frameItemPosition + 1) % _gridSize == 0)
             {
                 // right item
-                _needLeftSpacing = false;
                 outRect.Right = 0;
                 outRect.Left = offset * 2;
-            } else if (_needLeftSpacing)
+            } else if (frameItemPosition % _gridSize == 1)
             {
-                _needLeftSpacing = false;
-                // The flag marks the item just after a left item, which needs extra left inset to
-                // balance the first column.
+                // The item just after a left item needs extra left inset to balance the first
+                // column.
                 outRect.Left = _gridSpacing - offset;
                 if ((frameItemPosition + 2) % _gridSize == 0)
                 {
@@ -70,12 +64,10 @@ namespace EvraLio.UI.Droid
                 }
             } else if ((frameItemPosition + 2) % _gridSize == 0)
             {
-                _needLeftSpacing = false;
                 outRect.Left = _gridSpacing / 2;
                 outRect.Right = _gridSpacing - offset;
             } else
             {
-                _needLeftSpacing = false;
                 outRect.Left = _gridSpacing / 2;
                 outRect.Right = _gridSpacing / 2;
             }

@@ -31,10 +31,10 @@ namespace EvraLio.UI.Droid
             }
 
             if (url.StartsWith(MailtoString, StringComparison.Ordinal)) {
-                // This removes every occurrence of the prefix, and any query such as ?subject=
-                // stays inside the address.
-                var email = url.Replace(MailtoString, "");
-                OpenEmailComposer(email, null, null);
+                // The address ends where a query such as ?subject= begins; the subject and body
+                // come from that query.
+                var mailTo = global::Android.Net.MailTo.Parse(url);
+                OpenEmailComposer(mailTo.To, mailTo.Subject, mailTo.Body);
                 return true;
             }
 

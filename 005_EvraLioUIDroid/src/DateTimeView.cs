@@ -178,11 +178,11 @@ namespace EvraLio.UI.Droid
 				{
 					// This child-only SetValue fires no events and leaves the date unchanged, so
 					// the limits set above still hold.
-					SetValue(_dateTimeTimeOfDayView.Value.ChangeTime(MinimumValue.GetTimeOfDay()));
+					SetValue(_dateTimeTimeOfDayView.Value.ChangeTime(_dateTimeTimeOfDayView.MinimumValue));
 				}
 				else if (_dateTimeTimeOfDayView.Value.GetTimeOfDay() > _dateTimeTimeOfDayView.MaximumValue)
 				{
-					SetValue(_dateTimeTimeOfDayView.Value.ChangeTime(MaximumValue.GetTimeOfDay()));
+					SetValue(_dateTimeTimeOfDayView.Value.ChangeTime(_dateTimeTimeOfDayView.MaximumValue));
 				}
 			}
 		}

@@ -138,12 +138,13 @@ namespace EvraLio.UI.Droid
 
             if (validTime && timeChanged)
             {
-                // The time is kept only when it is valid; otherwise the user gets a message that
-                // names the limits that are set.
+                // The time is kept only when it is valid; otherwise the picker goes back to the last
+                // valid time and the user gets a message that names the limits that are set.
                 _currentHour = hourOfDay;
                 _currentMinute = minute;
             } else
             {
+                UpdateTime(_currentHour, _currentMinute);
                 ShowTimeNotValidToast();
             }
         }

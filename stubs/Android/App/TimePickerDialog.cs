@@ -27,6 +27,12 @@ namespace Android.App
 
         public virtual void OnTimeChanged(TimePicker view, int hourOfDay, int minute) { }
 
+        public void UpdateTime(int hourOfDay, int minuteOfHour)
+        {
+            _picker.Hour = hourOfDay;
+            _picker.Minute = minuteOfHour;
+        }
+
         internal void Pick(int hourOfDay, int minute)
         {
             _picker.Hour = hourOfDay;

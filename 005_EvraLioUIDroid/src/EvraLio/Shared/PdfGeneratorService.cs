@@ -91,11 +91,11 @@ namespace EvraLio.Shared
                         // however the entries are ordered.
                         var headaches = headacheEntries.Where(item =>
                         {
-                            // With an earliest date of day 0 and range 1, this keeps entries from
-                            // day 30 through day 59 inclusive. The upper bound adds 59 days, not
-                            // 60, so that no entry falls into two ranges.
+                            // With range 1, this keeps entries from 30 days after the earliest
+                            // entry up to, not including, 60 days after it: the entries whose
+                            // whole-day offset above is 30..59, so no entry falls into two ranges.
                             var passesThreshold = item.Date >= earliestEntryDate.AddDays(NumberOfDaysToAddHeadacheSummary * numberOfRangesPassed);
-                            var notIsNext = item.Date <= earliestEntryDate.AddDays(NumberOfDaysToAddHeadacheSummary * (numberOfRangesPassed + 1) - 1); // Days slightly shortened to avoid comparison overlap from start to next range
+                            var notIsNext = item.Date < earliestEntryDate.AddDays(NumberOfDaysToAddHeadacheSummary * (numberOfRangesPassed + 1));
                             return passesThreshold && notIsNext;
                         }).ToList();
 
