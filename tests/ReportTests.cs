@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Android.StandIn;
 using EvraLio.Core;
 using EvraLio.UI.Droid;
 using ICSharpCode.SharpZipLib.Zip;
@@ -15,6 +14,7 @@ using PdfSharpCore.Pdf.Content.Objects;
 using PdfSharpCore.Pdf.IO;
 using SQLite;
 using Xunit;
+using static Tests.PhoneCommands;
 
 namespace Tests
 {
@@ -24,8 +24,7 @@ namespace Tests
         // Headaches on these days of 2030 (levels from none up, kept as many hours after midnight), 27 medications on the last one's day; the screen after its button, the file shared.
         static (string Screen, string File) Share<T>(params int[] days)
         {
-            var phone = new Phone();
-            phone.Start(typeof(Setup).Assembly);
+            var phone = StartApp();
             var diary = Mvx.Resolve<IDiaryRepository>();
             var dates = days.Select(day => new DateTime(2030, 1, 1).AddDays(day)).ToList();
             dates.ForEach(date => diary.SaveHeadacheEntry(new HeadacheEntry { Date = date.AddHours(dates.IndexOf(date)), From = date.AddHours(8), Until = date.AddHours(9), Level = (HeadacheLevel)dates.IndexOf(date) + 1 }));

@@ -35,8 +35,7 @@ namespace Android.App
 
         internal void Pick(int hourOfDay, int minute)
         {
-            _picker.Hour = hourOfDay;
-            _picker.Minute = minute;
+            UpdateTime(hourOfDay, minute);
             OnTimeChanged(_picker, hourOfDay, minute);
             TapPositiveButton();
         }
