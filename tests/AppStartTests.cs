@@ -33,7 +33,7 @@ namespace Tests
         public void Tabs_ShowTheirRootWithItsTitle_ClearTheStack_AndTheSameTabTwicePushesNothing()
         {
             var phone = StartApp();
-            Assert.Contains(UpArrow, Run(phone, "nav more", "menu ZIMenu_InfoButton"));
+            Assert.Contains(UpArrow, Run(phone, "nav more", "menu InfoMenu_InfoButton"));
 
             foreach (var (item, title) in new[] { ("diary", "Tagebuch"), ("headache", "Kopfschmerz"), ("sport", "Erfolge"), ("more", "Mehr"), ("home", "Auswertung") })
             {
@@ -52,14 +52,14 @@ namespace Tests
         public void UpAndBack_PopTheStack_AndBackAtTheRootLeavesTheApp()
         {
             var phone = StartApp();
-            Assert.Contains("infoRecyclerView", Run(phone, "nav more", "menu ZIMenu_InfoButton"));
+            Assert.Contains("infoRecyclerView", Run(phone, "nav more", "menu InfoMenu_InfoButton"));
 
             var screen = phone.Command("up");
             Assert.Contains("toolbar \"Mehr\"", screen);
             Assert.DoesNotContain("infoRecyclerView", screen);
             Assert.Equal("Kein Pfeil nach oben", FirstLine(phone.Command("up")));
 
-            screen = Run(phone, "menu ZIMenu_InfoButton", "back");
+            screen = Run(phone, "menu InfoMenu_InfoButton", "back");
             Assert.Contains("toolbar \"Mehr\"", screen);
             Assert.DoesNotContain("infoRecyclerView", screen);
 

@@ -12,7 +12,7 @@ namespace EvraLio.UI.Droid
     /// Base for daily analysis detail screens: inflates the shared layout, sets the title from the
     /// view model and wires the sectioned list.
     /// </summary>
-    public abstract class AbstractAnalysisCategoryDailyView : BeltaRex<AbstractAnalysisCategoryDailyViewModel>
+    public abstract class AbstractAnalysisCategoryDailyView : BaseSupportFragment<AbstractAnalysisCategoryDailyViewModel>
     {
         public override View OnCreateView(global::Android.Views.LayoutInflater inflater, global::Android.Views.ViewGroup container, Bundle savedInstanceState)
         {

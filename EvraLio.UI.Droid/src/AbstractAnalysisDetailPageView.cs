@@ -9,7 +9,7 @@ using EvraLio.UI.Droid.Classes.Views.Adapters;
 
 namespace EvraLio.UI.Droid
 {
-    public abstract class AbstractAnalysisDetailPageView : BeltaRex<AbstractAnalysisDetailPageViewModel>
+    public abstract class AbstractAnalysisDetailPageView : BaseSupportFragment<AbstractAnalysisDetailPageViewModel>
     {
         #region Fragment lifecycle overrides
         

@@ -18,7 +18,7 @@ namespace EvraLio.UI.Droid
     /// Hosts detail pages in a ViewPager with icon tabs. Child pages come in as view model requests
     /// and are added to the pager adapter.
     /// </summary>
-    public abstract class AbstractDetailView : ZIHostSupportFragment, TabLayout.IOnTabSelectedListener
+    public abstract class AbstractDetailView : BaseHostSupportFragment, TabLayout.IOnTabSelectedListener
     {
         #region INSTANCE VARIABLES
 
@@ -47,7 +47,7 @@ namespace EvraLio.UI.Droid
 
         #endregion
 
-        #region ZIHostSupportFragment
+        #region BaseHostSupportFragment
 
         public override void OnCreate(Bundle savedInstanceState)
         {

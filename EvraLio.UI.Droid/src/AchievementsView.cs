@@ -13,7 +13,7 @@ namespace EvraLio.UI.Droid
     /// <summary>
     /// Screen listing achievement categories, each holding a grid of stickers.
     /// </summary>
-    public class AchievementsView : BeltaRex<AchievementsViewModel>
+    public class AchievementsView : BaseSupportFragment<AchievementsViewModel>
     {
         #region Overrides
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

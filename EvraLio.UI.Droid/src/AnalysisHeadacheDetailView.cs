@@ -25,13 +25,13 @@ namespace EvraLio.UI.Droid
     /// <summary>
     /// Screen listing the headache analysis details; the toolbar title comes from the view model.
     /// </summary>
-    public class AnalysisHeadacheDetailView : BeltaRex<HeadacheAnalysisDetailViewModel>
+    public class AnalysisHeadacheDetailView : BaseSupportFragment<HeadacheAnalysisDetailViewModel>
     {
         #region Overrides
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            // The base call sets up the info-menu binding shared by all BeltaRex screens, so it
-            // must run before this view is inflated.
+            // The base call sets up the info-menu binding shared by all BaseSupportFragment screens,
+            // so it must run before this view is inflated.
             base.OnCreateView(inflater, container, savedInstanceState);
 
             View view = this.BindingInflate(Resource.Layout.AnalysisHeadacheDetailView, container, false);

@@ -12,7 +12,7 @@ namespace EvraLio.UI.Droid
     /// <summary>
     /// Screen listing the medication analysis details.
     /// </summary>
-    public class AnalysisMedicationDetailView : BeltaRex<MedicationAnalysisDetailViewModel>
+    public class AnalysisMedicationDetailView : BaseSupportFragment<MedicationAnalysisDetailViewModel>
     {
         #region Overrides
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -14,7 +14,7 @@ namespace EvraLio.UI.Droid
     /// <summary>
     /// Analysis list screen with a 316 dp background image and a sectioned list.
     /// </summary>
-    public class AnalysisView : BeltaRex<AnalysisViewModel>
+    public class AnalysisView : BaseSupportFragment<AnalysisViewModel>
     {
         #region Fragment lifecycle overrides
 

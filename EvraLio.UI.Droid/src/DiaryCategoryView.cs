@@ -13,7 +13,7 @@ using EvraLio.Core;
 
 namespace EvraLio.UI.Droid
 {
-    public class DiaryCategoryView : BeltaRex<DiaryCategoryViewModel>
+    public class DiaryCategoryView : BaseSupportFragment<DiaryCategoryViewModel>
     {
         private MvxRecyclerView recyclerView;
         private DropShadowItemDecoration dropShadowItemDecoration;

@@ -9,7 +9,7 @@ namespace EvraLio.UI.Droid
     /// <summary>
     /// Root screen of the diary tab.
     /// </summary>
-    public class DiaryView : BeltaRex<DiaryViewModel>
+    public class DiaryView : BaseSupportFragment<DiaryViewModel>
     {
         #region Overrides
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -13,7 +13,7 @@ namespace EvraLio.UI.Droid
     /// <summary>
     /// Headache questionnaire screen with sections of mixed question rows.
     /// </summary>
-    public class HeadacheView : BeltaRex<HeadacheViewModel>
+    public class HeadacheView : BaseSupportFragment<HeadacheViewModel>
     {
         #region Overrides
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -13,7 +13,7 @@ namespace EvraLio.UI.Droid
     /// <summary>
     /// Fragment that lists information sections in a RecyclerView, with an optional info menu item.
     /// </summary>
-    public class InfoView : BeltaRex<InfoViewModel>
+    public class InfoView : BaseSupportFragment<InfoViewModel>
     {
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {

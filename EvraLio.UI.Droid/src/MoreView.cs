@@ -9,7 +9,7 @@ using EvraLio.Core;
 
 namespace EvraLio.UI.Droid
 {
-    public class MoreView : BeltaRex<MoreViewModel>
+    public class MoreView : BaseSupportFragment<MoreViewModel>
     {
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Android.OS.Bundle savedInstanceState)
         {

@@ -27,7 +27,7 @@ namespace EvraLio.UI.Droid
     /// <summary>
     /// Quick test screen with yes/no questions grouped into sections.
     /// </summary>
-    public class QuickTestView : BeltaRex<QuickTestViewModel>
+    public class QuickTestView : BaseSupportFragment<QuickTestViewModel>
     {
         #region Overrides
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

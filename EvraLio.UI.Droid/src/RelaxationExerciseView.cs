@@ -16,7 +16,7 @@ namespace EvraLio.UI.Droid
     /// <summary>
     /// Fragment for a relaxation exercise whose toolbar title comes from the view model.
     /// </summary>
-    public class RelaxationExerciseView : BeltaRex<RelaxationExerciseViewModel>
+    public class RelaxationExerciseView : BaseSupportFragment<RelaxationExerciseViewModel>
     {
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {

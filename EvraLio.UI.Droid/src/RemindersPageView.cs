@@ -9,7 +9,7 @@ using EvraLio.Core;
 
 namespace EvraLio.UI.Droid
 {
-    public class RemindersPageView : BeltaRex<RemindersPageViewModel>
+    public class RemindersPageView : BaseSupportFragment<RemindersPageViewModel>
     {
         #region Abstract method implementations
 

@@ -150,7 +150,7 @@ namespace EvraLio.UI.Droid
         {
             // Showing the view model that is already on top does nothing, so repeated tab taps do
             // not push duplicates.
-            var currentFragment = _navigationStack.CurrentFragment as ZISupportFragment;
+            var currentFragment = _navigationStack.CurrentFragment as NMSupportFragment;
             if (currentFragment != null && currentFragment.ViewModel.GetType() == request.ViewModelType)
                 return;
 
@@ -175,7 +175,7 @@ namespace EvraLio.UI.Droid
         public override bool CanCloseViewModel(IMvxViewModel viewModel)
 		{
             // Only the top fragment can be closed, and never the root one.
-            return (_navigationStack.CurrentFragment as ZISupportFragment)?.ViewModel?.GetType() == viewModel.GetType()
+            return (_navigationStack.CurrentFragment as NMSupportFragment)?.ViewModel?.GetType() == viewModel.GetType()
                 && _navigationStack.CanPopFragmentKeepingRootFragment;
         }
 
@@ -195,7 +195,7 @@ namespace EvraLio.UI.Droid
 		{
 			// From the quick test, the info screen replaces the test instead of stacking on top of
 			// it.
-			return (_navigationStack.CurrentFragment as ZISupportFragment)?.ViewModel?.GetType() == typeof(QuickTestViewModel) && request.ViewModelType == typeof(InfoViewModel);
+			return (_navigationStack.CurrentFragment as NMSupportFragment)?.ViewModel?.GetType() == typeof(QuickTestViewModel) && request.ViewModelType == typeof(InfoViewModel);
 		}
 
 		/// <summary>

@@ -100,7 +100,7 @@ namespace EvraLio.UI.Droid
 
         protected override IMvxAndroidViewsContainer CreateViewsContainer(Context applicationContext)
         {
-            return new MidaRix(applicationContext);
+            return new ViewsContainer(applicationContext);
         }
 
         /// <summary>

@@ -5,7 +5,7 @@ using EvraLio.Core;
 
 namespace EvraLio.UI.Droid
 {
-    public abstract class ShareView<TViewModel> : BeltaRex<TViewModel> where TViewModel : BaseViewModel
+    public abstract class ShareView<TViewModel> : BaseSupportFragment<TViewModel> where TViewModel : BaseViewModel
     {
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {

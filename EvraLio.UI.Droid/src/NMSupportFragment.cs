@@ -23,13 +23,13 @@ using QuasaDex.Core.Droid.Fragging;
 
 namespace EvraLio.UI.Droid
 {
-    #region ZISupportFragment
+    #region NMSupportFragment
     /// <summary>
     /// Reports OnShown and OnHidden only when the parent is shown, the fragment is started, not
     /// hidden and has the user-visible hint, and passes its own visibility down to child fragments.
     /// </summary>
     [MvxOwnedViewModelFragment]
-    public class ZISupportFragment : MvxFragment, IBackPressHandlingFragment
+    public class NMSupportFragment : MvxFragment, IBackPressHandlingFragment
     {
         private const string LogTag = "NMSupportFragment";
 
@@ -104,7 +104,7 @@ namespace EvraLio.UI.Droid
             }
         }
         /// <summary>
-        /// Starts as true, so a fragment without a ZISupportFragment parent depends only on its own
+        /// Starts as true, so a fragment without a NMSupportFragment parent depends only on its own
         /// state.
         /// </summary>
         bool _isParentShown = true;
@@ -183,8 +183,8 @@ namespace EvraLio.UI.Droid
             {
                 foreach (var childFragment in ChildFragmentManager.Fragments)
                 {
-                    // Only ZISupportFragment children take part; other fragments are skipped.
-                    if (childFragment is ZISupportFragment eventHandlingFragment)
+                    // Only NMSupportFragment children take part; other fragments are skipped.
+                    if (childFragment is NMSupportFragment eventHandlingFragment)
                     {
                         eventHandlingFragment.IsParentShown = IsShown;
                     }
@@ -200,7 +200,7 @@ namespace EvraLio.UI.Droid
         {
             base.OnAttachFragment(childFragment);
 
-            var fragment = childFragment as ZISupportFragment;
+            var fragment = childFragment as NMSupportFragment;
             if (fragment != null)
             {
                 fragment.IsParentShown = IsShown;
@@ -219,7 +219,7 @@ namespace EvraLio.UI.Droid
     /// <summary>
     /// Typed ViewModel access; the cast fails if a different view model type is attached.
     /// </summary>
-    public abstract class NMSupportFragment<TViewModel> : ZISupportFragment
+    public abstract class NMSupportFragment<TViewModel> : NMSupportFragment
         where TViewModel : NMViewModel
 	{
         public new TViewModel ViewModel

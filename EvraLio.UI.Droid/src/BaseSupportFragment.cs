@@ -1,18 +1,22 @@
+using System;
+using Android.OS;
 using Android.Views;
 using AndroidX.AppCompat.App;
 using AndroidX.Fragment.App;
 using MvvmCross.Binding.BindingContext;
+using MvvmCross.Binding.Droid.Views;
+using QuasaDex.Core.Core;
 using QuasaDex.Core.Droid;
 using EvraLio.Core;
 
 namespace EvraLio.UI.Droid
 {
-    #region ZIHostSupportFragment
+    #region BaseSupportFragment
     /// <summary>
-    /// Host fragment counterpart of BeltaRex, with the same title and info-menu handling plus
-    /// back-press handling.
+    /// Base for the app's screens: it keeps the toolbar title in step and shows an info button only
+    /// while the view model offers ShowInfoTextCommand.
     /// </summary>
-    public abstract class ZIHostSupportFragment : NMHostSupportFragment, IBackPressHandlingFragment
+    public abstract class BaseSupportFragment : NMSupportFragment
     {
         #region Properties
         private string _title;
@@ -23,6 +27,10 @@ namespace EvraLio.UI.Droid
             set { base.ViewModel = value; }
         }
 
+        /// <summary>
+        /// Setting the title pushes it to the toolbar right away; OnResume pushes it again when the
+        /// fragment returns.
+        /// </summary>
         protected string Title
         {
             get
@@ -38,13 +46,14 @@ namespace EvraLio.UI.Droid
         #endregion
 
         #region Overrides
-        public override Android.Views.View OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Android.OS.Bundle savedInstanceState)
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             var result = base.OnCreateView(inflater, container, savedInstanceState);
 
-            var set = this.CreateBindingSet<ZIHostSupportFragment, BaseViewModel>();
-            // Only a change in the menu state invalidates the options menu.
-            System.Action<object> hasInfoText = (obj) =>
+            var set = this.CreateBindingSet<BaseSupportFragment, BaseViewModel>();
+            // Only a change in the menu state invalidates the options menu, which avoids needless
+            // rebuilds on repeated binding updates.
+            Action<object> hasInfoText = (obj) =>
             {
                 var oldOptionsMenu = HasOptionsMenu;
                 HasOptionsMenu = (obj != null);
@@ -67,29 +76,31 @@ namespace EvraLio.UI.Droid
             UpdateToolbarTitle();
         }
 
-        public override void OnHiddenChanged(bool hidden)
+        /// <summary>
+        /// A fragment shown again when the one above it is popped gets no OnResume, so the title is
+        /// pushed here as well.
+        /// </summary>
+        public override void OnShown()
         {
-            base.OnHiddenChanged(hidden);
+            base.OnShown();
 
-            if (!hidden)
-                UpdateToolbarTitle();
+            UpdateToolbarTitle();
         }
 
         public override void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater)
         {
             base.OnCreateOptionsMenu(menu, inflater);
 
-            // The info button is present only while the command is set, matching the binding
-            // above.
+            // The same null check as the binding decides whether the info button is inflated.
             if (ViewModel.ShowInfoTextCommand != null)
             {
-                inflater.Inflate(EvraLio.UI.Resource.Menu.ZIMenu, menu);
+                inflater.Inflate(EvraLio.UI.Resource.Menu.InfoMenu, menu);
             }
         }
 
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            if (item.ItemId == EvraLio.UI.Resource.Id.ZIMenu_InfoButton)
+            if (item.ItemId == EvraLio.UI.Resource.Id.InfoMenu_InfoButton)
             {
                 ViewModel.ShowInfoTextCommand.Execute();
                 return true;
@@ -99,16 +110,6 @@ namespace EvraLio.UI.Droid
         }
         #endregion
 
-
-        /// <summary>
-        /// Returning false passes the back press on to the default handling; subclasses return true
-        /// to consume it.
-        /// </summary>
-        public virtual bool OnHandleBackPress()
-        {
-            return false;
-        }
-
         void UpdateToolbarTitle()
         {
             // Nothing happens if the activity does not provide a toolbar or if no title has been
@@ -117,15 +118,14 @@ namespace EvraLio.UI.Droid
                 || Title == null) return;
             toolbarProvidingActivity.SetToolbarTitle(_title);
         }
-
     }
     #endregion
 
-    #region ZIHostSupportFragment<TViewModel>
+    #region BaseSupportFragment<TViewModel>
     /// <summary>
-    /// Typed ViewModel access for host fragments.
+    /// Typed ViewModel access; the cast fails if a different view model type is attached.
     /// </summary>
-    public abstract class ZIHostSupportFragment<TViewModel> : ZIHostSupportFragment
+    public abstract class BaseSupportFragment<TViewModel> : BaseSupportFragment
         where TViewModel : BaseViewModel
     {
         public new TViewModel ViewModel

@@ -8,11 +8,11 @@ namespace EvraLio.UI.Droid
     /// <summary>
     /// Adjusts activity intents before MvvmCross starts them.
     /// </summary>
-    public class MidaRix : MvxAndroidViewsContainer
+    public class ViewsContainer : MvxAndroidViewsContainer
     {
         #region Constructor
 
-        public MidaRix(Context context) : base(context) { }
+        public ViewsContainer(Context context) : base(context) { }
 
         #endregion
 
