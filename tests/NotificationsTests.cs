@@ -35,7 +35,7 @@ namespace Tests
         static NotificationManager NotificationManager => (NotificationManager)Application.Context.GetSystemService(Context.NotificationService);
 
         [Fact]
-        public void Job22_CategoriesActionsAndChannels()
+        public void CategoriesActionsAndChannels()
         {
             var configuration = Mvx.Resolve<INMNotificationConfigurationService>();
             Assert.Equal("ERINNERUNGEN_v1", configuration.FindCategoryConfig("ERINNERUNG").ChannelId);
@@ -46,7 +46,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job23_LocalNotificationsScheduledListedFoundDeliveredAndCancelled()
+        public void LocalNotificationsScheduledListedFoundDeliveredAndCancelled()
         {
             var local = Mvx.Resolve<INMLocalNotificationService>();
             var evening = local.ScheduleActionableLocalNotification(_phone.Now.AddMinutes(30), "Kopfschmerztagebuch", "ERINNERUNG", new Dictionary<string, string> { ["erinnerung"] = "abend" });
@@ -67,7 +67,7 @@ namespace Tests
         }
 
         [Fact]
-        public async Task Job24_PushRegistrationThroughFirebase()
+        public async Task PushRegistrationThroughFirebase()
         {
             var push = Mvx.Resolve<INMPushNotificationService>();
             var messages = new List<string>();
@@ -91,7 +91,7 @@ namespace Tests
         }
 
         [Fact]
-        public async Task Job24_FirebaseThatCannotStartFailsTheRegistration()
+        public async Task FirebaseThatCannotStartFailsTheRegistration()
         {
             FirebaseApp.PlayServicesAvailable = false;
             try
@@ -108,7 +108,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job25_MessagesReachTheAppsCallbacks()
+        public void MessagesReachTheAppsCallbacks()
         {
             var local = Mvx.Resolve<INMLocalNotificationService>();
             local.ScheduleLocalNotification(_phone.Now.AddMinutes(1), null, new Dictionary<string, string> { ["abgleich"] = "ja" });
@@ -123,7 +123,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job25_ActionsReachTheCallbacks()
+        public void ActionsReachTheCallbacks()
         {
             Mvx.Resolve<INMLocalNotificationService>().ScheduleActionableLocalNotification(_phone.Now.AddMinutes(1), "Kopfschmerztagebuch", "ERINNERUNG", new Dictionary<string, string> { ["erinnerung"] = "abend" });
             _phone.AdvanceClock(TimeSpan.FromMinutes(2));
@@ -135,7 +135,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job25_PushMessagesReceived()
+        public void PushMessagesReceived()
         {
             _phone.Push("Neuer Artikel", new Dictionary<string, string> { ["artikel"] = "42" });
             _phone.Push(null, new Dictionary<string, string> { ["abgleich"] = "push" });
@@ -147,7 +147,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job26_PluginLoaderRegistersTheAndroidServices()
+        public void PluginLoaderRegistersTheAndroidServices()
         {
             QuasaDex.Notifications.PluginLoader.Instance.EnsureLoaded();
             Assert.IsType<NMLocalNotificationService>(Mvx.Resolve<INMLocalNotificationService>());

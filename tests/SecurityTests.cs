@@ -35,7 +35,7 @@ namespace Tests
         const string RsaKeyName = "QuasaDex-RSA";
 
         [Fact]
-        public void Job16_TextEncryptedAndDecryptedAlsoByASecondServiceOverTheSameDataFolder()
+        public void TextEncryptedAndDecryptedAlsoByASecondServiceOverTheSameDataFolder()
         {
             var phone = SecurityExample.StartHost();
             var encrypted = Mvx.Resolve<INMKeystoreService>().Encrypt("Migräne am Montag");
@@ -47,7 +47,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job17_SecurePreferencesKeepStringsBoolsAndIntsEncrypted()
+        public void SecurePreferencesKeepStringsBoolsAndIntsEncrypted()
         {
             var phone = SecurityExample.StartHost();
             var secure = Mvx.Resolve<INMSecureUserPreferencesService>();
@@ -68,7 +68,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job18_FingerprintAuthorizesThroughTheDialogOrCustomViewsAndKeepsAPassword()
+        public void FingerprintAuthorizesThroughTheDialogOrCustomViewsAndKeepsAPassword()
         {
             var phone = SecurityExample.StartHost();
             var fingerprint = Mvx.Resolve<INMFingerprintService>();
@@ -113,7 +113,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job19_CertificateFromTheAssetsWithItsCommonNameAndPinned()
+        public void CertificateFromTheAssetsWithItsCommonNameAndPinned()
         {
             SecurityExample.StartHost();
             var certificate = Mvx.Resolve<INMCertificateLoaderService>().LoadCertificateFromFile("beispiel_zertifikat.cer");
@@ -129,14 +129,14 @@ namespace Tests
         }
 
         [Fact]
-        public void Job20_Sha1HashOfText()
+        public void Sha1HashOfText()
         {
             SecurityExample.StartHost();
             Assert.Equal("a9993e364706816aba3e25717850c26c9cd0d89d", Mvx.Resolve<INMCryptoHashService>().GenerateSHA1Hash("abc"));
         }
 
         [Fact]
-        public void Job21_PluginLoaderRegistersTheAndroidServices()
+        public void PluginLoaderRegistersTheAndroidServices()
         {
             SecurityExample.StartHost();
             Assert.NotNull(Mvx.Resolve<INMKeystoreService>());
