@@ -41,8 +41,7 @@ namespace EvraLio.UI.Droid
                 var recyclerView = view.FindViewById<MvxRecyclerView>(Resource.Id.analysisDetailPageView_recyclerView);
                 recyclerView.AddItemDecoration(new DropShadowItemDecoration());
 
-                var analysisDetailPageAdapter = new AnalysisDetailPageAdapter();
-                recyclerView.Adapter = analysisDetailPageAdapter;
+                recyclerView.Adapter = new AnalysisDetailPageAdapter();
             }
         }
 

@@ -38,7 +38,7 @@ namespace EvraLio.UI.Droid
 
         void SetupToolbarTitle()
         {
-            ((AppCompatActivity)(RootView)Activity).SupportActionBar.Title = ViewModel.Title;
+            ((AppCompatActivity)Activity).SupportActionBar.Title = ViewModel.Title;
         }
 
         void SetupRecyclerView(View view)

@@ -60,8 +60,7 @@ namespace EvraLio.UI.Droid
 
                 recyclerView.AddItemDecoration(new DropShadowItemDecoration(ShouldDrawDecorationForChild));
 
-                var analysisAdapter = new AnalysisAdapter(this.Activity);
-                recyclerView.Adapter = analysisAdapter;
+                recyclerView.Adapter = new AnalysisAdapter(this.Activity);
             }
         }
 
@@ -72,7 +71,7 @@ namespace EvraLio.UI.Droid
         {
             var adapter = parent.GetAdapter() as AnalysisAdapter;
             var adapterPosition = parent.GetChildAdapterPosition(child);
-            var exists = ((NMBaseRecyclerViewAdapter)adapter).TryGetSectionAndRowForAdapterPosition(
+            var exists = adapter.TryGetSectionAndRowForAdapterPosition(
                 adapterPosition,
                 out var sectionIndex,
                 out var isSectionHeader,

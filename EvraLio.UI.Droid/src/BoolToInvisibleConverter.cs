@@ -16,8 +16,7 @@ namespace EvraLio.UI.Droid
             // A missing or non-bool parameter counts as no inversion.
             if (parameter is bool)
             {
-                bool invertObj = (bool)parameter;
-                invert = invertObj;
+                invert = (bool)parameter;
             }
 
             return invert ?

@@ -69,7 +69,6 @@ namespace EvraLio.UI.Droid
 			for (int i = 0; i < parent.ChildCount; i++)
 			{
 				View child = parent.GetChildAt(i);
-				int position = parent.GetChildAdapterPosition(child);
 				if (!_shouldDrawDecorationForChildCallback(parent, child))
 				{
 					continue;

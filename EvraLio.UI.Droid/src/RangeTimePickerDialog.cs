@@ -120,7 +120,6 @@ namespace EvraLio.UI.Droid
         {
             base.OnTimeChanged(view, hourOfDay, minute);
 
-            bool timeChanged = true;
             bool validTime = true;
 
             // Any hour outside the range is rejected, whatever the minute.
@@ -136,7 +135,7 @@ namespace EvraLio.UI.Droid
                 validTime = false;
             }
 
-            if (validTime && timeChanged)
+            if (validTime)
             {
                 // The time is kept only when it is valid; otherwise the picker goes back to the last
                 // valid time and the user gets a message that names the limits that are set.

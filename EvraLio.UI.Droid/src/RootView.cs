@@ -76,9 +76,7 @@ namespace EvraLio.UI.Droid
 
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            var id = item.ItemId;
-
-            switch (id)
+            switch (item.ItemId)
             {
                 // The up button pops only when more than the root fragment is on the stack; the
                 // event is still consumed at the root.
@@ -214,7 +212,7 @@ namespace EvraLio.UI.Droid
 			SetupSupportActionBar();
             SetStatusbarHeight();
             SetupNavigationStack();
-            SetupBottomNavigtion();
+            SetupBottomNavigation();
         }
 
 		private void SetupSupportActionBar()
@@ -240,7 +238,7 @@ namespace EvraLio.UI.Droid
 			_navigationStack.NavigationStackChanged += OnNavigationStackChanged;
 		}
 
-        private void SetupBottomNavigtion()
+        private void SetupBottomNavigation()
         {
             var bottomNavigationView = FindViewById<BottomNavigationView>(Resource.Id.bottom_navigation);
             bottomNavigationView.LabelVisibilityMode = NavigationBarView.LabelVisibilityLabeled;

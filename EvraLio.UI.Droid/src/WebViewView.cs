@@ -50,7 +50,7 @@ namespace EvraLio.UI.Droid
             
             // The layer type set before this check is replaced here, so only this branch decides
             // the final layer type.
-            if ((int)Build.VERSION.SdkInt >= 19) 
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Kitkat) 
             {
                 _webView.SetLayerType(LayerType.Hardware, null);
             } else 

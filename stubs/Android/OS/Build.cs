@@ -3,6 +3,7 @@ namespace Android.OS
 {
     public enum BuildVersionCodes
     {
+        Kitkat = 19,
         M = 23,
         Q = 29
     }

@@ -24,21 +24,21 @@ namespace EvraLio.Shared {
 
             // Each random byte picks one index, so a byte can reach at most 256 characters.
             if (allowedCharacters.Length > 256) {
-                throw new ArgumentException($"The allowedCharacters length must be less than or equal to {256}");
+                throw new ArgumentException("The allowedCharacters length must be less than or equal to 256");
             }
             
             var builder = new StringBuilder();
 
-            var it = new byte[1];
+            var randomByte = new byte[1];
             
             using (var provider = new RNGCryptoServiceProvider()) {
                 // Bytes at or above the alphabet length are thrown away instead of taken modulo,
                 // so each character stays equally likely. With 56 characters, about 22% of bytes
                 // are kept. A length of zero or less gives an empty string.
                 while (builder.Length < length) {
-                    provider.GetBytes(it);
+                    provider.GetBytes(randomByte);
 
-                    var value = it[0];
+                    var value = randomByte[0];
 
                     if (value < allowedCharacters.Length) {
                         builder.Append(allowedCharacters[value]);

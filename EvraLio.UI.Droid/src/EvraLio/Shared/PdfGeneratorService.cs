@@ -45,8 +45,7 @@ namespace EvraLio.Shared
                 var fileStore = Mvx.Resolve<IMvxFileStore>();
                 fileStore.WriteFile(filename, document.Save);
 
-                var nativepath = fileStore.NativePath(filename);
-                return nativepath;
+                return fileStore.NativePath(filename);
             });
         }
 
@@ -286,7 +285,7 @@ namespace EvraLio.Shared
                     }
 
                     var columns = medicationEntryRow.Columns as List<PdfColumn>;
-                    columns.Add((CreateColumn(medication.MedicationTimeOfDay.ToString(NMResources.GetString("PdfGeneratorServiceColumnFormatTimeOfDay")), 2, topLineColor, bottomLineColor)));
+                    columns.Add(CreateColumn(medication.MedicationTimeOfDay.ToString(NMResources.GetString("PdfGeneratorServiceColumnFormatTimeOfDay")), 2, topLineColor, bottomLineColor));
                     columns.Add(CreateColumn(medication.Name, 4, topLineColor, bottomLineColor));
                     // The ignore list is passed in explicitly here because the call also sets
                     // border colours, which the single-argument overload cannot carry.
