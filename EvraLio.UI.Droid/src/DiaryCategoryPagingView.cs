@@ -2,7 +2,7 @@ using System;
 using AchievementsViewModel = EvraLio.Core.AchievementsViewModel;
 using EvraLio.Core;
 using AndroidX.Fragment.App;
-using TransitionCompat = AndroidX.Fragment.App.FragmentTransaction;
+using FragmentTransaction = AndroidX.Fragment.App.FragmentTransaction;
 
 using MvvmCross.Core.ViewModels;
 using Android.Net;

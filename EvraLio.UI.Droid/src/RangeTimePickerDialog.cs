@@ -16,7 +16,7 @@ namespace EvraLio.UI.Droid
     /// </summary>
     public class RangeTimePickerDialog : TimePickerDialog
     {
-        private const bool is24HourView = true;
+        private const bool Is24HourView = true;
         private int _currentHour;
         private int _currentMinute;
 
@@ -70,7 +70,7 @@ namespace EvraLio.UI.Droid
                 {
                     Toast.MakeText(context, context.Resources.GetString(Resource.String.AlertWrongTimeFormatMessage), ToastLength.Short).Show();
                 }
-            }), newSelectedHour, newSelectedMinute, is24HourView);
+            }), newSelectedHour, newSelectedMinute, Is24HourView);
 
             // A default minimum or maximum means no limit, so a limit of exactly midnight cannot
             // be set.

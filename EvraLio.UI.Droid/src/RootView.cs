@@ -9,7 +9,7 @@ using MvvmCross.Core.ViewModels;
 using QuasaDex.Core.Droid;
 using Android.Content.PM;
 using EvraLio.Core;
-using TransitionCompat = AndroidX.Fragment.App.FragmentTransaction;
+using FragmentTransaction = AndroidX.Fragment.App.FragmentTransaction;
 using MvvmCross.Droid.Views;
 using MvvmCross.Platform;
 using QuasaDex.Notifications.Droid;
@@ -153,7 +153,7 @@ namespace EvraLio.UI.Droid
                 return;
 
             // Clear, pop and push share one transaction, so the user sees a single change.
-            TransitionCompat transition = SupportFragmentManager.BeginTransaction();
+            FragmentTransaction transition = SupportFragmentManager.BeginTransaction();
             if (ShouldClearNavigationStackBeforeShowingRequest(request))
             {
                 _navigationStack.Clear(transition);

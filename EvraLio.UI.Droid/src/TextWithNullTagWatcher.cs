@@ -15,10 +15,10 @@ namespace EvraLio.UI.Droid
         private readonly EditText _editText;
         private readonly Action<string> _afterTextChangedAction;
 
-        public TextWithNullTagWatcher(EditText editText, Action<string> AfterTextChangedAction)
+        public TextWithNullTagWatcher(EditText editText, Action<string> afterTextChangedAction)
         {
             _editText = editText;
-            _afterTextChangedAction = AfterTextChangedAction;
+            _afterTextChangedAction = afterTextChangedAction;
         }
 
         public void AfterTextChanged(IEditable s)
