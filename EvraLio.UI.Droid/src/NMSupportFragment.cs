@@ -104,7 +104,7 @@ namespace EvraLio.UI.Droid
             }
         }
         /// <summary>
-        /// Starts as true, so a fragment without a NMSupportFragment parent depends only on its own
+        /// Starts as true, so a fragment without an NMSupportFragment parent depends only on its own
         /// state.
         /// </summary>
         bool _isParentShown = true;
